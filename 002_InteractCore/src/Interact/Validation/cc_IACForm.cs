@@ -1,0 +1,12 @@
+using System;
+
+
+namespace Fensatix.Interact.Validation
+{
+    public class AppEventArgs : EventArgs
+    {
+        public AppEventArgs()
+        {
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace App
+{
+    internal interface ITextTarget
+    {
+        string Text { set; }
+    }
+}

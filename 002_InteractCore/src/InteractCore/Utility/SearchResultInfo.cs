@@ -1,0 +1,27 @@
+// Contains the results of a matching search.
+
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Fensatix.Interact.Utility
+{
+    public class SearchResultInfo
+    {
+        private readonly string _original;
+        private readonly HashSet<string> _matchedStrings = new HashSet<string>();
+
+        public SearchResultInfo (string original, IReadOnlyCollection<string> matchedStrings)
+        {
+            _original = original;
+            if (matchedStrings != null)
+                _matchedStrings.UnionWith(matchedStrings);
+        }
+
+        public string Original { get { return _original; } }
+        public List<string> MatchedStrings { get { return _matchedStrings.ToList(); } }
+        public void AddMatches(IReadOnlyCollection<string> matchedStrings)
+        {
+            _matchedStrings.UnionWith(matchedStrings); //union takes two sets, and returns all elements in either without duplicates.
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Fensatix.Interact.Configuration;
+using System;
+using System.Xml.Serialization;
+
+namespace Fensatix.Interact.Data
+{
+    /// <summary>
+    /// Order to display contact names in.
+    /// </summary>
+    /// <remarks>Explicit values to legacy <see cref="XmlConfig.DISPLAY_ORDER_*"/> values, for consistency with
+    /// <see cref="ContactsConfiguration"/>.  Configured as an XsdSimpleType to
+    /// simplify serialization and deserialization to/from the database.</remarks>
+    public enum DisplayOrder
+    {
+        [XmlEnum("Unknown")]
+        Unknown = 0,
+        [XmlEnum("FullName")]
+        FullName = 1,
+        [XmlEnum("FirstName")]
+        FirstName = 2,
+        [XmlEnum("LastName")]
+        LastName = 3,
+        [XmlEnum("CompanyName")]
+        CompanyName = 4,
+        [XmlEnum("Number")]
+        Number = 5,
+        [XmlEnum("DateTime")]
+        DateTime = 6
+    }
+}

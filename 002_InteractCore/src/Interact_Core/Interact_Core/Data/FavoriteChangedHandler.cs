@@ -1,0 +1,7 @@
+namespace Fensatix.Interact.Data
+{
+    /// <summary>
+    /// A handler for <see cref="IContact"/> to marshal a custom destination field event.
+    /// </summary>
+    public delegate void FavoriteChangedHandler(object sender);
+}

@@ -1,0 +1,13 @@
+using Fensatix.Interact.Configuration;
+
+namespace Fensatix.Interact.Data
+{
+    /// <summary>
+    /// Different types of notification periods
+    /// </summary>
+    public enum NotificationPeriod
+    {
+        ActiveCalls = 0,
+        Timed = 1
+    }
+}

@@ -1,0 +1,14 @@
+using Fensatix.Interact.Configuration;
+
+namespace Fensatix.Interact.Data
+{
+    /// <summary>
+    /// parked calls filter options
+    /// </summary>
+    public enum ParkedCallsFilterType
+    {
+        Unknown = 0,
+        AllParkedCalls,
+        CallsParkedByMe
+    }
+}

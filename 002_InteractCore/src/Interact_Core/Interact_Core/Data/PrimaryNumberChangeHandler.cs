@@ -1,0 +1,7 @@
+namespace Fensatix.Interact.Data
+{
+    /// <summary>
+    /// Interface for update of primary phone number
+    /// </summary>
+    public delegate void PrimaryNumberChangeHandler(object sender);
+}

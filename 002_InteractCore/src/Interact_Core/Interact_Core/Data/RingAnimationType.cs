@@ -1,0 +1,17 @@
+using Fensatix.Interact.Configuration;
+
+namespace Fensatix.Interact.Data
+{
+    /// <summary>
+    /// Animation type during a ring.
+    /// </summary>
+    /// <remarks>Explicit values to legacy <see cref="XmlConfig.RING_ANIMATION_*"/> values, for consistency with
+    /// <see cref="ContactsConfiguration"/>.  Configured as an XsdSimpleType to
+    /// simplify serialization and deserialization to/from the database.</remarks>
+    public enum RingAnimationType
+    {
+        None = 0,
+        Flash = 1,
+        Pulse = 2
+    }
+}

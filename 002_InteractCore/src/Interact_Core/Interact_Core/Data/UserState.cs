@@ -1,0 +1,15 @@
+using Fensatix.Interact.Configuration;
+
+namespace Fensatix.Interact.Data
+{
+    public enum UserState
+    {
+        Unknown = -1,
+        Idle = 0,
+        Ringing,
+        Active,
+        Queued,
+        Parked,
+        Conference
+    }
+}

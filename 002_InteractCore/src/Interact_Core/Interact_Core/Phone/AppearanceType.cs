@@ -1,0 +1,19 @@
+using Fensatix.Interact.Data;
+using System.Collections.Generic;
+
+namespace Fensatix.Interact.Phone
+{
+    // enum values are sent between PCP and Phone. Don't change order!
+    public enum AppearanceType
+    {
+        Invalid = 0,
+        Owner,
+        Call,
+        Line,
+        Monitor,
+        Queue,
+        Acd,
+        Shared,
+        Bluetooth
+    }
+}

@@ -1,0 +1,13 @@
+using Fensatix.Interact.Logic;
+
+namespace Fensatix.Interact.Phone
+{
+    public enum AudioControlActivity : uint
+    {
+        SetVolume = 0,
+        SetAudioPath = 1,
+        RequestList = 2,
+        ActivateEhsHeadset = 3,
+        WispSelection = 4
+    }
+}

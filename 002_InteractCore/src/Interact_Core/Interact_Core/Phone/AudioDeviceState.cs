@@ -1,0 +1,11 @@
+using Fensatix.Interact.Logic;
+
+namespace Fensatix.Interact.Phone
+{
+    public enum AudioDeviceState
+    {
+        Normal = 0,
+        NoMic,
+        NoSpeaker
+    }
+}

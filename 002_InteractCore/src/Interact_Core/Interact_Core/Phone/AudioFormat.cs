@@ -1,0 +1,8 @@
+namespace Fensatix.Interact.Phone
+{
+    public enum AudioFormat
+    {
+        PCM = 0,
+        G711
+    }
+}

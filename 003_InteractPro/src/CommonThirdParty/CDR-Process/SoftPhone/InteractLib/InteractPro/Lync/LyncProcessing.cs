@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Fensatix.Interact.Data;
+using Fensatix.Interact.Logic.Sync.Adapters;
+using Fensatix.Interact.Logic.Sync.Implementation;
+using Fensatix.Interact.Phone.CallState;
+using Microsoft.Lync.Model;
+
+namespace Fensatix.Interact.Logic.Sync
+{
+    public class CallActivityStateChangedEventArgs : EventArgs
+    {
+        public CallActivityStateChangedEventArgs(CallActivityState state)
+        {
+            State = state;
+        }
+
+        public CallActivityState State { get; private set; }
+    }
+
+    public class CallStateToLyncAvailabilitySynchronizerImpl : CallStateToLyncAvailabilitySynchronizer
+    {
+        private readonly FensatixSystemFacade m_system;
+
+        public CallStateToLyncAvailabilitySynchronizerImpl(FensatixSystemFacade system)
+        {
+            m_system = system;
+        }
+
+        private static readonly List<State> UnansweredCallStates =
+            new List<State>
+            {
+                State.CallStateTransferingRinging,
+                State.CallStateOriginatingRingingTrying,
+                State.CallStateRingingTerminating,
+                State.CallStateTerminating,
+                State.CallStateDialing,
+                State.CallStateIncomingRinging,
+                State.CallStateInitiated,
+                State.CallStateMonitoring,
+                State.CallStateOriginatingRingingOnExtension
+            };
+
+        private static readonly List<State> OnCallStates =
+            new List<State>
+            {
+                State.CallStateOriginatingActiveConversation,
+                State.CallStateActiveConversation,
+                State.CallStateTerminatingTransferingConsultationInProgress
+            };
+
+        public event CallActivityStateChangedEventHandler CallActivityStateChanged;
+
+        public UserSelectableLyncAvailability GetUserSelectedAvailabilityFor(CallActivityState state)
+        {
+            return m_system.GetUserSelectedAvailabilityFor(state);
+        }
+
+        public void Start()
+        {
+            if (m_started)
+            {
+                return;
+            }
+            m_started = true;
+
+            m_system.AddNewCallHandler(NewCallEventHandler);
+            m_system.AddHandlerForCurrentCalls();
+        }
+
+        public void Stop()
+        {
+            if (!m_started)
+            {
+                return;
+            }
+            m_started = false;
+
+            m_system.RemoveHandlerForCurrentCalls();
+            m_system.RemoveNewCallHandler(NewCallEventHandler);
+        }
+
+        private void NewCallEventHandler(CallAdapter call)
+        {
+            call.StateChanged += OnCallStateChanged;
+            call.CallEnded += OnCallEnded;
+
+            if (CallIsOnAnsweredCall(call))
+            {
+                SetCallActivityState(CallActivityState.CallAnswered);
+            }
+        }
+
+        private void OnCallEnded(CallAdapter call)
+        {
+            call.StateChanged -= OnCallStateChanged;
+            call.CallEnded -= OnCallEnded;
+
+            CalculateCallActivityState(call);
+        }
+
+        private void OnCallStateChanged(
+            CallAdapter call,
+            State newState)
+        {
+            ActivateCallActivityState(
+                (from all in m_system.AllCalls
+                    select all).ToList());
+        }
+
+        private void CalculateCallActivityState(CallAdapter call)
+        {
+            IEnumerable<CallAdapter> calls = GetAllOtherCalls(call);
+            List<CallAdapter> callList = calls.ToList();
+            ActivateCallActivityState(callList);
+        }
+
+        private void ActivateCallActivityState(List<CallAdapter> callList)
+        {
+            if (callList.Any(CallIsOnAnsweredCall))
+            {
+                SetCallActivityState(CallActivityState.IncomingCall);
+            }
+            else if (callList.Any(ai => ai.CurrentCallState == State.CallStateConference))
+            {
+                SetCallActivityState(CallActivityState.InConference);
+            }
+            else
+            {
+                SetCallActivityState(CallActivityState.OnCall);
+            }
+        }
+
+        private IEnumerable<CallAdapter> GetAllOtherCalls(CallAdapter call)
+        {
+            var id = call.AllCallIndex;
+            return from all in m_system.AllCalls
+                where (all.AllCallIndex.Equals(id) == false)
+                select all;
+        }
+
+        private bool CallIsOnAnsweredCall(CallAdapter call)
+        {
+            var result = false;
+            if (call.AnsweredCallActive &&
+                UnansweredCallStates.Contains(call.CurrentCallState))
+            {
+                result = true;
+            }
+            else if (call.CallAnswered)
+            {
+                result = OnCallStates.Contains(call.CurrentCallState);
+            }
+
+            return result;
+        }
+
+        private void SetCallActivityState(CallActivityState state)
+        {
+            CallActivityState? current = m_activityState;
+            if (current == state)
+            {
+                return;
+            }
+
+            m_activityState = state;
+            if (CallActivityStateChanged == null)
+            {
+                return;
+            }
+
+            if (m_system.ConnectedToLync)
+            {
+                CallActivityStateChanged(this, new CallActivityStateChangedEventArgs(state));
+            }
+            else
+            {
+                LyncStatus.StatusCallback(new StatusChangedEventArgs());
+            }
+        }
+
+        private bool m_started;
+        private CallActivityState? m_activityState;
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Fensatix.Interact.Data.Contacts
+{   
+    public class ServerContactStorageFullException : System.Exception
+    {
+        public ServerContactStorageFullException()
+        {
+        }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Fensatix.Interact.Data
+{
+  public delegate void AgentUpdateHandler(object sender, AgentUpdateInfo agentUpdateInfo);
+}

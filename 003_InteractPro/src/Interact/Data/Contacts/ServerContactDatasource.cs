@@ -1,0 +1,32 @@
+using System;
+using System.Collections.Generic;
+using Fensatix.Interact.Logic;
+using Fensatix.Interact.UI.Framework.Contacts;
+using Fensatix.Interact.Data.Outlook;
+using Fensatix.Interact.UI.Framework;
+using Fensatix.Interact.UI.Widgets.StatusDisplay;
+
+namespace Fensatix.Interact.Data.Contacts
+{
+  public interface ServerContactDatasource : ContactDatasource
+  {
+    string ServerChangesetId { get; set; }
+    string SourceAccountsChangesetId { get; set; }
+    SourceAccountData FensatixBasedSourceAccount { get; }
+    object Lock { get; }
+    IReadOnlyList<ServerSourceAccountData> ServerSourceAccounts { get; }
+
+    event EventHandler<string> ContactsUpdated;
+    event EventHandler ActivityStarted;
+    event EventHandler ActivityEnded;
+    event EventHandler ReloadEntireContactsList;
+
+    void ClearDirtyFlag();
+    void Refresh();
+    void MergePersistentData(Configuration config);
+    bool UpdateFromServer(string serverChagesetId = null);
+    void Dispose();
+    bool ForceUpdateContactInfoFromServer(string serverUid);
+    }
+
+}

@@ -1,0 +1,10 @@
+namespace Fensatix.Interact.Data
+{
+    public enum DistAlgoEnum
+    {
+        RingAll,
+        LongestIdle,
+        LinearPriority,
+        SeqRoundRobin,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fensatix.Interact.Data
+{
+    public enum QueueAlarmState
+    {
+        Unknown,
+        Green,
+        Yellow,
+        Red
+    }
+}

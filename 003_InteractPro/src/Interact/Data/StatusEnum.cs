@@ -1,0 +1,9 @@
+namespace Fensatix.Interact.Data
+{
+    public enum StatusEnum
+    {
+        UnDefined,
+        CallsInQueue,
+        LongestWaitTime
+    }
+}

@@ -1,0 +1,4 @@
+namespace Fensatix.Interact.Logic.Sync.Adapters
+{
+  public delegate void NewCallEventHandler(CallAdapter call);
+}

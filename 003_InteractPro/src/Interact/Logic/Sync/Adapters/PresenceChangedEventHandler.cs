@@ -1,0 +1,6 @@
+using Fensatix.Interact.Data;
+
+namespace Fensatix.Interact.Logic.Sync.Adapters
+{
+    public delegate void PresenceChangedEventHandler(Presence presence);
+}

@@ -1,0 +1,127 @@
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Lync.Model;
+using Fensatix.Interact.Data;
+using Fensatix.Interact.Logic.Sync.Adapters;
+using Fensatix.Interact.Logic.Sync.DataClasses;
+
+
+namespace Fensatix.Interact.Logic.Sync.StatusMappers
+{
+    public class FensatixToLyncStatusMapper
+    {
+        private static readonly LyncAvailabilityInfo DoNotDisturb = new LyncAvailabilityInfo(ContactAvailability.DoNotDisturb, "In a call");
+
+        private readonly LyncClientAdapter _client;
+
+        private static readonly Dictionary<Presence, LyncAvailabilityInfo> _presence2Availability = new Dictionary<Presence, LyncAvailabilityInfo>
+            {
+                {
+                    Presence.Away,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Away, 
+                        "Away")
+                    },
+                {
+                    Presence.DND,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.DoNotDisturb, 
+                        Constants.InteractName)
+                    },
+                {
+                    Presence.DND_OVERRIDE,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.DoNotDisturb, 
+                        "Override")
+                    },
+                {
+                    Presence.None,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Free, 
+                        "RingMe")
+                    },
+                {
+                    Presence.NONE_OVERRIDE,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Free,
+                        "Override")
+                    },
+                {
+                    Presence.TELEWORKER,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Free, 
+                        "RingMe")
+                    },
+                {
+                    Presence.VOICEMAIL,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.DoNotDisturb, 
+                        "Voicemail")
+                    }
+    };
+
+        private static readonly Dictionary<Presence, string> _presence2Win7Presence = new Dictionary<Presence, string>
+                                        {
+                                            {
+                                                Presence.Away, "Away"
+                                            },
+                                            {
+                                                Presence.DND, "Busy"
+                                            },
+                                            {
+                                                Presence.DND_OVERRIDE, "Do Not Disturb"
+                                            },
+                                            {
+                                                Presence.None, "Available"
+                                            },
+                                            {
+                                                Presence.NONE_OVERRIDE, "Be Right Back"
+                                            },
+                                            {
+                                                Presence.TELEWORKER, "RingMe"
+                                            },
+                                            {
+                                                Presence.VOICEMAIL, "Voicemail"
+                                            }
+                                        };
+
+        public FensatixToLyncStatusMapper(LyncClientAdapter lyncClient)
+        {
+            this._client = lyncClient;
+        }
+
+        public LyncAvailabilityInfo GetLyncAvailabilityFor(PresenceDNDPair pair)
+        {
+            if (pair.InACall != null)
+            {
+                if (pair.InACall.Value)
+                {
+                    return DoNotDisturb;
+                }
+            }
+
+            if (pair.DNDStatus == null)
+            {
+                return null;
+            }
+
+            var customActivity = GetCurrentCustomLyncActivity(pair.DNDStatus.Value);
+            return customActivity != null
+                ? new LyncAvailabilityInfo(customActivity.Availability, customActivity.ActivityId)
+                : _presence2Availability[pair.DNDStatus.Value];
+        }
+
+        private CustomLyncActivity GetCurrentCustomLyncActivity(Presence p)
+        {
+            if (!this._client.IsSignedIn)
+            {
+                return null;
+            }
+
+            var state = _presence2Win7Presence[p];
+
+            var activities = this._client.GetCurrentCustomizedActivities();
+            return activities?.FirstOrDefault(a => a.PresenceGuid == state);
+        }
+    }
+}

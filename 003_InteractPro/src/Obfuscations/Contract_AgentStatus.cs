@@ -1,0 +1,9 @@
+namespace Singletons
+{
+    internal enum AgentStatus
+    {
+        Available,
+        Busy,
+        Offline
+    }
+}

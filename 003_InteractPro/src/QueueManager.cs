@@ -1,0 +1,403 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Fensatix.Interact.Data;
+using Fensatix.Interact.Phone;
+
+namespace Fensatix.Interact.Server
+{
+    public sealed class QueueManager
+    {
+        public static readonly QueueManager Instance = new QueueManager();
+        private QueueManager()
+        {
+            queueManagementDictionaryMap = new SortedDictionary<BLFID, QueueManagementInfo>();
+            QueueAgents = new Dictionary<string, QueueAgent>();
+            AgentBLFToExtMap = new Dictionary<BLFID, string>();
+        }
+        #region Queue Event Notification
+        public event QueueUpdateHandler QueueUpdate;
+        #endregion
+        #region Initialization Status
+        private bool Initialized
+        {
+            get;
+            set;
+        }
+        #endregion
+        #region Current User
+        public User CurrentUser
+        {
+            get;
+            set;
+        }
+        #endregion Current User
+        #region Queue State
+        public List<QueueManagementInfo> VisibleQueues
+        {
+            get
+            {
+                return queueManagementDictionaryMap.Values.ToList().FindAll(q => q.IsVisible);
+            }
+        }
+        public List<QueueManagementInfo> SupervisorQueues
+        {
+            get
+            {
+                return queueManagementDictionaryMap.Values.ToList().FindAll(q => q.IsSupervisorQueue);
+            }
+        }
+        public List<QueueManagementInfo> AgentQueues
+        {
+            get
+            {
+                return queueManagementDictionaryMap.Values.ToList().FindAll(q => q.IsAgentQueue);
+            }
+        }
+        public List<RingAppearance> QueueAppearances
+        {
+            get;
+            set;
+        }
+        public List<RingAppearance> ACDAppearances
+        {
+            get;
+            set;
+        }
+        private SortedDictionary<BLFID, QueueManagementInfo> queueManagementDictionaryMap
+        {
+            get;
+            set;
+        }
+        private Dictionary<string, QueueAgent> QueueAgents
+        {
+            get;
+            set;
+        }
+        private Dictionary<BLFID, string> AgentBLFToExtMap
+        {
+            get;
+            set;
+        }
+        private bool statusBarVisible;
+        public Phone.Phone Phone
+        {
+            get;
+            set;
+        }
+        private bool queueAlarming = false;
+        #endregion
+        public void SetStatusBarVisible(bool value)
+        {
+            statusBarVisible = value;
+            HandleAlarmStateChange();
+        }
+        public void Reset()
+        {
+            foreach (QueueAgent agent in QueueAgents.Values)
+                agent.ResetQueues();
+        }
+        /// <summary>
+        /// Refresh queue information from the server
+        /// </summary>
+        public void Reload()
+        {
+            if (Initialized)
+            {
+                FensatixServer sr = ServerManager.Instance.Server;
+                AcdStatusRequest asr = new AcdStatusRequest();
+                sr.Invoke(delegate (AuthenticationErrorHandler aeh)
+                {
+                    InvokeResult ir = asr.Authenticate(sr.Credentials, aeh);
+                }
+                );
+                SetQueueList(asr.Queues);
+            }
+        }
+        public void Initialize(List<RingAppearance> queueAppearanceList, List<RingAppearance> acdAppearanceList)
+        {
+            FensatixServer sr = ServerManager.Instance.Server;
+            object[] languages = Language.Languages(sr.CurrentUserInfo, ServerConfigEnums.Languages);
+            this.QueueAppearances = queueAppearanceList;
+            AcdStatusRequest asr = new AcdStatusRequest();
+            sr.Invoke(delegate (AuthenticationErrorHandler aeh)
+            {
+                InvokeResult ir = asr.Authenticate(sr.Credentials, aeh);
+            }
+            );
+            List<InitialQueueInfo> l = asr.Queues;
+            if (queueManagementDictionaryMap != null)
+            {
+                queueManagementDictionaryMap.Clear();
+                AddNewQueuesToQueueStatusMap(l, languages, this.QueueAppearances);
+            }
+            this.ACDAppearances = acdAppearanceList;
+            this.queueAlarms = this.Phone.QueueAlarms;
+            Initialized = true;
+        }
+        internal void NotifyAllQueues()
+        {
+            foreach (QueueManagementInfo queue in queueManagementDictionaryMap.Values)
+                OnCallQueueStatusChange(queue);
+            foreach (QueueAgent agent in QueueAgents.Values)
+                agent.RaiseStateUpdateForAll();
+        }
+        private void AddNewQueuesToQueueStatusMap(List<InitialQueueInfo> queueList, object[] languages, List<RingAppearance> queueAppearances)
+        {
+            QueueManagementInfo queueInfo;
+            foreach (InitialQueueInfo info in queueList)
+            {
+                if (!queueManagementDictionaryMap.ContainsKey(info.BLFID))
+                {
+                    queueInfo = BuildNewQueueState(info, languages, CurrentUser.Extension);
+
+                    if (queueInfo != null)
+                    {
+                        queueManagementDictionaryMap.Add(queueInfo.BLFID, queueInfo);
+                    }
+                }
+                if (!Fensatix.Interact.Data.QueueAgent.QueueNames.ContainsKey(info.ID))
+                {
+                    Fensatix.Interact.Data.QueueAgent.QueueNames.Add(info.ID, info.Queue.Name);
+                }
+            }
+            foreach (InitialQueueInfo info in queueList)
+            {
+                if (queueManagementDictionaryMap.ContainsKey(info.BLFID))
+                {
+                    queueInfo = queueManagementDictionaryMap[info.BLFID];
+                    if (info.AgentStatus != null)
+                    {
+                        if (info.AgentStatus.Count() > 0)
+                        {
+                            foreach (InitialQueueAgent qa in info.AgentStatus)
+                            {
+                                if (!QueueAgents.ContainsKey(qa.Extension))
+                                {
+                                    QueueAgents[qa.Extension] = new QueueAgent(qa);
+                                }
+                                QueueAgents[qa.Extension].AddLoggedOnQueue(qa, queueInfo.ID);
+                                queueInfo.AddAgent(QueueAgents[qa.Extension]);
+                            }
+                        }
+                    }
+                    queueInfo.RecountAgentsLoggedIn();
+                }
+            }
+        }
+        private void SetQueueList(List<InitialQueueInfo> queueList)
+        {
+            object[] l = Language.Languages(Server.ServerManager.Instance.Server.CurrentUserInfo, ServerConfigEnums.Languages);
+
+            QueueManagementInfo queueInfo = null;
+            foreach (InitialQueueInfo info in queueList)
+            {
+                if (queueManagementDictionaryMap.ContainsKey(info.BLFID))
+                {
+                    if (info.AgentStatus != null)
+                    {
+                        if (info.AgentStatus.Count() > 0)
+                        {
+                            RemoveAgentsFromQueue(info);
+
+                            queueInfo = BuildNewQueueState(info, l, CurrentUser.Extension);
+                            if (queueInfo != null)
+                            {
+                                queueManagementDictionaryMap.Add(queueInfo.BLFID, queueInfo);
+                            }
+                            foreach (InitialQueueAgent qa in info.AgentStatus)
+                            {
+                                if (!QueueAgents.ContainsKey(qa.Extension))
+                                {
+                                    QueueAgents[qa.Extension] = new QueueAgent(qa);
+                                    QueueAgents[qa.Extension].AddLoggedOnQueue(qa, info.ID);
+                                }
+                                else
+                                {
+                                    QueueAgents[qa.Extension].AddServicingQueue(qa, info.ID);
+                                }
+
+                                if (queueInfo != null)
+                                {
+                                    queueInfo.AddAgent(QueueAgents[qa.Extension]);
+                                }
+                            }
+                            if (queueInfo != null)
+                            {
+                                queueInfo.RecountAgentsLoggedIn();
+                            }
+                        }
+                        else
+                        {
+                            if (QueueAgents.ContainsKey(CurrentUser.Extension))
+                            {
+                                if (!info.IsSupervisor)
+                                {
+                                    QueueAgents[CurrentUser.Extension].RemoveQueue(info.ID);
+                                    queueManagementDictionaryMap.Remove(info.BLFID);
+                                }
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    queueInfo = BuildNewQueueState(info, l, CurrentUser.Extension);
+                    if (queueInfo != null)
+                    {
+                        queueManagementDictionaryMap.Add(queueInfo.BLFID, queueInfo);
+                    }
+                }
+            }
+            foreach (QueueAgent qa in QueueAgents.Values)
+                qa.RaiseStateUpdateForAll();
+        }
+        private void RemoveAgentsFromQueue(InitialQueueInfo queueToRemove)
+        {
+            foreach (QueueAgent qa in QueueAgents.Values)
+            {
+                qa.RemoveQueue(queueToRemove.ID);
+            }
+            queueManagementDictionaryMap.Remove(queueToRemove.BLFID);
+        }
+        private void OnCallQueueStatusChange(QueueManagementInfo queue)
+        {
+            if (QueueUpdate != null)
+            {
+                QueueUpdate(this, queue);
+            }
+        }
+        #region BLF Events
+        public void AgentBlfUpdate(object sender, BLFStatusEventArgs e)
+        {
+            if ((e != null) && (e.IsAgent))
+            {
+                foreach (AgentStatusNode node in GetAgents(e.Nodes))
+                {
+                    QueueAgent qAgent;
+                    if (!String.IsNullOrEmpty(node.ExtensionNumber))
+                    {
+                        if (QueueAgents.TryGetValue(node.ExtensionNumber, out qAgent))
+                        {
+                            if (qAgent != null)
+                                qAgent.SetState(node);
+                            AgentBLFToExtMap[node.BLFID] = node.ExtensionNumber;
+                            continue;
+                        }
+                    }
+                    string AgentExt;
+                    if (AgentBLFToExtMap.TryGetValue(node.BLFID, out AgentExt))
+                    {
+                        if (QueueAgents.TryGetValue(AgentExt ?? string.Empty, out qAgent))
+                        {
+                            if (qAgent != null)
+                                qAgent.SetState(node);
+                        }
+                    }
+                }
+            }
+        }
+        private static IEnumerable<AgentStatusNode> GetAgents(IEnumerable<StatusNode> Nodes)
+        {
+            return Nodes.Select(node => node as AgentStatusNode).Where(node => node != null && node.BLFID != null);
+        }
+        public void QueueBLFUpdate(object sender, BLFStatusEventArgs e)
+        {
+            if (e != null)
+            {
+                if (e.IsQueue)
+                {
+                    foreach(StatusNode node in e.Nodes)
+                    {
+                        if (node is QueueStatusNode)
+                        {
+                            QueueStatusNode qn = node as QueueStatusNode;
+                            if (queueManagementDictionaryMap.ContainsKey(qn.BLFID))
+                            {
+                                if (queueManagementDictionaryMap[qn.BLFID].IsVisible)
+                                {
+                                    QueueManagementInfo queue = queueManagementDictionaryMap[qn.BLFID];
+                                    if (queue.ApplyStatusNode(qn))
+                                    {
+                                        OnCallQueueStatusChange(queue);
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        public void QueuePfkUpdate(object sender, QueuePfkInfo queuePfkInfo)
+        {
+            if (queuePfkInfo == null)
+            {
+                return;
+            }
+            string queueBlfId = null;
+            if (queuePfkInfo.Acd != null)
+            {
+                queueBlfId = queuePfkInfo.Acd.BLFID.Raw;
+            }
+            else if (queuePfkInfo.QueueStatistics != null)
+            {
+                int id = queuePfkInfo.QueueStatistics.ID;
+                if (queueAlarms.ContainsKey(id))
+                {
+                    queueBlfId = queueAlarms[id].BLFID.Raw;
+                    queuePfkInfo.QueueStatistics.Acd = queueAlarms[id].Clone();
+                }
+            }
+            if (!string.IsNullOrEmpty(queueBlfId))
+            {
+                BLFID queueBfid = new BLFID(queueBlfId);
+                if (queueManagementDictionaryMap.ContainsKey(queueBfid))
+                {
+                    QueueManagementInfo queue = queueManagementDictionaryMap[queueBfid];
+                    if (queue.ApplyPfkInfo(queuePfkInfo))
+                    {
+                        OnCallQueueStatusChange(queue);
+                        HandleAlarmStateChange();
+                    }
+                }
+            }
+        }
+        private Dictionary<int, QueueAlarm> queueAlarms;
+        #endregion
+        #region Alarms
+        public void HandleAlarmStateChange()
+        {
+            bool alarming = false;
+            if (statusBarVisible)
+            {
+                foreach (QueueManagementInfo info in queueManagementDictionaryMap.Values)
+                {
+                    if (info.Acd != null)
+                    {
+                        if (info.Acd.InAlarm)
+                            if (info.Acd.AlarmStatistics.Unanswered > 0)
+                            {
+                                alarming = true;
+                                break;
+                            }
+                    }
+                }
+            }
+            if (alarming != queueAlarming)
+            {
+                queueAlarming = alarming;
+                Phone.Phone p = this.Phone;
+                if (p == null)
+                    return;
+                p.SetQueueStatusAlarming(queueAlarming);
+            }
+        }
+        #endregion
+        public void AnswerQueue(QueueManagementInfo queueInfo)
+        {
+            Language.BeginResolveMessageBox(ServerManager.Instance.MainWindow, Language.LocalizedStringMessageBox("QueueManager", MessageBoxEnums.AnswerQueue));
+            Phone.Dial(queueInfo.Queue.Extension);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Fensatix.Interact.Server
+{
+    public enum AgentAccess
+    {
+        Unknown,
+        Supervisor,
+        AllAgents,
+        Agent,
+        None
+    }
+}

@@ -1,0 +1,4 @@
+namespace Fensatix.Interact.Server
+{
+  public delegate void QueueUpdateHandler(object sender, QueueManagementInfo qInfo);
+}

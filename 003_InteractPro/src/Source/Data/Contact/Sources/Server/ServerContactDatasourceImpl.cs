@@ -1,0 +1,257 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Fensatix.Interact.Properties;
+using Fensatix.Interact.Server.RPC.Contacts;
+using Fensatix.Interact.Threading;
+using Fensatix.Utility;
+
+namespace Fensatix.Interact.Data.Contacts
+{
+   public partial class ServerContactDatasourceImpl : ServerContactDatasource, ContactDatasource, ReadonlyContactDatasourceSupportsAccountDeletion, ReadonlyContactDatasource
+   {
+      private partial class ContactSyncResult
+      {
+         private int contactsNotModified;
+         private readonly List<ContactData> contactsNeedingImages = new List<ContactData>();
+         public bool Success { get; set; }
+         public List<ContactData> ContactsNeedingImages { get { return contactsNeedingImages; } }
+      }
+
+      private bool UploadAccountContacts(ServerSourceAccountData account)
+      {
+         var deletedContacts = account.Contacts.Where(c => c.IsDeleted).ToList();
+         if (!deletedContacts.Any()) return true;
+
+         var position = 0;
+         while (position < deletedContacts.Count)
+         {
+            var batch = deletedContacts
+               .Skip(position)
+               .Take(MaxContactsToTransmit)
+               .ToList();
+            if (!UploadContactBatch(account, batch)) return false;
+            position = position + MaxContactsToTransmit;
+         }
+         return true;
+      }
+
+      private bool UploadContactBatch(ServerSourceAccountData account, List<ContactData> deletedContacts)
+      {
+         if (!deletedContacts.Any()) return true;
+
+         var rpc = requestFactory.CreateDelete();
+         rpc.AddContactIds(deletedContacts.Select(contact => contact.ContactId));
+
+         var result = SendRequest(rpc);
+         if (result == null)
+         {
+            Trace.Instance.LogError(Resources.DeleteContactsFailed);
+            return false;
+         }
+
+         if (result.ErrorCode == Result.Success)
+         {
+            var deleted = result.GetResult().Where(uid => uid.ErrorCode == Result.Success).Select(uid => uid.ContactId);
+            account.RemoveContacts(deleted);
+            return true;
+         }
+
+         Trace.Instance.LogError(Resources.DeleteContactsUnexpectRpcResult + result.ErrorCode);
+
+         return false;
+      }
+
+      private bool SendServerContacts(ServerSourceAccountData account)
+      {
+         var updatedContacts = account.Contacts.Where(c => c.IsNew || c.IsUpdated).ToList();
+         if (!updatedContacts.Any()) return true;
+
+         if (account.AccountId != SystemAccountData.SystemAccountId)
+         {
+            return SendContactBatchLegacy(updatedContacts);
+         }
+         return SendContactBatches(updatedContacts);
+      }
+      private bool SendContactBatches(IReadOnlyList<ServerContactData> updatedContacts)
+      {
+         var position = 0;
+         while (position < updatedContacts.Count)
+         {
+            if (!SendContactBatch(updatedContacts.Skip(position).Take(MaxContactsToTransmit).ToList())) return false;
+            position = position + MaxContactsToTransmit;
+         }
+         return true;
+      }
+
+      private bool SendContactBatch(IReadOnlyList<ServerContactData> updatedContacts)
+      {
+         var rpc = requestFactory.CreateSet();
+         rpc.AddContacts(updatedContacts);
+         return HandleSetContactsResult(rpc, updatedContacts);
+      }
+
+      private bool HandleSetContactsResult(ContactsRpcRequest<JSONSetContactsResult> rpc, IReadOnlyList<ServerContactData> updatedContacts)
+      {
+         if (!updatedContacts.Any()) return true;
+
+         var result = SendRequest(rpc);
+         if (result == null)
+         {
+            Trace.Instance.LogError(Resources.UpdateContactsFailed);
+            return false;
+         }
+
+         if (result.ErrorCode == Result.Success)
+         {
+            return VerifyContactResults(updatedContacts, result);
+         }
+
+         Trace.Instance.LogError(Resources.UpdateContactsUnexpectRpcResult + result.ErrorCode);
+         if (result.ErrorCode == Result.UnknownError)
+         {
+            throw new RpcException();
+         }
+
+         return false;
+      }
+
+      private bool SendContactBatchLegacy(IReadOnlyList<ServerContactData> updatedContacts)
+      {
+         var rpc = requestFactory.CreateSetSystem();
+         rpc.AddContacts(updatedContacts);
+         return HandleSetContactsResult(rpc, updatedContacts);
+      }
+
+      private bool VerifyContactResults(IReadOnlyList<ServerContactData> updatedContacts, JSONSetContactsResult result)
+      {
+         for (int i = 0; i < updatedContacts.Count; i = i + 1)
+         {
+            if (!ApplyContactResult(result.GetResult()[i], updatedContacts[i])) return false;
+         }
+         return true;
+      }
+
+      private bool ApplyContactResult(JSONSetContactsResultContact changedContact, ServerContactData contact)
+      {
+         switch (changedContact.ErrorCode)
+         {
+            case Result.Success:
+               contact.ApplyChangesFromServer(changedContact);
+               contact.AcceptChanges();
+               return true;
+
+            default:
+               Trace.Instance.LogError(Resources.UpdateContactFailedOn + contact.ContactId + Resources.InClass + changedContact.ErrorCode);
+               switch (changedContact.ErrorCode)
+               {
+                  case Result.UnknownError:
+                     throw new RpcException();
+                  case Result.ContactsOutOfSync:
+                     OnContactsHaveChanged(null);
+                     break;
+                  case Result.ImageBelongsToOtherContact:
+                     contact.SetImage(null);
+                     break;
+                  case Result.BadImage:
+                     contact.AcceptChanges();
+                     throw new UnknownServerException(contact.VcardFileName);
+                  case Result.InvalidContactSource:
+                     return SendSingleContact(contact);
+               }
+               return false;
+         }
+      }
+
+      private bool SendSingleContact(ServerContactData contact)
+      {
+         contact.RejectChanges();
+         var contacts = new[] { contact };
+         if (contact.ContactSource == ContactSource.System)
+         {
+            var systemRpc = new SetSystemContactsRequest();
+            systemRpc.AddContacts(contacts);
+            return HandleSetContactsResult(systemRpc, contacts);
+         }
+         var rpc = new SetContactsRequest();
+         rpc.AddContacts(contacts);
+         return HandleSetContactsResult(rpc, contacts);
+      }
+
+      protected virtual void Exec(Action action)
+      {
+         executionThread.Exec(() =>
+         {
+            action();
+         });
+      }
+
+      protected virtual T Exec<T>(Func<T> func)
+      {
+         return executionThread.Exec(() => func());
+      }
+
+      public void Dispose()
+      {
+         isDisposed = true;
+         executionThread.Dispose();
+      }
+
+      private void ProcessAccounts()
+      {
+         alwaysDirty = false;
+
+         lock (syncLock)
+         {
+            foreach (var account in sourceAccounts) UpdateContacts(account);
+         }
+      }
+
+      private void ClearAccounts()
+      {
+         lock (syncLock)
+         {
+            sourceAccounts.Clear();
+         }
+         OnContactsHaveChanged(null);
+         if (CanDownloadOnline)
+         {
+            contactsChanged?.Invoke(this, AccountName);
+         }
+      }
+
+      private void RefreshSyncState()
+      {
+         changesPending = false;
+
+         if (!CanDownloadOnline)
+         {
+            return;
+         }
+
+         var account = CommitSourceAccounts();
+         if (account)
+         {
+            account = DeleteSourceAccounts();
+         }
+         if (account)
+         {
+            account = HasPendingSourceAccounts();
+         }
+         changesPending = false;
+         if (account && CanDownloadOnline)
+         {
+            contactsChanged?.Invoke(this, AccountName);
+         }
+         else
+         {
+            OnContactsHaveChanged();
+         }
+      }
+
+      private bool AccumulateAccountResult(bool success, ServerSourceAccountData account)
+      {
+         return success & ProcessAccount(account);
+      }
+   }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Fensatix.Interact.UI.Framework
+{
+  public interface DropTargetContainerListManager
+  {
+    IEnumerable<DropTargetContainer> GetDropTargetContainers();
+    void UpdateList();
+  }
+}

@@ -1,0 +1,10 @@
+namespace Fensatix.Interact.UI
+{
+    public enum LineDisplayState
+    {
+        Unknown,
+        Idle,
+        Ringing,
+        InUse
+    }
+}

@@ -1,0 +1,15 @@
+namespace Fensatix.Interact.UI
+{
+    public enum LineState
+    {
+        Unknown = Invalid,
+        Invalid = 0,
+        Idle = 1,
+        InUseThisStation = 2,
+        InUseOtherStation = 3,
+        RingingThisStation = 4,
+        RingingOtherStation = 5,
+        Parked = 6,
+        OnHold = 7
+    }
+}

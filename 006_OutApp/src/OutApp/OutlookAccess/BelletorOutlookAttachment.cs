@@ -1,0 +1,9 @@
+using System;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookAttachment : IDisposable {
+    int Size { get; }
+
+    void SaveAsFile(string fileName);
+  }
+}

@@ -1,0 +1,7 @@
+using System;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookBaseItem : IDisposable {
+    string ItemId { get; }
+  }
+}

@@ -1,0 +1,9 @@
+namespace OutlookAccess {
+  public enum BelletorOutlookBusyStatus {
+    Busy,
+    Free,
+    OutOfOffice,
+    Tentative,
+    WorkingElsewhere
+  }
+}

@@ -1,0 +1,6 @@
+namespace OutlookAccess {
+  public enum BelletorOutlookDefaultFolderType {
+    Contacts,
+    Calendar
+  }
+}

@@ -1,0 +1,7 @@
+using System;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookExchangeUser : IDisposable {
+    BelletorOutlookPropertyAccessor PropertyAccessor { get; }
+  }
+}

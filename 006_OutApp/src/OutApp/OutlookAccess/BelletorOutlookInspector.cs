@@ -1,0 +1,7 @@
+using System;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookInspector : IDisposable {
+    BelletorOutlookItem GetCurrentItem();
+  }
+}

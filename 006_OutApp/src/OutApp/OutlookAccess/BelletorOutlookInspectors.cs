@@ -1,0 +1,7 @@
+using System;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookInspectors : IDisposable {
+    event EventHandler<BelletorOutlookInspector> NewInspector;
+  }
+}

@@ -1,0 +1,12 @@
+namespace OutlookAccess {
+  public enum BelletorOutlookItemType {
+    Appointment,
+    Contact,
+    DistributionList,
+    Journal,
+    Mail,
+    Note,
+    Post,
+    Task
+  }
+}

@@ -1,0 +1,9 @@
+namespace OutlookAccess {
+  public enum BelletorOutlookMeetingStatus {
+    Meeting,
+    MeetingCanceled,
+    MeetingReceived,
+    MeetingReceivedAndCanceled,
+    NonMeeting
+  }
+}

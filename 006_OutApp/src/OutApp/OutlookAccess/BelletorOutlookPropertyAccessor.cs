@@ -1,0 +1,7 @@
+using System;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookPropertyAccessor : IDisposable {
+    object GetProperties(object schemaNames);
+  }
+}

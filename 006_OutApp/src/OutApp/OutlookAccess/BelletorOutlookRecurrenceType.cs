@@ -1,0 +1,10 @@
+namespace OutlookAccess {
+  public enum BelletorOutlookRecurrenceType {
+    Daily,
+    Monthly,
+    MonthNth,
+    Weekly,
+    Yearly,
+    YearNth
+  }
+}

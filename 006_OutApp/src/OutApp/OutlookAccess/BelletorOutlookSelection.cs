@@ -1,0 +1,9 @@
+using System;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookSelection : IDisposable {
+    int Count { get; }
+
+    BelletorOutlookItem this[int index] { get; }
+  }
+}

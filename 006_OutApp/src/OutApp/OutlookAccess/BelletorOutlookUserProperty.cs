@@ -1,0 +1,7 @@
+using System;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookUserProperty : IDisposable {
+    string ValueAsString { get; set; }
+  }
+}

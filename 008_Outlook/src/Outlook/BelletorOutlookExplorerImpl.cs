@@ -1,0 +1,40 @@
+using System;
+using m = Microsoft.Office.Interop.Outlook;
+
+namespace OutlookAccess
+{
+    internal partial class BelletorOutlookExplorerImpl : BelletorOutlookExplorer
+    {
+        private readonly BelletorOutlook<m.Explorer> _explorer;
+
+        public event EventHandler SelectionChange;
+
+        public event EventHandler Close;
+
+        private BelletorOutlookExplorerImpl(BelletorOutlookExplorerImpl explorer)
+            : this(explorer._explorer.Object)
+        {
+        }
+
+        private void OnClose()
+        {
+            Close?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void OnSelectionChange()
+        {
+            SelectionChange?.Invoke(this, EventArgs.Empty);
+        }
+
+        public BelletorOutlookSelection GetSelection()
+        {
+            var selection = _explorer.Object.Selection;
+            return selection == null ? null : new BelletorOutlookSelectionImpl(selection);
+        }
+
+        public BelletorOutlookExplorer AddReference()
+        {
+            return new BelletorOutlookExplorerImpl(this);
+        }
+    }
+}

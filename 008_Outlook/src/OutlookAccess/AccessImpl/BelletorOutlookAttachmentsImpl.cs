@@ -1,0 +1,40 @@
+using System;
+using System.Runtime.InteropServices;
+using OaOutlook = Microsoft.Office.Interop.Outlook;
+
+namespace OutlookAccess
+{
+    internal class BelletorOutlookAttachmentsImpl : BelletorOutlookAttachments, IDisposable
+    {
+        private readonly BelletorOutlook<OaOutlook.Attachments> _attachments;
+
+        internal BelletorOutlookAttachmentsImpl(OaOutlook.Attachments attachments)
+        {
+            _attachments = new BelletorOutlook<OaOutlook.Attachments>(attachments);
+        }
+
+        public BelletorOutlookAttachment ContactPicture
+        {
+            get
+            {
+                var attachment = _attachments.Object["ContactPicture.jpg"];
+                if (attachment != null)
+                {
+                    return new BelletorOutlookAttachmentImpl(attachment);
+                }
+                return null;
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                _attachments.Dispose();
+            }
+            catch (COMException)
+            {
+            }
+        }
+    }
+}
