@@ -286,7 +286,7 @@ namespace InteractRestart
             {
                 StartInfo = new ProcessStartInfo
                 {
-                    FileName = executable,
+                    FileName = Path.Combine(_parentDir ?? string.Empty, executable),
                     Arguments = args ?? string.Empty,
                     WorkingDirectory = _parentDir,
                     UseShellExecute = true,

@@ -8,7 +8,7 @@ namespace Softphone
     /// Class to track registry entries that need to be accessed from multiple threads. All registry
     /// entry types are stored under HKEY_CURRENT_USER in <see cref="RegistryBase"/>.
     /// </summary>
-    abstract class RegistryEntryBase<T> : IPCInterface.SynchronizedRegistryEntry<T>
+    public abstract class RegistryEntryBase<T> : IPCInterface.SynchronizedRegistryEntry<T>
     {
         const string RegistryBase = @"HKEY_CURRENT_USER\Software\Fensatix\Interact Sync";
 

@@ -49,9 +49,12 @@ namespace IPCInterface
             get
             {
                 var registryWowKey = Environment.Is64BitOperatingSystem ? "WOW6432Node" : string.Empty;
-                return Path.Combine("SOFTWARE", registryWowKey, "Fensatix\\Interact Softphone");
+                return Path.Combine("HKEY_LOCAL_MACHINE\\SOFTWARE", registryWowKey, "Fensatix\\Interact Softphone");
             }
         }
+
+        /// <summary>Gets the revision of the Softphone recorded under <see cref="HklmInteractSoftphoneKeyName"/>.</summary>
+        public static string SoftphoneRegistryPath => GetSoftphoneInstallRevision();
 
         static string CommonProgramDataPath
         {
