@@ -8,8 +8,19 @@ namespace OutlookAccess
     {
         public override BelletorOutlookApplication CreateApplication()
         {
-            return new BelletorOutlookApplicationImpl((Application)
-                Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046"))));
+            Application application;
+            try
+            {
+                application = (Application)
+                    Activator.CreateInstance(Marshal.GetTypeFromCLSID(new Guid("0006F03A-0000-0000-C000-000000000046")));
+            }
+            catch (PlatformNotSupportedException ex)
+            {
+                // no COM activation here (Mono): attach to the in-process Outlook the interop assembly holds
+                OutlookAccessLogger.Instance.Info?.Invoke(ex.Message);
+                application = new ApplicationClass();
+            }
+            return new BelletorOutlookApplicationImpl(application);
         }
 
         public override BelletorOutlookApplication CreateApplicationFromObject(object app)

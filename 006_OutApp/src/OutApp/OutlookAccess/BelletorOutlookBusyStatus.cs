@@ -4,6 +4,8 @@ namespace OutlookAccess {
     Free,
     OutOfOffice,
     Tentative,
-    WorkingElsewhere
+    WorkingElsewhere,
+    WithoutStatus,
+    Unset = -1
   }
 }

@@ -1,6 +1,9 @@
 namespace OutlookAccess {
   public enum BelletorOutlookDefaultFolderType {
     Contacts,
-    Calendar
+    Calendar,
+    CalendarFolder = Calendar,
+    olFolderContacts = Contacts,
+    olFolderCalendar = Calendar
   }
 }

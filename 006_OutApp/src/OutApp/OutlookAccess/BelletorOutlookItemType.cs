@@ -7,6 +7,17 @@ namespace OutlookAccess {
     Mail,
     Note,
     Post,
-    Task
+    Task,
+    AppointmentItem = Appointment,
+    ContactItem = Contact,
+    DistributionListItem = DistributionList,
+    JournalItem = Journal,
+    MailItem = Mail,
+    NoteItem = Note,
+    PostItem = Post,
+    TaskItem = Task,
+    olContactItem = Contact,
+    BelletorOlAppointmentItem = Appointment,
+    BelletorOlContactItem = Contact
   }
 }

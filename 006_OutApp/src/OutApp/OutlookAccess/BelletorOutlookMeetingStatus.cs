@@ -4,6 +4,11 @@ namespace OutlookAccess {
     MeetingCanceled,
     MeetingReceived,
     MeetingReceivedAndCanceled,
-    NonMeeting
+    NonMeeting,
+    olMeeting = Meeting,
+    olMeetingCanceled = MeetingCanceled,
+    olMeetingReceived = MeetingReceived,
+    olMeetingReceivedAndCanceled = MeetingReceivedAndCanceled,
+    olNonMeeting = NonMeeting
   }
 }

@@ -23,5 +23,16 @@ namespace OutlookAccess
         Ldap = 8,
         Smtp = 9,
         Other = 10,
+        ExchangeAgentAddressEntry = ExchangeAgent,
+        ExchangeDistributionListAddressEntry = ExchangeDistributionList,
+        ExchangeOrganizationAddressEntry = ExchangeOrganization,
+        ExchangePublicFolderAddressEntry = ExchangePublicFolder,
+        ExchangeRemoteUserAddressEntry = ExchangeRemoteUser,
+        ExchangeUserAddressEntry = ExchangeUser,
+        OutlookContactAddressEntry = OutlookContact,
+        OutlookDistributionListAddressEntry = OutlookDistributionList,
+        LdapAddressEntry = Ldap,
+        SmtpAddressEntry = Smtp,
+        OtherAddressEntry = Other,
     }
 }

@@ -1,0 +1,7 @@
+using System;
+using System.Collections.Generic;
+
+namespace OutlookAccess {
+  public interface BelletorOutlookFolders : IDisposable, IEnumerable<BelletorOutlookFolder>, System.Collections.IEnumerable {
+  }
+}

@@ -1,0 +1,160 @@
+// Stand-in of the Fensatix phone-system server (PBX): one user's server-side contacts, source accounts
+// and change sets, answering the contacts RPC methods.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace PbxServer
+{
+    internal class ContactStore
+    {
+        private const string Ok = "success";
+        private int changeset = 1, nextUid = 1, nextAccount = 2;
+        private readonly Dictionary<string, JObject> contacts = new Dictionary<string, JObject>();
+        private readonly Dictionary<int, JObject> accounts = new Dictionary<int, JObject>();
+        private readonly List<(string uid, int cs)> deleted = new List<(string, int)>();
+        private const int MaxBytes = 1 << 20;
+
+        public ContactStore()
+        {
+            accounts[1] = new JObject { ["id"] = 1, ["source"] = "Server", ["group"] = "Personal", ["storageClass"] = 2 | 4,
+                ["sourceDevice"] = "PBX", ["sourceDeviceDesc"] = "Phone system" };
+        }
+
+        public void Seed(JArray seed)
+        {
+            foreach (JObject c in seed) Store(c, 1);
+        }
+
+        private string Store(JObject c, int defaultAccount)
+        {
+            var uid = (string)c["UID"];
+            if (string.IsNullOrEmpty(uid) || uid == "NEW" || !contacts.ContainsKey(uid)) uid = "C" + nextUid++;
+            var copy = (JObject)c.DeepClone();
+            copy["UID"] = uid;
+            copy["changesetId"] = (++changeset).ToString();
+            if (copy["sourceAccountId"] == null || !accounts.ContainsKey((int)copy["sourceAccountId"])) copy["sourceAccountId"] = defaultAccount;
+            if (copy["image"] is JObject img && img["contentBase64"] != null)
+            {
+                img["UID"] = "I" + uid;
+                img["base64SizeInBytes"] = ((string)img["contentBase64"]).Length;
+            }
+            contacts[uid] = copy;
+            return uid;
+        }
+
+        private int UsedBytes => contacts.Values.Sum(c => c.ToString().Length);
+
+        public JObject Enum(string lastChangeset)
+        {
+            int.TryParse(lastChangeset, out var since);
+            if (since > changeset) return new JObject { ["status"] = "resetrequired", ["currentChangesetId"] = changeset.ToString(), ["reasonCode"] = "", ["reason"] = "changeset unknown" };
+            var updated = contacts.Values.Where(c => int.Parse((string)c["changesetId"]) > since)
+                .GroupBy(c => (int)c["sourceAccountId"])
+                .Select(g => new JObject { ["sourceAccountId"] = g.Key, ["contactUIDs"] = new JArray(g.Select(c => (string)c["UID"])) });
+            return new JObject
+            {
+                ["status"] = Ok, ["currentChangesetId"] = changeset.ToString(),
+                ["sourceAccounts"] = new JObject { ["changesetId"] = changeset.ToString(), ["accounts"] = new JArray(accounts.Values) },
+                ["maxPersonalContactsStorageInBytes"] = MaxBytes, ["freePersonalContactsStorageInBytes"] = Math.Max(0, MaxBytes - UsedBytes),
+                ["updatedContacts"] = new JArray(updated), ["deletedContacts"] = new JArray(deleted.Where(d => d.cs > since).Select(d => d.uid)),
+                ["reasonCode"] = "", ["reason"] = ""
+            };
+        }
+
+        public JObject Get(JToken uids)
+        {
+            var list = new JArray();
+            foreach (var uid in Uids(uids))
+            {
+                if (!contacts.TryGetValue(uid, out var c)) { list.Add(new JObject { ["requestStatus"] = "notfound", ["UID"] = uid }); continue; }
+                var r = (JObject)c.DeepClone();
+                r["requestStatus"] = Ok;
+                if (r["image"] is JObject img)
+                {
+                    img.Remove("contentBase64");
+                    img["originalVersion"] = int.TryParse((string)img["originalVersion"], out var v) ? v : 0;
+                }
+                list.Add(r);
+            }
+            return new JObject { ["status"] = Ok, ["sourceAccounts"] = new JObject { ["changesetId"] = changeset.ToString(), ["accounts"] = new JArray(accounts.Values) },
+                ["contacts"] = list, ["reasonCode"] = "", ["reason"] = "" };
+        }
+
+        public JObject Images(JToken uids) => new JObject
+        {
+            ["status"] = Ok,
+            ["contactImages"] = new JArray(Uids(uids).Select(uid => contacts.TryGetValue(uid, out var c) && c["image"] is JObject img
+                ? new JObject { ["requestStatus"] = Ok, ["UID"] = uid, ["image"] = new JObject { ["UID"] = img["UID"], ["base64SizeInBytes"] = img["base64SizeInBytes"],
+                    ["originalHash"] = img["originalHash"], ["originalVersion"] = (string)img["originalVersion"] ?? "0", ["contentBase64"] = img["contentBase64"] } }
+                : new JObject { ["requestStatus"] = "notfound", ["UID"] = uid }))
+        };
+
+        /// <summary>SetContacts / set_system_contacts: one result per contact, in order.</summary>
+        public JObject Set(JToken list, int defaultAccount)
+        {
+            var results = new JArray();
+            foreach (JObject c in list ?? new JArray())
+            {
+                if (UsedBytes + c.ToString().Length > MaxBytes) { results.Add(new JObject { ["requestStatus"] = "storagefull", ["UID"] = c["UID"] }); continue; }
+                var uid = Store(c, defaultAccount);
+                results.Add(new JObject { ["requestStatus"] = Ok, ["UID"] = uid, ["changesetId"] = contacts[uid]["changesetId"],
+                    ["imageUID"] = contacts[uid]["image"]?["UID"] });
+            }
+            return new JObject { ["status"] = Ok, ["contacts"] = results, ["reasonCode"] = "", ["reason"] = "" };
+        }
+
+        public JObject Delete(JToken uids)
+        {
+            var results = new JArray();
+            foreach (var uid in Uids(uids))
+            {
+                var found = contacts.Remove(uid);
+                if (found) deleted.Add((uid, ++changeset));
+                results.Add(new JObject { ["requestStatus"] = found ? Ok : "notfound", ["UID"] = uid });
+            }
+            return new JObject { ["status"] = Ok, ["contactUIDs"] = results, ["reasonCode"] = "", ["reason"] = "" };
+        }
+
+        /// <summary>SetSourceAccounts: id -1 creates an account, another id replaces it.</summary>
+        public JObject SetAccounts(JObject req)
+        {
+            var results = new JArray();
+            foreach (JObject a in req["accounts"] ?? new JArray())
+            {
+                var id = (int?)a["id"] ?? -1;
+                if (id == -1) id = nextAccount++;
+                else if (!accounts.ContainsKey(id)) { results.Add(new JObject { ["requestStatus"] = "notfound", ["id"] = id }); continue; }
+                var copy = (JObject)a.DeepClone();
+                copy["id"] = id;
+                accounts[id] = copy;
+                results.Add(new JObject { ["requestStatus"] = Ok, ["id"] = id });
+            }
+            changeset++;
+            return new JObject { ["status"] = Ok, ["changesetId"] = changeset.ToString(), ["accounts"] = results, ["reasonCode"] = "", ["reason"] = "" };
+        }
+
+        /// <summary>delete_source_accounts: removes the accounts and their contacts.</summary>
+        public JObject DeleteAccounts(JObject req)
+        {
+            var results = new JArray();
+            foreach (var t in req["accounts"] ?? new JArray())
+            {
+                var id = (int)t;
+                var found = id != 1 && accounts.Remove(id);
+                if (found)
+                    foreach (var c in contacts.Values.Where(c => (int)c["sourceAccountId"] == id).ToList())
+                    {
+                        contacts.Remove((string)c["UID"]);
+                        deleted.Add(((string)c["UID"], ++changeset));
+                    }
+                results.Add(new JObject { ["requestStatus"] = found ? Ok : "notfound", ["id"] = id });
+            }
+            changeset++;
+            return new JObject { ["status"] = Ok, ["changesetId"] = changeset.ToString(), ["accounts"] = results, ["reasonCode"] = "", ["reason"] = "" };
+        }
+
+        private static IEnumerable<string> Uids(JToken t) => (t as JArray ?? new JArray()).Select(x => (string)x);
+    }
+}

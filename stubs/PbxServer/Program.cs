@@ -1,0 +1,109 @@
+// Stand-in of the Fensatix phone-system server (PBX): command line and console. It serves HTTP RPC and PCP
+// on 127.0.0.1 only; the client is pointed at it by typing 127.0.0.1 as the server in its logon form.
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+namespace PbxServer
+{
+    public static class Program
+    {
+        public const int DefaultHttpPort = 8080, DefaultPcpPort = 2090;
+
+        private static int Main(string[] args)
+        {
+            int httpPort = DefaultHttpPort, pcpPort = DefaultPcpPort;
+            var users = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.json");
+            var rings = new System.Collections.Generic.List<(string, string)>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                string Next() => i + 1 < args.Length ? args[++i] : throw new ArgumentException("missing value after " + args[i]);
+                switch (args[i])
+                {
+                    case "--http-port": httpPort = int.Parse(Next()); break;
+                    case "--pcp-port": pcpPort = int.Parse(Next()); break;
+                    case "--users": users = Next(); break;
+                    case "--ring": case "ring": var r = Next().Split(':'); rings.Add((r[0], r.Length > 1 ? r[1] : null)); break;
+                    default:
+                        Console.WriteLine("usage: mono PbxServer.exe [--http-port N] [--pcp-port N] [--users users.json] [--ring FROM[:TO]]...");
+                        return args[i] == "--help" ? 0 : 2;
+                }
+            }
+            var pbx = Pbx.Load(users);
+            var (http, pcp) = Start(pbx, httpPort, pcpPort);
+            pbx.PendingRings.AddRange(rings);
+            Console.WriteLine($"Phone-system stand-in: HTTP RPC on 127.0.0.1:{http.Port}, PCP on 127.0.0.1:{pcp.Port}, {pbx.Users.Count} users. Type 'help'.");
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                var w = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                if (w.Length == 0) continue;
+                if (w[0] == "quit" || w[0] == "exit") break;
+                lock (pbx.Lock) Console.WriteLine(Command(pbx, w));
+            }
+            if (line == null) Thread.Sleep(Timeout.Infinite);   // no console: serve until killed
+            http.Stop(); pcp.Stop();
+            return 0;
+        }
+
+        /// <summary>Starts both listeners in this process (port 0: any free port); disposing stops them.</summary>
+        public sealed class Host : IDisposable
+        {
+            private HttpServer http; private PcpServer pcp;
+            public int HttpPort => http.Port;
+            public int PcpPort => pcp.Port;
+            public static Host Start(string usersFile, int httpPort = 0, int pcpPort = 0)
+            {
+                var h = new Host();
+                (h.http, h.pcp) = Program.Start(Pbx.Load(usersFile), httpPort, pcpPort);
+                return h;
+            }
+            public void Dispose() { http.Stop(); pcp.Stop(); }
+        }
+
+        internal static (HttpServer, PcpServer) Start(Pbx pbx, int httpPort, int pcpPort)
+        {
+            var pcp = new PcpServer(pbx, pcpPort);
+            pbx.PcpPort = pcp.Port;
+            var http = new HttpServer(pbx, httpPort);
+            pbx.HttpPort = http.Port;
+            return (http, pcp);
+        }
+
+        private static string Command(Pbx pbx, string[] w)
+        {
+            switch (w[0])
+            {
+                case "ring":
+                    if (w.Length < 2) return "ring <from-number> [to-extension-or-user]";
+                    return pbx.Ring(w[1], w.Length > 2 ? w[2] : null);
+                case "hangup":
+                    var c = pbx.Calls.FirstOrDefault(x => w.Length > 1 && x.Id.ToString() == w[1]);
+                    if (c == null) return "no such call";
+                    pbx.End(c.Peer ?? c, null);
+                    if (pbx.Calls.Contains(c)) pbx.End(c, null);
+                    return "call " + w[1] + " ended";
+                case "calls":
+                    return pbx.Calls.Count == 0 ? "no calls" : string.Join("\n", pbx.Calls.Select(x =>
+                        $"{x.Id} {x.Owner?.Name ?? "(outside)"} {x.State} {(x.Outbound ? "to" : "from")} {x.RemoteNumber} {x.RemoteName}" +
+                        (x.Peer != null ? $" <-> {x.Peer.Id}" : "") + (x.ConfId != 0 ? $" conf {x.ConfId}" : "")));
+                case "users":
+                    return string.Join("\n", pbx.Users.Select(u => $"{u.Name} ext {u.Extension} {(u.Session != null ? "connected" : "offline")}" +
+                        $"{(u.Dnd ? " DND" : "")} presence {u.Presence} acd {(u.AcdLoggedIn ? "on" : "off")} history {u.History.Count}"));
+                case "parked":
+                    return string.Join("\n", pbx.Orbits.Select(o => o + (pbx.Parked.TryGetValue(o, out var p) ? $" {p.Number} {p.Name} by {p.ParkedBy}" : " free")));
+                case "queues":
+                    return string.Join("\n", pbx.Queues.Select(q => $"{q.Extension} {q.Name}: agents {string.Join(",", q.Agents)}, logged in {string.Join(",", q.LoggedIn)}, waiting {q.Waiting.Count}"));
+                case "message":
+                    var u = w.Length > 1 ? pbx.FindUser(w[1]) : null;
+                    if (u == null) return "message <user>";
+                    u.NewMessages++; u.TotalMessages++;
+                    u.Session?.Send(Events.Messages(u));
+                    return $"{u.Name} has {u.NewMessages} new of {u.TotalMessages} messages";
+                default:
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | quit";
+            }
+        }
+    }
+}
