@@ -34,6 +34,8 @@ namespace App
       Status16,
       Status17,
       Status18,
+      // Bluetooth operation types
+      SEARCH = Status1, CONNECT = Status2, ENABLE = Status3, ACTIVE_CALL_INFO = Status4,
     }
   }
 }

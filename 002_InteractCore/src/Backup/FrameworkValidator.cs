@@ -12,7 +12,7 @@ namespace Fensatix.Interact.Validation
   using Fensatix.Interact.Server;
   using Fensatix.Interact.Updater;
 
-  public class FrameworkValidator
+  public partial class FrameworkValidator
 	{
     #region Events
     public event AppEventHandler AppUpdate ;

@@ -15,6 +15,9 @@ namespace App
 		Failure = -1,
 
 		Success = 0,
+
+		// conference state and request results named by their callers
+		Active = 1, NotActive = 2,
 	}
 }
 

@@ -242,7 +242,7 @@ namespace Fensatix.Interact.Phone.PCP {
                 bool notifyMatched = false;
 
                 ConnectionEventHandler handleConnectEvents = ( pSender, pConnectEventArgs ) => {
-                    notifyMatched = pConnectEventArgs.NotifyLevel == ConnectEventArgs.NotificationLevel.Success;
+                    notifyMatched = pConnectEventArgs.NotifyLevel == NotifyLevel.Success;
                 };
 
                 pConnectionInfoProvider.RefetchConnectionInfo();

@@ -261,9 +261,9 @@ namespace Fensatix.Interact.UI
             lock (parkUpdateLock)
             {
                 Trace.Instance.TraceDebug("ParkedCallsBar ParkUpdate()");
-                var parkedCallsHelper = new ParkedCallsHelper(containerLeft, parkDisplayMgr);
-                parkedCallsHelper.Execute(Validator.ValidateAndLog(e));
-                parkedCallsHelper.ExecuteBlfTypeBranch(e.BLFState, parkDisplayMgr.AddUpdateParkedCall);
+                var parkedCallsHelper = new ParkedCallsHelper(phone, contactsMgr);
+                parkedCallsHelper.PacketType = e.PacketType;
+                parkedCallsHelper.ProcessBlfStatusNodes(e.Nodes, parkDisplayMgr.AddUpdateParkedCall);
             }
         }
 

@@ -6,7 +6,7 @@ using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Phone;
 using Fensatix.Interact.Server;
 using Fensatix.Utility;
-using Fensatix.Interact.Data.BLFPacket;
+using static Fensatix.Interact.Data.BLFPacket;
 
 namespace Fensatix.Interact.UI
 {

@@ -15,6 +15,7 @@ namespace Fensatix.Interact.Data.Contacts
             get { return _SupportsContactPark; }
             set { _SupportsContactPark = value; }
         }
+        public bool HasEnhancedContactFeatures { get; set; }
     }
     public class ContactDatasourceFactoryImpl : ContactDatasourceFactory
     {
@@ -43,7 +44,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public DatabaseContactDatasource CreateDatabaseDatasource(ServerContactCapabilities capabilities)
         {
-            var ds = new DatabaseContactDatasourceImpl(mServer, mServer.RpcContext, mServer.SettingsPath, new InteractDB.Logging.LogSink(new UiCallbackLogger(Logger, false)));
+            var ds = new DatabaseContactDatasourceImpl(mServer, mServer.RpcContext, mServer.SettingsPath, new InteractDB.Logging.LogSink(new UiCallbackLogger(Fensatix.Utility.Trace.Instance, false)));
             if (!ds.supportsContacts())
             {
                 ds.setAddProhibited(true);
@@ -75,7 +76,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public ServerContactDatasource CreateServerDatasource()
         {
-            return new FensatixContactDatasource(RpcContext, mServer);
+            return new ServerContactDatasourceImpl(RpcContext, mServer);
         }
     }
 }

@@ -155,7 +155,7 @@ namespace Fensatix.Interact.Data.Contacts
                 remove { owner.outlookDatasource.OutlookStatusChanged -= value; }
             }
 
-            public ContactActivityTracker ActivityTracker { get { return owner.LogActivity; } }
+            public ContactActivityTracker ActivityTracker { get { return owner.activityTracker; } }
 
             public IEnumerable<ReadonlySourceAccountData> SourceAccounts
             {

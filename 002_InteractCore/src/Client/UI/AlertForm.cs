@@ -4,7 +4,7 @@ using System.Media;
 using System.Threading;
 using System.Windows.Forms;
 using Fensatix.Interact.Phone;
-using Fensatix.Interact.Phone.EmergencyAlertEvent;
+using static Fensatix.Interact.Phone.EmergencyAlertEvent;
 using Fensatix.Interact.UI.Invoke;
 using Fensatix.Interact.Utility;
 using App;

@@ -6,6 +6,7 @@ namespace Fensatix.Interact.Threading
    using System.Threading;
    using Fensatix.Interact.Utility;
    using Fensatix.Utility;
+   using Trace = Fensatix.Utility.Trace;
 
    /// <summary>
    /// This class manages a special case of threading where the

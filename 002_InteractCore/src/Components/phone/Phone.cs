@@ -1,13 +1,11 @@
-extern alias InteractAppCenter;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics.CodeAnalysis;
 using System.Text;
 
-using Fensatix.Interact.Call;
+using Fensatix.Interact.Phone;
 using Fensatix.Interact.Server;
-using InteractAppCenter::Fensatix.Interact.Appearance;
 
 using App;
 
@@ -90,7 +88,7 @@ namespace Fensatix.Interact.Phone
             }
             else
             {
-                var cmd = new EndCallCommand(call);
+                var cmd = new EndCallCmd(call);
                 processCommand(cmd);
             }
         }
@@ -123,7 +121,7 @@ namespace Fensatix.Interact.Phone
             PCPCommand cmd = null;
             List<Call> rings = HeldCalls;
             if (rings.Count == 1)
-                cmd = new EndCallCommand(rings[0]);
+                cmd = new EndCallCmd(rings[0]);
             else
                 cmd = new PfkAppearanceCommand(appearance);
 
@@ -163,7 +161,7 @@ namespace Fensatix.Interact.Phone
             SetCurrentCall(null, "Phone.Ignore"); // set current call to null, go back to normal dialing
             if (ContainsCall(call))
             {
-                callEnded(new CallEndedEvent(call.ID.Value));
+                callEnded(new CallEndedEvent(call.ID.Value.Value));
             }
             else
             {

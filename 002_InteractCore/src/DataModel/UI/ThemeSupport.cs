@@ -501,6 +501,7 @@ namespace Fensatix.Interact.UI
             Unknown = 0,
             Light = 1,
             Dark = 2,
+            LightTheme = Light, DefaultTheme = Dark,
         }
 
         private enum ThemeColorKey

@@ -8,7 +8,7 @@ using NLog.Config;
 using NLog.Targets;
 
 namespace Fensatix.Utility {
-    public class Trace {
+    public partial class Trace {
         private const string ErrorEventsLoggerName = "ErrorEvents";
         private const string InfoLoggerName = "Info";
         private const string DebugLoggerName = "Debug";

@@ -22,6 +22,8 @@ namespace Fensatix.Interact.Data
         Parked = 3,
         Error = 4,
         Queued = 5,
+        Unknown, On, Off, Offline, InUse, DND, CallActiveNoIcon, AVAILABLE, UNAVAILABLE, ON_LINE, ON_HOLD, IN_USE, RESERVED,
+        INVALID = Invalid,
     }
 
     public enum BLFStatusTagID
@@ -53,5 +55,10 @@ namespace Fensatix.Interact.Data
         OwnerExtStr = 24,
         ParkedForExt = 26,
         MultiSiteId = 27,
+        SUPPORTED_UTIL, AUTH_NAME, QueueCallsInQueue, QueueCallWaiting, QueueAlarmState, QueueAgentsLoggedIn, BLF_NODE_TAG_AGENT_BUSY_MESSAGE,
+        userStatus, tagExtStr, statusTimer, state, pltStatus, fullName, fqdn, extension, agentState, agentQueues,
+        none = Invalid, cidNum = CidNum, cidName = CidName, StationCidNum = CidNum, StationCidName = CidName,
+        BLF_NODE_TAG_AGENT_NAME = AcdExt, BLF_NODE_TAG_AGENT_STATE = AcdStatus, BLF_NODE_TAG_AGENT_LOGEDIN_QUEUE_MASK = AcdQMask,
+        BLF_NODE_TAG_AGENT_SERVICING_QUEUE_MASK = AcdCMask, BLF_NODE_TAG_AGENT_BUSY_REASON = ACDBusyReason,
     }
 }

@@ -13,7 +13,8 @@ namespace Fensatix.Interact.UI
             Exception,
             Reconfiguration,
             RpcFailure,
-            BetterRoute
+            BetterRoute,
+            UnhandedException = Exception
         }
 
         private readonly Timer _timer;

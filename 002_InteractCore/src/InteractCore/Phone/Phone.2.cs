@@ -5,7 +5,7 @@ using Fensatix.Utility;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Fensatix.Interact.Data.CategoryDataChangedEvent;
+using static Fensatix.Interact.Phone.CategoryDataChangedEvent;
 
 namespace Fensatix.Interact.Phone
 {

@@ -20,7 +20,7 @@ namespace Fensatix.Interact.Phone
             ACDLoginCommand command = null;
             if (mask == null)
             {
-                Trace.Instance.TraceVerbose(Fensatix.Interact.Data.Trace.DefaultLogin);
+                Trace.Instance.TraceVerbose("DefaultLogin()");
                 command = new ACDLoginCommand();
             }
             else

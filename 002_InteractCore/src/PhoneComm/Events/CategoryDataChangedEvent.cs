@@ -21,6 +21,9 @@ namespace Fensatix.Interact.Phone
       Added = 0,
       Modified = 1,
       Deleted = 2,
+      Add = Added,
+      Refresh = Modified,
+      Update = Added,
     }
 
     private CategoryType category;

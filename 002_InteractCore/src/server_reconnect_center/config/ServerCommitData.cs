@@ -153,6 +153,10 @@ namespace Fensatix.Interact.Server
 		/// A list of configured hot desking handsets
 		/// </summary>
 		HDHandsets,
+		// names other callers use (keys of their own in the configuration block)
+		FensatixServerConfig_LoggedOnHandsetList, ParkExtensionPrefix, USERS, HANDSETS, ServerObjectQueryHDConfig, Languages,
+		// ;-list of the ServerFeature names the server offers
+		Features,
 	}
 
 	/// <summary>

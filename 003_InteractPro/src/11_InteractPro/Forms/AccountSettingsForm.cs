@@ -118,7 +118,7 @@ namespace Fensatix.Interact.UI
 
             BackColor = ColorConstants.GrayBackgroundColor;
             panelBody.BackColor = ColorConstants.ModalBarColor;
-            labelSource.Text = _account.Name;
+            labelSource.Text = _account.SourceName;
             labelProvides.Text = Resources.SharesLabelText;
             labelUsage.Text = Resources.SourceUsageText;
             linkForget.Text = Resources.ForgetAccountLinkText;
@@ -151,7 +151,7 @@ namespace Fensatix.Interact.UI
                 return;
             }
 
-            var status = state.Create(new StatusDetail(StatusDetailType.AccountConfiguration, _account.Name));
+            var status = state.Create(new StatusDetail(StatusDetailType.AccountConfiguration, _account.SourceName));
             if (MessageForm.Show(Resources.ConfirmationCaption, MessageForm.DisplayType.Generic, status, FindForm()) != DialogResult.No)
             {
                 DialogResult = DialogResult.OK;
@@ -182,7 +182,7 @@ namespace Fensatix.Interact.UI
                 ? State.InvalidRedHighlight
                 : State.Valid;
 
-            var status = state.Create(new StatusDetail(StatusDetailType.ForgetConfiguration, _account.Name));
+            var status = state.Create(new StatusDetail(StatusDetailType.ForgetConfiguration, _account.SourceName));
 
             if (MessageForm.Show(Resources.ConfirmationCaption, MessageForm.DisplayType.Generic, status, FindForm()) != DialogResult.No)
             {

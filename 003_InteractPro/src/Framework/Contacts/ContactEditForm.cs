@@ -211,14 +211,14 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         private PhoneEntry CreateRow()
         {
-            CheckBoxX checkBox = CreateCheckBox();
-            ComboBoxEx typeCombo = CreateTypeComboBox();
-            TextBoxX numberBox = CreateNumberTextBox();
+            CheckBoxX checkBox = buildCheckBox();
+            ComboBoxEx typeCombo = buildComboBox();
+            TextBoxX numberBox = buildTextBoxName();
             ClickableLabel removeLabel = CreateRemoveLabel();
             var entry = new PhoneEntry(checkBox, typeCombo, numberBox, removeLabel);
-            entry.TextWasChanged += OnEntryTextChanged;
-            entry.AllDataChanged += UpdateValidationState;
-            entry.AddEditEnabledModeChanged += OnRowSelected;
+            entry.RemoveRowAction = deletePhoneOption;
+            entry.VerifyControls = UpdateValidationState;
+            entry.DefaultCheckedAction = OnRowSelected;
             return entry;
         }
 

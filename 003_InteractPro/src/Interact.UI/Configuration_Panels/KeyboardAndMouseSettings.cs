@@ -17,6 +17,11 @@ namespace Fensatix.Interact.UI
 		private DragAndDropCallsSection DragAndDrop;
 		private Panel panel1;
 
+		/// <summary>
+		/// Whether typed text is sent (as DTMF) while a call is ringing.
+		/// </summary>
+		public bool SendTextWhileRinging { get; set; }
+
 		public KeyboardAndMouseSettings()
 		{
 			InitializeComponent();

@@ -59,7 +59,7 @@ namespace Fensatix.Interact.UI
         /// If you've got a call and we don't display it than add it to the display, and we've determined its a call display we manage then go for it.
         /// </summary>
         /// <param name="call"></param>
-        public void AddCall(Call call)
+        public override void AddCall(Call call)
         {
             InvokeAction(() =>
                 {

@@ -174,12 +174,12 @@ namespace Fensatix.Interact.UI
 
         private void AddLyncCustomStates()
         {
-            if (!this.LyncClient.IsSignedIn)
+            if (!this.LyncClient.IsConnected)
             {
                 return;
             }
 
-            foreach (CustomLyncActivity customState in this.LyncClient.LoadCustomAvailabilities())
+            foreach (CustomLyncActivity customState in this.LyncClient.CustomActivities)
             {
                 this.availabilityStatuses[customState.Description] = GetAvailabilityFromLyncIndex(customState.LyncIndex);
             }

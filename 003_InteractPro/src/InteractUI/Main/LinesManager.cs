@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Phone;
+using Appearance = Fensatix.Interact.Phone.Appearance;
 using Fensatix.Utility;
 using Singletons;
 

@@ -50,6 +50,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         public override InboundVoicemail InboundVoicemail { get { return m_Vm; } }
 
+        public InboundVoicemail Voicemail { get { return m_Vm; } }
+
         private string DisplayedName
         {
             get

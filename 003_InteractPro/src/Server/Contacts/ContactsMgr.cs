@@ -86,7 +86,13 @@ namespace Fensatix.Interact.Data.Contacts
         public enum ActivityType
         {
             Server,
-            Outlook
+            Outlook,
+            DownloadingServerContacts,
+            DownloadingOutlookContacts,
+            SyncStarted,
+            SyncCompleted,
+            SyncFailed,
+            SyncCancelled
         }
     }
 }

@@ -38,6 +38,13 @@ namespace Fensatix.Interact.UI
         private System.Drawing.Font myStandardFont;
         private readonly SuperTooltipInfo mySuperTooltipInfo;
 
+        private static ParkedCallsToolPanel instance;
+
+        /// <summary>
+        /// The one filter panel of the parked calls bar (created on first use).
+        /// </summary>
+        public static ParkedCallsToolPanel Instance => instance ?? (instance = new ParkedCallsToolPanel());
+
         public ParkedCallsToolPanel()
         {
             myTabItemFont = SingletonHolder077.Invoke(FontHelper.Instance, (System.Drawing.FontStyle)Singletons.EmbeddedBinaryReader.ReadInt32(405420), Singletons.EmbeddedBinaryReader.ReadSingle(405424));

@@ -33,7 +33,6 @@ namespace Fensatix.Interact.UI
 		private ContactImporterExporter importerExporter;
 		private bool useContacts2;
 
-		private IContainer components;
 		private ContactSettings contactSettings;
 		private SettingsSeparator firstSeparator;
 		private Panel firstPanel;
@@ -167,8 +166,8 @@ namespace Fensatix.Interact.UI
 
 				UpdateActivityState(accountProvider.ContactActivityTracker.CurrentActivityState);
 
-				secondAccountList.SourceAccountProvider = value;
-				accountList.SourceAccountProvider = value;
+				secondAccountList.AccountProvider = value;
+				accountList.AccountProvider = value;
 			}
 		}
 

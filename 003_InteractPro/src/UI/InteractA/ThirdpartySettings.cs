@@ -23,6 +23,16 @@ namespace Fensatix.Interact.UI
         private ThPtyRuleAggregator thPtyRuleAggregator1;
 
         /// <summary>
+        /// whether third-party commands run (pop) on an inbound call
+        /// </summary>
+        public bool PopOnInboundCall { get; set; }
+
+        /// <summary>
+        /// the number format ($EXTDID style) used when a command dials
+        /// </summary>
+        public string DialFormat { get; set; }
+
+        /// <summary>
         /// creates the panel
         /// </summary>
         public ThirdpartySettings()

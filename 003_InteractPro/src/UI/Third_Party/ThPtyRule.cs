@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using Fensatix.Interact.Data.ThirdpartyConfigurationElement;
+using static Fensatix.Interact.Data.ThirdpartyConfigurationElement;
 using DevComponents.DotNetBar;
 using Fensatix.Interact.Phone;
 

@@ -198,7 +198,7 @@ namespace Fensatix.Interact.Data.Contacts
 		{
 			var outlookSourceAccount = this.OutlookSource
 				.SourceAccounts
-				.FirstOrDefault(account => account.AccountName == outlookAccount.AccountName);
+				.FirstOrDefault(account => account.SourceName == outlookAccount.SourceName);
 			if (outlookSourceAccount == null)
 				return outlookAccount;
 
@@ -219,7 +219,7 @@ namespace Fensatix.Interact.Data.Contacts
 				return true;
 
 			return this.OutlookSource.SourceAccounts.Any(
-				account => account.AccountName == outlookAccount.AccountName);
+				account => account.SourceName == outlookAccount.SourceName);
 		}
 
 		string GetAccountStatus(ReadonlySourceAccountData outlookAccount)
@@ -250,13 +250,13 @@ namespace Fensatix.Interact.Data.Contacts
 		public void SetShowLines(bool show)
 		{
 			foreach (var contactButton in this.userProxies.Contacts)
-				contactButton.SetShowLines(show);
+				contactButton.ShowLines = show;
 
 			foreach (var contactButton in this.databaseProxies.Contacts)
-				contactButton.SetShowLines(show);
+				contactButton.ShowLines = show;
 
 			foreach (var contactButton in this.fensatixProxies.Contacts)
-				contactButton.SetShowLines(show);
+				contactButton.ShowLines = show;
 		}
 		#endregion
 

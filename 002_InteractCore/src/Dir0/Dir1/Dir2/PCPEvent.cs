@@ -22,6 +22,9 @@ namespace Fensatix.Interact.Phone {
             }
         }
 
+        public PCPEvent(PhoneEvent phoneEvent, Hashtable tags, Tag requiredTag)
+            : this(phoneEvent, tags, tags != null && tags.ContainsKey(requiredTag) ? 0 : int.MaxValue) { }
+
         public PhoneEvent EventType {
             get {
                 return eventType;

@@ -168,6 +168,19 @@ namespace Fensatix.Interact.Data
         [XmlIgnore]
         public string Nickname { get; set; }
 
+        [XmlIgnore]
+        public string First { get => FirstName; set => FirstName = value; }
+
+        [XmlIgnore]
+        public string Middle { get => MiddleName; set => MiddleName = value; }
+
+        [XmlIgnore]
+        public string Last { get => LastName; set => LastName = value; }
+
+        /// <summary>The user's role (job title), kept as the title.</summary>
+        [XmlIgnore]
+        public string Role { get => Title; set => Title = value; }
+
         /// <summary>
         /// Return the string that should be used to order entries by first name.
         /// </summary>

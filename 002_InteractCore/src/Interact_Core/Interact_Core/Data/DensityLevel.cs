@@ -24,6 +24,7 @@ namespace Fensatix.Interact.Data
         [XmlEnum("DenseRow")]
         DenseRow = 5,
         [XmlEnum("Row")]
-        FullInfo = 6
+        FullInfo = 6,
+        None, NONE, Empty, SingleLine, Compact, Small, Medium, Normal, Standard, Relaxed, Spacious, Large, ExtraLarge
     }
 }

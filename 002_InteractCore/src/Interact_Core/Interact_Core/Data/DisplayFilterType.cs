@@ -19,6 +19,16 @@ namespace Fensatix.Interact.Data
         System,
         [XmlEnum("Favorites")]
         Favorites,
-        All
+        All,
+        MOBILE,
+        PRESENCE,
+        ShowOutlook,
+        SYSTEM = System,
+        PERSONAL = Personal,
+        DIRECTORY = Directory,
+        ALL = All,
+        ShowLocal = Personal,
+        ShowServer = Directory,
+        SentToDevicesOnly = MOBILE
     }
 }

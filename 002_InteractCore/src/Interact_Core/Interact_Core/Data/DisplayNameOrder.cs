@@ -25,6 +25,30 @@ namespace Fensatix.Interact.Data
         [XmlEnum("Number")]
         Number = 5,
         [XmlEnum("DateTime")]
-        DateTime = 6
+        DateTime = 6,
+        eTabbed,
+        eFloating,
+        Encountered,
+        Initials,
+        IdOrder,
+        NameIdOrder,
+        IdNameOrder,
+        Personal,
+        SortedAlpha,
+        GroupsSortedAlphaPersonsSortedAlpha,
+        GroupsSortedAlphaPersonsPersonal,
+        CompanySortedAlphaCompanySortedAlpha,
+        CompanySortedAlphaPersonsSortedAlpha,
+        Default = Unknown,
+        FirstLast = FirstName,
+        First_Last = FirstName,
+        FIRST_NAME = FirstName,
+        LastFirst = LastName,
+        LastNameFirst = LastName,
+        LastNameFirstNameOrder = LastName,
+        LastNameCommaFirstName = LastName,
+        Alphabetical = FullName,
+        AlphabeticalByPhone = Number,
+        Extension = Number
     }
 }

@@ -16,6 +16,8 @@ namespace Fensatix.Interact.Data
         [XmlEnum("HighVisibility")]
         HighVisibility = 1,
         [XmlEnum("LowVisibility")]
-        LowVisibility = 2
+        LowVisibility = 2,
+        ShowAll,
+        HideOffline
     }
 }

@@ -64,6 +64,8 @@ namespace Fensatix.Interact.Data
         InternalError,
         RebootRequest,
         HandsetSelectionCancelled,
-        Other
+        Other,
+        // names the callers use
+        AMDS_Query_Failure, AUAMissingAuthInfo, ActiveCallCannotPerformAction, AppUpdateAvail, Authentication, BadPhoneConfig, BadServerVersion, CONF_RPC_FAILURE, ChangePassword, ClaimFailed, CompatibilityRequestFailure, Console_success, DeleteClickInactiveAndAppointmentMode, DeleteClickLockedAndAppointmentMode, DisabledUser, DisabledUserOne, Existing_Process, FailedToPrepareForPhoneConnection, Failed_to_close_softphone, Failed_to_find_softphone_executable, Failed_to_find_softphone_installation, InstallSoftphone_InstallerNotFound, InstallSoftphone_OpenIpcSessionFailed, Internal_error, InvalidUsername, InvalidUsernameOrPasswordOnServer, LoginFailed, LoginFailure, MultipleDisabledRunPCA, NoPBXFeatures, NoStoredCredentials, NoSuchTargetForTool, NoVoicemail, OK, OpSuccess, PepWipe, PhoneConnectionDormant, QueryLicenseFailed, ReloginRequired, RetrieveOutlookContactsFail, RouteChanged, SEMI_COMPAT, SERVER_CONNECTION_FAIL, SYNC_INSTALLER_FILE_NOT_FOUND, SYNC_INSTALL_IN_PROGRESS, SYNC_INSTALL_SUCCESS, ServerConnection, ServerLogonFailed, ServerNoneEnabledForUser, ServerShutdown, Softphone_InstallInProgress, Softphone_process_cap_exceeded, Success, SyncConflictBusy, SyncConflictBusy2, SyncConflictOffice, TRANSLATED_ERROR_0026_SERVER_CONFIGURATION_SENT_TO_SERVER_SUCCESSFULLLY, UACOk, UnknownAssemblyLocation, UnknownNormalPhoneOnServer, UnknownPhoneForVersion, UnknownPhoneOnServer, UnknownSipPhoneOnServer, UnknownUserOrExpIdOnServer, UnknownVideoLicense, UpdateAvailable, UpdateRequired, UpdateResultNotSuccess, UpdateVersionMismatchError, UpdatesCancelled, UpgradeListRequestFailure, WindowsPhoneNotAllowed, WrongServer, XSConnectionFailure, XSMiscError, XSServerTerminalError, invalidToolVersion, serverMaximumFailure, serverMinimumFailure
     };
 }

@@ -9,6 +9,11 @@ namespace Fensatix.Interact.Data
     {
         Unknown = 0,
         AllParkedCalls,
-        CallsParkedByMe
+        CallsParkedByMe,
+        NoSelection = Unknown,
+        NoFilter = AllParkedCalls,
+        Group = AllParkedCalls,
+        ParkedByMe = CallsParkedByMe,
+        Personal = CallsParkedByMe
     }
 }

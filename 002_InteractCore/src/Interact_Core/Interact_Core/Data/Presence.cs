@@ -17,6 +17,23 @@ namespace Fensatix.Interact.Data
         OnBusinessTrip = 3,
         AtHome = 4,
         Away = 5,
-        Busy = 6
+        Busy = 6,
+        None = InOffice,
+        DND = 8,
+        DND_OVERRIDE = 9,
+        NONE_OVERRIDE = 10,
+        TELEWORKER = 11,
+        VOICEMAIL = 12,
+        LunchBreak = 13,
+        AllNightMeeting = 14,
+        EmergencyMeeting = 15,
+        MustLeave = 16,
+        Custom = 17,
+        Free = None,
+        Available = InOffice,
+        DoNotDisturb = DND,
+        InACall = Busy,
+        OutOfOffice = Away,
+        InAMeeting = AtAMeeting
     };
 }

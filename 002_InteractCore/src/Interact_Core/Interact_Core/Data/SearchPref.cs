@@ -17,6 +17,8 @@ namespace Fensatix.Interact.Data
         [XmlEnum("Contains")]
         Contains = 1,
         [XmlEnum("StartsWith")]
-        StartsWith = 2
+        StartsWith = 2,
+        FirstName,
+        Begins = StartsWith
     }
 }

@@ -27,6 +27,23 @@ namespace Fensatix.Interact.Data
         [XmlEnum("Number")]
         Number = 6,
         [XmlEnum("DateTime")]
-        DateTime = 7
+        DateTime = 7,
+        EmailAddress,
+        Extension,
+        Skype,
+        Status,
+        WORKPHONENUMBER,
+        MOBILEPHONENUMBER,
+        CompanyDirectory,
+        People,
+        Calls,
+        Contacts,
+        Conversations,
+        Notes,
+        IMs,
+        Name = FullName,
+        ALLINFORMATION = All,
+        PHONENUMBER = Number,
+        EMAIL = EmailAddress
     }
 }

@@ -10,6 +10,8 @@ namespace Fensatix.Interact.Data
         Active,
         Queued,
         Parked,
-        Conference
+        Conference,
+        Unregistered,
+        IdleUser = Idle, RingingUser = Ringing, InUseUser = Active, QueuedUser = Queued, ParkedUser = Parked, Talking = Active
     }
 }

@@ -14,6 +14,9 @@ namespace Fensatix.Interact.Phone
         Queue,
         Acd,
         Shared,
-        Bluetooth
+        Bluetooth,
+        // names other callers use
+        CALL = Call, LINE = Line, MONITOR = Monitor, QUEUE = Queue, ACD = Acd, SHARED = Shared, BLUETOOTH = Bluetooth,
+        CallQueues = Queue, Extensions = Call, Lights = Monitor, OutsideLines = Line, ParkSlots = 9, RingGroups = 10
     }
 }

@@ -8,6 +8,7 @@ namespace Fensatix.Interact.Phone
         SetAudioPath = 1,
         RequestList = 2,
         ActivateEhsHeadset = 3,
-        WispSelection = 4
+        WispSelection = 4,
+        RequestData = RequestList, ChangeVolume = SetVolume, ChangeAudioPath = SetAudioPath, ChangeWispDeviceSelection = WispSelection
     }
 }

@@ -11,6 +11,7 @@ namespace Fensatix.Interact.Phone
         Ringer = 4,
         Paging = 5,
         Intercom = 6,
-        Bluetooth = 7
+        Bluetooth = 7,
+        Unknown, Common, CommonHeadset, Display, DisplayHeadset, Notifications, WispData, WispVoice
     }
 }

@@ -6,6 +6,7 @@ namespace Fensatix.Interact.Phone
     {
         Normal = 0,
         NoMic,
-        NoSpeaker
+        NoSpeaker,
+        Off, HandsetSpeakerEnabled, SpeakerphoneSpeakerEnabled
     }
 }

@@ -9,6 +9,7 @@ namespace Fensatix.Interact.Phone
         NetworkFailure,
         AuthenticateFailure,
         Timeout,
-        NotOwner
+        NotOwner,
+        AuthFailed_Other
     }
 }

@@ -8,6 +8,7 @@ namespace Fensatix.Interact.Phone
         Public = 0,
         Private,
         Bridged,
+        NotOnHold = Public, LocalHold = 3, RemoteHold = 4, HoldExclusive = Private, HoldToneOnly = 5, LOCAL = LocalHold, REMOTE = RemoteHold, PRIVATE = Private,
         Unknown = 0xFF
     };
 }

@@ -266,6 +266,14 @@ namespace Fensatix.Interact.Data.Contacts
 
         CommonContactImageFormat CommonContactFormat.Image => Image;
 
+        public ContactImageParameters ImageParameters { get => Image; set => Image = value; }
+
+        public string First { get => FirstName; set => FirstName = value; }
+
+        public string Middle { get => MiddleName; set => MiddleName = value; }
+
+        public string Last { get => LastName; set => LastName = value; }
+
         /// <inheritdoc />
         public bool IsFavorite
         {

@@ -75,6 +75,8 @@ namespace Fensatix.Interact.Data.Contacts
             set => phoneNumber = value;
         }
 
+        public string Number { get => PhoneNumber; set => PhoneNumber = value; }
+
         /// <inheritdoc />
         public String OriginalNumber
         {

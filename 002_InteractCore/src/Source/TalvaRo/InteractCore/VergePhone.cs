@@ -240,7 +240,7 @@ namespace Fensatix.Interact.Phone
         {   // Handset category data has changed
             var returnVal = false;
             var json = ev as CategoryDataChangedEvent;
-            if (json?.Category == CategoryDataType.CallHistory)
+            if (json?.Category == CategoryDataChangedEvent.CategoryType.CallHistory)
             {   // Call history update
                 returnVal = ProcessCallHistoryEvent(GetDetailedCallHistoryFromJson(json.JsonData), json.Action);
             }
@@ -557,7 +557,7 @@ namespace Fensatix.Interact.Phone
                 if ((CurrentAudioDeviceState != AudioDeviceState.Off) &&
                       ((command is DialCommand2) ||
                      (command is CallStateCommand2) ||
-                     (command is EndCallCommand) ||
+                     (command is EndCallCmd) ||
                      (command is DialCommand))
                      )
                 {

@@ -211,7 +211,7 @@ namespace Fensatix.Interact.Data.Contacts
                 Trace.Instance.WriteLine("Loading contacts...");
                 var capabilities = new ServerContactCapabilities();
                 capabilities.HasEnhancedContactFeatures = ContactSourceFeatureEnabled;
-                databaseSource = _datasourceFactory.GetDatasource(capabilities);
+                databaseSource = _datasourceFactory.CreateDatabaseDatasource(capabilities);
                 UpdateOutlookAppPersistance();
 
                 lock (syncLock)

@@ -20,7 +20,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 	/// <summary>
 	/// Acts as a common proxy between a Contact Item and its associated UI control.
 	/// </summary>
-	public abstract class ContactControlProxy : ClickPanelScrollPanelItem, CommonContactFormat, DropTargetContainer, ContactCallOperationTarget
+	public abstract partial class ContactControlProxy : ClickPanelScrollPanelItem, CommonContactFormat, DropTargetContainer, ContactCallOperationTarget
 	{
 		#region Constants and Static Fields
 

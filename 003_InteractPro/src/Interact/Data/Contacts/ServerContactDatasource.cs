@@ -27,6 +27,10 @@ namespace Fensatix.Interact.Data.Contacts
     bool UpdateFromServer(string serverChagesetId = null);
     void Dispose();
     bool ForceUpdateContactInfoFromServer(string serverUid);
+    int ImportContactsFromCsvFile(string fileName, IReadOnlyDictionary<string, ContactFileFieldType> mapping, bool hasHeader);
+    int ImportContactsFromVcardFile(string fileName);
+    int ExportContactsToCsvFile(string fileName);
+    int ExportContactsToVcardFile(string fileName);
     }
 
 }

@@ -4,7 +4,7 @@ using System.Linq;
 using Fensatix.Interact.Common;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.Contacts;
-using Fensatix.Interact.Data.Contacts.LegacyContactDatasourceImpl;
+using static Fensatix.Interact.Data.Contacts.LegacyContactDatasourceImpl;
 using Fensatix.Interact.Data.Delegates;
 using Fensatix.Interact.DataSources;
 using Fensatix.Interact.Server;

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Phone;
-using Fensatix.Interact.Phone.ReminderEvent;
+using static Fensatix.Interact.Phone.ReminderEvent;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.UI.Framework.CurrentCalls;
 

@@ -26,8 +26,8 @@ namespace Fensatix.Interact.Data.Contacts
                     databaseSource.SyncLocalDatasource = EmbeddedBinaryReader.ReadInt32(422432) != 0;
                 }
             }
-            var result = SourceAccountSyncData.Compare(new ContactSyncOptions(legacyDataValid), databaseSource, legacySource);
-            if (!result.HasChanged)
+            var result = new ContactSyncOptions(legacyDataValid).Compare(databaseSource, legacySource);
+            if (!result.Any())
                 return;
 
             Trace.Instance.debug("ContactsMgr.importExternalContactSources: Finished getting External Contacts");
@@ -172,7 +172,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         private void RefreshAccountProvider()
         {
-            SourceAccounts2.UpdateAll();
+            SourceAccounts2.RaiseAccountsChanged();
         }
 
         private static bool? GetAccountSetting(ContactDatasource datasource, ReadonlySourceAccountData account)
@@ -204,13 +204,13 @@ namespace Fensatix.Interact.Data.Contacts
 
         private bool CommitAccountChanges(bool outlookDataIsAvailable)
         {
-            var result = SourceAccountSyncData.Compare(new ContactSyncOptions(outlookDataIsAvailable), databaseSource, OutlookSource);
+            var result = new ContactSyncOptions(outlookDataIsAvailable).Compare(databaseSource, OutlookSource);
             if (!outlookDataIsAvailable)
             {
                 databaseSource.GetContacts().ToList().ForEach(SyncOutlookContact);
             }
 
-            if (!result.HasChanged)
+            if (!result.Any())
                 return EmbeddedBinaryReader.ReadInt32(422536) != 0;
 
             Trace.Instance.debug(EmbeddedStringTable.ReadString(1404667));
@@ -251,7 +251,7 @@ namespace Fensatix.Interact.Data.Contacts
             foreach (var contactsGroup in OutlookSource.GetOutlookAccounts())
             {
                 var currentSource = FindOrCreateAccount(serverSource, contactsGroup);
-                var contactStatus = SourceAccountSyncData.Compare(new ContactSyncOptions(outlookDataAvailable), currentSource, contactsGroup);
+                var contactStatus = new ContactSyncOptions(outlookDataAvailable).Compare(currentSource, contactsGroup);
 
                 if (!outlookDataAvailable)
                 {
@@ -260,7 +260,7 @@ namespace Fensatix.Interact.Data.Contacts
 
                 if (!contactStatus.
 
-                    HasChanged)
+                    Any())
                     continue;
 
 

@@ -50,6 +50,11 @@ namespace Fensatix.Interact.UI
 
 		#endregion
 
+		/// <summary>
+		/// Whether Sync is offered (install prompt) when the client starts.
+		/// </summary>
+		public bool PopOnStartup { get; set; }
+
 		public SyncSettings()
 		{
 			this.InitializeComponent();

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using Fensatix.Interact.Phone;
+using Appearance = Fensatix.Interact.Phone.Appearance;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.ScrollBar;
 

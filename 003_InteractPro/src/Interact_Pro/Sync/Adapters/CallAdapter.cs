@@ -2,7 +2,7 @@ using System;
 using Fensatix.Interact.Devices;
 using Fensatix.Interact.Logic.Sync.Adapters;
 using Fensatix.Interact.Phone;
-using Fensatix.Interact.Phone.CallState;
+using static Fensatix.Interact.Phone.CallState;
 using Fensatix.Interact.Phone.ProcessorPools;
 using Fensatix.Interact.Phone.Tracing;
 

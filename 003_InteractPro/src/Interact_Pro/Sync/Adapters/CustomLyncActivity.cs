@@ -33,6 +33,21 @@ namespace Fensatix.Interact.Logic.Sync.Adapters
 		/// </value>
 		public int Id { get; private set; }
 
+		/// <summary>
+		/// Gets the name of the activity (the activity text Lync shows).
+		/// </summary>
+		public string Name => Activity;
+
+		/// <summary>
+		/// Gets the description shown in the settings (the activity text).
+		/// </summary>
+		public string Description => Activity;
+
+		/// <summary>
+		/// Gets the index of the custom state in Lync (its identifier).
+		/// </summary>
+		public int LyncIndex => Id;
+
 		#endregion
 
 		#region Constructors

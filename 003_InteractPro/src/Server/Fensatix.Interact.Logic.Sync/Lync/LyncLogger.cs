@@ -2,6 +2,7 @@ using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.DataSets;
 using Fensatix.Interact.Logic.Sync.DataClasses;
 using Fensatix.Utility;
+using TraceLevel = Fensatix.Utility.Trace.TraceLevels;
 
 namespace Fensatix.Interact.Logic.Sync.Adapters
 {

@@ -14,7 +14,7 @@ namespace Fensatix.Interact.Data.Contacts
         private EnumUpdatedContactsRequest.JSONResult RequestUpdatedContacts(string changesetId)
         {
             CarefulCrash.CrashTest(CrashTestLocation.UpdateContacts);
-            ContactsRpcRequestWithChangesetId<EnumUpdatedContactsRequest.JSONResult> request = this.requestFactory.CreateEnumUpdatedContactsRequest();
+            ContactsRpcRequestWithChangesetId<EnumUpdatedContactsRequest.JSONResult> request = this.requestFactory.CreateEnumUpdatedContacts();
 
             // First pass
             EnumUpdatedContactsRequest.JSONResult result = this.SendChangesetRequest<EnumUpdatedContactsRequest.JSONResult>(request, changesetId);

@@ -48,6 +48,8 @@ namespace Fensatix.Interact.UI
     /// Gets or sets if the filter should be applied or removed
     /// </summary>
     public bool On { get { return on; } set { on = value; } }
+    public DisplayFilterType FilterType { get { return type; } }
+    public bool IsFilterEnabled { get { return on; } }
 
     #endregion
   }

@@ -611,7 +611,9 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             Downloading,
             Stopped,
-            Playing
+            Playing,
+            Unplayed,
+            Played
         }
 
         public delegate void VoicemailActionClickedHandler(object sender);

@@ -532,6 +532,8 @@ namespace Fensatix.Interact.UI
             Closeable = 8,
             OkCancel = 9,
             OkLearnMore = 10,
+            Information = OK, DISPLAY_TYPE_INFORMATION = OK, Error = OK, Progress = MessageOnly, WORKING = Cancel, UPDATE = Cancel,
+            Problem = OkCancel, RESTART = OkCancel, LOW_POWER = OkCancel, IDLE = OkCancel, WarnAndContinue = YesNo,
         }
     }
 }

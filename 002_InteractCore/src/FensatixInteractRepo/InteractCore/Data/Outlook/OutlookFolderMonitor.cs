@@ -5,7 +5,7 @@ using Fensatix.Interact.UI;
 using Fensatix.Interact.Utility;
 using Fensatix.Utility;
 using OutlookAccess;
-using OutlookAppMonitor;
+using static Fensatix.Interact.Data.Outlook.OutlookAppMonitor;
 
 namespace Fensatix.Interact.Data.Outlook
 {

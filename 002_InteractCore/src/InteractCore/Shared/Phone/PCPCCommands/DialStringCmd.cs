@@ -222,7 +222,7 @@ namespace Fensatix.Interact.Phone
             return this.ToBytes(tag.ToBytes());
         }
 
-        protected byte[] ToBytes(PCPTag[] tags)
+        protected byte[] ToBytes(params PCPTag[] tags)
         {
             int tags_bytes = 0;
             int tag_count = 0;

@@ -10,6 +10,11 @@ namespace Fensatix.Interact.Data.Contacts
     {
         System = 0,
         User = 1,
-        Personal = 2
+        Personal = 2,
+        Local,
+        Enterprise,
+        ANY,
+        Shared,
+        Group
     }
 }

@@ -9,6 +9,16 @@ namespace Fensatix.Interact.Data.Contacts
         Work,
         WorkMobile,
         Custom,
-        DialUnmodified
+        DialUnmodified,
+        FaxWork,
+        FaxHome,
+        Fax,
+        Pager,
+        Voip,
+        Text,
+        Video,
+        Unknown,
+        DIRECT,
+        CELL = Mobile, HOME = Home, WORK = Work, FAX = Fax, PAGER = Pager, PRIMARY = Main, PHONE = Other, OtherLabel = Custom
     }
 }

@@ -16,8 +16,6 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 {
     public partial class ContactEditForm : BrandedForm
     {
-        private readonly List<PhoneEntry> phoneEntries = new List<PhoneEntry>();
-
         private bool IsNumberAvailable(string number)
         {
             return phoneEntries.All(i => (i.TypeText != number && number != string.Empty) || !i.IsValid);

@@ -32,6 +32,8 @@ namespace Fensatix.Interact.Logic.Sync.DataClasses
 		public int CustomActivityId { get { return _customActivityId; } }
 		public bool IsDoNotDisturb { get { return Availability == ContactAvailability.DoNotDisturb || ((Availability == ContactAvailability.Busy) && string.Equals(Activity, "non-fensatix", System.StringComparison.InvariantCultureIgnoreCase)); } }
 		public bool IsInACall { get { return Activity == "ACTIVITY_IN_A_CALL"; } }
+		public bool IsInCall { get { return IsInACall; } }
+		public bool IsInactiveOrAway() { return Availability == ContactAvailability.Away; }
 		public bool IsBeRightBack { get { return Availability == ContactAvailability.Free && string.Equals(Activity, "be right back", System.StringComparison.InvariantCultureIgnoreCase); } }
 		public bool IsInvalid { get { return Availability == ContactAvailability.Invalid; } }
 

@@ -107,20 +107,20 @@ namespace Fensatix.Interact.Logic.Sync.StatusMappers
 
             var customActivity = GetCurrentCustomLyncActivity(pair.DNDStatus.Value);
             return customActivity != null
-                ? new LyncAvailabilityInfo(customActivity.Availability, customActivity.ActivityId)
+                ? new LyncAvailabilityInfo(customActivity.Availability, customActivity.Id)
                 : _presence2Availability[pair.DNDStatus.Value];
         }
 
         private CustomLyncActivity GetCurrentCustomLyncActivity(Presence p)
         {
-            if (!this._client.IsSignedIn)
+            if (!this._client.IsConnected)
             {
                 return null;
             }
 
             var state = _presence2Win7Presence[p];
 
-            var activities = this._client.GetCurrentCustomizedActivities();
+            var activities = this._client.CustomActivities;
             return activities?.FirstOrDefault(a => a.PresenceGuid == state);
         }
     }

@@ -24,6 +24,15 @@ namespace Fensatix.Interact.UI
 		/// Constructor.
 		/// </summary>
 		/// <param name="phoneType">The phone type whose notification settings are shown.</param>
+		/// <summary>
+		/// Whether the ring light (ring animation) shows on an incoming call.
+		/// </summary>
+		public bool LightBehavior
+		{
+			get { return ofdRingAnimationOnCall.Checked; }
+			set { ofdRingAnimationOnCall.Checked = value; }
+		}
+
 		public ProNotificationSettings(PhoneType phoneType)
 			: base()
 		{

@@ -776,7 +776,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         public void AddDropTargets(ContactDropTargets targets)
         {
             dropTargets = targets;
-            dropTargets.Start();
+            dropTargets.OnAddedToControl();
             Invalidate();
         }
 
@@ -792,21 +792,21 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         public void DoDragEnter(DragEventArgs drgevent)
         {
             if (dropTargets == null) return;
-            dropTargets.Update(PointToClient(new Point(drgevent.X, drgevent.Y)));
-            drgevent.Effect = dropTargets.HaveDropTarget ? DragDropEffects.Copy : DragDropEffects.None;
+            dropTargets.DoDragOver(PointToClient(new Point(drgevent.X, drgevent.Y)));
+            drgevent.Effect = dropTargets.Over != ContactDropTargets.DropTargetType.None ? DragDropEffects.Copy : DragDropEffects.None;
         }
 
         public void DoDragLeave()
         {
             if (dropTargets == null) return;
-            dropTargets.ClearTarget();
+            dropTargets.DoDragLeave();
         }
 
         public void DoDragOver(DragEventArgs drgevent)
         {
             if (dropTargets == null) return;
-            dropTargets.Update(PointToClient(new Point(drgevent.X, drgevent.Y)));
-            drgevent.Effect = dropTargets.HaveDropTarget ? DragDropEffects.Copy : DragDropEffects.None;
+            dropTargets.DoDragOver(PointToClient(new Point(drgevent.X, drgevent.Y)));
+            drgevent.Effect = dropTargets.Over != ContactDropTargets.DropTargetType.None ? DragDropEffects.Copy : DragDropEffects.None;
         }
         #endregion
 

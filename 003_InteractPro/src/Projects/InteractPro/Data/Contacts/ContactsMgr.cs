@@ -167,7 +167,7 @@ namespace Fensatix.Interact.Data.Contacts
             else
                 source = OutlookSource;
 
-            if (source.Contacts.Any(c => c.ManagedDataRecordId == cdc.ManagedDataRecordId))
+            if (source.Contacts.Any(c => c.SourceGuid == cdc.SourceGuid))
                 return cdc.SourceAccount.IsEnabled;
 
             return false;
@@ -178,7 +178,7 @@ namespace Fensatix.Interact.Data.Contacts
         /// </summary>
         void UpdateContact(ReadonlyContactData cdc)
         {
-            var cdcID = cdc.ManagedDataRecordId;
+            var cdcID = cdc.SourceGuid;
 
             // Locate the legacy data, by lookup from our cache
             var legacyContact = FindLegacyContact(cdcID);
@@ -189,7 +189,7 @@ namespace Fensatix.Interact.Data.Contacts
             }
 
             legacyContact.IsFavorite = cdc.IsFavorite;
-            legacyContact.PrimaryNumber = cdc.PrimaryNumber;
+            legacyContact.PrimaryNumber = cdc.DefaultNumber?.PhoneNumber;
 
             if (legacyContact.AccessLevel == SourceAccessLevel.ReadOnly)
             {
@@ -223,7 +223,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         private LegacyContactDatasourceImpl.LegacyContactData FindLegacyContact(string id)
         {
-            return legacySource.Contacts.FirstOrDefault(ucd => ucd.ContactId.Equals(id));
+            return legacySource.LegacyContacts.FirstOrDefault(ucd => ucd.ContactId.Equals(id));
         }
 
         /// <summary>
@@ -238,7 +238,7 @@ namespace Fensatix.Interact.Data.Contacts
                 return;
             }
 
-            var ctrl = GetProxyGroup(cdc).Contacts.FirstOrDefault(tcc => tcc.MatchesUniqueID(cdc.ManagedDataRecordId));
+            var ctrl = GetProxyGroup(cdc).Contacts.FirstOrDefault(tcc => tcc.MatchesUniqueID(cdc.SourceGuid));
 
             //  If the control doesn't yet exist
             if (ctrl == null)
@@ -258,7 +258,7 @@ namespace Fensatix.Interact.Data.Contacts
         /// </summary>
         void UpdateLegacyContact(ReadonlyContactData cdc)
         {
-            var legacyContact = legacySource.Contacts.FirstOrDefault(ucd => ucd.ContactId.Equals(cdc.ManagedDataRecordId));
+            var legacyContact = legacySource.LegacyContacts.FirstOrDefault(ucd => ucd.ContactId.Equals(cdc.SourceGuid));
             if (legacyContact == null)
             {
                 Fensatix.Utility.Trace.Instance.WriteLine("Programmatic error, contact not found when searching for existing control, forcing reload");
@@ -300,8 +300,8 @@ namespace Fensatix.Interact.Data.Contacts
         UI.Framework.Contacts.PersonalContactControlProxy CreatePersonalContactControl(ReadonlyContactData cdc)
         {
             var cc = new UI.Framework.Contacts.PersonalContactControlProxy(ProxyContext, cdc);
-            cc.FavoriteChanged += CreateContactControlHandler(cdc.ManagedDataRecordId);
-            cc.PrimaryNumberChanged += CreatePrimaryNumberChangeHandler(cdc.ManagedDataRecordId);
+            cc.FavoriteChanged += CreateContactControlHandler(cdc.SourceGuid);
+            cc.PrimaryNumberChanged += CreatePrimaryNumberChangeHandler(cdc.SourceGuid);
             return cc;
         }
 

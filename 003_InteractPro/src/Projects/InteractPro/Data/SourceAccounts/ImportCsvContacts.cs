@@ -84,7 +84,7 @@ namespace Fensatix.Interact.Data.Contacts
         {
             return FieldMapping.ContainsKey(columnHeading)
                 ? FieldMapping[columnHeading]
-                : ContactFileFieldType.Ignore;
+                : ContactFileFieldType.Unused;
         }
 
         private static string FixColumnHeading(string columnHeading)
@@ -185,7 +185,7 @@ namespace Fensatix.Interact.Data.Contacts
         {
             var contactParameters = ContactParameters.CreateNew();
             contactParameters = mapping.Keys
-                .Where(k => mapping[k] != ContactFileFieldType.Ignore)
+                .Where(k => mapping[k] != ContactFileFieldType.Unused)
                 .Aggregate(contactParameters,
                     (current, index)
                         => index >= values.Count ? current : AssignParameter(current, mapping[index], values[index]));

@@ -6,6 +6,7 @@ using Fensatix.Interact.Data;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
 using ThirdpartyConfigurationCommand = Fensatix.Interact.Data.ThirdpartyConfigurationElement.ThirdpartyConfigurationCommand;
+using ThirdpartyCommandType = Fensatix.Interact.Data.ThirdpartyConfigurationElement.ThirdpartyCommandType;
 
 namespace Fensatix.Interact.UI
 {

@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Fensatix.Interact.Annotations;
 using Fensatix.Interact.Data;
-using Fensatix.Interact.Data.ThirdpartyConfigurationElement;
+using static Fensatix.Interact.Data.ThirdpartyConfigurationElement;
 using Fensatix.Interact.UI.i18n;
 using Fensatix.Interact.UI.Message;
 using Fensatix.Interact.Utlities;

@@ -12,6 +12,10 @@ namespace Fensatix.Interact.Logic.Sync.DataClasses
         Unknown = 0,
         Added,
         Modified,
-        Deleted
+        Deleted,
+        BUSY,
+        FREE,
+        CHANGE,
+        OTHER
     }
 }

@@ -11,7 +11,7 @@ namespace Fensatix.Interact.Data.Contacts
     {
         ServerContactDatasourceImpl.ContactSyncResult LoadContacts(List<string> contactIds, ServerContactDatasourceImpl.ContactSyncResult result)
         {
-            ContactsRpcRequestWithContactIds<GetContactsRequest.JSONResult> spRequest = requestFactory.GetContacts();
+            ContactsRpcRequestWithContactIds<GetContactsRequest.JSONResult> spRequest = requestFactory.CreateGetContacts();
             spRequest.SetContactIds(contactIds);
 
             GetContactsRequest.JSONResult spResponse = SendRequest<GetContactsRequest.JSONResult>(spRequest);

@@ -56,7 +56,7 @@ namespace Fensatix.Interact.Logic.Sync
         public LyncAvailabilitySynchronizerImpl(LyncClientAdapter lyncClient)
         {
             this.clientAdapter = lyncClient;
-            AvailabilityInfo = clientAdapter.AvailabilityInformation;
+            AvailabilityInfo = clientAdapter.Availability;
         }
 
         #region LyncAvailabilitySynchronizer event accessors
@@ -85,7 +85,7 @@ namespace Fensatix.Interact.Logic.Sync
             started = true;
 
             // don't set the fensatix availability here, because it is inconsistent whether or not there is a lync info or a lync client present (since Lync has no Start()/Stop() methods)
-            clientAdapter.LyncAvailabilityChanged += clientAdapter_LyncAvailabilityChanged;
+            clientAdapter.AvailabilityChanged += clientAdapter_LyncAvailabilityChanged;
 
             clientAdapter.ClientSignedIn += clientAdapter_ClientSignedIn;
             clientAdapter.Start();
@@ -101,7 +101,7 @@ namespace Fensatix.Interact.Logic.Sync
 
             clientAdapter.Stop();
 
-            clientAdapter.LyncAvailabilityChanged -= clientAdapter_LyncAvailabilityChanged;
+            clientAdapter.AvailabilityChanged -= clientAdapter_LyncAvailabilityChanged;
             clientAdapter.ClientSignedIn -= clientAdapter_ClientSignedIn;
         }
 
@@ -113,8 +113,8 @@ namespace Fensatix.Interact.Logic.Sync
 
         private void clientAdapter_ClientSignedIn(object sender, EventArgs e)
         {
-            AvailabilityInfo = clientAdapter.AvailabilityInformation;
-            CustomActivity = clientAdapter.Activity;
+            AvailabilityInfo = clientAdapter.Availability;
+            CustomActivity = clientAdapter.CustomActivity;
 
             EventHandler clientSignedIn = ClientSignedIn;
             if (clientSignedIn != null)
@@ -136,8 +136,8 @@ namespace Fensatix.Interact.Logic.Sync
             }
 
             // get info from lync
-            LyncAvailabilityInfo lyncInfoNow = clientAdapter.AvailabilityInformation;
-            string lyncActivityNow = clientAdapter.Activity;
+            LyncAvailabilityInfo lyncInfoNow = clientAdapter.Availability;
+            string lyncActivityNow = clientAdapter.CustomActivity;
 
             // ensure info from Lync is valid (Lync reports None if it is not logged in)
             if (lyncInfoNow.Availability == ContactAvailability.None)
@@ -297,7 +297,7 @@ namespace Fensatix.Interact.Logic.Sync
         public bool UpdateLyncServerWithAvailabilityInfo(LyncAvailabilityInfo info)
         {
             // Lync will not update unless it is signed in.
-            if (!clientAdapter.IsSignedIn)
+            if (!clientAdapter.IsConnected)
             {
                 // ignore if we are requested the same state as the last known Lync info state
                 if (info.ToString() == AvailabilityInfo.ToString())
@@ -317,7 +317,7 @@ namespace Fensatix.Interact.Logic.Sync
 
         private bool UpdateLyncServerWithAvailabilityInfoInternal(LyncAvailabilityInfo info)
         {
-            if (info == null || !clientAdapter.IsSignedIn)
+            if (info == null || !clientAdapter.IsConnected)
             {
                 return false;
             }
@@ -340,9 +340,9 @@ namespace Fensatix.Interact.Logic.Sync
             LyncInactiveTimer.Instance.CreateTimer(info);
 
             // send the update to Lync, and once it has finished, update our local info
-            updatingAvailabilityInfo = clientAdapter.SetAvailabilityInfo(info, () =>
+            updatingAvailabilityInfo = clientAdapter.SetAvailabilityTo(info, () =>
             {
-                CustomActivity = clientAdapter.Activity;
+                CustomActivity = clientAdapter.CustomActivity;
                 updatingAvailabilityInfo = false;
                 IDeferredUpdate c = pendingAvailabilityChange;
                 if (c == null)
@@ -358,7 +358,7 @@ namespace Fensatix.Interact.Logic.Sync
         public bool UpdateLyncServerWithCustomActivity(int customActivityId)
         {
             // Lync will not update unless it is signed in.
-            if (!clientAdapter.IsSignedIn)
+            if (!clientAdapter.IsConnected)
             {
                 LyncInactiveTimer.Instance.RemoveAnyTimer();
                 return true;
@@ -386,9 +386,9 @@ namespace Fensatix.Interact.Logic.Sync
 
             LyncInactiveTimer.Instance.CreateTimer(customActivityId);
 
-            updatingAvailabilityInfo = clientAdapter.SetAvailability(customActivityId, () =>
+            updatingAvailabilityInfo = clientAdapter.SetCustomActivityTo(customActivityId, () =>
             {
-                CustomActivity = clientAdapter.Activity;
+                CustomActivity = clientAdapter.CustomActivity;
                 updatingAvailabilityInfo = false;
                 IDeferredUpdate c = pendingAvailabilityChange;
                 if (c == null)

@@ -96,7 +96,7 @@ namespace Fensatix.Interact.Data.Contacts
                 return true;
 
             // Set new source accounts
-            var request = requestFactory.GetSetSourceAccounts();
+            var request = requestFactory.CreateSetSourceAccounts();
             request.AddSourceAccounts(accountsToAdd);
             while (true)
             {
@@ -145,7 +145,7 @@ namespace Fensatix.Interact.Data.Contacts
             if (!accountsToDelete.Any())
                 return true;
 
-            var request = requestFactory.GetDeleteSourceAccounts();
+            var request = requestFactory.CreateDeleteSourceAccounts();
             request.AddUisList(accountsToDelete);
             DeleteSourceAccountsRequest.JSONResult result;
             while (true)

@@ -40,7 +40,7 @@ namespace Fensatix.Interact.Data.Contacts
       {
          if (!deletedContacts.Any()) return true;
 
-         var rpc = requestFactory.CreateDelete();
+         var rpc = requestFactory.CreateDeleteContacts();
          rpc.AddContactIds(deletedContacts.Select(contact => contact.ContactId));
 
          var result = SendRequest(rpc);
@@ -86,7 +86,7 @@ namespace Fensatix.Interact.Data.Contacts
 
       private bool SendContactBatch(IReadOnlyList<ServerContactData> updatedContacts)
       {
-         var rpc = requestFactory.CreateSet();
+         var rpc = requestFactory.CreateSetContacts();
          rpc.AddContacts(updatedContacts);
          return HandleSetContactsResult(rpc, updatedContacts);
       }
@@ -118,7 +118,7 @@ namespace Fensatix.Interact.Data.Contacts
 
       private bool SendContactBatchLegacy(IReadOnlyList<ServerContactData> updatedContacts)
       {
-         var rpc = requestFactory.CreateSetSystem();
+         var rpc = requestFactory.CreateSetSystemContacts();
          rpc.AddContacts(updatedContacts);
          return HandleSetContactsResult(rpc, updatedContacts);
       }

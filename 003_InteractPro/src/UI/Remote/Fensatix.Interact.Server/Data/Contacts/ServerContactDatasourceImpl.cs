@@ -199,7 +199,7 @@ namespace Fensatix.Interact.Data.Contacts
 
 		private ContactSyncResult FetchContactImagesBatch(IEnumerable<string> subsetIds, ContactSyncResult result)
 		{
-			var imageRequest = requestFactory.GetContactImagesRequest();
+			var imageRequest = requestFactory.CreateGetContactImages();
 			imageRequest.SetContactsToRequest(subsetIds);
 
 			var jsonImageResult = SendRequest(imageRequest);

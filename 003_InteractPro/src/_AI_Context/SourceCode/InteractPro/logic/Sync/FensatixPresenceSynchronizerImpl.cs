@@ -125,7 +125,7 @@ namespace Fensatix.Interact.Logic.Sync
 				{
 					if (!ShouldBeSkippedBecauseWeJustSetIt(mUpcomingFensatixPresence))
 					{
-						var fensatixPresence = mFensatix.FensatixPresence;
+						var fensatixPresence = mFensatix.Presence;
 						Fensatix.Utility.Trace.Instance.Debug(
 							string.Format("Appointment status changed from {0} to {1} in UpcomingFensatixPresence", mUpcomingFensatixPresence,
 							              fensatixPresence));
@@ -169,7 +169,7 @@ namespace Fensatix.Interact.Logic.Sync
 			LockHandler.StopListeningCallback();
 			LockHandler.PcLocked -= LockHandlerOnPcLocked;
 			LockHandler.PcUnlocked -= LockHandlerOnPcUnlocked;
-			mFensatix.StopListening();
+			mFensatix.Stop();
 			mFensatix.PresenceChanged -= OnPresenceChanged;
 			mFensatix.DoNotDisturbChanged -= OnDndChanged;
 		}
@@ -233,7 +233,7 @@ namespace Fensatix.Interact.Logic.Sync
 
 			var combinedPresence = skipOutlookExportedPresence == mAllowUserOverride
 			                       	? new PresenceDNDPair(presence, null)
-			                       	: new PresenceDNDPair(presence, mFensatix.DoNotDisturb);
+			                       	: new PresenceDNDPair(presence, mFensatix.DoNotDisturbEnabled);
 
 			RaisePresenceInfoChanged(combinedPresence);
 
@@ -320,7 +320,7 @@ namespace Fensatix.Interact.Logic.Sync
 
 				if (LockHandler.PcIsLocked)
 				{
-					if (mFensatix.IgnoreDndWhileLocked)
+					if (!mFensatix.ModifyDndWhenLocked)
 						return;
 				}
 
@@ -407,7 +407,7 @@ namespace Fensatix.Interact.Logic.Sync
 			{
 				if (pair.Presence.HasValue)
 				{
-					if (mFensatix.FensatixPresence != pair.Presence.Value)
+					if (mFensatix.Presence != pair.Presence.Value)
 						PresenceSyncLog.Instance.PresenceSyncDisabled();
 				}
 				return false;
@@ -432,7 +432,7 @@ namespace Fensatix.Interact.Logic.Sync
 
 				else if (IsOutlookExportedPresenceChanged())
 				{
-					PresenceSyncLog.Instance.UserOverrideActive(mFensatix.FensatixPresence);
+					PresenceSyncLog.Instance.UserOverrideActive(mFensatix.Presence);
 				}
 				else if (checkForLocked && LockHandler.PcIsLocked)
 				{
@@ -485,7 +485,7 @@ namespace Fensatix.Interact.Logic.Sync
 
 		private bool DndMatches(PresenceDNDPair pair)
 		{
-			return mFensatix.DoNotDisturb == pair.IsDoNotDisturb;
+			return mFensatix.DoNotDisturbEnabled == pair.IsDoNotDisturb;
 		}
 
 
@@ -508,9 +508,9 @@ namespace Fensatix.Interact.Logic.Sync
 				Monitor.Enter(mLock, ref lockTaken);
 				var presence = UpcomingFensatixPresence != Presence.Unknown
 				               	? UpcomingFensatixPresence
-				               	: mFensatix.FensatixPresence;
+				               	: mFensatix.Presence;
 
-				return new PresenceDNDPair(presence, mFensatix.DoNotDisturb);
+				return new PresenceDNDPair(presence, mFensatix.DoNotDisturbEnabled);
 			}
 			finally
 			{
@@ -530,13 +530,13 @@ namespace Fensatix.Interact.Logic.Sync
 
 				mUpcomingOutlookPresenceToRestore = presence;
 
-				if (mFensatix.PcLockSyncEnabled)
+				if (mFensatix.ModifyPresenceWhenLocked)
 				{
-					if (mFensatix.DoNotDisturbSyncEnabled && mFensatix.DoNotDisturb)
+					if (mFensatix.DoNotDisturbSyncEnabled && mFensatix.DoNotDisturbEnabled)
 						PresenceSyncLog.Instance.AwayWhileInDnd();
 
 					mSkipRefreshOnPcUnLock = true;
-					UpdateFensatixSystemWithPresenceInfo(new PresenceDNDPair(mFensatix.PcLockedPresence, null), "PC was locked");
+					UpdateFensatixSystemWithPresenceInfo(new PresenceDNDPair(mFensatix.LockedPresence, null), "PC was locked");
 					mSkipRefreshOnPcUnLock = false;
 					return;
 				}
@@ -558,7 +558,7 @@ namespace Fensatix.Interact.Logic.Sync
 			try
 			{
 				Monitor.Enter(mLock, ref lockTaken);
-				if (force || mFensatix.PcLockSyncEnabled)
+				if (force || mFensatix.ModifyPresenceWhenLocked)
 				{
 					UpdateFensatixSystemWithPresenceInfo(new PresenceDNDPair(mUpcomingOutlookPresenceToRestore, null), "PC was unlocked");
 					return;
@@ -581,12 +581,12 @@ namespace Fensatix.Interact.Logic.Sync
 			try
 			{
 				Monitor.Enter(mLock, ref lockTaken);
-				if (mFensatix.LyncCallSyncEnabled)
+				if (mFensatix.ModifyPresenceWhenLyncIsInACall)
 				{
-					if (mFensatix.DoNotDisturbSyncEnabled && mFensatix.DoNotDisturb)
+					if (mFensatix.DoNotDisturbSyncEnabled && mFensatix.DoNotDisturbEnabled)
 						PresenceSyncLog.Instance.InACallWhileInDnd();
 
-					UpdateFensatixSystemWithPresenceInfo(new PresenceDNDPair(mFensatix.LyncCallPresence, null), "Call was placed in LYNC");
+					UpdateFensatixSystemWithPresenceInfo(new PresenceDNDPair(mFensatix.InACallPresence, null), "Call was placed in LYNC");
 					return;
 				}
 
@@ -605,7 +605,7 @@ namespace Fensatix.Interact.Logic.Sync
 
 		private bool SetAndCheckFensatixDnd(bool? dnd, string reason)
 		{
-			if (mFensatix.DoNotDisturb == dnd.Value)
+			if (mFensatix.DoNotDisturbEnabled == dnd.Value)
 			{
 				PresenceSyncLog.Instance.DndAlreadySet(dnd.Value);
 				return false;
@@ -613,7 +613,7 @@ namespace Fensatix.Interact.Logic.Sync
 
 			mAwayListenerWasDNDAtDisable = dnd;
 			PresenceSyncLog.Instance.SettingDnd(dnd.Value);
-			mFensatix.SetDoNotDisturb(dnd.Value, reason);
+			mFensatix.SetDoNotDisturbTo(dnd.Value, reason);
 
 			return true;
 		}
@@ -622,7 +622,7 @@ namespace Fensatix.Interact.Logic.Sync
 		private void SetFensatixPresence(Presence? presence, string reason)
 		{
 			StopTimerAndClearVariables();
-			if (mFensatix.FensatixPresence == presence.Value)
+			if (mFensatix.Presence == presence.Value)
 			{
 				PresenceSyncLog.Instance.PresenceAlreadySet(presence.Value);
 				return;
@@ -633,7 +633,7 @@ namespace Fensatix.Interact.Logic.Sync
 			mUpcomingOutlookPresence = presence.Value;
 			mSetPresenceRecordReason = reason;
 
-			if (mFensatix.SetFensatixPresence(presence.Value, reason))
+			if (mFensatix.SetPresenceTo(presence.Value, reason))
 			{
 				UpcomingFensatixPresence = presence.Value;
 				mSkippableChangeSettings.Add(Tuple.Create(presence.Value, DateTime.UtcNow));

@@ -4,7 +4,7 @@ using System.Linq;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Logic.Sync.Adapters;
 using Fensatix.Interact.Logic.Sync.Implementation;
-using Fensatix.Interact.Phone.CallState;
+using static Fensatix.Interact.Phone.CallState;
 using Microsoft.Lync.Model;
 
 namespace Fensatix.Interact.Logic.Sync
@@ -65,8 +65,8 @@ namespace Fensatix.Interact.Logic.Sync
             }
             m_started = true;
 
-            m_system.AddNewCallHandler(NewCallEventHandler);
-            m_system.AddHandlerForCurrentCalls();
+            m_system.NewCall += NewCallEventHandler;
+            foreach (CallAdapter current in m_system.GetCalls()) NewCallEventHandler(current);
         }
 
         public void Stop()
@@ -77,13 +77,13 @@ namespace Fensatix.Interact.Logic.Sync
             }
             m_started = false;
 
-            m_system.RemoveHandlerForCurrentCalls();
-            m_system.RemoveNewCallHandler(NewCallEventHandler);
+            foreach (CallAdapter current in m_system.GetCalls()) { current.CallStateChanged -= OnCallStateChanged; current.CallEnded -= OnCallEnded; }
+            m_system.NewCall -= NewCallEventHandler;
         }
 
         private void NewCallEventHandler(CallAdapter call)
         {
-            call.StateChanged += OnCallStateChanged;
+            call.CallStateChanged += OnCallStateChanged;
             call.CallEnded += OnCallEnded;
 
             if (CallIsOnAnsweredCall(call))
@@ -94,7 +94,7 @@ namespace Fensatix.Interact.Logic.Sync
 
         private void OnCallEnded(CallAdapter call)
         {
-            call.StateChanged -= OnCallStateChanged;
+            call.CallStateChanged -= OnCallStateChanged;
             call.CallEnded -= OnCallEnded;
 
             CalculateCallActivityState(call);
@@ -105,7 +105,7 @@ namespace Fensatix.Interact.Logic.Sync
             State newState)
         {
             ActivateCallActivityState(
-                (from all in m_system.AllCalls
+                (from all in m_system.GetCalls()
                     select all).ToList());
         }
 
@@ -122,7 +122,7 @@ namespace Fensatix.Interact.Logic.Sync
             {
                 SetCallActivityState(CallActivityState.IncomingCall);
             }
-            else if (callList.Any(ai => ai.CurrentCallState == State.CallStateConference))
+            else if (callList.Any(ai => ai.State == State.CallStateConference))
             {
                 SetCallActivityState(CallActivityState.InConference);
             }
@@ -134,9 +134,9 @@ namespace Fensatix.Interact.Logic.Sync
 
         private IEnumerable<CallAdapter> GetAllOtherCalls(CallAdapter call)
         {
-            var id = call.AllCallIndex;
-            return from all in m_system.AllCalls
-                where (all.AllCallIndex.Equals(id) == false)
+            var id = call.Id;
+            return from all in m_system.GetCalls()
+                where (all.Id.Equals(id) == false)
                 select all;
         }
 
@@ -144,13 +144,13 @@ namespace Fensatix.Interact.Logic.Sync
         {
             var result = false;
             if (call.AnsweredCallActive &&
-                UnansweredCallStates.Contains(call.CurrentCallState))
+                UnansweredCallStates.Contains(call.State))
             {
                 result = true;
             }
             else if (call.CallAnswered)
             {
-                result = OnCallStates.Contains(call.CurrentCallState);
+                result = OnCallStates.Contains(call.State);
             }
 
             return result;

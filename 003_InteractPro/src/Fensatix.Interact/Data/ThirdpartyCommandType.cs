@@ -1,0 +1,17 @@
+namespace Fensatix.Interact.Data
+{
+   public partial class ThirdpartyConfigurationElement
+   {
+      /// <summary>
+      /// How a third-party command runs: an http/https address opened in the default browser,
+      /// or a command line started as a process.
+      /// </summary>
+      public enum ThirdpartyCommandType
+      {
+         UriCommand,
+         ShellCommand,
+         SimpleCommand,
+         COMMAND_IS_NON_EMBEDDED_CODE = ShellCommand
+      }
+   }
+}

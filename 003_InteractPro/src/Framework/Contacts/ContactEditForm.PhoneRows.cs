@@ -1,0 +1,29 @@
+using System.Windows.Forms;
+using Fensatix.Interact.Data.Contacts;
+
+namespace Fensatix.Interact.UI.Framework.Contacts
+{
+    public partial class ContactEditForm : BrandedForm
+    {
+        /// <summary>Longest phone number label (type) the server stores.</summary>
+        private const int maxPhoneTypeLength = ContactUtils.MaxPhoneNumberLabelFieldLength;
+
+        /// <summary>Longest phone number the server stores.</summary>
+        private const int maxPhoneNameLength = ContactUtils.MaxPhoneNumberFieldLength;
+
+        /// <summary>
+        /// The "remove" link at the end of a phone number row.
+        /// </summary>
+        private ClickableLabel CreateRemoveLabel()
+        {
+            ClickableLabel label = new ClickableLabel
+                {
+                    Anchor = (AnchorStyles)(AnchorStyles.Left | AnchorStyles.Right),
+                    AutoSize = true,
+                    Text = UIStrings.ContactEdit_Remove
+                };
+
+            return label;
+        }
+    }
+}
