@@ -88,7 +88,7 @@ namespace Fensatix.Interact.Data.Contacts
 		/// <param name="destNumbers">Existing phone numbers in the contact to be modified</param>
 		/// <param name="srcNumbers">Phone numbers that should exist once the modification is done</param>
 		/// <returns>True if the numbers are the same, false otherwise</returns>
-		public static bool AllNumbersAreTheSame(IReadOnlyList<ReadonlyContactPhoneNumberData> destNumbers, IReadOnlyList<ReadonlyContactPhoneNumberData> srcNumbers)
+		public static bool AllNumbersAreTheSame(this IReadOnlyList<ReadonlyContactPhoneNumberData> destNumbers, IReadOnlyList<ReadonlyContactPhoneNumberData> srcNumbers)
 		{
 			if (destNumbers.Count != srcNumbers.Count)
 			{

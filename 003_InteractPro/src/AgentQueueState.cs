@@ -54,9 +54,9 @@ namespace Fensatix.Interact.Data
         public bool UpdateState(AgentStatusNode statusNode)
         {
             bool changed = false;
-            if (State.StateChanged(statusNode.State))
+            if (State.StateChanged(statusNode.AgentState))
             {
-                State.CopyFrom(statusNode.State);
+                State.CopyFrom(statusNode.AgentState);
                 m_timeLastStateChanged = DateTime.UtcNow;
                 changed = true;
             }

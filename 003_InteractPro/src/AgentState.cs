@@ -45,6 +45,12 @@ namespace Fensatix.Interact.Data
             }
         }
 
+        public AgentStateEnum RawState
+        {
+            get { return State; }
+            set { State = value; }
+        }
+
         public BusyReasonEnum BusyReason
         {
             get { return m_parsedBusyReason; }

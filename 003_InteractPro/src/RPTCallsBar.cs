@@ -53,7 +53,7 @@ namespace Fensatix.Interact.UI
             activeCallUpdate += activeCallsManager.CallUpdate;
             panelDockContainer.VisibleChanged += panelDockContainer_VisibleChanged;
 
-            activeCallsManager.CallCountChanged += (sender, count) => this.InvokeIfRequired(() =>
+            activeCallsManager.EntryCountChanged += (sender, count) => this.InvokeIfRequired(() =>
             {
                 Text = CounterFormat(count);
                 panelDockContainerItem.Text =

@@ -10,6 +10,8 @@ namespace PbxServer
     internal class ContactStore
     {
         private const string Ok = "success";
+        /// <summary>Per-item status of a deleted contact or source account: the client compares it with its table text "OK".</summary>
+        private const string Deleted = "OK";
         private int changeset = 1, nextUid = 1, nextAccount = 2;
         private readonly Dictionary<string, JObject> contacts = new Dictionary<string, JObject>();
         private readonly Dictionary<int, JObject> accounts = new Dictionary<int, JObject>();
@@ -112,7 +114,7 @@ namespace PbxServer
             {
                 var found = contacts.Remove(uid);
                 if (found) deleted.Add((uid, ++changeset));
-                results.Add(new JObject { ["requestStatus"] = found ? Ok : "notfound", ["UID"] = uid });
+                results.Add(new JObject { ["requestStatus"] = found ? Deleted : "notfound", ["UID"] = uid });
             }
             return new JObject { ["status"] = Ok, ["contactUIDs"] = results, ["reasonCode"] = "", ["reason"] = "" };
         }
@@ -149,7 +151,7 @@ namespace PbxServer
                         contacts.Remove((string)c["UID"]);
                         deleted.Add(((string)c["UID"], ++changeset));
                     }
-                results.Add(new JObject { ["requestStatus"] = found ? Ok : "notfound", ["id"] = id });
+                results.Add(new JObject { ["requestStatus"] = found ? Deleted : "notfound", ["id"] = id });
             }
             changeset++;
             return new JObject { ["status"] = Ok, ["changesetId"] = changeset.ToString(), ["accounts"] = results, ["reasonCode"] = "", ["reason"] = "" };

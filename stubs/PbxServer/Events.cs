@@ -8,14 +8,16 @@ using System.Net;
 using Newtonsoft.Json.Linq;
 using static PbxServer.Pcp;
 
+using Fensatix.Interact.Phone;
+
 namespace PbxServer
 {
     internal static class Events
     {
-        private static byte[] E(Evt code, params byte[][] tags) => Frame((byte)code, tags);
+        private static byte[] E(PhoneEvent code, params byte[][] tags) => Frame((byte)code, tags);
 
         public static byte[] Challenge(byte[] nonce, byte[] salt, byte[] mac) =>
-            E(Evt.PCPN_AUTH, TagBytes(Tag.Nonce, nonce), TagBytes(Tag.Salt, salt), TagBytes(Tag.PhoneMACAddress, mac), Str(Tag.EncodingType, "md5"));
+            E(PhoneEvent.PCPN_AUTH, TagBytes(Tag.Nonce, nonce), TagBytes(Tag.Salt, salt), TagBytes(Tag.PhoneMac, mac), Str(Tag.EncodingType, "md5"));
 
         public static byte[] Welcome(Pbx pbx, User u)
         {
@@ -31,82 +33,84 @@ namespace PbxServer
                 string.Join(",", u.Said, u.Extension, u.Name, u.FullName, u.BlfId, u.HandsetDescription, 4) + "\n";
             var parameters = "MyModelName;DESKPHONE\nMyProductDesc;" + u.HandsetDescription + "\nCallHistoryDepth;40\nMaxAudioChannels;4\n" +
                 "MaxConferences;1\nAcdBusyReasons;" + string.Join(",", pbx.BusyReasons) + "\nAcdBusyReasonStrtIdx;1\nVoicemailEnabled;true\n";
-            return E(Evt.PCPN_PAYLOAD, Str(Tag.LoginSipUserId, u.Name), Str(Tag.LegacyAppearanceConfiguration, legacy),
-                Str(Tag.Parameters, parameters), Str(Tag.PfkConfiguration, pfk.ToString(Newtonsoft.Json.Formatting.None)));
+            return E(PhoneEvent.PCPN_PAYLOAD, Str(Tag.LoginSipUserId, u.Name), Str(Tag.WelcomeLegacyConfig, legacy),
+                Str(Tag.WelcomeParameters, parameters), Str(Tag.WelcomePfkConfig, pfk.ToString(Newtonsoft.Json.Formatting.None)));
         }
 
-        /// <summary>A welcome without configuration: the client reads it as a refused login.</summary>
-        public static byte[] WelcomeRefused() => E(Evt.PCPN_PAYLOAD, U32(Tag.ErrorReason, 1));
 
-        public static byte[] NewOutCall(Call c) => E(Evt.PCPN_NEWOUTCALL, Str(Tag.StationAppearance, c.Owner.Said), U32(Tag.CallID, c.Id),
+        public static byte[] NewOutCall(Call c) => E(PhoneEvent.PCPN_NEWOUTCALL, Str(Tag.StationAppearance, c.Owner.Said), U32(Tag.CallID, c.Id),
             Str(Tag.DialedPhoneNumber, c.RemoteNumber), Str(Tag.CallerIDName, c.RemoteName), Bool(Tag.PhysicalPFK, false),
             Bool(Tag.IntercomSemantics, false), U32(Tag.PfkIndex, 0));
 
-        public static byte[] NewInCall(Call c, int queueIndex) => E(Evt.PCPN_NEWINCALL, Str(Tag.StationAppearance, c.Owner.Said), U32(Tag.CallID, c.Id),
+        public static byte[] NewInCall(Call c, int queueIndex) => E(PhoneEvent.PCPN_NEWINCALL, Str(Tag.StationAppearance, c.Owner.Said), U32(Tag.CallID, c.Id),
             Str(Tag.CallerIDNum, c.RemoteNumber), Str(Tag.CallerIDName, c.RemoteName), Str(Tag.DNISCallerIDNum, c.Dialed),
             Str(Tag.DNISCallerIDName, c.ViaQueue?.Name ?? c.Owner.FullName), U32(Tag.PfkIndex, (uint)queueIndex), U32(Tag.QueueIndex, (uint)queueIndex),
             U32(Tag.RingType, 0), Bool(Tag.PhysicalPFK, false), Bool(Tag.IntercomSemantics, false));
 
-        public static byte[] CallerId(Call c) => E(Evt.PCPN_CALLERID, U32(Tag.CallID, c.Id), Str(Tag.CallerIDNum, c.RemoteNumber),
+        public static byte[] CallerId(Call c) => E(PhoneEvent.PCPN_CALLERID, U32(Tag.CallID, c.Id), Str(Tag.CallerIDNum, c.RemoteNumber),
             Str(Tag.CallerIDName, c.RemoteName), Str(Tag.DNISCallerIDNum, c.Outbound ? c.RemoteNumber : c.Dialed),
             Str(Tag.DNISCallerIDName, c.Outbound ? c.RemoteName : c.Owner.FullName), Str(Tag.StationAppearance, c.Owner.Said));
 
-        public static byte[] Status(Call c) => E(Evt.PCPN_CALL_STATUS, U32(Tag.CallID, c.Id), U32(Tag.CallState, (uint)c.State),
+        public static byte[] Status(Call c) => E(PhoneEvent.PCPN_CALL_STATUS, U32(Tag.CallID, c.Id), U32(Tag.CallState, Wire(c.State)),
             U32(Tag.CallStateFlags, c.Flags), Str(Tag.StationAppearance, c.Owner.Said));
 
+        /// <summary>Call ended (Result 0: the client's CallEndedEvent is valid only so); null for the blank id 0, which the client
+        /// reads as an invalid event (it then loses its place in the stream), so none is sent.</summary>
         public static byte[] CallEnded(uint id, string historyId)
         {
-            var tags = new List<byte[]> { U32(Tag.CallID, id), U32(Tag.ErrorReason, 0) };
+            if (id == 0) return null;
+            var tags = new List<byte[]> { U32(Tag.CallID, id), U32(Tag.Result, 0) };
             if (historyId != null) tags.Add(Str(Tag.CallId, historyId));
-            return E(Evt.PCPN_CALLENDED, tags.ToArray());
+            return E(PhoneEvent.PCPN_CALLENDED, tags.ToArray());
         }
 
-        public static byte[] CallError(uint id, uint result) => E(Evt.PCPN_CALLERR, U32(Tag.CallID, id), U32(Tag.ErrorReason, result));
+        /// <summary>A command failed; null (nothing sent) for the blank id 0, as for CallEnded.</summary>
+        public static byte[] CallError(uint id, uint result) => id == 0 ? null : E(PhoneEvent.PCPN_CALLERR, U32(Tag.CallID, id), U32(Tag.Result, result));
 
-        public static byte[] PhoneState(User u) => E(Evt.PCPN_PHONE_STATE, U32(Tag.PresenceSettings, (uint)u.Presence), Bool(Tag.DNDSettings, u.Dnd));
+        public static byte[] PhoneState(User u) => E(PhoneEvent.PCPN_PHONE_STATE, U32(Tag.PresenceSettings, (uint)u.Presence), Bool(Tag.DNDSettings, u.Dnd));
 
-        public static byte[] PhoneError(uint code) => E(Evt.PCPN_PHONE_ERROR, U32(Tag.ErrorReason, code));
+        public static byte[] PhoneError(uint code) => E(PhoneEvent.PCPN_PHONE_ERROR, U32(Tag.ErrorReason, code));
 
-        public static byte[] Messages(User u) => E(Evt.PCPN_MSGUPD, Str(Tag.StationAppearance, u.Said),
+        public static byte[] Messages(User u) => E(PhoneEvent.PCPN_MSGUPD, Str(Tag.StationAppearance, u.Said),
             U32(Tag.NumNewMessages, (uint)u.NewMessages), U32(Tag.TotalMessages, (uint)u.TotalMessages));
 
-        public static byte[] TimeSync() => E(Evt.PCPN_TIME_SYNC, U32(Tag.Time, (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
+        public static byte[] TimeSync() => E(PhoneEvent.PCPN_TIME_SYNC, U32(Tag.Time, (uint)DateTimeOffset.UtcNow.ToUnixTimeSeconds()));
 
-        /// <summary>Legacy call history: 11 NUL-separated parts; part 1 "CALL_HISTORY OK n n 1", part 2 the entries.</summary>
+        /// <summary>Legacy call history: 11 NUL-separated parts; part 1 "HISTORY_STAT OK n n 1", part 2 the entries
+        /// "id,name,number,out(1/0),status(CallStatus name),start (Unix seconds),duration seconds" separated by ';'.</summary>
         public static byte[] History(User u, bool cleared)
         {
             string Clean(string s) => (s ?? "").Replace(",", " ").Replace(";", " ").Replace("\0", "");
             var entries = u.History.AsEnumerable().Reverse().Select(h => string.Join(",", h.Id, Clean(h.Name), Clean(h.Number),
-                h.Out ? "Out" : "In", h.Status, h.Start, h.Duration));
+                h.Out ? "1" : "0", h.Status, h.Start, h.Duration));
             var parts = new string[11];
-            parts[0] = ""; parts[1] = $"CALL_HISTORY OK {u.History.Count} {u.History.Count} 1"; parts[2] = string.Join(";", entries);
+            parts[0] = ""; parts[1] = $"HISTORY_STAT OK {u.History.Count} {u.History.Count} 1"; parts[2] = string.Join(";", entries);
             for (int i = 3; i < 11; i++) parts[i] = "";
-            return E(Evt.PCPN_CALL_HISTORY, Bool(Tag.StationClearedCallHistory, cleared), Str(Tag.CallHistory, string.Join("\0", parts)));
+            return E(PhoneEvent.PCPN_CALL_HISTORY, Bool(Tag.StationClearedCallHistory, cleared), Str(Tag.CallHistory, string.Join("\0", parts)));
         }
 
         public static byte[] Conference(uint confId, List<Call> legs)
         {
             var info = new MemoryStream();
             foreach (var c in legs)
-                foreach (var v in new[] { c.Id, (uint)c.State }) info.Write(new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }, 0, 4);
-            return E(Evt.PCPN_CONF, U32(Tag.ConferenceCallID, confId), U32(Tag.ConferenceState, 0), TagBytes(Tag.ConferenceLegInfo, info.ToArray()));
+                foreach (var v in new[] { c.Id, Wire(c.State) }) info.Write(   // big endian pairs: call id, state
+                    new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }, 0, 4);
+            return E(PhoneEvent.PCPN_CONF, U32(Tag.ConferenceCallID, confId), U32(Tag.Result, 0), TagBytes(Tag.ConferenceLegInfo, info.ToArray()));
         }
 
-        public static byte[] AcdLogin(string ext, uint status, uint mask) =>
-            E(Evt.PCPN_ACD_LOGIN, Str(Tag.kPCPTagExtension, ext), U32(Tag.kPCPTagStatus, status), U32(Tag.kPCPTagMask, mask));
+        public static byte[] AcdLogin(string mac, string ext, uint status, uint mask) =>
+            E(PhoneEvent.PCPN_ACD_LOGIN, TagBytes(Tag.kPCPTagIpPhoneMac, Mac(mac)), Str(Tag.kPCPTagExtension, ext), U32(Tag.kPCPTagStatus, status), U32(Tag.kPCPTagMask, mask));
+
+        /// <summary>The 6 bytes of a MAC written as 12 hex digits.</summary>
+        public static byte[] Mac(string hex) => Enumerable.Range(0, 6).Select(i => Convert.ToByte((hex ?? "").PadRight(12, '0').Substring(i * 2, 2), 16)).ToArray();
 
         public static byte[] AcdBusy(uint state, uint index, uint status) =>
-            E(Evt.PCPN_ACD_BUSY_STATE, U32(Tag.AcdState, state), U32(Tag.AcdIndex, index), U32(Tag.AcdStatus, status));
+            E(PhoneEvent.PCPN_ACD_BUSY_STATE, U32(Tag.AcdBusyState, state), U32(Tag.AcdBusyIndex, index), U32(Tag.AcdBusyStatus, status));
 
-        /// <summary>Function-state event of type QUEUE_AGENT_LOGIN_CHANGED (7) for the queue PFK at <paramref name="pfIndex"/>.</summary>
-        public static byte[] AgentLoginChanged(int pfIndex, bool loggedIn) => E(Evt.PCPN_FUNCTION_STATE, U32(Tag.PCP_PFUNC_TYPE_TAG, 7),
-            U32(Tag.PCP_PFUNC_INDEX_TAG, (uint)pfIndex), Str(Tag.PCP_PFUNC_JSON_DATA, new JObject { ["loggedIn"] = loggedIn,
-                ["qEndedUtcTs"] = loggedIn ? 0 : DateTimeOffset.UtcNow.ToUnixTimeSeconds() }.ToString(Newtonsoft.Json.Formatting.None)));
-
-        public static byte[] ContactsChanged(User u) => E(Evt.PCPN_USER_UPDATE, Str(Tag.UserName, u.Name),
+        public static byte[] ContactsChanged(User u) => E(PhoneEvent.PCPN_USER_UPDATE, Str(Tag.UserName, u.Name),
             U32(Tag.UserDeviceListChanged, 0), U32(Tag.UserContactListChanged, 1));
 
-        public static byte[] RawData(byte[] blf) => E(Evt.PCPN_RAW_DATA, TagBytes(Tag.BlfPacketData, blf));
+        public static byte[] RawData(byte[] blf) => E(PhoneEvent.PCPN_RAW_DATA, TagBytes(Tag.BlfPacketData, blf));
     }
 
     /// <summary>BLF Status packets: 16-byte header (magic 0x0B1F, version 16, type, length, sender IP) and nodes

@@ -17,7 +17,7 @@ namespace PbxServer
     internal class HttpServer
     {
         /// <summary>Config reply tokens (client ClientConfigurationLine.ServerAck0 / ServerAckOK).</summary>
-        public const string ServerAck0 = "0", ServerAckOK = "\r\n0 OK";
+        public const string ServerAck0 = "ACK0", ServerAckOK = "ACK_OK";
         private readonly Pbx pbx;
         private readonly TcpListener listener;
         private readonly HashSet<string> nonces = new HashSet<string>();
@@ -102,7 +102,7 @@ namespace PbxServer
             var qm = Regex.Match(query, @"(?:^|&)method=([^&]*)");
             var method = Norm((qm.Success ? qm.Groups[1].Value : query) + " " + (path.Contains(".rpc/") ? path.Substring(path.IndexOf(".rpc/") + 5) : ""));
             JObject json = null;
-            try { if (body.Trim().Length > 0) json = JObject.Parse(body); } catch (Exception) { }
+            try { if (body.Trim().Length > 0) json = JObject.Parse(body); } catch (Exception) { json = KeyValues(body); }
 
             headers.TryGetValue("authorization", out var auth);
             var who = Authenticate(verb, auth, out var blfAccount);
@@ -115,13 +115,11 @@ namespace PbxServer
                 if (path.StartsWith("/rpc/blf/userlegend")) return Ok(Legend());
                 if (who == null) return (401, "text/plain", "account not allowed here", "");
                 if (path.Contains("licen") || Regex.IsMatch(method, "licen|claim|activation")) return Ok(Licence(method, json));
-                if (path.StartsWith("/rpc/amds/user"))
-                {
-                    if (method.Contains("version")) return Ok(new JObject { ["version"] = pbx.Version, ["serverVersion"] = pbx.Version }.ToString());
-                    if (method.Contains("presence")) return Ok(Presence(who, json));
-                    if (method.Contains("port")) return Ok(new JObject { ["Port"] = pbx.PcpPort, ["IpAddress"] = "127.0.0.1" }.ToString());
-                    return (200, "text/plain", Config(who), "");
-                }
+                // AMDSVersionRequest, AMDSSetUserPresence, AMDSGetPhonePortRequest, ServerConfigRequest (user.rpc?GET)
+                if (path.StartsWith("/rpc/amds/version")) return Ok(new JObject { ["version"] = pbx.Version }.ToString());
+                if (path.StartsWith("/rpc/amds/presence")) return Ok(Presence(who, json));
+                if (path.StartsWith("/rpc/amds/phoneport")) return Ok(PhonePort(who, json));
+                if (path.StartsWith("/rpc/amds/user")) return (200, "text/plain", Config(who), "");
                 if (path.StartsWith("/rpc/contacts") || method.Contains("contact") || method.Contains("sourceaccounts")) return Ok(Contacts(who, method, json));
                 if (path.StartsWith("/rpc/acd/acdstatus")) return Ok(AcdStatus());
                 if (path.StartsWith("/rpc/auth/")) return Ok(Auth(who, method, json));
@@ -166,12 +164,14 @@ namespace PbxServer
             var queue = pbx.Queues.FirstOrDefault(q => q.Agents.Contains(u.Name));
             var lines = new List<string>
             {
-                "Proto|" + u.Secret, "AdminKeySecret|" + u.Secret, "ServerVersion|" + pbx.Version,
+                "Proto|" + u.Secret, "AdminKeySecret|" + u.Secret,
                 "LoggedOnUser|" + u.Name + "|" + u.Extension,
                 "LoggedOnUserHandsets|" + string.Join("|", u.BlfId, u.HandsetDescription, u.Mac, "127.0.0.1", pbx.PcpPort),
                 "Handsets|" + string.Join("|", u.BlfId, u.HandsetDescription, u.Name, 1, u.Extension),
                 "Extensions|" + string.Join("|", u.Extension, u.FullName, u.Name),
                 "AutomaticCallDistribution|" + (queue != null ? 1 : 0),
+                "ParkExtensionPrefix|" + pbx.ParkPrefix,
+                "Features|" + string.Join(";", Pbx.Features),
             };
             if (queue != null) lines.Add("CallQueues|" + string.Join("|", queue.BlfId, queue.Extension, queue.Name, queue.Algorithm));
             if (pbx.Orbits.Count > 0)
@@ -183,10 +183,29 @@ namespace PbxServer
             return ServerAck0 + "|\n" + string.Join("\r\n", lines) + "\r\n" + ServerAckOK;
         }
 
+        /// <summary>Reads a request body of the client's key/value form: { key:"value" ... } (newline or comma separated).</summary>
+        private static JObject KeyValues(string body)
+        {
+            var o = new JObject();
+            foreach (Match m in Regex.Matches(body, @"([A-Za-z_][\w]*)\s*:\s*(?:""((?:[^""\\]|\\.)*)""|([^,\r\n}]*))"))
+                o[m.Groups[1].Value] = m.Groups[2].Success ? Regex.Unescape(m.Groups[2].Value) : m.Groups[3].Value.Trim();
+            return o;
+        }
+
+        /// <summary>The PCP address of a handset (AMDSGetPhonePortRequest): {port, ipAddress}.</summary>
+        private string PhonePort(User u, JObject req)
+        {
+            var phone = (string)req?["phoneId"];
+            var owner = string.IsNullOrEmpty(phone) ? u : pbx.Users.FirstOrDefault(x => x.Mac == phone || x.BlfId.ToString() == phone || x.HandsetId.ToString() == phone);
+            if (owner == null) return new JObject { ["result"] = "failure", ["reason"] = "unknown phone" }.ToString();
+            return new JObject { ["port"] = pbx.PcpPort.ToString(), ["ipAddress"] = "127.0.0.1" }.ToString();
+        }
+
         private string Presence(User u, JObject req)
         {
-            var target = pbx.FindUser((string)req?["UserName"] ?? u.Name);
-            var presence = (int?)req?["Presence"];
+            var target = pbx.FindUser((string)req?["userName"] ?? u.Name);
+            int.TryParse((string)req?["presence"], out var p);
+            var presence = req?["presence"] == null ? (int?)null : p;
             if (target != u || presence == null || presence < 0 || presence >= pbx.Presences.Count)
                 return new JObject { ["result"] = "failure", ["reasonCode"] = "invalidRequest", ["reason"] = "unknown user or presence" }.ToString();
             pbx.SetStation(u, (uint)presence.Value, null);
@@ -210,25 +229,25 @@ namespace PbxServer
             return r.ToString();
         }
 
-        /// <summary>ACD status: exactly two keys, "result" and "acdStatus" (one record per queue).</summary>
+        /// <summary>ACD status (the client's StatusRequest): exactly two keys, result and acdStatus, one { } record per queue.
+        /// The client keeps record values as written, so numbers and names go unquoted and lists as ["a","b"].</summary>
         private string AcdStatus()
         {
-            var records = new JArray();
+            string List<T>(IEnumerable<T> items, bool quote) => "[" + string.Join(",", items.Select(i => quote ? "\"" + i + "\"" : i.ToString())) + "]";
+            var records = new List<string>();
             foreach (var q in pbx.Queues)
             {
                 var agents = q.Agents.Select(pbx.FindUser).Where(a => a != null).ToList();
                 int State(User a) => !q.LoggedIn.Contains(a.Name) ? 3 : pbx.Calls.Any(c => c.Owner == a) ? 255 : a.BusyReason > 0 ? 1 : 2;
-                records.Add(new JObject
-                {
-                    ["QUEUE_ID"] = q.Id.ToString(), ["QUEUE_EXTENSION"] = q.Extension, ["QUEUE_NAME"] = q.Name,
-                    ["QUEUE_ALGORITHM"] = q.Algorithm, ["QUEUE_ALGORITHM_PARAMS"] = "", ["QUEUE_DEPTH"] = q.Waiting.Count,
-                    ["AGENT_ID"] = new JArray(agents.Select(a => a.HandsetId.ToString())), ["AGENT_EXTENSION"] = new JArray(agents.Select(a => a.Extension)),
-                    ["AGENT_NAME"] = new JArray(agents.Select(a => a.FullName)), ["AGENT_SPECIALTIES"] = new JArray(agents.Select(a => "")),
-                    ["AGENT_STATE"] = new JArray(agents.Select(State)), ["AGENT_STATE_TIME"] = new JArray(agents.Select(a => 0)),
-                    ["AGENT_NUM_CALLS"] = new JArray(agents.Select(a => a.History.Count(h => h.Status == "ANSWERED"))),
-                });
+                records.Add("{\n" +
+                    $"queue_id: {q.Id}\nqueue_extension: {q.Extension}\nqueue_name: {q.Name}\nqueue_algorithm: {q.Algorithm}\nqueue_algorithm_params: \n" +
+                    $"queue_depth: {q.Waiting.Count}\nagent_id: {List(agents.Select(a => a.HandsetId), true)}\n" +
+                    $"agent_extension: {List(agents.Select(a => a.Extension), true)}\nagent_name: {List(agents.Select(a => a.FullName), true)}\n" +
+                    $"agent_specialties: {List(agents.Select(a => ""), true)}\nagent_state: {List(agents.Select(State), false)}\n" +
+                    $"agent_state_time: {List(agents.Select(a => 0), false)}\n" +
+                    $"agent_num_calls: {List(agents.Select(a => a.History.Count(h => h.Status == "Completed")), false)}\n}}");
             }
-            return new JObject { ["result"] = "success", ["acdStatus"] = records }.ToString();
+            return "{\nresult: \"success\"\nacdStatus: [\n" + string.Join(",\n", records) + "\n]\n}\n";
         }
 
         private string Legend() => new JObject
@@ -273,9 +292,10 @@ namespace PbxServer
                 return new JObject { ["status"] = "FAILURE", ["licenses"] = new JArray((req?["licenses"] ?? new JArray()).Select(l =>
                     new JObject { ["licenseType"] = l["licenseType"], ["licenseKey"] = l["licenseKey"], ["licenseKeySlot"] = l["licenseKeySlot"], ["status"] = "FAILURE" })) }.ToString();
             if (method.Contains("claimsconfig") || method.Contains("claimconfig"))
-                return new JObject { ["status"] = "FAILURE", ["configs"] = new JArray(), ["isValid"] = false, ["isEnabled"] = false }.ToString();
+                return new JObject { ["status"] = "FAILURE", ["configResults"] = new JArray((req?["claims"] ?? new JArray()).Select(c =>
+                    new JObject { ["licenseType"] = c["licenseType"], ["claimID"] = c["claimID"], ["isValid"] = false, ["isEnabled"] = false })) }.ToString();
             if (method.Contains("info") || method.Contains("getlicenses"))
-                return new JObject { ["status"] = "success", ["userLicenses"] = new JArray(), ["freeLicenses"] = new JArray() }.ToString();
+                return new JObject { ["status"] = "FAILURE", ["userLicenses"] = new JArray(), ["freeLicenses"] = new JArray() }.ToString();
             return new JObject { ["status"] = "FAILURE", ["reason"] = "no licences on this server" }.ToString();
         }
     }

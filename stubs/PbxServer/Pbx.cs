@@ -57,6 +57,10 @@ namespace PbxServer
         public List<string> Presences = new List<string>(), BusyReasons = new List<string>();
         public string Realm = "Fensatix PBX", Version = "8.3.0.1", BlfUser, BlfPassword;
         public int HttpPort, PcpPort;
+        /// <summary>Dialled before an orbit on a connected call it parks the call there (config ParkExtensionPrefix).</summary>
+        public string ParkPrefix = "*7";
+        /// <summary>The ServerFeature names this stand-in offers (config Features): contacts and parking, nothing licensed.</summary>
+        public static readonly string[] Features = { "Contacts2", "EnhancedContacts", "ContactImage", "Server_ParkingLots" };
         public readonly List<(string from, string to)> PendingRings = new List<(string, string)>();
         private uint nextCallId = 0x40000000;
         private int nextHistoryId = 1;
@@ -110,6 +114,11 @@ namespace PbxServer
         public void Dial(User u, uint? id, string number)
         {
             var c = CallOf(u, id);
+            if (c != null && c.State == CallSt.Connected && number.StartsWith(ParkPrefix) && Orbits.Contains(number.Substring(ParkPrefix.Length)))
+            {
+                CallContact(u, id, number.Substring(ParkPrefix.Length));
+                return;
+            }
             if (c == null)
             {
                 c = NewCall(u, id ?? NewId(), true, CallSt.Dialing);
@@ -139,7 +148,7 @@ namespace PbxServer
             SendCallerId(c);
             if (target != null)
             {
-                if (target.Session == null || target.Dnd || target == c.Owner) { End(c, "BUSY"); return; }
+                if (target.Session == null || target.Dnd || target == c.Owner) { End(c, "Busy"); return; }
                 c.State = CallSt.Ringing; Status(c);
                 Offer(c, target, null);
             }
@@ -262,7 +271,7 @@ namespace PbxServer
         private HistoryEntry AddHistory(Call c, string status)
         {
             var h = new HistoryEntry { Id = nextHistoryId++, Name = c.RemoteName, Number = c.RemoteNumber, Out = c.Outbound,
-                Status = status ?? (c.Answered != null ? "ANSWERED" : c.Outbound ? "NOANSWER" : "MISSED"),
+                Status = status ?? (c.Answered != null ? "Completed" : c.Outbound ? "NoAnswer" : "Missed"),
                 Start = new DateTimeOffset(c.Start).ToUnixTimeSeconds(),
                 Duration = c.Answered == null ? 0 : (int)(DateTime.UtcNow - c.Answered.Value).TotalSeconds };
             c.Owner.History.Add(h);
@@ -277,7 +286,7 @@ namespace PbxServer
             if (c == null || string.IsNullOrEmpty(number)) { Send(u, Events.CallError(id ?? 0, 1)); return; }
             var party = c.Peer;
             c.Peer = null; if (party != null) party.Peer = null;
-            End(c, "TRANSFERRED");
+            End(c, "Transferred");
             if (party == null) return;
             if (party.Owner == null) { party.State = CallSt.Ringing; var t = UserByExt(number); if (t?.Session != null) Offer(party, t, null); else End(party, null); return; }
             party.Outbound = true; Route(party, number);
@@ -291,7 +300,7 @@ namespace PbxServer
             a.Peer = b.Peer = null;
             if (pa != null) pa.Peer = null;
             if (pb != null) pb.Peer = null;
-            End(a, "TRANSFERRED"); End(b, "TRANSFERRED");
+            End(a, "Transferred"); End(b, "Transferred");
             if (pa != null && pb != null)
             {
                 Link(pa, pb);
@@ -339,7 +348,7 @@ namespace PbxServer
             Parked[orbit] = new ParkedCall { Orbit = orbit, Number = c.RemoteNumber, Name = c.RemoteName, ParkedBy = u.Extension, Party = party };
             c.Peer = null;
             if (party != null) { party.Peer = null; party.Flags |= Pcp.RemoteHold; Status(party); }
-            End(c, "PARKED");
+            End(c, "Parked");
         }
 
         // ---- phone state, queues, ACD ---------------------------------------------------------------
@@ -356,7 +365,9 @@ namespace PbxServer
             var q = Queues.FirstOrDefault(x => x.Said == said);
             if (q == null || !q.Agents.Contains(u.Name)) { Send(u, Events.CallError(0, 3)); return; }
             if (login) q.LoggedIn.Add(u.Name); else q.LoggedIn.Remove(u.Name);
-            Send(u, Events.AgentLoginChanged(Queues.IndexOf(q) + 1, login));
+            // no PCPN_FUNCTION_STATE answer: the client reads every PhoneFunctionStateUpdateEvent as invalid (its
+            // isValidData is never set), and an invalid event makes it lose its place in the stream; BLF shows the queue
+            Blf.Changed(this);
             DeliverWaiting();
         }
 
@@ -391,7 +402,7 @@ namespace PbxServer
                     if (login) Queues[i].LoggedIn.Add(u.Name); else if (status == 1) Queues[i].LoggedIn.Remove(u.Name);
                 }
             u.AcdLoggedIn = login;
-            Send(u, Events.AcdLogin(u.Extension, login ? 1u : 0u, login ? allMask : 0));
+            Send(u, Events.AcdLogin(u.Mac, u.Extension, login ? 1u : 0u, login ? allMask : 0));
             DeliverWaiting();
         }
 
@@ -403,7 +414,24 @@ namespace PbxServer
             if (result == 0) DeliverWaiting();
         }
 
-        public void ClearHistory(User u) { u.History.Clear(); Send(u, Events.History(u, true)); }
+        /// <summary>Clears the call history, or (DeleteByIdCommand: JSON [{"UniqueID":id}]) deletes the entries named.</summary>
+        public void ClearHistory(User u, string idsJson)
+        {
+            if (string.IsNullOrEmpty(idsJson)) { u.History.Clear(); Send(u, Events.History(u, true)); return; }
+            var ids = JArray.Parse(idsJson).Select(o => (string)o["UniqueID"]).ToList();
+            u.History.RemoveAll(h => ids.Contains(h.Id.ToString()));
+            Send(u, Events.History(u, false));
+        }
+
+        /// <summary>An unanswered incoming call goes to the user's voicemail (CallIdCommand, RedirectToVm): a new message.</summary>
+        public void RedirectToVoicemail(User u, uint? id)
+        {
+            var c = CallOf(u, id);
+            if (c == null || c.Outbound || c.Answered != null) { Send(u, Events.CallError(id ?? 0, 1)); return; }
+            End(c, "Missed");
+            u.NewMessages++; u.TotalMessages++;
+            Send(u, Events.Messages(u));
+        }
 
         private void After(int ms, Action a)
         {

@@ -1,5 +1,5 @@
 // Stand-in of the Fensatix phone-system server (PBX): the PCP (phone control) TCP listener. Each connection
-// is challenged, logged on by the AdminKeySecret of a user's config login, and then turns commands into state changes.
+// is challenged, logged on by the Proto key of a user's config login, and then turns commands into state changes.
 using System;
 using System.IO;
 using System.Linq;
@@ -7,6 +7,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Threading;
+
+using Fensatix.Interact.Phone;
 
 namespace PbxServer
 {
@@ -57,14 +59,15 @@ namespace PbxServer
 
         public void Send(byte[] frame)
         {
+            if (frame == null) return;   // an event the client could not read: not sent
             try { lock (sendLock) stream.Write(frame, 0, frame.Length); }
             catch (Exception) { Close(); }
         }
 
         public void Run()
         {
-            var nonce = Random(16); var salt = Random(8);
-            Send(Events.Challenge(nonce, salt, new byte[] { 0x02, 0, 0, 0, 0, 0x01 }));
+            var nonce = Random(16); var salt = Random(8); var mac = Random(6); mac[0] = 0x02;   // a locally administered MAC
+            Send(Events.Challenge(nonce, salt, mac));
             try
             {
                 byte[] payload;
@@ -74,8 +77,8 @@ namespace PbxServer
                     var tags = Pcp.ParseTags(payload);
                     lock (pbx.Lock)
                     {
-                        if (user == null) { if (!Login((Cmd)payload[0], tags, nonce, salt)) break; }
-                        else Handle((Cmd)payload[0], tags);
+                        if (user == null) { if (!Login((Command)payload[0], tags, nonce, mac)) break; }
+                        else Handle((Command)payload[0], tags);
                     }
                 }
             }
@@ -84,12 +87,12 @@ namespace PbxServer
             Close();
         }
 
-        private bool Login(Cmd cmd, System.Collections.Generic.Dictionary<Tag, byte[]> tags, byte[] nonce, byte[] salt)
+        private bool Login(Command cmd, System.Collections.Generic.Dictionary<Tag, byte[]> tags, byte[] nonce, byte[] mac)
         {
-            tags.TryGetValue(Tag.MD5Hash, out var answer);
-            var match = cmd != Cmd.AuthResponse || answer == null ? null : pbx.Users.FirstOrDefault(u => u.Secret != null &&
-                Expected(nonce, salt, u.Secret).SequenceEqual(answer));
-            if (match == null) { Log("PCP login refused"); Send(Events.WelcomeRefused()); return false; }
+            tags.TryGetValue(Tag.LOGIN_RESPONSE, out var answer);
+            var match = cmd != Command.AuthResponse || answer == null ? null : pbx.Users.FirstOrDefault(u => u.Secret != null &&
+                Expected(u.Secret, nonce, mac).SequenceEqual(answer));
+            if (match == null) { Log("PCP login refused"); return false; }   // the connection is closed
             user = match; AuthData = answer;
             var old = user.Session;
             user.Session = this;
@@ -109,61 +112,92 @@ namespace PbxServer
             return true;
         }
 
-        /// <summary>The login answer: MD5(nonce ‖ salt ‖ AdminKeySecret bytes).</summary>
-        public static byte[] Expected(byte[] nonce, byte[] salt, string secretHex)
+        /// <summary>The login answer (client AuthResponseCmd, tag LOGIN_RESPONSE): MD5(Proto bytes ‖ nonce ‖ phone MAC of the challenge).</summary>
+        public static byte[] Expected(string protoHex, byte[] nonce, byte[] mac)
         {
-            var secret = Enumerable.Range(0, secretHex.Length / 2).Select(i => Convert.ToByte(secretHex.Substring(i * 2, 2), 16)).ToArray();
-            using (var md5 = MD5.Create()) return md5.ComputeHash(nonce.Concat(salt).Concat(secret).ToArray());
+            var proto = Enumerable.Range(0, protoHex.Length / 2).Select(i => Convert.ToByte(protoHex.Substring(i * 2, 2), 16)).ToArray();
+            using (var md5 = MD5.Create()) return md5.ComputeHash(proto.Concat(nonce).Concat(mac).ToArray());
         }
 
-        private void Handle(Cmd cmd, System.Collections.Generic.Dictionary<Tag, byte[]> t)
+        private void Handle(Command cmd, System.Collections.Generic.Dictionary<Tag, byte[]> t)
         {
-            var id = t.GetU32(Tag.CallID);
+            var id = t.GetU32(Tag.CallID, Tag.TransferCallId);
+            if (cmd == Command.CmdNoOp) cmd = Infer(t);
             switch (cmd)
             {
-                case Cmd.GetPhoneState: Send(Events.PhoneState(user)); Send(Events.Messages(user)); break;
-                case Cmd.SiezeLine: pbx.Seize(user, id ?? 0); break;
-                case Cmd.Dial:
-                case Cmd.SpeedDial:
+                case Command.GetPhoneState: Send(Events.PhoneState(user)); Send(Events.Messages(user)); break;
+                case Command.SiezeLine:   // PfkAppearanceCommand2 (seize), and CallStateCommand2 (NewOutCall: resume a held call)
+                    var held = id == null ? null : pbx.Calls.FirstOrDefault(c => c.Owner == user && c.Id == id && c.State == CallSt.Held);
+                    if (held != null) pbx.Resume(user, id); else pbx.Seize(user, id ?? 0);
+                    break;
+                case Command.Dial:
+                case Command.SpeedDial:
                     var number = t.GetStr(Tag.DialedPhoneNumber);
                     if (string.IsNullOrEmpty(number)) { if (id != null) pbx.Seize(user, id.Value); } else pbx.Dial(user, id, number);
                     break;
-                case Cmd.AnswerLine:
-                case Cmd.AnswerCall: pbx.Answer(user, id); break;
-                case Cmd.Ignore:
-                case Cmd.EndCall: pbx.Release(user, id); break;
-                case Cmd.Resume: pbx.Resume(user, id); break;
-                case Cmd.Hold: pbx.Hold(user, id); break;
-                case Cmd.Transfer:
+                case Command.AnswerLine:
+                case Command.AnswerCall: pbx.Answer(user, id); break;
+                case Command.Ignore:
+                case Command.EndCall: pbx.Release(user, id); break;
+                case Command.Resume: pbx.Resume(user, id); break;
+                case Command.Hold: pbx.Hold(user, id); break;
+                case Command.Transfer:
                     if (t.ContainsKey(Tag.CallIDTransferDest)) pbx.AttendedTransfer(user, id, t.GetU32(Tag.CallIDTransferDest));
                     else pbx.BlindTransfer(user, id, t.GetStr(Tag.DialedPhoneNumber));
                     break;
-                case Cmd.TransferSetup: break; // the consult call follows as an ordinary dial
-                case Cmd.ConferenceCall:
-                case Cmd.ConferenceCreate:
-                case Cmd.ConferenceLegControl:
-                case Cmd.ConferenceControl:
+                case Command.TransferSetup: break; // the consult call follows as an ordinary dial
+                case Command.ConferenceCall:
+                case Command.ConferenceCreate:
+                case Command.ConferenceLegControl:
+                case Command.ConferenceControl:
                     pbx.Conference(user, id ?? t.GetU32(Tag.ConferenceCallID), t.GetU32(Tag.CallIDAddToConf)); break;
-                case Cmd.EndConference: pbx.EndConference(user, t.GetU32(Tag.ConferenceCallID, Tag.CallID)); break;
-                case Cmd.ParkCall: pbx.CallContact(user, id, t.GetStr(Tag.ContactExt)); break;
-                case Cmd.QueueLogin: pbx.QueueLogin(user, t.GetStr(Tag.StationAppearance), true); break;
-                case Cmd.QueueLogout: pbx.QueueLogin(user, t.GetStr(Tag.StationAppearance), false); break;
-                case Cmd.SetPhoneState: pbx.SetStation(user, t.GetU32(Tag.PresenceSettings), t.GetBool(Tag.DNDSettings)); break;
-                case Cmd.CallHistory: Send(Events.History(user, false)); break;
-                case Cmd.ClearCallHistory: pbx.ClearHistory(user); break;
-                case Cmd.ACDLogin: t.TryGetValue(Tag.ACDLoginData, out var data); pbx.AcdLogin(user, t.GetU32(Tag.ACDLoginMask), data); break;
-                case Cmd.BusyReason: pbx.SetBusyReason(user, t.GetU32(Tag.BusyReason) ?? 0); break;
-                case Cmd.EnableBlfOverPcp:
+                case Command.EndConference: pbx.EndConference(user, t.GetU32(Tag.ConferenceCallID, Tag.CallID)); break;
+                case Command.ParkCall: pbx.CallContact(user, id, t.GetStr(Tag.ContactExt)); break;
+                // SaidCommand (HoldButton) and SaidTextCommand (OffHold) carry a SAID: on the user's own line they hold and
+                // take back its call, on a queue appearance they log the agent in and out
+                case Command.QueueLogin:
+                case Command.QueueLogout:
+                    var said = t.GetStr(Tag.StationAppearance);
+                    if (said == user.Said)
+                    {
+                        var call = pbx.Calls.FirstOrDefault(c => c.Owner == user && c.State == (cmd == Command.QueueLogin ? CallSt.Connected : CallSt.Held));
+                        if (call == null) break;
+                        if (cmd == Command.QueueLogin) pbx.Hold(user, call.Id); else pbx.Resume(user, call.Id);
+                    }
+                    else pbx.QueueLogin(user, said, cmd == Command.QueueLogin);
+                    break;
+                case Command.SetPhoneState: pbx.SetStation(user, t.GetU32(Tag.PresenceSettings), t.GetBool(Tag.DNDSettings)); break;
+                case Command.CallHistory: Send(Events.History(user, false)); break;
+                case Command.ClearCallHistory: pbx.ClearHistory(user, t.GetStr(Tag.JsonData)); break;
+                case Command.RedirectToVm: pbx.RedirectToVoicemail(user, id); break;
+                case Command.ACDLogin: t.TryGetValue(Tag.ACDLoginData, out var data); pbx.AcdLogin(user, t.GetU32(Tag.ACDLoginMask), data); break;
+                case Command.BusyReason: pbx.SetBusyReason(user, t.GetU32(Tag.BusyReason) ?? 0); break;
+                case Command.EnableBlfOverPcp:
                     BlfEnabled = t.GetBool(Tag.EnableBlfOverPcp) ?? true;
                     if (BlfEnabled) Send(Events.RawData(Blf.StatusPacket(pbx)));
                     break;
-                case Cmd.Ping: Send(Events.TimeSync()); break;
-                case Cmd.CallControl: case Cmd.RecordStart: case Cmd.RecordStop: case Cmd.AudioControl: case Cmd.RebootPhone: break;
+                case Command.Ping: Send(Events.TimeSync()); break;
+                case Command.CallControl: case Command.RecordStart: case Command.RecordStop: case Command.AudioControl: case Command.RebootPhone:
+                case Command.Mute: case Command.SetHostIP: case Command.SetAudioPath: case Command.COMMAND_PF_INDEX: break;
+                case Command.CmdNoOp: break;
                 default:
                     Log($"PCP command {(byte)cmd} from {user.Name} not handled");
                     if (id != null) Send(Events.CallError(id.Value, 1));
                     break;
             }
+        }
+
+        /// <summary>
+        /// Some client commands go out with the no-op code (their constructor names a code their own check refuses):
+        /// the tags tell which they are. Dial: DialCommand (DTMF); conference: ConferenceCallCmd (CONF_CALLID);
+        /// hold: HoldCallCommand (CALL_ID + hold type).
+        /// </summary>
+        private static Command Infer(System.Collections.Generic.Dictionary<Tag, byte[]> t)
+        {
+            if (t.ContainsKey(Tag.DTMF)) return Command.Dial;
+            if (t.ContainsKey(Tag.CONF_CALLID)) return Command.ConferenceCall;
+            if (t.ContainsKey(Tag.HoldType) && t.ContainsKey(Tag.CallID)) return Command.Hold;
+            return Command.CmdNoOp;
         }
 
         /// <summary>Reads one frame; skips bytes that cannot start a header. Returns the payload or null at end of stream.</summary>
@@ -173,7 +207,7 @@ namespace PbxServer
             do { b0 = stream.ReadByte(); if (b0 < 0) return null; } while (!Pcp.IsHeaderStart((byte)b0));
             var b1 = stream.ReadByte();
             if (b1 < 0) return null;
-            var payload = ReadExactly(((b0 & 0x0F) << 8) | b1);
+            var payload = ReadExactly(Pcp.PayloadLength((byte)b0, (byte)b1));
             var trailer = ReadExactly(4);
             if (payload == null || trailer == null) return null;
             if (!trailer.SequenceEqual(Pcp.Trailer)) Log("PCP frame with a bad trailer");

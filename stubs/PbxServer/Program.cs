@@ -9,7 +9,7 @@ namespace PbxServer
 {
     public static class Program
     {
-        public const int DefaultHttpPort = 8080, DefaultPcpPort = 2090;
+        public const int DefaultHttpPort = 80, DefaultPcpPort = 4000;   // the client's RPC port (RPCServerRequest.DefaultRpcPort) and default PCP port
 
         private static int Main(string[] args)
         {

@@ -1,173 +1,26 @@
-// Stand-in of the Fensatix phone-system server (PBX): the PCP wire numbers and framing it speaks.
-// Command numbers are the client's own Command enum; event, tag and call-state numbers are this
-// stand-in's choice (the client reads them through tables whose data is missing) and must be used
-// by the client's re-created enums as well.
+// Stand-in of the Fensatix phone-system server (PBX): the PCP framing it speaks. The command, event and tag
+// numbers are the client's own enums (Command, PhoneEvent, Tag), compiled in from the client's files so both
+// sides use one set; call states are the client's CallState.State numbers.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
+using Fensatix.Interact.Phone;
 
 namespace PbxServer
 {
-    /// <summary>Command codes (client enum Command; names in comments are the client's aliases).</summary>
-    internal enum Cmd : byte
+    /// <summary>Call states this stand-in keeps; Pcp.Wire gives the client's CallState.State number of each.</summary>
+    internal enum CallSt
     {
-        AuthResponse = 0,
-        AnswerLine = 1,      // PickupCall
-        SiezeLine = 2,       // PfkAppearanceCommand2 (seize an appearance)
-        Dial = 3,            // CREATE_CALL, CREATE_RINGINGCALL, DialCommand2
-        Ignore = 4,          // SWITCH_CALL
-        SpeedDial = 5,
-        EndCall = 6,         // END_CALL
-        Resume = 7,          // NewOutCall (CallStateCommand2)
-        AnswerCall = 8,
-        Transfer = 9,        // cmdCallTransfer, BLIND_TRANSFER
-        Hold = 10,           // HOLD_CALL, SEMI_TRANSFER
-        ConferenceCall = 11, // CONF_CALL
-        ParkCall = 12,       // CallContact
-        QueueLogin = 13,     // HoldButton (SaidCommand)
-        QueueLogout = 14,    // OffHold (SaidTextCommand)
-        RecordStart = 15,
-        RecordStop = 16,
-        GetPhoneState = 17,  // BASIC
-        SetPhoneState = 18,  // SetStation
-        CallControl = 19,    // Mute
-        CallHistory = 20,
-        ClearCallHistory = 21,
-        ConferenceCreate = 22,     // CONFERENCE_BEGIN_CMD
-        ConferenceLegControl = 23, // ADD_TO_CONF_CALL, ADD_TO_CONF_CMD
-        EndConference = 24,        // DELETE_CONF_CMD
-        ConferenceControl = 25,    // RECONF_CALL
-        RebootPhone = 26,          // COMMAND_REBOOT_PHONE
-        ACDLogin = 32,
-        BusyReason = 33,           // SetBusyReason
-        AudioControl = 35,
-        EnableBlfOverPcp = 59,     // ENABLE_BLFS_OVER_PCP
-        Ping = 62,                 // CPCP
-        TransferSetup = 224,       // cmdXferSetup
-    }
-
-    /// <summary>Event codes (client enum PhoneEvent; the first byte of an event payload).</summary>
-    internal enum Evt : byte
-    {
-        PCPN_AUTH = 1,          // AuthChallenge
-        PCPN_PAYLOAD = 2,       // welcome (HashtableEventPayload01)
-        PCPN_CALLERR = 3,       // callError
-        PCPN_CALLENDED = 4,     // callEnded
-        PCPN_CALLERID = 5,      // callerId
-        PCPN_CALL_STATUS = 6,   // CallStateNotification
-        PCPN_NEWINCALL = 7,
-        PCPN_NEWINCALL2 = 8,    // InCallNotification
-        PCPN_NEWOUTCALL = 9,
-        PCPN_CALL_HISTORY = 10, // ReturnCallHistory
-        PCPN_MSGUPD = 11,
-        PCPN_PHONE_STATE = 12,
-        PCPN_TIME_SYNC = 13,
-        PCPN_CONF_UPDATE = 14,
-        PCPN_CONF_CREATED = 15,
-        PCPN_CONF = 16,         // ReturnConfMemberList
-        PCPN_CONF_SETUP = 17,
-        PCPN_ACD_LOGIN = 18,    // kPCPEventPcpAcdLogin
-        PCPN_ACD_BUSY_STATE = 19, // kPCPEventPcpAcdMemberStatus
-        PCPN_PHONE_PARAMS = 20, // kPCPEventPcpPbxInfo
-        PCPN_USER_UPDATE = 22,
-        PCPN_RAW_DATA = 24,
-        PCPN_PHONE_ERROR = 28,
-        PCPN_FUNCTION_STATE = 29,
-    }
-
-    /// <summary>Tag ids (client enum Tag). Aliases of the client are given in comments.</summary>
-    internal enum Tag : byte
-    {
-        StationAppearance = 0,   // SAID, SsAID, STA_ID (and ECB_HEADER_EVENT_NUMBER = 0 as a payload index)
-        CallID = 1,              // UniqueID, xUiCallId, CALL_ID, CallCmdCallID, TransferCallId
-        CallState = 2,
-        LegacyCallerIDNum = 3,
-        LegacyCallerIDName = 4,
-        DialedPhoneNumber = 5,   // DTMF, TelephoneNumber
-        PhysicalPFK = 6,         // REQ_PFK
-        IntercomSemantics = 7,   // INTERCOM; conference id of ConferenceIdEvent
-        CallSecondsSince = 8,
-        RecordingPort = 9,       // RecordPort
-        CallIDTransferDest = 10, // TransferDstCallId
-        CallIDAddToConf = 11,    // CONF_CALLID
-        PingData = 12,
-        ErrorReason = 13,        // Result
-        PCCommand = 14,
-        MD5Hash = 15,
-        PCPVersion = 16,
-        PhoneMACAddress = 17,    // PhoneMac, kPCPTagIpPhoneMac
-        PhoneSWVersion = 18,
-        LimitedAccessFlag = 19,
-        NumNewMessages = 20,
-        TotalMessages = 21,
-        Time = 22,
-        CallerIDNum = 23,        // CallerNumber
-        CallerIDName = 24,       // CallerName
-        DNISCallerIDNum = 25,    // DialedDigits, DNISNumber
-        DNISCallerIDName = 26,   // DialedName, DNISName
-        PresenceSettings = 27,   // BxPresenceStatusIndex
-        DNDSettings = 28,        // BxPresenceDnd
-        CallStateFlags = 29,     // HoldUnknownParty, CallFlags
-        CallHistory = 30,        // String
-        CallHistoryIndex = 31,
-        StationClearedCallHistory = 32, // Boolean
-        HoldType = 33,           // HoldState, INT
-        CallMute = 34,           // SetBool
-        ConferenceCallID = 35,   // ConferenceID
-        ConferenceState = 36,
-        ConferenceCallLegAction = 37, // CONF_TYPE
-        ConferenceLegInfo = 38,
-        BlfPacketData = 39,
-        ApplicationID = 40,
-        IPAddrAndPort = 41,      // EventPort
-        RTPPayloadType = 42,
-        EnableBlfOverPcp = 43,   // PCP_TAG_ENABLE_BLFS_FOR_PCP
-        UserName = 44,
-        UserDeviceListChanged = 45,
-        UserContactListChanged = 46,
-        PfkIndex = 47,           // LineIndex, INDEX, PCP_TAG_PF_INDEX
-        QueueIndex = 48,
-        RingType = 49,
-        ContactId = 50,          // CONTACT_UID
-        ContactExt = 51,
-        Nonce = 52,
-        Salt = 53,
-        EncodingType = 54,
-        CallId = 55,             // call-history id string of CallEndedEvent
-        UseServerDialPlan = 56,  // USEDIALPLAN
-        IsRedialable = 57,       // ISREDIALABLE
-        Str = 58,                // STR
-        kPCPTagExtension = 59,
-        kPCPTagStatus = 60,
-        kPCPTagMask = 61,
-        ACDLoginData = 62,
-        ACDLoginMask = 63,
-        BusyReason = 64,
-        AcdState = 65,           // ACDBusyStateEvent: State, Index, Status (consecutive)
-        AcdIndex = 66,
-        AcdStatus = 67,
-        PCP_PFUNC_TYPE_TAG = 68,
-        PCP_PFUNC_INDEX_TAG = 69,
-        PCP_PFUNC_JSON_DATA = 70,
-        LegacyAppearanceConfiguration = 90, // welcome fields
-        LoginSipUserId = 91,
-        Parameters = 92,
-        PfkConfiguration = 93,
-    }
-
-    /// <summary>Call states carried in Tag.CallState (client CallState.State; aliases in comments).</summary>
-    internal enum CallSt : uint
-    {
-        Idle = 0,       // INI, STATE_INIT, STATE_UNKNOWN
-        Dialing = 1,    // STATE_DIALING, OUT
-        Ringing = 2,    // remote party alerted: STATE_ALERTING, RING_SRC
-        Connected = 3,  // STATE_CONNECTED, STATE_ACTIVE, INCALL, OFFERED, Active
-        Held = 4,       // HELD, HELD_LOCAL, STATE_HELD, Hold
-        Offered = 5,    // incoming call ringing here: RING, RECEIVED, Ringing
-        Conferenced = 6,// CONFERENCED
-        Parked = 7,     // STATE_PARKED
-        Ended = 8,      // STATE_ENDED
+        Idle,
+        Dialing,
+        Ringing,    // remote party alerted
+        Connected,
+        Held,
+        Offered,    // incoming call ringing here
+        Conferenced,
+        Parked,
+        Ended,
     }
 
     internal static class Pcp
@@ -175,12 +28,30 @@ namespace PbxServer
         public const byte Version = 1;
         public static readonly byte[] Trailer = { 0xBA, 0xBA, 0xBE, 0xBE };
         public const uint LocalHold = 0x10, RemoteHold = 0x20;
+        public const int MaxPayload = 0x3FFF;
 
-        /// <summary>2-byte header, big endian: high nibble = version 1, low 12 bits = payload length.</summary>
+        /// <summary>2-byte header, big endian: top 2 bits = version 1, low 14 bits = payload length (client PacketHeader).</summary>
         public static byte[] Header(int payloadLength) =>
-            new[] { (byte)((Version << 4) | ((payloadLength >> 8) & 0x0F)), (byte)(payloadLength & 0xFF) };
+            new[] { (byte)((Version << 6) | ((payloadLength >> 8) & 0x3F)), (byte)(payloadLength & 0xFF) };
 
-        public static bool IsHeaderStart(byte b) => (b >> 4) == Version;
+        public static bool IsHeaderStart(byte b) => (b >> 6) == Version;
+        public static int PayloadLength(byte b0, byte b1) => ((b0 & 0x3F) << 8) | b1;
+
+        /// <summary>The client's CallState.State number of a call state.</summary>
+        public static uint Wire(CallSt s)
+        {
+            switch (s)
+            {
+                case CallSt.Dialing: return 2;                       // STATE_DIALING
+                case CallSt.Ringing: case CallSt.Offered: return 3;  // STATE_ALERTING (RINGING, RECEIVED)
+                case CallSt.Connected: return 5;                     // STATE_CONNECTED
+                case CallSt.Held: return 6;                          // STATE_HELD
+                case CallSt.Ended: return 9;                         // STATE_ENDED
+                case CallSt.Parked: return 10;                       // STATE_PARKED
+                case CallSt.Conferenced: return 11;                  // CONFERENCED
+                default: return 0;                                   // STATE_UNKNOWN
+            }
+        }
 
         /// <summary>One frame: header, [code][tags][0x00], trailer.</summary>
         public static byte[] Frame(byte code, IEnumerable<byte[]> tags)
@@ -189,7 +60,7 @@ namespace PbxServer
             body.WriteByte(code);
             foreach (var t in tags) body.Write(t, 0, t.Length);
             body.WriteByte(0);
-            if (body.Length > 0xFFF) throw new InvalidDataException("PCP payload longer than 4095 bytes");
+            if (body.Length > MaxPayload) throw new InvalidDataException("PCP payload longer than 16383 bytes");
             var frame = new MemoryStream();
             frame.Write(Header((int)body.Length), 0, 2);
             body.WriteTo(frame);
@@ -204,7 +75,8 @@ namespace PbxServer
             Array.Copy(value, 0, b, 3, value.Length);
             return b;
         }
-        public static byte[] U32(Tag tag, uint v) => TagBytes(tag, new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
+        /// <summary>A number tag: 4 bytes little endian (the client's PcpTagReader widens 1, 2 or 4 bytes the same way).</summary>
+        public static byte[] U32(Tag tag, uint v) => TagBytes(tag, new[] { (byte)v, (byte)(v >> 8), (byte)(v >> 16), (byte)(v >> 24) });
         public static byte[] Str(Tag tag, string s) => TagBytes(tag, Encoding.UTF8.GetBytes((s ?? "") + "\0"));
         public static byte[] Bool(Tag tag, bool v) => TagBytes(tag, new[] { (byte)(v ? 1 : 0) });
 
@@ -231,7 +103,7 @@ namespace PbxServer
                 if (tags.TryGetValue(id, out var v) && v.Length > 0 && v.Length <= 4)
                 {
                     uint r = 0;
-                    foreach (var b in v) r = (r << 8) | b;
+                    for (int i = v.Length - 1; i >= 0; i--) r = (r << 8) | v[i];   // little endian
                     return r;
                 }
             return null;

@@ -6,7 +6,6 @@ namespace Fensatix.Interact.UI
     using Fensatix.Interact.Data;
     using Fensatix.Utility;
     using System.Diagnostics;
-    using Fensatix.Resources.Strings;
     using System.IO;
     using System.IO.Compression;
     using System.Collections.Generic;

@@ -42,6 +42,34 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// Search matches shown highlighted (the same list as <see cref="Highlights"/>).
+        /// </summary>
+        public IReadOnlyList<string> SearchResults
+        {
+            get { return Highlights; }
+        }
+
+        public void AddSearchResult(string text)
+        {
+            AddHighlight(text);
+        }
+
+        public void ClearSearchResults()
+        {
+            ClearHighlights();
+        }
+
+        /// <summary>
+        /// Offsets in the text where a search match starts; the word from each offset is shown highlighted.
+        /// </summary>
+        public List<int> UnformattedMatchingTextOffsets { get; } = new List<int>();
+
+        public void ResetSearchMatch()
+        {
+            UnformattedMatchingTextOffsets.Clear();
+        }
+
+        /// <summary>
         /// Paints the label at its location in another control's graphics.
         /// </summary>
         public static void DrawLabelInGraphics(LabelRenderer label, Graphics graphics)
@@ -115,7 +143,7 @@ namespace Fensatix.Interact.UI
         private void PaintHighlights(Graphics graphics, Rectangle bounds, TextFormatFlags flags)
         {
             string text = Text ?? string.Empty;
-            if (highlights.Count == 0 || text.Length == 0)
+            if ((highlights.Count == 0 && UnformattedMatchingTextOffsets.Count == 0) || text.Length == 0)
             {
                 return;
             }
@@ -126,16 +154,29 @@ namespace Fensatix.Interact.UI
 
             using (var brush = new SolidBrush(ThemeSupport.FensatixHighlightYellow))
             {
+                var spans = new List<KeyValuePair<int, int>>();
                 foreach (string highlight in highlights)
                 {
                     int index = text.IndexOf(highlight, StringComparison.CurrentCultureIgnoreCase);
-                    if (index < 0)
+                    if (index >= 0)
                     {
-                        continue;
+                        spans.Add(new KeyValuePair<int, int>(index, highlight.Length));
                     }
+                }
+                foreach (int offset in UnformattedMatchingTextOffsets)
+                {
+                    if (offset >= 0 && offset < text.Length)
+                    {
+                        int end = text.IndexOf(' ', offset);
+                        spans.Add(new KeyValuePair<int, int>(offset, (end < 0 ? text.Length : end) - offset));
+                    }
+                }
 
+                foreach (var span in spans)
+                {
+                    int index = span.Key;
                     int left = index == 0 ? 0 : TextRenderer.MeasureText(graphics, text.Substring(0, index), Font, bounds.Size, flags).Width;
-                    int width = TextRenderer.MeasureText(graphics, text.Substring(index, highlight.Length), Font, bounds.Size, flags).Width;
+                    int width = TextRenderer.MeasureText(graphics, text.Substring(index, span.Value), Font, bounds.Size, flags).Width;
                     graphics.FillRectangle(brush, new Rectangle(start + left, 0, width, bounds.Height));
                 }
             }

@@ -14,8 +14,6 @@ using Fensatix.Interact.Data;
 using Fensatix.Interact.Phone;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.UI.Invoke;
-using Fensatix.Interact.UI.Theming;
-using Fensatix.Interact.UI.Validation;
 using Fensatix.Interact.UpdateCheck;
 using Fensatix.Interact.Updater;
 using Fensatix.Interact.Utility;
@@ -426,7 +424,7 @@ namespace Fensatix.Interact.UI
     private User GetFirstUser()
     {
       Object[] objects = FensatixServerImpl.Instance.Config.GetObjects(ServerConfigEnums.USERS);
-      return objects.Cast<User>().FirstOrDefault(user => user.Handsets.Any(handset => handset.NodeID.Id == DeviceId));
+      return objects.Cast<User>().FirstOrDefault(user => user.Handsets.Any(handset => handset.ID.ID == DeviceId));
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ namespace Fensatix.Interact.UI
     public static class UIConstants
     {
         private const int InterButtonSpacing = 10;
+        public const int SecondsUntilRestart = 30;
 
         public static void SizeButtonToText(MetroUIButtonX button)
         {

@@ -29,6 +29,8 @@ namespace Fensatix.Interact.Phone
         public int Index { get; set; }
         [DataMember(Name = "extension")]
         public string Extension { get; set; }
+        [DataMember(Name = "linkedExtensionNo")]
+        public int LinkedExtensionNo { get; set; }
         [DataMember(Name = "uid")]
         public string Uid { get; set; }
         [DataMember(Name = "wrapUpTimeSec")]

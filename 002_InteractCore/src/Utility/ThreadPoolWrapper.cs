@@ -40,12 +40,12 @@ namespace Fensatix.Interact.Threading
             });
         }
 
-        public static void DoAction(Action action, string source)
+        public static void DoAction(Action action, string source = null)
         {
             GetWrappedAction(action, source)();
         }
         
-        public static T DoAction<T>(Func<T> action, string source)
+        public static T DoAction<T>(Func<T> action, string source = null)
         {
             return GetWrappedAction(action, source)();
         }

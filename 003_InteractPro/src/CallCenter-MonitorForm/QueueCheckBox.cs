@@ -73,7 +73,7 @@ namespace Fensatix.Interact.UI
         /// <value>
         /// The queue number.
         /// </value>
-        private int QueueNumber => Queue.QueueNumber;
+        private int QueueNumber => Queue.Index;
 
         /// <summary>
         /// Gets the name of the text string
@@ -82,7 +82,7 @@ namespace Fensatix.Interact.UI
         /// The name of the text string
         /// </value>
         private string TextString
-            => System.Net.WebUtility.HtmlDecode(Queue.QueueName);
+            => System.Net.WebUtility.HtmlDecode(Queue.CallQueue.Name);
         /// <summary>
         ///     Gets or sets the regular font.
         /// </summary>

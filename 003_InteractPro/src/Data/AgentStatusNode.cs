@@ -9,6 +9,7 @@ namespace Fensatix.Interact.Data
 		ushort LoggedOnCallQueueMask;
 		string OwnerExtension;
 		string Name;
+		ushort OwnerBusyMessageOveride;
 
 		public AgentStatusNode(BLFID id) : base(id)
 		{

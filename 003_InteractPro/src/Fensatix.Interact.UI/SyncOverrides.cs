@@ -66,7 +66,7 @@ namespace Fensatix.Interact.UI
 
 		private void triangleControl()
 		{
-			updateHeaderOffset(panelContent.Top + panelSpace.Top);
+			FullHeight = panelContent.Top + panelSpace.Top;
 		}
 
 		private void hookEvents()

@@ -27,6 +27,18 @@ namespace Fensatix.Interact.Logic.Sync {
             get { return IsLyncRunning() || IsLyncInstalled(); }
         }
 
+        /// <summary>True when only Office Communicator is installed: its key without a Lync one.</summary>
+        public static bool IsCommunicatorOnly {
+            get {
+                for (int i = 0; i < lyncRegistryKeys.Length - 1; i++) {
+                    if (HasUserKey(lyncRegistryKeys[i])) {
+                        return false;
+                    }
+                }
+                return HasUserKey(lyncRegistryKeys[lyncRegistryKeys.Length - 1]);
+            }
+        }
+
         /// <summary>Reads the Sync installation state again (after an install).</summary>
         public static void RefreshSyncStatus() {
             SyncManager.RefreshInstallState();
@@ -44,18 +56,23 @@ namespace Fensatix.Interact.Logic.Sync {
 
         private static bool IsLyncInstalled() {
             foreach (string keyName in lyncRegistryKeys) {
-                try {
-                    using (RegistryKey key = Registry.CurrentUser.OpenSubKey(keyName)) {
-                        if (key != null) {
-                            return true;
-                        }
-                    }
-                }
-                catch (Exception e) {
-                    Trace.Instance.TraceError(e);
+                if (HasUserKey(keyName)) {
+                    return true;
                 }
             }
             return false;
+        }
+
+        private static bool HasUserKey(string keyName) {
+            try {
+                using (RegistryKey key = Registry.CurrentUser.OpenSubKey(keyName)) {
+                    return key != null;
+                }
+            }
+            catch (Exception e) {
+                Trace.Instance.TraceError(e);
+                return false;
+            }
         }
     }
 }

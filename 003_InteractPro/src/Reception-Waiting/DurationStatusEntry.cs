@@ -78,7 +78,7 @@ namespace Fensatix.Interact.UI
 					return;
 				}
 
-				GlobalOneSecondCounter.Instance.Subscribe(m_oneSecondCounter_Elapsed);
+				GlobalOneSecondCounter.Instance.Tick += m_oneSecondCounter_Elapsed;
 				m_isSubscribed = true;
 			}
 		}
@@ -95,7 +95,7 @@ namespace Fensatix.Interact.UI
 					return;
 				}
 
-				GlobalOneSecondCounter.Instance.Unsubscribe(m_oneSecondCounter_Elapsed);
+				GlobalOneSecondCounter.Instance.Tick -= m_oneSecondCounter_Elapsed;
 				m_isSubscribed = false;
 			}
 		}

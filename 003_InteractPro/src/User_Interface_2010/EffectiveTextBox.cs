@@ -146,7 +146,7 @@ namespace Singletons {
             ClearButtonVisible = true;
             ReleaseClickOffWatcher();
             clickOffWatcher = new ClickOffControlWatcher(this);
-            clickOffWatcher.AddClickOffHandler(new EventHandler(ClickOffWatcher_ClickedOff));
+            clickOffWatcher.ClickedOffControl += new EventHandler(ClickOffWatcher_ClickedOff);
 
         }
 

@@ -479,6 +479,8 @@ namespace Fensatix.Interact.Threading
 
       private const String THREAD_PREFIX = "SMTT: ";
 
+      private const Int32 TASK_CANCELLATION_DELAY_MSECS = 5000;
+
       private const Boolean UNINITIALIZED = false;
 
       private readonly Action _action;

@@ -4,7 +4,6 @@ using System.Linq;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Server;
 using Fensatix.Utility;
-using Fensatix.Interact.Client.Sound;
 
 namespace Fensatix.Interact.Data
 {
@@ -104,6 +103,11 @@ namespace Fensatix.Interact.Data
 		{
 			get { return stateMgr; }
 			set { stateMgr = value; }
+		}
+
+		public List<Handset> Handsets
+		{
+			get { return StateMgr.Handsets; }
 		}
 
 		public bool VoiceMailEnabled

@@ -87,7 +87,7 @@ namespace Fensatix.Interact.Data.Contacts {
     public ReadonlyContactPhoneNumberData DefaultNumber { get; private set; } = null;
     public ReadonlyContactImageData Image { get; private set; } = null;
     CommonContactImageFormat CommonContactFormat.Image => Image;
-    public ContactGroup Group { get; private set; } = null;
+    public ContactGroup Group { get; private set; } = default;
     public bool CanEdit { get; private set; } = false;
     public string OriginalSourceGuid { get; private set; } = null;
     public bool VoiceMailEnabled { get; private set; } = false;

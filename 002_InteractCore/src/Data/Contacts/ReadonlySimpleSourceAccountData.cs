@@ -25,7 +25,7 @@ namespace Fensatix.Interact.Data.Contacts {
     public int Id { get; private set; } = 0;
     public IEnumerable<ReadonlyContactData> Contacts => contacts.ToList();
 
-    public ContactGroup Group { get; private set; } = null;
+    public ContactGroup Group { get; private set; } = default;
     public bool SharingDecisionMade { get; private set; } = false;
     public bool SharedGlobally { get; private set; } = false;
     public bool VisibleLocally { get; private set; } = false;

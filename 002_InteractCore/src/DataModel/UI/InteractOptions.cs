@@ -12,7 +12,7 @@ namespace Fensatix.Interact.UI
         private const string OptionsRegistryPath = @"Software\Fensatix\Interact\Options";
 
         public static int ServerAuthenticationErrorBlinks => GetInt(nameof(ServerAuthenticationErrorBlinks), 1);
-        public static int ShowTokenUI => GetInt(nameof(ShowTokenUI), 0);
+        public static int ShowTokenUI => GetInt(nameof(ShowTokenUI), 1);
         public static int BrandingVerticalPositionTweak => GetInt(nameof(BrandingVerticalPositionTweak), 0);
         public static int BrandingIsAutoCentered => GetInt(nameof(BrandingIsAutoCentered), 1);
         public static int TooltipDisplayTime => GetInt(nameof(TooltipDisplayTime), 20);

@@ -289,6 +289,7 @@ namespace Fensatix.Interact.UI
         public static Color WindowBackground => ActiveThemeColors[ThemeColorKey.ColorSlot14];
         public static Color WindowBorder => ActiveThemeColors[ThemeColorKey.ColorSlot15];
         public static Color ControlsPanel => ActiveThemeColors[ThemeColorKey.ColorSlot16];
+        public static float FormFontSize => FontHelper.StandardFontSize;
         public static Color DockPanel => ActiveThemeColors[ThemeColorKey.ColorSlot17];
         public static Color ContactBackground => ActiveThemeColors[ThemeColorKey.ColorSlot18];
         public static Color ContactBorder => ActiveThemeColors[ThemeColorKey.ColorSlot19];

@@ -11,6 +11,7 @@ namespace Fensatix.Interact.Phone
     public class SharedPrefs
     {
         public static readonly SharedPrefs Instance = new SharedPrefs();
+        public const string SOFTPHONE_START_QUEUE_COUNT = "SoftphoneStartQueueCount";
 
         private Configuration mData = Configuration.Instance;
 

@@ -424,7 +424,7 @@ namespace Fensatix.Interact.UI
         /// <param name="call">The new call. Can be inbound or outbound.</param>
         public void NewCall(object sender, Call call)
         {
-            if (call.ParkedByMe || ((call.State.EffectiveState == Call.States.Active) && (call.Phone.DNDState)))
+            if (call.ParkedByMe || ((call.State.EffectiveState == CallState.State.Active) && (call.Phone.DNDState)))
             {
                 return;
             }
@@ -520,13 +520,13 @@ namespace Fensatix.Interact.UI
                 anyCall = true;
 
                 Call eCall = entry.Call;
-                if (eCall.State.EffectiveState == Call.States.Active)
+                if (eCall.State.EffectiveState == CallState.State.Active)
                 {
                     callup = true;
                     break;
                 }
 
-                if (eCall.State.EffectiveState != Call.States.Holding)
+                if (eCall.State.EffectiveState != CallState.State.Holding)
                 {
                     ringing = true;
                 }

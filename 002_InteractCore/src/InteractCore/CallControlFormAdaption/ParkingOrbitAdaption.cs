@@ -126,6 +126,11 @@ namespace Fensatix.Interact.Data
                 _strParkedForName = value;
             }
         }
+        public string ParkedAtName
+        {
+            get { return ParkedForName; }
+            set { ParkedForName = value; }
+        }
         public event EventHandler InfoUpdated;
         /// <summary>
         /// Multisite id of the system creating this orbit event

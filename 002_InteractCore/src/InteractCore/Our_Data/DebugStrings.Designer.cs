@@ -615,5 +615,32 @@ namespace Fensatix.Interact.Data {
                 return ResourceManager.GetString("UsingSpoofPort", resourceCulture);
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to 011.
+        /// </summary>
+        public static string InternationalPrefix {
+            get {
+                return ResourceManager.GetString("InternationalPrefix", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unknown event.
+        /// </summary>
+        public static string UnknownEvent {
+            get {
+                return ResourceManager.GetString("UnknownEvent", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Unknown event received: {0}.
+        /// </summary>
+        public static string UnknownEventReceived {
+            get {
+                return ResourceManager.GetString("UnknownEventReceived", resourceCulture);
+            }
+        }
     }
 }

@@ -7,9 +7,10 @@ namespace Fensatix.Interact.Phone
     /// <summary>
     /// Appearance corresponds to a Programmable Function Key (PFK).  
     /// </summary>
-    public class Appearance
+    public partial class Appearance
     {
         public const String IntercomID = "Intercom";
+        protected const int DefaultMaxAllowed = 1;
 
         private int _maxAllowed;
         private int _usedCnt;

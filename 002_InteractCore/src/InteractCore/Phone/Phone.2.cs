@@ -1,4 +1,3 @@
-using Fensatix.IPCInterface;
 using Fensatix.Interact.AppCenter;
 using Fensatix.Interact.Data;
 using Fensatix.Utility;
@@ -483,7 +482,7 @@ namespace Fensatix.Interact.Phone
 
         public void NoRingPfkUpdate(object sender, BLFStatusEventArgs args)
         {
-            NoRingPfkStatusNode noRingPfkNode = args.Nodes[(uint)Fensatix.Interact.Model.BLF.Category.NO_RING_PFK] as NoRingPfkStatusNode;
+            NoRingPfkStatusNode noRingPfkNode = args.Nodes.OfType<NoRingPfkStatusNode>().FirstOrDefault();
             if (noRingPfkNode == null)
             {
                 Trace.Instance.TraceError("Recieved NoRingPfk BLF with no status node");

@@ -142,6 +142,12 @@ namespace Fensatix.Interact.Phone
         public event EventHandler<string> AppearanceUsageChanged;
         public event EventHandler ContactInfoChanged;
         public event EventHandler<int> MissedCallCountChanged;
+
+        public event EventHandler<int> MissedCallUpdate
+        {
+            add { MissedCallCountChanged += value; }
+            remove { MissedCallCountChanged -= value; }
+        }
         public event EventHandler<RecordStateEventArgs> RecordStateChanged;
         public event EventHandler StateChanged;
         public event EventHandler TransferStateChanged;
@@ -339,6 +345,14 @@ namespace Fensatix.Interact.Phone
         }
 
         /// <summary>
+        /// Description of the handset this phone is (as shown in the handset list)
+        /// </summary>
+        public string Description
+        {
+            get { return handset == null ? string.Empty : handset.Description; }
+        }
+
+        /// <summary>
         /// Node id of the handset this phone is
         /// </summary>
         public uint HandsetId
@@ -413,6 +427,7 @@ namespace Fensatix.Interact.Phone
             else if (call.Appearance != null && Appearances.TryGetValue(call.Appearance, out appearance))
             {
                 appearance.IncrementUsage();
+                appearance.Call = call;
             }
             return call;
         }

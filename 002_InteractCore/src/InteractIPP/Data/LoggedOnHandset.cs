@@ -24,6 +24,7 @@ namespace Fensatix.Interact.Data {
         }
 
         public BLFNode NodeID { get; set; }   // logged on handset's node ID
+        public LoggedOnHandset Device => this;  // the handset itself, as the value of a handset list entry
         private string MAC { get; set; }
         public string IP { get; set; }        // logged on handset's IP address
         public ushort Port { get; set; }      // the UDP port handset is listening on for BLF updates

@@ -65,6 +65,10 @@ namespace Fensatix.Interact.Phone
 
         public bool IsActiveOrDialing => State.IsActive || (State.EffectiveState == CallState.State.OUT);
 
+        public bool HasAudioChannel => !Ended && !IsRinging;
+
+        public string CurrApr => Appearance;
+
         public Phone Phone
         {
             get { return _Phone; }

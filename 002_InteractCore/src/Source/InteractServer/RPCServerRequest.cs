@@ -102,7 +102,8 @@ namespace Fensatix.Interact.Server
             if (serverInfo == null || string.IsNullOrEmpty(serverInfo.Host))
                 return false;
             this.serverInfo = serverInfo;
-            Password = serverInfo.Password;
+            // a service account (BLF legend) carries its password only in the form sent to the server
+            Password = string.IsNullOrEmpty(serverInfo.Password) ? serverInfo.EncryptedPass : serverInfo.Password;
             if (string.IsNullOrEmpty(URL) && !string.IsNullOrEmpty(InvokeURL))
             {
                 URL = string.IsNullOrEmpty(RequestKey) ? InvokeURL : InvokeURL + "?method=" + RequestKey;
@@ -187,12 +188,13 @@ namespace Fensatix.Interact.Server
 
         private bool PrepareDigest(string challenge)
         {
+            string password = string.IsNullOrEmpty(serverInfo.Password) ? serverInfo.EncryptedPass : serverInfo.Password;
             Digest digest = new Digest
             {
                 UserName = serverInfo.User,
-                Password = serverInfo.Password,
+                Password = password,
                 Method = RequestMethod,
-                URL = requestDetails(serverInfo.User, serverInfo.Password)
+                URL = requestDetails(serverInfo.User, password)
             };
             if (!digest.ParseData(challenge))
                 return false;

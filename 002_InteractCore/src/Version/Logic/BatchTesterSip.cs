@@ -15,6 +15,7 @@ namespace Fensatix.Interact.Server
         private string _parameters;
         private readonly List<string> _hostList;
         private readonly string _blfPort;
+        public const string BlockedPorts = " (blocked)";
         private List<SipBlfProbe> _liveList = new List<SipBlfProbe>();
 
         public BatchTesterSip(string serverAddress, string _parameters, List<string> hostList, string blfPort)

@@ -705,7 +705,7 @@ namespace Fensatix.Interact.Server
 			foreach (string s in peSplit)
 			{
 				sub = s.Split(splitBuff1);
-				var n = new BLFID(sub[0].Trim());
+				var n = new Extension(sub[0].Trim());
 				retV[i++] = new CallQueue(n, sub[1], sub[2], sub[3]);
 			}
 

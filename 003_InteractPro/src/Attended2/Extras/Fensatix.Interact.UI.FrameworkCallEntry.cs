@@ -144,7 +144,7 @@ namespace Fensatix.Interact.UI
             if (_timerEnabled)
                 return;
             _timerEnabled = true;
-            GlobalOneSecondCounter.Instance.OneSecondCounterTick += new System.EventHandler(IOneSecondCounter_OneSecondCounterTick);
+            GlobalOneSecondCounter.Instance.Tick += new System.EventHandler(IOneSecondCounter_OneSecondCounterTick);
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace Fensatix.Interact.UI
         private void DisableTimer()
         {
             _timerEnabled = false;
-            GlobalOneSecondCounter.Instance.OneSecondCounterTick -= new System.EventHandler(IOneSecondCounter_OneSecondCounterTick);
+            GlobalOneSecondCounter.Instance.Tick -= new System.EventHandler(IOneSecondCounter_OneSecondCounterTick);
             Active = false;
         }
 
@@ -231,7 +231,7 @@ namespace Fensatix.Interact.UI
         protected override void DisposeItemInternal()
         {
             // Remove pending events, references, etc...
-            GlobalOneSecondCounter.Instance.OneSecondCounterTick -= new System.EventHandler(IOneSecondCounter_OneSecondCounterTick);
+            GlobalOneSecondCounter.Instance.Tick -= new System.EventHandler(IOneSecondCounter_OneSecondCounterTick);
             Call.CallUpdate -= new Fensatix.Interact.Phone.CallUpdateHandler(call_CallUpdate);
         }
     }

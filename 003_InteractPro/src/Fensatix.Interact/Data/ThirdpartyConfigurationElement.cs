@@ -9,6 +9,10 @@ namespace Fensatix.Interact.Data
 {
    public partial class ThirdpartyConfigurationElement : ConfigurationElement<ThirdpartyConfigurationElement, ThirdpartyConfigurationElement.ThirdpartyConfiguration>
    {
+      /// <summary>Version of the data with a list of commands; older data held a single command.</summary>
+      private const int LatestVersion = 2;
+      private const int OldDataVersionNumber = 1;
+
       #region Construction/Destruction
 
       public ThirdpartyConfigurationElement() :
@@ -21,15 +25,15 @@ namespace Fensatix.Interact.Data
          data = PerformDataValidationAndVersionUpgrade(data);
          data.Commands = data.Commands.FindAll(cmd => cmd.IsDataValid);
          ElementData = data.CopyData();
-         base.ConfigurationData = ElementData;
+         base.ElementData = ElementData;
       }
       #endregion
 
       #region Properties
       protected sealed override ThirdpartyConfiguration ElementData
       {
-         get { return base.ConfigurationData; }
-         set { base.ConfigurationData = value; }
+         get { return base.ElementData; }
+         set { base.ElementData = value; }
       }
       #endregion
 
@@ -37,44 +41,50 @@ namespace Fensatix.Interact.Data
       #region Commands
       public List<ThirdpartyConfigurationCommand> GetCommands()
       {
-         return base.ConfigurationData.CopyData().Commands;
+         return base.ElementData.CopyData().Commands;
       }
 
       public void SetCommands(List<ThirdpartyConfigurationCommand> value)
       {
-         if (value.SequenceEqual(this.ConfigurationData.Commands))
+         if (value.SequenceEqual(this.ElementData.Commands))
          {
             return;
          }
-         this.ConfigurationData.Commands = new List<ThirdpartyConfigurationCommand>();
+         this.ElementData.Commands = new List<ThirdpartyConfigurationCommand>();
          foreach (ThirdpartyConfigurationCommand cmd in value)
          {
-            this.ConfigurationData.Commands.Add(cmd.Duplicate());
+            this.ElementData.Commands.Add(cmd.Duplicate());
          }
-         this.NotifyOnConfigurationDataChanged();
+         this.MarkDirty();
       }
 
-      public int NextRuleId => this.ConfigurationData.NextRuleId++;
+      public List<ThirdpartyConfigurationCommand> Commands
+      {
+         get { return GetCommands(); }
+         set { SetCommands(value); }
+      }
 
-      public bool IsDataValid => this.ConfigurationData.Commands.All(cmd => cmd.IsDataValid);
+      public int NextRuleId => this.ElementData.NextRuleId++;
+
+      public bool IsDataValid => this.ElementData.Commands.All(cmd => cmd.IsDataValid);
 
       public void ReplaceCommand(ThirdpartyConfigurationCommand command)
       {
          try
          {
-            var commandInConfiguration = this.ConfigurationData.Commands.First(cmdLocal => cmdLocal.Id == command.Id);
+            var commandInConfiguration = this.ElementData.Commands.First(cmdLocal => cmdLocal.Id == command.Id);
             if (command.Equals(commandInConfiguration))
             {
                return;
             }
-            this.ConfigurationData.Commands.Remove(commandInConfiguration);
+            this.ElementData.Commands.Remove(commandInConfiguration);
          }
          catch (InvalidOperationException)
          {
             Fensatix.Utility.Trace.Instance.WriteShowMessage("Error adding new rule " + command.Id);
          }
-         this.ConfigurationData.Commands.Add(command.Duplicate());
-         this.NotifyOnConfigurationDataChanged();
+         this.ElementData.Commands.Add(command.Duplicate());
+         this.MarkDirty();
       }
       #endregion
       #endregion
@@ -152,7 +162,7 @@ namespace Fensatix.Interact.Data
       #region Copy Methods
       public override ThirdpartyConfigurationElement Clone()
       {
-         return new ThirdpartyConfigurationElement(ConfigurationData.Copy());
+         return new ThirdpartyConfigurationElement(ElementData.Copy());
       }
       #endregion
 
@@ -164,6 +174,15 @@ namespace Fensatix.Interact.Data
       /// </summary>
       public partial class ThirdpartyConfigurationCommand
       {
+         /// <summary>Area code meaning "take the configuration area code of the site from the server".</summary>
+         public const int ConfigurationAreaCode = -2;
+         /// <summary>The server has no area code for dialing rules.</summary>
+         public const int DoNotUseAreaCodeForDialingRules = -1;
+         /// <summary>Area code of a site that does not have one.</summary>
+         public const int PseudoAreaCodeForASiteThatDoesNotHaveOne = DoNotUseAreaCodeForDialingRules;
+         /// <summary>Highest area code a command can carry.</summary>
+         public const int DefaultCommandAreaCode = 999;
+
          public int Id = 1;
          public string CommandName = string.Empty;
          public int ProcessOrder = 0;
@@ -189,6 +208,8 @@ namespace Fensatix.Interact.Data
             set { areaCode = value; }
          }
          private int? areaCode;
+
+         private bool IsConfigurationAreaCode => areaCode == ConfigurationAreaCode;
 
          public HashSet<string> AppearanceExclusions
          {

@@ -80,12 +80,12 @@ namespace Fensatix.Interact.UI
             {
                 m_id = Convert.ToUInt32( call.CallKey );
                 State = call.State;
-                IsExternal = call.ExternalBit;
-                OrigCidNum = call.OrigCidNum;
-                OrigCidName = call.OrigCidName;
-                DstCidNum = call.DestCidNum;
-                DstCidName = call.DestCidName;
-                m_myServerTime = call.ServerTime;
+                IsExternal = call.IsExternalCall;
+                OrigCidNum = call.SrcCIDNum;
+                OrigCidName = call.SrcCIDName;
+                DstCidNum = call.DstCIDNum;
+                DstCidName = call.DstCIDName;
+                m_myServerTime = call.StartTime;
                 DisplayItem = item;
                 LastUpdate = DateTime.UtcNow;
             }
@@ -198,39 +198,39 @@ namespace Fensatix.Interact.UI
                     retVal = true;
                 }
 
-                if ( m_externalBit != call.ExternalBit )
+                if ( m_externalBit != call.IsExternalCall )
                 {
-                    m_externalBit = call.ExternalBit;
+                    m_externalBit = call.IsExternalCall;
                     retVal = true;
                 }
 
-                if ( OrigCidNum != call.OrigCidNum )
+                if ( OrigCidNum != call.SrcCIDNum )
                 {
-                    OrigCidNum = call.OrigCidNum;
+                    OrigCidNum = call.SrcCIDNum;
                     retVal = true;
                 }
 
-                if ( OrigCidName != call.OrigCidName )
+                if ( OrigCidName != call.SrcCIDName )
                 {
-                    OrigCidName = call.OrigCidName;
+                    OrigCidName = call.SrcCIDName;
                     retVal = true;
                 }
 
-                if ( DstCidNum != call.DestCidNum )
+                if ( DstCidNum != call.DstCIDNum )
                 {
-                    DstCidNum = call.DestCidNum;
+                    DstCidNum = call.DstCIDNum;
                     retVal = true;
                 }
 
-                if ( DstCidName != call.DestCidName )
+                if ( DstCidName != call.DstCIDName )
                 {
-                    DstCidName = call.DestCidName;
+                    DstCidName = call.DstCIDName;
                     retVal = true;
                 }
 
-                if ( m_myServerTime != call.ServerTime )
+                if ( m_myServerTime != call.StartTime )
                 {
-                    m_myServerTime = call.ServerTime;
+                    m_myServerTime = call.StartTime;
                     retVal = true;
                 }
 
@@ -461,7 +461,7 @@ namespace Fensatix.Interact.UI
             if ( m_tickStarted )
                 return;
 
-            GlobalOneSecondCounter.Instance.OneSecondTick += GlobalInstanceOneSecondTick;
+            GlobalOneSecondCounter.Instance.Tick += GlobalInstanceOneSecondTick;
             m_tickStarted = true;
         }
 
@@ -483,7 +483,7 @@ namespace Fensatix.Interact.UI
             if ( !m_tickStarted )
                 return;
 
-            GlobalOneSecondCounter.Instance.OneSecondTick -= GlobalInstanceOneSecondTick;
+            GlobalOneSecondCounter.Instance.Tick -= GlobalInstanceOneSecondTick;
             m_tickStarted = false;
         }
 

@@ -8,5 +8,12 @@ namespace Fensatix.Interact.Data
     LoggedOut = 3,
     Wrapup = 4,
     OnCall = 255,
+    NotReady = 5,
+    Invalid = -1,
+    ssNONE = Unknown,
+    ssAVAIL = Idle,
+    ssBUSY = Busy,
+    ssLOGOUT = LoggedOut,
+    ssPERM = NotReady,
   }
 }

@@ -6,5 +6,8 @@ namespace Fensatix.Interact.Data
         LongestIdle,
         LinearPriority,
         SeqRoundRobin,
+        DistAlgoNone = -1,
+        DistAlgoRingAll = RingAll,
+        CYCLIC = SeqRoundRobin,
     }
 }

@@ -35,16 +35,16 @@ namespace Fensatix.Interact.UI
             Width = container.Width;
             content.Width = Width;
 			
-            var scrollMgr = new ScrollingManager(content, this, new Control[] { hScrollBarAdv1, vScrollBarAdv1 }, EmbeddedBinaryReader.ReadInt32(408116));
-            new ContentSizeHandler(container, this, scrollMgr);
+            var scrollMgr = new ScrollingManager(new PanelSizePositionProxy(content), new PanelSizePositionProxy(this), new ScrollbarProxy(hScrollBarAdv1, vScrollBarAdv1, EmbeddedBinaryReader.ReadInt32(408116)));
+            new ConfigScrollPanelSizer(container, this, scrollMgr).Start();
 
             _mouseScroller = new ConfigMouseWheelScroller(container, scrollMgr);
-            MouseWheelComponent.AddComponent(_mouseScroller);
+            _mouseScroller.SubscribeControl(container);
         }
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
-            MouseWheelComponent.MouseWheel(_mouseScroller, this, e);
+            _mouseScroller?.MouseWheelScroll(this, e);
             base.OnMouseWheel(e);
         }
 

@@ -87,6 +87,54 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                                                                                                                   Text = "Drag_To_Park".Localize(),
                                                                                                                   TipText = String.Format("LblNewVoicemail_DragDropTip".Localize(), Data.KeyboardAndMouseConfigurationElement.Settings.NewVoiceMail)
                                                                                                               }
+                                                                                                      },
+                                                                                                      {
+                                                                                                          DropTargetType.callRetrieve,
+                                                                                                              new DropTargetStyle
+                                                                                                              {
+                                                                                                                  Text = "Drag_To_Retrieve".Localize(),
+                                                                                                                  TipText = "Drag_To_Retrieve_Tip".Localize()
+                                                                                                              }
+                                                                                                      },
+                                                                                                      {
+                                                                                                          DropTargetType.callWhisper,
+                                                                                                              new DropTargetStyle
+                                                                                                              {
+                                                                                                                  Text = "Drag_To_Whisper".Localize(),
+                                                                                                                  TipText = "Drag_To_Whisper_Tip".Localize()
+                                                                                                              }
+                                                                                                      },
+                                                                                                      {
+                                                                                                          DropTargetType.callConference,
+                                                                                                              new DropTargetStyle
+                                                                                                              {
+                                                                                                                  Text = "Drag_To_Conference".Localize(),
+                                                                                                                  TipText = "Drag_To_Conference_Tip".Localize()
+                                                                                                              }
+                                                                                                      },
+                                                                                                      {
+                                                                                                          DropTargetType.callRecord,
+                                                                                                              new DropTargetStyle
+                                                                                                              {
+                                                                                                                  Text = "Drag_To_Record".Localize(),
+                                                                                                                  TipText = "Drag_To_Record_Tip".Localize()
+                                                                                                              }
+                                                                                                      },
+                                                                                                      {
+                                                                                                          DropTargetType.callMonitor,
+                                                                                                              new DropTargetStyle
+                                                                                                              {
+                                                                                                                  Text = "Drag_To_Monitor".Localize(),
+                                                                                                                  TipText = "Drag_To_Monitor_Tip".Localize()
+                                                                                                              }
+                                                                                                      },
+                                                                                                      {
+                                                                                                          DropTargetType.callSwap,
+                                                                                                              new DropTargetStyle
+                                                                                                              {
+                                                                                                                  Text = "Drag_To_Swap".Localize(),
+                                                                                                                  TipText = "Drag_To_Swap_Tip".Localize()
+                                                                                                              }
                                                                                                       }
                                                                                                   };
 
@@ -100,7 +148,13 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             VmTransfer = 3,
             ParkTo = 4,
             SystemPark = 5,
-            ParkToSelf = 6
+            ParkToSelf = 6,
+            callRetrieve = 7,
+            callWhisper = 8,
+            callConference = 9,
+            callRecord = 10,
+            callMonitor = 11,
+            callSwap = 12
         }
 
         private sealed class DropTargetItem : IDisposable

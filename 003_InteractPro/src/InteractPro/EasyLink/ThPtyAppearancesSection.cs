@@ -52,7 +52,7 @@ namespace Fensatix.Interact.UI {
             var cbApp = new CheckBoxX {
                 Dock = DockStyle.Top,
                 Size = new Size(0, CHECK_BOX_HEIGHT),
-                Text = appr,
+                Text = appr.Name,
                 ForeColor = ColorHelper.Instance.PrimaryColor,
                 Font = FontHelper.Instance.FontFromStyle(FontStyle.Regular, 0),
                 Checked = false
@@ -60,7 +60,7 @@ namespace Fensatix.Interact.UI {
             cbApp.BackgroundStyle.CornerType = eCornerType.Square;
             layoutCBs.Controls.Add(cbApp);
             cbApp.BringToFront();
-            names.Add(appr, cbApp);
+            names.Add(appr.Name, cbApp);
         }
 
         /// <summary>
@@ -83,7 +83,7 @@ namespace Fensatix.Interact.UI {
         /// <param name="e">Arguments for the event</param>
         private void PanelAppearances_LocationChanged(object sender, EventArgs e) {
             int newHeight = panelContent.Top + layoutCBs.Top + ((Panel)sender).Top + 10;
-            this.SetSectionHeight(newHeight);
+            this.FullHeight = newHeight;
         }
 
         public void SetControlsFromConfigurationElement(IEnumerable<string> appearanceExclusions) {

@@ -43,6 +43,9 @@ namespace Fensatix.Interact.UI
 
         public event EventHandler<int> EntryCountChanged;
 
+        /// <summary>Whether the calls window is the one the bar shows.</summary>
+        public static bool IsCallsWindowActive { get; set; }
+
         readonly object _myLock = new object();
 
         internal void RefreshCalls()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Fensatix.Interact.Core;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.UI.OutlookSync;
 using Singletons;

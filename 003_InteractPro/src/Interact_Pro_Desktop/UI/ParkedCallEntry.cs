@@ -57,7 +57,7 @@ namespace Fensatix.Interact.UI
         {
             this.Orbit = orbit;
 
-            this.Orbit.Changed += this.OnOrbitChanged;
+            this.Orbit.InfoUpdated += this.OnOrbitChanged;
         }
 
         #endregion Constructors
@@ -94,7 +94,7 @@ namespace Fensatix.Interact.UI
         {
             get
             {
-                return this.Orbit.ParkingOrbit.ID;
+                return this.Orbit.ID.ID;
             }
         }
 
@@ -104,6 +104,17 @@ namespace Fensatix.Interact.UI
         /// <value>
         /// The parked for extension.
         /// </value>
+        /// <summary>
+        /// Gets the <see cref="Fensatix.Interact.Data.ParkingOrbit"/> the entry shows.
+        /// </summary>
+        internal ParkingOrbit ParkingOrbit
+        {
+            get
+            {
+                return this.Orbit;
+            }
+        }
+
         public string ParkedForExtension
         {
             get
@@ -214,7 +225,7 @@ namespace Fensatix.Interact.UI
                 return;
             }
 
-            control.HighlightMatches(matches);
+            control.HighlightSearchMatches(matches);
         }
 
         /// <summary>
@@ -231,7 +242,24 @@ namespace Fensatix.Interact.UI
                 return;
             }
 
-            control.ClearHighlighting();
+            control.ClearSearchMatches();
+        }
+
+        /// <summary>
+        /// Creates the control that displays this entry and forwards its clicks.
+        /// </summary>
+        protected override System.Windows.Forms.Control CreateNewControl()
+        {
+            this.parkedCallEntryControl = new ParkedCallEntryControl(this);
+            this.parkedCallEntryControl.RetrieveClick += this.retrieveClick;
+            this.parkedCallEntryControl.DoubleClick += this.doubleClick;
+
+            if (this.searchMatchEntries != null && this.searchMatchEntries.Count > 0)
+            {
+                this.parkedCallEntryControl.HighlightSearchMatches(this.searchMatchEntries);
+            }
+
+            return this.parkedCallEntryControl;
         }
 
         /// <summary>
@@ -254,8 +282,8 @@ namespace Fensatix.Interact.UI
         /// </summary>
         protected override void DisposeItemInternal()
         {
-            this.Orbit.Changed -= this.OnOrbitChanged;
-            this.SetOrbitToNull();
+            this.Orbit.InfoUpdated -= this.OnOrbitChanged;
+            this.Orbit = null;
         }
     }
 }

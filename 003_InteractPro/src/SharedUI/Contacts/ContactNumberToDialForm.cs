@@ -69,7 +69,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
             public string Number
             {
-                get { return m_ContactNumber.Number; }
+                get { return m_ContactNumber.PhoneNumber; }
             }
 
             public string Label
@@ -113,7 +113,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         public void ReconfigureWithExternalNumbers(List<NumberToDial> numbers, string externalPrefix)
         {
-            m_PhoneFormatter = l => PhoneNumberUtils.AddExternalPrefixIfNeeded(l, m_ExternalPrefix);
+            m_PhoneFormatter = l => PhoneNumberUtils.FormatInternalNumberWithPossiblePrefix(l, m_ExternalPrefix);
             m_Offset = LBL_PADDING;
             Configure(numbers, externalPrefix);
             makeDefaultCheckBox.Visible = Feature.PREFERRED_NUMBER;

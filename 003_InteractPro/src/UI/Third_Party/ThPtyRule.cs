@@ -111,7 +111,7 @@ namespace Fensatix.Interact.UI
 
         private void panelExecute_LocationChanged(object sender, EventArgs e)
         {
-            SetLocation(panelContent.Top + panelMain.Top + panelExecute.Top);
+            FullHeight = panelContent.Top + panelMain.Top + panelExecute.Top;
         }
 
         public ThirdpartyConfigurationCommand GetCommandConfig()
@@ -119,9 +119,11 @@ namespace Fensatix.Interact.UI
             return thirdPartyConfigCommand;
         }
 
+        public ThirdpartyConfigurationCommand LastXmlCommand => thirdPartyConfigCommand;
+
         public void SetControlsFromConfigurationElement(ThirdpartyConfigurationCommand commandConfig, Int32 numberOfCommands)
         {
-            thPtyCommand.Config = commandConfig;
+            thPtyCommand.SetControlsFromConfigurationElement(commandConfig);
             thPtyExecutionTime1.SetControlsFromConfigurationElement(commandConfig, phoneConfig);
 
             txbName.Text = commandConfig.CommandName;
@@ -237,13 +239,13 @@ namespace Fensatix.Interact.UI
         {
             panelExecute.LocationChanged += new EventHandler(panelExecute_LocationChanged);
 
-            thPtyCommand.DataChanged += new ThPtyRule.DataChangedHandler(thPtyCommand_DataChanged);
+            thPtyCommand.CommandChanged += new ThPtyRule.DataChangedHandler(thPtyCommand_DataChanged);
 
-            thPtyExecutionTime1.ExecuteOnInboundChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_ExecuteOnInboundChanged);
-            thPtyExecutionTime1.ExecuteOnOutboundChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_ExecuteOnOutboundChanged);
-            thPtyExecutionTime1.OnlyIfCallIsAnsweredChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_OnlyIfCallIsAnsweredChanged);
-            thPtyExecutionTime1.OnlyIfCallerNotInContactsChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_OnlyIfCallerNotInContactsChanged);
-            thPtyExecutionTime1.NotForInternalCallsChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_NotForInternalCallsChanged);
+            thPtyExecutionTime1.InboundChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_ExecuteOnInboundChanged);
+            thPtyExecutionTime1.OutboundChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_ExecuteOnOutboundChanged);
+            thPtyExecutionTime1.OnlyIfAnsweredChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_OnlyIfCallIsAnsweredChanged);
+            thPtyExecutionTime1.OnlyIfNotInContactListChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_OnlyIfCallerNotInContactsChanged);
+            thPtyExecutionTime1.NoInternalChanged += new ThPtyExecutionTime.CheckboxChangedEventHandler(thPtyExecutionTime1_NotForInternalCallsChanged);
             thPtyExecutionTime1.AppearanceExclusionsChanged += new ThPtyExecutionTime.AppearanceExclusionsChangedEventHandler(thPtyExecutionTime1_AppearanceExclusionsChanged);
 
             btndnUp.Click += btndnUp_Click;
@@ -280,7 +282,7 @@ namespace Fensatix.Interact.UI
             thirdPartyConfigCommand.StripExternalDialingPrefix = config.StripExternalDialingPrefix;
             thirdPartyConfigCommand.StripUsCountryCode = config.StripUsCountryCode;
 
-            thirdPartyConfigCommand.CallingNumbersExceptions = config.CallingNumbers;
+            thirdPartyConfigCommand.HomeAreaCode = config.HomeAreaCode;
 
             CommandDataChanged();
         }
@@ -332,7 +334,7 @@ namespace Fensatix.Interact.UI
 
         private void thPtyExecutionTime1_AppearanceExclusionsChanged(HashSet<string> value)
         {
-            thirdPartyConfigCommand.AppearanceExceptions = value;
+            thirdPartyConfigCommand.AppearanceExclusions = value;
             CommandDataChanged();
         }
         #endregion

@@ -6,6 +6,7 @@ using Fensatix.Interact.Data;
 using Fensatix.Interact.Utility;
 using Fensatix.Utility;
 using App;
+using Fensatix.Interact.UI;
 
 namespace Fensatix.Interact.Phone
 {
@@ -207,6 +208,8 @@ namespace Fensatix.Interact.Phone
 
         public bool Outbound { get; set; }
 
+        public bool IsInbound => !Outbound;
+
         public bool WasAnswered { get; set; }
 
         public bool WasCheckNumber { get; set; }
@@ -393,6 +396,7 @@ namespace Fensatix.Interact.Phone
         private bool hasReminder;
 
         private ThreadingTimerWrapper reminderTimer;
+        private const int CALL_REMINDER_TIME_MS = 30000;
 
         #endregion
 
@@ -519,7 +523,7 @@ namespace Fensatix.Interact.Phone
 
         private void setRingType()
         {
-            var ringType = Interact.Instance.Config.RingAppearanceType;
+            var ringType = Configuration.Instance.RingAppearanceType;
             var appearance = default(Appearance);
             if (Phone != null && Phone.Appearances != null)
                 Phone.Appearances.TryGetValue(Appearance, out appearance);

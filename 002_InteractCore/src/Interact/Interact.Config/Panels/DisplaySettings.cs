@@ -6,7 +6,6 @@ using DevComponents.Editors.DateTimeAdv;
 using DevComponents.Editors.IntegerInput;
 
 namespace Fensatix.Interact.UI {
-    using Fensatix.Interact.UI.Common;
     using System.Drawing;
     using System.Windows.Forms;
 

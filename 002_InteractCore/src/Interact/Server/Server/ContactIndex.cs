@@ -18,6 +18,14 @@ namespace Fensatix.Interact.Data
         }
 
         protected abstract IEnumerable<User> GetContacts();
+
+        /// <summary>
+        /// True if the phone system allows the feature for this user.
+        /// </summary>
+        public bool IsFeatureAvailable(Fensatix.Interact.Server.ServerFeature feature)
+        {
+            return Fensatix.Interact.Server.FensatixServerImpl.Instance.FeatureAllowed(feature);
+        }
     }
 
     /// <summary>

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fensatix.Interact.Data;
-using Fensatix.Interact.Data.Server;
 
 namespace Fensatix.Interact.Server
 {

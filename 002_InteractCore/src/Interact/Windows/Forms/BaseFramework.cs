@@ -19,7 +19,6 @@ using Fensatix.Interact.Licensing;
 using Fensatix.Interact.Managers.UserCache;
 using Fensatix.Interact.Networking;
 using Fensatix.Interact.PopupManager;
-using Fensatix.Interact.Properties;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.Softphone;
 using Fensatix.Interact.Support;

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using App;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.UI.Framework.Notifications;
-using Fensatix.Interact.UI.Resources.LocalizedResources;
 
 namespace Fensatix.Interact.UI
 {

@@ -16,6 +16,9 @@ namespace Fensatix.Interact.Data
         Research,
         Meeting,
         Other,
-        MaxReasonCnt
+        MaxReasonCnt,
+        brUnknown = Unknown,
+        brNoReason = Idle,
+        NA = Unknown
     };
 }

@@ -1,4 +1,3 @@
-using Fensatix.Interact.Configuration;
 using System.Xml.Serialization;
 
 namespace Fensatix.Interact.Data

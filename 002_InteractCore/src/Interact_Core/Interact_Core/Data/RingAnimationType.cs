@@ -1,4 +1,3 @@
-using Fensatix.Interact.Configuration;
 
 namespace Fensatix.Interact.Data
 {

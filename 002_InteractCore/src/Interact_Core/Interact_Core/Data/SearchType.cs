@@ -1,4 +1,3 @@
-using Fensatix.Interact.Configuration;
 using System;
 using System.Xml.Serialization;
 

@@ -1,5 +1,4 @@
 using Fensatix.Interact.Annotations;
-using Fensatix.Interact.Configuration;
 using Fensatix.Interact.Data.Outlook;
 using Fensatix.Interact.Phone.Codecs;
 using Analytics;

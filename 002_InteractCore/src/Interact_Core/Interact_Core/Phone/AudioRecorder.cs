@@ -1,4 +1,3 @@
-using Fensatix.Interact.Configuration;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Phone.Codecs;
 using Analytics;

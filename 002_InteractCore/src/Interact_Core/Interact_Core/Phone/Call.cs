@@ -323,5 +323,8 @@ namespace Fensatix.Interact.Phone
         void UpdateContactInfo(MatchedContactInfo info);
         void SetParkedForInfo(ParkingOrbit orbit);
         string AppearanceName { get; set; }
+        bool HasAudioChannel { get; }
+        bool IsInbound { get; }
+        string CurrApr { get; }
     }
 }

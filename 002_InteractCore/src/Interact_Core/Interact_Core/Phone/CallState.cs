@@ -49,6 +49,8 @@ namespace Fensatix.Interact.Phone
             RELEASE = STATE_DISCONNECTING,
             DONE = STATE_ENDED,
             Bye = STATE_ENDED,
+            Active = STATE_CONNECTED,
+            Holding = STATE_HELD,
 
             // client-side and older states (no PC/P value of their own)
             Monitor = 32,

@@ -10,6 +10,10 @@ namespace Fensatix.Interact.Phone
         CheckNumber = 5,
         AnsweredElsewhere = 6,
         Parked = 7,
-        Transferred = 8
+        Transferred = 8,
+        Answer = Completed,
+        Disconnect = Completed,
+        Miss = Missed,
+        Transfer = Transferred
     }
 }

@@ -42,7 +42,7 @@ namespace Fensatix.Interact.Phone
 
     public VolumeControlMessengerImpl()
     {
-      closeTimer = new ThreadingTimerWrapper(CloseTimerHandler, MaxInterval);
+      closeTimer = new ThreadingTimerWrapper(CloseTimerHandler, null, System.Threading.Timeout.Infinite, MaxInterval, "VolumeControlClose");
     }
 
     public event EventHandler Show;

@@ -4,6 +4,12 @@ namespace Fensatix.Interact.Data
 {
   public partial class UserStateMgr
   {
+    /// <summary>The handsets of the user (a copy).</summary>
+    public System.Collections.Generic.List<Handset> Handsets
+    {
+      get { return new System.Collections.Generic.List<Handset>(handsets); }
+    }
+
     /// <summary>Computes the overall state of the user from the states of the user's handsets:
     /// ringing beats in use, which beats queued, which beats parked (only with parking lot support), which beats idle.
     /// The user is in DND when any of the handsets is.</summary>

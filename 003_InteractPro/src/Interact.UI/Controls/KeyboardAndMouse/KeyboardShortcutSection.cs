@@ -21,7 +21,7 @@ namespace Fensatix.Interact.UI
 
 		public KeyboardAndMouseConfigurationElement ConfigElement
 		{
-			set { mControls.LinkToConfigurationSection(value); }
+			set { mControls.ConfigElement = value; }
 		}
 
 		private void SetDesiredHeight()
@@ -36,7 +36,7 @@ namespace Fensatix.Interact.UI
 
 		public void SetControlsFromConfigurationElement()
 		{
-			mControls.SetControlsFromConfigElement();
+			mControls.SetControlsFromConfigurationElement();
 		}
 
 		protected override void OnVisibleChanged(System.EventArgs e)
@@ -68,7 +68,7 @@ namespace Fensatix.Interact.UI
 			// 
 			// mControls
 			// 
-			this.mControls.LinkToConfigurationSection(null);
+			this.mControls.ConfigElement = null;
 			this.mControls.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.mControls.Location = new System.Drawing.Point(12, 16);
 			this.mControls.Name = "mControls";

@@ -244,7 +244,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 					case DisplayOrder.NameIdOrder:
 						return Contact.FirstName;
 					case DisplayOrder.IdNameOrder:
-						return DefaultNumber.Number;
+						return DefaultNumber.PhoneNumber;
 					case DisplayOrder.IdOrder:
 						return DisplayedNumber;
 				}
@@ -373,7 +373,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		{
 			get
 			{
-				return new List<string> { DefaultNumber.Number };
+				return new List<string> { DefaultNumber.PhoneNumber };
 			}
 		}
 
@@ -496,7 +496,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		/// <summary>
 		/// The phone number that should be displayed. This is the number that should be used (or displayed) if the contact is dialed or referenced.
 		/// </summary>
-		public virtual string DisplayedNumber => DefaultNumber?.Number ?? Resources.UnavailableBang;
+		public virtual string DisplayedNumber => DefaultNumber?.PhoneNumber ?? Resources.UnavailableBang;
 
 		/// <summary>
 		/// True if the control is a favorite, false otherwise.
@@ -522,6 +522,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		/// Returns whether or not the control is displayed on a single line.
 		/// </summary>
 		public bool IsSingleLine => ZoomLevel == DensityLevel.Compact;
+
+		public DensityLevel Density => ZoomLevel;
 
 		/// <summary>
 		/// Gets or sets the amount of margin on either side of the contact's name. This is shared across all contact controls.

@@ -20,6 +20,8 @@ namespace Fensatix.Interact.Logic.Sync
 
         bool ShouldIgnoreFree { get; }
         bool ShouldIgnoreTentative { get; }
+        bool IsLync { get; }
+        bool IsOC { get; }
 
         event PresenceInfoChangedEventHandler PresenceInfoChanged;
         event PresenceApptChangedEventHandler PresenceChanged;

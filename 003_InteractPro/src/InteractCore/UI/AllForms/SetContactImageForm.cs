@@ -1,7 +1,6 @@
 using System.Windows.Forms;
 using System.ComponentModel;
 using DevComponents.DotNetBar;
-using Fensatix.Interact.Core;
 using DevComponents.DotNetBar.Controls;
 using System.Drawing;
 

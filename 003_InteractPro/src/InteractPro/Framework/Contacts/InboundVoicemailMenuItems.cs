@@ -122,12 +122,12 @@ namespace Singletons {
         internal void UpdateButtonItem(VoicemailManager mgr, InboundVoicemailControlProxy proxy) {
             ControlProxy = proxy;
             ClearSubItems();
-            var genMessage = proxy?.GeneratingObject<InboundVoicemail>()?.ClipInfo?.Body;
+            var genMessage = proxy?.InboundVoicemail?.ClipInfo?.Body;
             if (genMessage != null) {
                 clipClickToCallButton.Text = $@"Callback for this voicemail is: {genMessage}";
                 SubItems.Add(clipClickToCallButton);
             }
-            if (proxy.GeneratingObject<InboundVoicemail>().IsRead) SubItems.Add(markNewButton);
+            if (proxy.InboundVoicemail.IsRead) SubItems.Add(markNewButton);
             else  SubItems.Add(markReadButton);
             SubItems.Add(deleteButton);
         }

@@ -15,7 +15,7 @@ namespace Fensatix.Interact.Logic.Sync
         private const string UserChoice = @"HKEY_CURRENT_USER\Software\Microsoft\Windows\Shell\Associations\UrlAssociations\tel\UserChoice";
         private const string SyncTelProtocolHandlerId = "Fensatix.Interact.TelProtocol.1";
         private const string TelProtocolCommands = @"HKEY_CURRENT_USER\Software\Classes\tel";
-        private static readonly string _normalTelOpenCommandValue = Path.Combine(Options.OptionsParms.IntracomAppPath, SyncTelProtocolHandlerId);
+        private static readonly string _normalTelOpenCommandValue = Path.Combine(ApplicationHelper.ApplicationPath, SyncTelProtocolHandlerId);
 
         public static void CheckIfRegistrationMustBeDoctored()
         {

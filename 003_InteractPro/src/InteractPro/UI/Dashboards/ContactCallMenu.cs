@@ -83,7 +83,7 @@ namespace Singletons
 
         internal void BindContact(ContactCallAvailability availability)
         {
-            ContactControlProxy = availability.Contact as ContactControlProxy;
+            ContactControlProxy = availability.Target as ContactControlProxy;
             Init();
             AddFavoriteItem();
             AddNotifyAvailableItem(ContactControlProxy);
@@ -118,7 +118,7 @@ namespace Singletons
 
         internal void RefreshContact(ContactCallAvailability availability)
         {
-            ContactControlProxy = availability.Contact as ContactControlProxy;
+            ContactControlProxy = availability.Target as ContactControlProxy;
             Init();
             this.AddCallControlItems(availability);
         }
@@ -152,7 +152,7 @@ namespace Singletons
             this.dialButton.Name = EmbeddedStringTable.ReadString(1370959);
             this.dialButton.Click += this.itemClickHandler;
 
-            ReadonlyContactData contact = ConPro.ContactData;
+            ReadonlyContactData contact = ConPro.Contact;
             if (contact.PhoneNumbers.Count() <= 1)
             {
                 return;
@@ -160,16 +160,16 @@ namespace Singletons
 
             this.dialButton.Name = EmbeddedStringTable.ReadString(1372274);
             this.dialButton.Click -= this.itemClickHandler;
-            if (contact.DefaultPhoneNumber != null)
+            if (contact.DefaultNumber != null)
             {
-                ButtonItem defaultNumberItem = CreatePhoneNumberItem(contact.DefaultPhoneNumber);
+                ButtonItem defaultNumberItem = CreatePhoneNumberItem(contact.DefaultNumber);
                 this.dialButton.SubItems.Add(defaultNumberItem);
             }
 
             IEnumerable<ReadonlyContactPhoneNumberData> otherNumbers = contact.PhoneNumbers.Where(number =>
             {
-                ReadonlyContactPhoneNumberData defaultNumber = contact.DefaultPhoneNumber;
-                return number.Number != (defaultNumber == null ? null : defaultNumber.Number);
+                ReadonlyContactPhoneNumberData defaultNumber = contact.DefaultNumber;
+                return number.PhoneNumber != (defaultNumber == null ? null : defaultNumber.PhoneNumber);
             });
             foreach (ReadonlyContactPhoneNumberData phoneNumber in otherNumbers)
             {
@@ -272,7 +272,7 @@ namespace Singletons
             }
             this.notifyAvailableCheckBox.Enabled = true;
 
-            var contactData = ContactControlProxy.ContactData;
+            var contactData = ContactControlProxy.Contact;
             this.notifyAvailableCheckBox.Checked = contactData.Available;
 
             this.SubItems.Add(this.notifyAvailableCheckBox);

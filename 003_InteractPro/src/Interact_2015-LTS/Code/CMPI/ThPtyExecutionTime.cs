@@ -18,6 +18,22 @@ namespace Fensatix.Interact.UI
         public event CheckboxChangedEventHandler OnlyIfNotInContactListChanged;
         public event CheckboxChangedEventHandler NoInternalChanged;
 
+        /// <summary>
+        /// Shows the section without its header and always expanded, as it sits inside a rule.
+        /// </summary>
+        public bool Headless
+        {
+            get { return !panelHeaderDock.Visible; }
+            set
+            {
+                panelHeaderDock.Visible = !value;
+                if (value)
+                {
+                    Expanded = true;
+                }
+            }
+        }
+
         public delegate void AppearanceExclusionsChangedEventHandler(HashSet<string> newValue);
         public event AppearanceExclusionsChangedEventHandler AppearanceExclusionsChanged;
 

@@ -18,6 +18,7 @@ namespace Singletons
 		/// </summary>
 		public PhoneCallAdapter(Call call)
 		{
+			this.call = call;
 			IsOutbound = AppearanceManager.IsOutbound(call);
 			var callAppearanceKey = AppearanceManager.GetAppearanceKey(call.AppearanceIndex);
 			State = PhoneState.Instance.GetState(callAppearanceKey);
@@ -73,6 +74,18 @@ namespace Singletons
 		/// The id.
 		/// </value>
 		public object Id { get; private set; }
+
+		private readonly Call call;
+
+		/// <summary>
+		/// Gets a value indicating whether the call was answered.
+		/// </summary>
+		public bool CallAnswered => call.WasAnswered;
+
+		/// <summary>
+		/// Gets a value indicating whether the call was answered and still talks.
+		/// </summary>
+		public bool AnsweredCallActive => call.WasAnswered && call.IsActive && !call.Ended;
 
 		/// <summary>
 		/// Called when [call ended].

@@ -56,7 +56,7 @@ namespace Singletons
 				secondaryCheckItem
 			});
 
-			OptionsButton.SubItems.Insert(EmbeddedBinaryReader.ReadInt32(401860), visibilityButton);
+			optionsButton.SubItems.Insert(EmbeddedBinaryReader.ReadInt32(401860), visibilityButton);
 
 			Name = EmbeddedStringTable.ReadString(1373641);
 			TabIndex = EmbeddedBinaryReader.ReadInt32(401864);

@@ -123,7 +123,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             set => defaultPhoneNumber = value;
         }
 
-        public virtual List<string> Numbers => new List<string> { DefaultNumber.Number };
+        public virtual List<string> Numbers => new List<string> { DefaultNumber.PhoneNumber };
 
         public bool SystemParkable => false;
 
@@ -145,7 +145,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         public virtual string Organization => string.Empty;
 
-        public virtual string DisplayedNumber => DefaultNumber?.Number ?? "Unknown";
+        public virtual string DisplayedNumber => DefaultNumber?.PhoneNumber ?? "Unknown";
 
         public virtual bool IsRinging
         {
@@ -204,7 +204,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                     case DisplayOrder.First_Last:
                         return ContactData.LastName;
                     case DisplayOrder.Extension:
-                        return DefaultNumber.Number;
+                        return DefaultNumber.PhoneNumber;
                     case DisplayOrder.Initials:
                         return NumberLabelText;
                     default:

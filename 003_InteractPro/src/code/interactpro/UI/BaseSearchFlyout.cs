@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using Fensatix.Interact.UI;
 using Fensatix.Interact.Data;
-using Fensatix.Interact.Core;
 
 namespace Singletons
 {

@@ -1020,6 +1020,30 @@ namespace Fensatix.Interact.Data.Outlook
 		}
 
 		/// <summary>
+		/// The appointments of the calendar items that have not ended yet and start within the next day, recurrences included, by start time.
+		/// </summary>
+		private static List<OutlookAppt> GetAppointmentsFromItems(BelletorOutlookItems items)
+		{
+			var appointments = new List<OutlookAppt>();
+			DateTime now = DateTime.Now;
+			items.Sort("[Start]", false);
+			items.IncludeRecurrences = true;
+			string filter = string.Format(CultureInfo.CurrentCulture, "[End] >= '{0:g}' AND [Start] <= '{1:g}'", now, now.AddDays(1));
+			using (var upcoming = items.Restrict(filter))
+			{
+				foreach (BelletorOutlookItem item in upcoming)
+				{
+					var appointment = item as BelletorOutlookAppointmentItem;
+					if (appointment != null)
+					{
+						appointments.Add(new OutlookAppt(appointment));
+					}
+				}
+			}
+			return appointments;
+		}
+
+		/// <summary>
 		/// Process the Contact Folders
 		/// </summary>
 		/// <param name="folder">Folder containing contacts (i.e. Contacts folder)</param>

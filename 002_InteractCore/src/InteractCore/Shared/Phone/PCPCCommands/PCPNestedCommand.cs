@@ -54,5 +54,13 @@ namespace Fensatix.Interact.Phone
         {
             get { return call; }
         }
+
+        /// <summary>
+        /// A call command names its call: the CallID tag (commands with more tags write their own)
+        /// </summary>
+        public override byte[] ToBytes()
+        {
+            return ID.HasValue ? ToBytes(new PCPTag(Tag.CallID, ID.Value)) : base.ToBytes();
+        }
     }
 }

@@ -5,7 +5,8 @@ namespace Fensatix.Interact.Phone
 {
     /// <summary>
     /// One PC/P tag: 1 byte id, 2 byte big-endian value length, then the value.
-    /// Numbers are 4 bytes big-endian, strings are UTF-8 text ended by a 0 byte,
+    /// Numbers are little-endian (1, 2 or 4 bytes on the wire, widened to 4 by PcpTagReader),
+    /// strings are UTF-8 text ended by a 0 byte (the value may hold further 0-separated parts),
     /// booleans are one byte 1 or 0.
     /// </summary>
     public class PCPTag
@@ -69,7 +70,7 @@ namespace Fensatix.Interact.Phone
             {
                 uint result = 0;
                 int count = Math.Min(data.Length, 4);
-                for (int i = 0; i < count; i++)
+                for (int i = count - 1; i >= 0; i--)
                 {
                     result = (result << 8) | data[i];
                 }
@@ -77,7 +78,7 @@ namespace Fensatix.Interact.Phone
             }
             set
             {
-                data = new byte[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+                data = new byte[] { (byte)value, (byte)(value >> 8), (byte)(value >> 16), (byte)(value >> 24) };
             }
         }
 
@@ -85,9 +86,10 @@ namespace Fensatix.Interact.Phone
         {
             get
             {
-                int end = Array.IndexOf(data, (byte)0);
-                if (end < 0)
-                    end = data.Length;
+                // only the one terminating 0 is dropped: some values (call history) hold 0-separated parts
+                int end = data.Length;
+                if (end > 0 && data[end - 1] == 0)
+                    end--;
                 return Encoding.UTF8.GetString(data, 0, end);
             }
             set

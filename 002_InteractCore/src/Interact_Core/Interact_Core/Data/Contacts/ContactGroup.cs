@@ -1,5 +1,4 @@
 using Fensatix.Interact.Annotations;
-using Fensatix.Interact.Configuration;
 using Fensatix.Interact.Data.Customization;
 using Fensatix.Interact.Data.Graphics;
 

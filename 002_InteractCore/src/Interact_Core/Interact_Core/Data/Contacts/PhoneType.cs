@@ -19,6 +19,7 @@ namespace Fensatix.Interact.Data.Contacts
         Video,
         Unknown,
         DIRECT,
-        CELL = Mobile, HOME = Home, WORK = Work, FAX = Fax, PAGER = Pager, PRIMARY = Main, PHONE = Other, OtherLabel = Custom
+        CELL = Mobile, HOME = Home, WORK = Work, FAX = Fax, PAGER = Pager, PRIMARY = Main, PHONE = Other, OtherLabel = Custom,
+        Primary = Main, Work2 = Work
     }
 }

@@ -402,6 +402,11 @@ namespace Fensatix.Interact.Data.Outlook
             }
         }
 
+        public bool Ready
+        {
+            get { return m_Initialized; }
+        }
+
         public PersonalContactIndex Index { get; }
 
         public ContactsConfigElement ContactsConfigElement

@@ -140,7 +140,7 @@ namespace Fensatix.Interact.UI
             ProgressIndicator progress = e.Result as ProgressIndicator;
             if (progress == null)
             {
-                Utility.Trace.Instance.TraceError("The result should have been a ProgressIndicator");
+                Fensatix.Utility.Trace.Instance.TraceError("The result should have been a ProgressIndicator");
                 return;
             }
             ErrorCode errCode = progress.Code;
@@ -278,7 +278,7 @@ namespace Fensatix.Interact.UI
 
         private void HandleLoginCancelled()
         {
-            Utility.Trace.Instance.TraceVerbose(DebugStrings.LoginCancelled);
+            Fensatix.Utility.Trace.Instance.TraceVerbose(DebugStrings.LoginCancelled);
             StatusState state = new StatusState(State.LoginCanceled, ErrorCode.Success);
             this.MessageForm.delayedMsgHide(state);
             ShowLogonAndStartup(null);
@@ -287,7 +287,7 @@ namespace Fensatix.Interact.UI
         private void ShowWorkerError(RunWorkerCompletedEventArgs e)
         {
             string msg = string.Format("Unexpected error during logon: {0}", e.Error.Message);
-            Utility.Trace.Instance.TraceError(e.Error);
+            Fensatix.Utility.Trace.Instance.TraceError(e.Error);
             StatusState state = new StatusState(
                                     State.Problem,
                                     new StateDetails(
@@ -303,7 +303,7 @@ namespace Fensatix.Interact.UI
         {
             bool result = true;
 
-            Utility.Trace.Instance.WriteLine("downloadUpdateCompletedHelperConnected");
+            Fensatix.Utility.Trace.Instance.WriteLine("downloadUpdateCompletedHelperConnected");
 
             ConfigForm = ConfigExpert.CreateConfigForm();
 
@@ -316,12 +316,12 @@ namespace Fensatix.Interact.UI
             DoUpdateTesting = true;
 
             int userLicenseDisabled = Fensatix.Interact.Server.FensatixServerImpl.Instance.DisabledLicenseCnt;
-            Utility.Trace.Instance.WriteLine(string.Format("return to ui got disabled user:{0}", userLicenseDisabled));
+            Fensatix.Utility.Trace.Instance.WriteLine(string.Format("return to ui got disabled user:{0}", userLicenseDisabled));
             if (userLicenseDisabled != 0)
             {
                 StatusState state = new StatusState(State.DisabledUser, ErrorCode.DisabledUser);
                 state.Error = (userLicenseDisabled == 1) ? ErrorCode.DisabledUserOne : ErrorCode.DisabledUser;
-                Utility.Trace.Instance.WriteLine("showing ui several times");
+                Fensatix.Utility.Trace.Instance.WriteLine("showing ui several times");
                 if (ShowMessageForm(MessageForm.DisplayType.Problem, state) == DialogResult.Cancel)
                 {
                     ExitInteract(true);
@@ -359,7 +359,7 @@ namespace Fensatix.Interact.UI
                 }
                 catch (ErrorCodeException eceX)
                 {
-                    Utility.Trace.Instance.TraceError(eceX);
+                    Fensatix.Utility.Trace.Instance.TraceError(eceX);
                     NotificationSerializer.QueueNotification(() =>
                     {
                         DispatchExceptionToUi(eceX);

@@ -12,7 +12,7 @@ namespace Singletons
         public ContactImageSnapshot(
             ContactImageParameters cipf)
         {
-            ServerId = cipf.ServerId;
+            ServerId = cipf.ServerImageId;
 
             uniqueId = cipf.UniqueId;
             bytes = new Byte[cipf.Bytes.Length];

@@ -14,5 +14,7 @@ namespace Fensatix.Interact.Logic.Sync.Adapters
         CallState.State State { get; }
         bool IsInbound { get; }
         object Id { get; }
+        bool CallAnswered { get; }
+        bool AnsweredCallActive { get; }
     }
 }

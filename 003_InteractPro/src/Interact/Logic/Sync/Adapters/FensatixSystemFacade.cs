@@ -43,6 +43,13 @@ namespace Fensatix.Interact.Logic.Sync.Adapters
         bool ShouldIgnoreFree { get; }
         bool ShouldIgnoreTentative { get; }
 
+        bool AllowOverrideInAMeeting { get; }
+        bool AllowOverrideBusy { get; }
+        bool AllowOverrideOutOfOffice { get; }
+
+        bool IsConnected { get; }
+        bool ConnectedToLync { get; }
+
         event PresenceChangedEventHandler PresenceChanged;
         event DoNotDisturbChangedEventHandler DoNotDisturbChanged;
         event NewCallEventHandler NewCall;
@@ -54,6 +61,7 @@ namespace Fensatix.Interact.Logic.Sync.Adapters
         IEnumerable<CallAdapter> GetCalls();
 
         UserSelectableLyncAvailability GetUserSelectedAvailabilityFor(CallActivityState state);
+        void LockIfLocked();
         void Start();
         void Stop();
     }

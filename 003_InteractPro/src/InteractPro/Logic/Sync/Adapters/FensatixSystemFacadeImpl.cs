@@ -133,6 +133,55 @@ namespace Fensatix.Interact.Logic.Sync.Adapters
 			get { return config.ShouldIgnoreTentative; }
 		}
 
+		public bool AllowOverrideInAMeeting
+		{
+			get { return config.OverrideInAMeeting; }
+		}
+
+		public bool AllowOverrideBusy
+		{
+			get { return config.OverrideBusy; }
+		}
+
+		public bool AllowOverrideOutOfOffice
+		{
+			get { return config.OverrideOutOfOffice; }
+		}
+
+		public bool IsConnected
+		{
+			get { return phone.Connection != null && phone.Connection.IsConnected; }
+		}
+
+		public bool ConnectedToLync
+		{
+			get
+			{
+				var client = LyncClientProvider.GetLyncClient();
+				return client != null && client.State == Microsoft.Lync.Model.ClientState.SignedIn;
+			}
+		}
+
+		/// <summary>
+		/// Sets the locked presence (and DND) when the workstation is already locked as the synchronization starts.
+		/// </summary>
+		public void LockIfLocked()
+		{
+			if (System.Diagnostics.Process.GetProcessesByName("LogonUI").Length == 0)
+			{
+				return;
+			}
+
+			if (ModifyPresenceWhenLocked)
+			{
+				SetPresenceTo(LockedPresence, "PC was locked");
+			}
+			if (ModifyDndWhenLocked)
+			{
+				SetDoNotDisturbTo(true, "PC was locked");
+			}
+		}
+
 		public event PresenceChangedEventHandler PresenceChanged;
 
 		public event DoNotDisturbChangedEventHandler DoNotDisturbChanged;

@@ -70,7 +70,7 @@ namespace Fensatix.Interact.Logic.Sync.DataClasses
 		{
 			get
 			{
-				OutlookPresenceSetting presenceSetting = fensatixPresenceSync.OutlookDefaultPresenceSetting;
+				OutlookPresenceSetting presenceSetting = fensatixPresenceSync.DefaultAppointmentPresence;
 				return presenceOptionControlMap.ContainsKey(presenceSetting) ? presenceOptionControlMap[presenceSetting] : presenceOptionControlMap[OutlookPresenceSetting.InOffice];
 			}
 		}
@@ -85,8 +85,8 @@ namespace Fensatix.Interact.Logic.Sync.DataClasses
 			Presence? result;
             try
             {
-				optionControlString = !string.IsNullOrEmpty(appt.FensatixCategory)
-					? appt.FensatixCategory
+				optionControlString = !string.IsNullOrEmpty(appt.Presence)
+					? appt.Presence
 					: outlookInterfaceAwareDefaultOutlookPresenceString;
 				result = GetPresenceFromOptionControl(optionControlString.ToLowerInvariant(),appt.BusyStatus);
 			}

@@ -92,23 +92,23 @@ namespace Fensatix.Interact.Logic.Sync.StatusMappers
 
         public LyncAvailabilityInfo GetLyncAvailabilityFor(PresenceDNDPair pair)
         {
-            if (pair.InACall != null)
+            if (pair.DoNotDisturb != null)
             {
-                if (pair.InACall.Value)
+                if (pair.DoNotDisturb.Value)
                 {
                     return DoNotDisturb;
                 }
             }
 
-            if (pair.DNDStatus == null)
+            if (pair.Presence == null)
             {
                 return null;
             }
 
-            var customActivity = GetCurrentCustomLyncActivity(pair.DNDStatus.Value);
+            var customActivity = GetCurrentCustomLyncActivity(pair.Presence.Value);
             return customActivity != null
                 ? new LyncAvailabilityInfo(customActivity.Availability, customActivity.Id)
-                : _presence2Availability[pair.DNDStatus.Value];
+                : _presence2Availability[pair.Presence.Value];
         }
 
         private CustomLyncActivity GetCurrentCustomLyncActivity(Presence p)
@@ -121,7 +121,7 @@ namespace Fensatix.Interact.Logic.Sync.StatusMappers
             var state = _presence2Win7Presence[p];
 
             var activities = this._client.CustomActivities;
-            return activities?.FirstOrDefault(a => a.PresenceGuid == state);
+            return activities?.FirstOrDefault(a => a.Activity == state);
         }
     }
 }

@@ -750,7 +750,7 @@ namespace Fensatix.Interact.UI
 			((Control)pnlVoicemail).Controls.Add(voicemailList);
 			((Control)pnlVoicemail).Controls.Add(tblLoading);
 			((Control)pnlVoicemail).Controls.Add(pnlEmpty);
-			scrollPanel.SetContent(flowPanel, pnlVoicemail);
+			scrollPanel.InitializeContainer(flowPanel, pnlVoicemail);
 			((Control)panelDockContainer).Controls.Add(pnlVoicemail);
 			HookMouseEnter(panelDockContainer);
 			ResumeLayout(performLayout: false);

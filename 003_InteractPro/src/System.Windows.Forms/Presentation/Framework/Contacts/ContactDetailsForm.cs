@@ -125,12 +125,12 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         private string ConvertNumberToNameText(ReadonlyContactPhoneNumberData number)
         {
-            if (string.IsNullOrEmpty(number.Number))
+            if (string.IsNullOrEmpty(number.PhoneNumber))
             {
-                return PhoneNumberFormatter.FormatName(number.Name);
+                return PhoneNumberFormatter.FormatName(number.Label);
             }
 
-            return number.Name + "/(" + PhoneNumberFormatter.FormatNumber(number.Number, this.externalPrefix) + ")";
+            return number.Label + "/(" + PhoneNumberFormatter.FormatNumber(number.PhoneNumber, this.externalPrefix) + ")";
         }
 
         private void InitializeUI()

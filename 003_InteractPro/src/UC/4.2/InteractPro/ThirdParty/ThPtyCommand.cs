@@ -22,6 +22,19 @@ namespace Fensatix.Interact.UI
       InitializeComponent();
     }
 
+    /// <summary>
+    /// Shows the section without its header and always expanded, as it sits inside a rule.
+    /// </summary>
+    public bool Headless {
+      get { return !panelHeaderDock.Visible; }
+      set {
+        panelHeaderDock.Visible = !value;
+        if (value) {
+          Expanded = true;
+        }
+      }
+    }
+
     protected override string SectionId => strings.thpty_command + "_" + _thirdpartyCommand.Id;
 
     public event ThPtyRule.DataChangedHandler CommandChanged;

@@ -323,7 +323,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 			cancelButton.Size = new Size(EmbeddedBinaryReader.ReadInt32(415700), EmbeddedBinaryReader.ReadInt32(415704));
 			cancelButton.Style = (eDotNetBarStyle)EmbeddedBinaryReader.ReadInt32(415708);
 			cancelButton.TabIndex = EmbeddedBinaryReader.ReadInt32(415712);
-			cancelButton.Click += cancelButton_Click;
+			cancelButton.Click += OnCancelButtonClick;
 
 			// saveButton
 			saveButton.AccessibleRole = (AccessibleRole)EmbeddedBinaryReader.ReadInt32(415716);

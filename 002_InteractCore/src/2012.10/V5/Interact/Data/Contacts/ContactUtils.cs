@@ -115,7 +115,7 @@ namespace Fensatix.Interact.Data.Contacts {
 			return shortDeviceName ?? "Missing User Identifier";
 		}
 
-		public static UserName UserNameFromContact(ReadonlyContactData contact) {
+		public static UserName UserNameFromContact(this ReadonlyContactData contact) {
 			return new UserName(ContactPhoneNumberUtils.FormattedDefaultPhoneNumber(contact),
 								contact.Prefix,
 								contact.FirstName,
@@ -129,7 +129,7 @@ namespace Fensatix.Interact.Data.Contacts {
 			return System.Guid.NewGuid().ToString();
 		}
 
-		public static bool IsFensatixBased(ReadonlySourceAccountData source) {
+		public static bool IsFensatixBased(this ReadonlySourceAccountData source) {
 			return source.Id == ManuallyCreatedSourceId;
 		}
 

@@ -20,7 +20,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             private set { exampleContactControlProxyForTestOnly = value; }
         }
 
-        public override ReadonlyContactPhoneNumberData DialNumber => ExampleContactControlProxyForTestOnly.Extension.Number.ToExampleSysExtPhoneNumberData();
+        public override ReadonlyContactPhoneNumberData DialNumber => new SystemPhoneNumberData(ExampleContactControlProxyForTestOnly.Extension.Number);
 
         public override ContactControl Repurpose(ContactControlProxy contactControlProxy)
         {

@@ -113,6 +113,16 @@ namespace Fensatix.Interact.Logic.Sync
 			get { return mFensatix.ShouldIgnoreTentative; }
 		}
 
+		public bool IsLync
+		{
+			get { return mFensatix.ConnectedToLync; }
+		}
+
+		public bool IsOC
+		{
+			get { return LyncSyncHelper.IsCommunicatorOnly; }
+		}
+
 
 		// this should be protected by lock usage
 		private Presence UpcomingFensatixPresence
@@ -341,7 +351,7 @@ namespace Fensatix.Interact.Logic.Sync
 			if (infoChanged == null)
 				return;
 
-			infoChanged(this, new PresenceEventArgs(pair));
+			infoChanged(this, new PresenceInfoChangedEventArgs(pair));
 		}
 
 
@@ -351,7 +361,7 @@ namespace Fensatix.Interact.Logic.Sync
 			if (channged == null)
 				return;
 
-			channged(this, new PresenceApptEventArgs(presence));
+			channged(this, new PresenceChangedEventArgs(presence));
 		}
 
 

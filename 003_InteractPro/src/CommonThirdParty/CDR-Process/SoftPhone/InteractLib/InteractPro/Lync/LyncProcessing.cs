@@ -31,23 +31,23 @@ namespace Fensatix.Interact.Logic.Sync
         private static readonly List<State> UnansweredCallStates =
             new List<State>
             {
-                State.CallStateTransferingRinging,
-                State.CallStateOriginatingRingingTrying,
-                State.CallStateRingingTerminating,
-                State.CallStateTerminating,
-                State.CallStateDialing,
-                State.CallStateIncomingRinging,
-                State.CallStateInitiated,
-                State.CallStateMonitoring,
-                State.CallStateOriginatingRingingOnExtension
+                State.TransferringOut,
+                State.RING_SRC,
+                State.STATE_ALERTING,
+                State.RING,
+                State.STATE_DIALING,
+                State.RECEIVED,
+                State.Initiated,
+                State.Monitor,
+                State.RING_SRC
             };
 
         private static readonly List<State> OnCallStates =
             new List<State>
             {
-                State.CallStateOriginatingActiveConversation,
-                State.CallStateActiveConversation,
-                State.CallStateTerminatingTransferingConsultationInProgress
+                State.STATE_ACTIVE,
+                State.STATE_CONNECTED,
+                State.STATE_ONHOLD_LINECONSULT
             };
 
         public event CallActivityStateChangedEventHandler CallActivityStateChanged;
@@ -88,7 +88,7 @@ namespace Fensatix.Interact.Logic.Sync
 
             if (CallIsOnAnsweredCall(call))
             {
-                SetCallActivityState(CallActivityState.CallAnswered);
+                SetCallActivityState(CallActivityState.Active);
             }
         }
 
@@ -120,15 +120,15 @@ namespace Fensatix.Interact.Logic.Sync
         {
             if (callList.Any(CallIsOnAnsweredCall))
             {
-                SetCallActivityState(CallActivityState.IncomingCall);
+                SetCallActivityState(CallActivityState.Active);
             }
-            else if (callList.Any(ai => ai.State == State.CallStateConference))
+            else if (callList.Any(ai => ai.State == State.CONFERENCED))
             {
-                SetCallActivityState(CallActivityState.InConference);
+                SetCallActivityState(CallActivityState.Active);
             }
             else
             {
-                SetCallActivityState(CallActivityState.OnCall);
+                SetCallActivityState(CallActivityState.NoCalls);
             }
         }
 

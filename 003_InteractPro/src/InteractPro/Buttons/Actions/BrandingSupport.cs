@@ -1,0 +1,13 @@
+using System.Drawing;
+
+namespace Fensatix.Interact.UI
+{
+    /// <summary>
+    /// The branded icons.
+    /// </summary>
+    public static class BrandingSupport
+    {
+        /// <summary>The icon of the program in the notification area</summary>
+        public static Icon TrayIcon => UIResource.Interact_Tray;
+    }
+}

@@ -1,0 +1,73 @@
+using System.Reflection;
+using System.Windows.Forms;
+using App;
+using Fensatix.Interact.Data;
+using Fensatix.Interact.UI;
+using Xunit;
+
+namespace Interact.Tests
+{
+    public class LogonTests
+    {
+        static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
+        static void ClickOk(LogonForm form) =>
+            typeof(LogonForm).GetMethod("buttonX_ok_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { null, null });
+
+        [Fact]
+        public void TheLogonFormHandsOnWhatTheUserTyped()
+        {
+            using (var form = new LogonForm())
+            {
+                Field<TextBox>(form, "textBoxX_username").Text = "alice";
+                Field<TextBox>(form, "textBoxX_password").Text = "alice-pw";
+                Field<DevComponents.Editors.IpAddressInput>(form, "ipAddressInput1").Value = "127.0.0.1";
+                Field<CheckBox>(form, "chkbox_dontask").Checked = true;
+
+                ClickOk(form);
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                Assert.Equal("alice", form.LogonInfo.User);
+                Assert.Equal("alice-pw", form.LogonInfo.Password);
+                Assert.Equal("127.0.0.1", form.LogonInfo.Host);
+                Assert.True(form.DontAskFlag);
+            }
+        }
+
+        [Fact]
+        public void TheLogonFormKeepsTheUserUntilEveryFieldIsFilled()
+        {
+            using (var form = new LogonForm())
+            {
+                Field<TextBox>(form, "textBoxX_username").Text = "alice";
+                var errors = Field<ErrorProvider>(form, "_errorProvider");
+
+                ClickOk(form);
+
+                Assert.Equal(DialogResult.None, form.DialogResult);
+                Assert.Equal(UIStrings.Logon_noPassword, errors.GetError(Field<Control>(form, "textBoxX_password")));
+                Assert.Equal(UIStrings.Logon_noIP, errors.GetError(Field<Control>(form, "ipAddressInput1")));
+                Assert.Equal("", errors.GetError(Field<Control>(form, "textBoxX_username")));
+            }
+        }
+
+        [Fact]
+        public void ARefusedLogonIsShownAtTheFieldsItConcerns()
+        {
+            using (var form = new LogonForm())
+            {
+                var errors = Field<ErrorProvider>(form, "_errorProvider");
+
+                form.ShowServerError(ErrorCode.Authentication);
+
+                Assert.Equal(UIStrings.Logon_InvalidNamePassword, errors.GetError(Field<Control>(form, "textBoxX_password")));
+                Assert.Equal("", errors.GetError(Field<Control>(form, "ipAddressInput1")));
+
+                form.ShowServerError(ErrorCode.ServerConnection);
+
+                Assert.Equal(UIStrings.Error_NoServerConnection, errors.GetError(Field<Control>(form, "ipAddressInput1")));
+            }
+        }
+    }
+}
