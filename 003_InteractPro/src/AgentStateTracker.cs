@@ -34,6 +34,11 @@ namespace Fensatix.Interact.Data
         }
 
 
+        public static AgentStateTracker Create(int index)
+        {
+            return new AgentStateTracker(index);
+        }
+
         public bool UpdateState(AgentStatusNode statusNode)
         {
             return QueueState.UpdateState(statusNode);

@@ -102,8 +102,8 @@ namespace Fensatix.Interact.UI
         //******************************************************************
         private void InitializeFonts()
         {
-            fontH3 = Fensatix.Interact.Utility.FontHelper.Instance.GetScaledFont(FontStyle.Bold, 12f);
-            fontH5L = Fensatix.Interact.Utility.FontHelper.Instance.GetScaledFont(FontStyle.Regular, 9f);
+            fontH3 = Fensatix.Interact.UI.FontHelper.Instance.GetScaledFont(FontStyle.Bold, 12f);
+            fontH5L = Fensatix.Interact.UI.FontHelper.Instance.GetScaledFont(FontStyle.Regular, 9f);
 
             labelHeaderDrop.Font = fontH5L;
             labelHeaderMouse.Font = fontH5L;
@@ -190,7 +190,7 @@ namespace Fensatix.Interact.UI
 
             checkBoxXMakeCall.CheckedChanged += checkBoxXMakeCall_CheckedChanged;
             checkBoxXDropCall.CheckedChanged += checkBoxXDropCall_CheckedChanged;
-            flowLayoutPanelWindowsMake.Visible = Helper.Instance.DispayFeature(ServerFeature.DropCallMouseKeyboardShortcut);
+            flowLayoutPanelWindowsMake.Visible = FensatixServerImpl.Instance.FeatureAllowed(ServerFeature.DropCallMouseKeyboardShortcut);
 
             //******************************************************************
         }

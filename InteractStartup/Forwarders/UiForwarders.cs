@@ -48,6 +48,11 @@ namespace Singletons
         {
             return ThemeSupport.FaintText;
         }
+
+        public static Color Get()
+        {
+            return ThemeSupport.FaintText;
+        }
     }
 
     /// <summary>ThemeSupport.WindowBackground</summary>

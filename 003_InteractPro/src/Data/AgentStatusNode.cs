@@ -188,6 +188,17 @@ namespace Fensatix.Interact.Data
 			Agent = agent;
 			QueueIndex = index;
 		}
+		public void SetQueueID(QueueAgent agent, int index)
+		{
+			Agent = agent;
+			QueueIndex = index;
+		}
+	}
+
+	/// <summary>Busy message of an agent node; Invalid until the server sends one.</summary>
+	public enum BusyMsg
+	{
+		Invalid = (int)BusyReasonEnum.Unknown
 	}
 	
 }

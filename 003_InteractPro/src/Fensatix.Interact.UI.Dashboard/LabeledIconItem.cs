@@ -22,7 +22,7 @@ namespace Singletons
 
         static Image ExclamationMarkImage
         {
-            get { return _exclamationMarkImage ?? (_exclamationMarkImage = Properties.Resources.ExclamationMark.ToImage()); }
+            get { return _exclamationMarkImage ?? (_exclamationMarkImage = Fensatix.Interact.Properties.Resources.ExclamationMark); }
         }
 
         protected override Control CreateNewControl()

@@ -454,6 +454,52 @@ namespace Fensatix.Interact.UI
         public static Color Ringing16_1 => Theme == ThemeName.Dark ? Color.FromArgb(32, 41, 38) : Color.FromArgb(242, 250, 246);
         public static Color Ringing17_1 => Theme == ThemeName.Dark ? Color.FromArgb(32, 41, 37) : Color.FromArgb(241, 249, 245);
 
+        // names other screens use for the colours above
+        public static bool FensatixThemingEnabled => Theme == ThemeName.Dark;
+        public static Color Typical => Text;
+        public static Color SecondaryTypical => FaintText;
+        public static Color Label => Text;
+        public static Color LabelTextColor => Text;
+        public static Color ForegroundText => Text;
+        public static Color ContactLabelColor => Text;
+        public static Color PasswordText => TextBoxText;
+        public static Color LightText => WhiteText;
+        public static Color InteractWhiteText => WhiteText;
+        public static Color ButtonDisabled => DisabledButtonText;
+        public static Color HoverBackgroundChrome => MouseOverButton;
+        public static Color BackgroundMain => WindowBackground;
+        public static Color ContentBackground => WindowBackground;
+        public static Color PanelBackground => WindowBackground;
+        public static Color MessageForm_BackColor => WindowBackground;
+        public static Color WatermarkBackground => TextBoxBackground;
+        public static Color WatermarkForeground => Watermark;
+        public static Color ContactListBackColor => ContactBackground;
+        public static Color DefaultContactColor => ContactBackground;
+        public static Color InteractCallBG => ContactBackground;
+        public static Color IdleHighlight => ContactBorder;
+        public static Color InteractInteractiveListEntryDarkGray => ContactBorder;
+        public static Color DiamondGray => BaseShade3;
+        public static Color FensatixBlueChrome => FensatixBlue;
+        public static readonly Color MediumFensatixBlue = SelectedPressedBlue;
+        public static readonly Color MediumDarkFensatixBlue = FensatixBlue;
+        public static readonly Color DarkFensatixBlue = DarkBlue;
+        public static readonly Color FensatixGray = Gray4;
+        public static readonly Color FensatixLightGray = Gray3;
+        public static readonly Color GRAY_80 = Gray6;
+        public static Color VistaLightText => SystemColors.GrayText;
+        public static Color VistaLightGray => SystemColors.ControlLight;
+        public const int BUTTON_PANEL_HEIGHT = 32;
+
+        /// <summary>
+        /// Gives a control the colours of the current theme.
+        /// </summary>
+        public static void ThemeChanged(System.Windows.Forms.Control control)
+        {
+            control.BackColor = WindowBackground;
+            control.ForeColor = Text;
+            control.Invalidate(true);
+        }
+
         private static string HtmlFontColorPrefix(Color color)
         {
             return string.Format("\"#{0:X2}{1:X2}{2:X2}\"", color.R, color.G, color.B);

@@ -41,5 +41,7 @@ namespace Fensatix.Interact.Data
         /// Gets the start time
         /// </summary>
         DateTime StartTime { get; }
+
+        uint CallKey { get; }
     }
 }

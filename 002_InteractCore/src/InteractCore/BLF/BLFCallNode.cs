@@ -51,6 +51,11 @@ namespace Fensatix.Interact.Data
 
         public DateTime StartTime { get; private set; }
 
+        /// <summary>
+        /// Number of the call, the key calls lists file it under.
+        /// </summary>
+        public uint CallKey => ID == null ? 0 : ID.ID;
+
         public override string ToString()
         {
             return String.Format("Call {0}: {1} {2} -> {3} {4} ({5})", ID, SrcCIDName, SrcCIDNum, DstCIDName, DstCIDNum, State);

@@ -34,6 +34,7 @@ namespace Fensatix.Interact.Data
         public StatusNode(BLFID id) : base(id)
         {
             Initialize();
+            IsSubscribed = true;
         }
 
         /// <summary>
@@ -87,6 +88,8 @@ namespace Fensatix.Interact.Data
         /// BLF state of the node.
         /// </summary>
         public BLFState State { get; set; }
+
+        public BLFState Status => State;
 
         /// <summary>
         /// True when the node's device is in do-not-disturb.
@@ -147,6 +150,8 @@ namespace Fensatix.Interact.Data
             MultisiteId = node.MultisiteId;
             State = node.State;
             DataInitialized = node.DataInitialized;
+            IsSubscribed = node.IsSubscribed;
+            DeleteOnDisconnect = node.DeleteOnDisconnect;
         }
 
         /// <summary>
@@ -195,6 +200,40 @@ namespace Fensatix.Interact.Data
         protected virtual BLFTag parseTag(byte id, byte[] tagData)
         {
             return new BLFTag((BLFStatusTagID)id, tagData);
+        }
+
+        /// <summary>
+        /// True for a node the client subscribed to (rather than one parsed from a packet).
+        /// </summary>
+        public bool IsSubscribed { get; protected set; }
+
+        /// <summary>
+        /// True when the node is to be dropped once its device disconnects.
+        /// </summary>
+        public bool DeleteOnDisconnect { get; protected set; }
+
+        /// <summary>
+        /// Reads a tag's value as text (up to the first NUL).
+        /// </summary>
+        protected string ExtractTagData_string(byte[] tagData)
+        {
+            return System.Text.Encoding.UTF8.GetString(tagData).TrimEnd('\0');
+        }
+
+        /// <summary>
+        /// Reads a tag's value as a 2 byte number.
+        /// </summary>
+        protected ushort ExtractTagData_uint16(byte[] tagData)
+        {
+            return (ushort)generateUint(tagData, 0, Math.Min(2, tagData.Length));
+        }
+
+        /// <summary>
+        /// Reads a tag's value as a 4 byte number.
+        /// </summary>
+        protected uint ExtractTagData_uint32(byte[] tagData)
+        {
+            return generateUint(tagData, 0, Math.Min(4, tagData.Length));
         }
 
         /// <summary>

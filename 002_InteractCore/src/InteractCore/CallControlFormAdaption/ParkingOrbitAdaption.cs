@@ -162,6 +162,13 @@ namespace Fensatix.Interact.Data
                 return $"{ID}-{ParkingOrbitMultisiteId}";
             }
         }
+
+        // what the parked-call list shows of the orbit
+        public string DisplayName => string.IsNullOrEmpty(CidName) ? CidNumber : CidName;
+        public string DisplayNumber => CidNumber;
+        public Image DisplayAvatar => Image;
+        public string PositionID => ID == null ? string.Empty : ID.ToString();
+        public DateTime ParkingTime => Time;
         #endregion
 
         public bool Equals(ParkingOrbit orbit)

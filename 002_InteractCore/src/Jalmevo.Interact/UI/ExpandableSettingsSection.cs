@@ -36,6 +36,40 @@ namespace Fensatix.Interact.UI
         }
 
         [UsedImplicitly]
+        public string SectionTitle
+        {
+            get { return SectionName; }
+            set { SectionName = value; }
+        }
+
+        [UsedImplicitly]
+        public Color LegendColor
+        {
+            get { return lblSectionName.ForeColor; }
+            set { lblSectionName.ForeColor = value; }
+        }
+
+        [UsedImplicitly]
+        public bool DrawText
+        {
+            get { return lblSectionName.Visible; }
+            set { lblSectionName.Visible = value; }
+        }
+
+        // Scale of the header font against the section's standard header size.
+        [UsedImplicitly]
+        public float FontScaleHeader
+        {
+            get { return _fontScaleHeader; }
+            set
+            {
+                _fontScaleHeader = value;
+                lblSectionName.Font = FontHelper.Instance.CreateFont(FontStyle.Bold, 9.75F * value);
+            }
+        }
+        private float _fontScaleHeader = 1F;
+
+        [UsedImplicitly]
         public bool Expanded
         {
             get { return _expanded; }

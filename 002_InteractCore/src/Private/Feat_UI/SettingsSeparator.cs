@@ -54,6 +54,14 @@ namespace Fensatix.Interact.UI
             }
         }
 
+        // names other screens set
+        public int LeftIndent { get { return LineLeftPad; } set { LineLeftPad = value; } }
+        public int LeftMargin { get { return LineLeftPad; } set { LineLeftPad = value; } }
+        public int LinePadding { get { return LineLeftPad; } set { LineLeftPad = value; LineRightPad = value; } }
+        public int LinePaddingTop { get { return line1.Top; } set { line1.Top = value; } }
+        public int LinePaddingBottom { get { return Height - line1.Bottom; } set { Height = line1.Bottom + value; } }
+        public int LineThickness { get { return line1.Thickness; } set { line1.Thickness = value; } }
+
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null)

@@ -155,8 +155,13 @@ namespace Fensatix.Interact.Server
 		HDHandsets,
 		// names other callers use (keys of their own in the configuration block)
 		FensatixServerConfig_LoggedOnHandsetList, ParkExtensionPrefix, USERS, HANDSETS, ServerObjectQueryHDConfig, Languages,
+		// the area code the server configures for dialling rules
+		ConfigurationArea,
 		// ;-list of the ServerFeature names the server offers
 		Features,
+		// the prefix the server routes outside calls with
+		RoutingPrefix,
+		Users = USERS,
 	}
 
 	/// <summary>
@@ -482,6 +487,13 @@ namespace Fensatix.Interact.Server
 		/// <param name="key">Key.</param>
 		internal object[] GetObjects(ServerConfigEnums key)
 		{
+			// the names other callers use for the lists parsed below
+			ServerConfigEnums listKey = key == ServerConfigEnums.USERS ? ServerConfigEnums.LoggedOnUser
+				: key == ServerConfigEnums.ServerObjectQueryHDConfig ? ServerConfigEnums.HDHandsets
+				: key == ServerConfigEnums.HANDSETS || key == ServerConfigEnums.FensatixServerConfig_LoggedOnHandsetList ? ServerConfigEnums.LoggedOnUserHandsets : key;
+			if (listKey != key)
+				return System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(GetObjects(listKey) ?? new object[0], o => o != null));
+
 			string[] peSplit = null;
 			object[] ret = null;
 

@@ -77,14 +77,14 @@ namespace Fensatix.Interact.UI
 
 		public override void SaveExpandedSections(Dictionary<string, bool> expandedSections)
 		{
-			KeyboardShortcuts.SaveExpandedAndCollapsed(expandedSections);
-			DragAndDrop.SaveExpandedAndCollapsed(expandedSections);
+			KeyboardShortcuts.SaveExpandedSectionState(expandedSections);
+			DragAndDrop.SaveExpandedSectionState(expandedSections);
 		}
 
 		public override void RestoreExpandedSections(Dictionary<string, bool> expandedSections)
 		{
-			KeyboardShortcuts.RestoreExpandedAndCollapsed(expandedSections);
-			DragAndDrop.RestoreExpandedAndCollapsed(expandedSections);
+			KeyboardShortcuts.RestoreExpandedSectionState(expandedSections);
+			DragAndDrop.RestoreExpandedSectionState(expandedSections);
 		}
 
 		#region Component Designer generated code

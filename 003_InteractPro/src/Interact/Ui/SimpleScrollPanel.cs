@@ -48,6 +48,17 @@ namespace Fensatix.Interact.UI
             base.OnMouseWheel(e);
         }
 
+        /// <summary>The panel that holds the scrolled content; made on first use when no content was given.</summary>
+        public Control InnerPanel
+        {
+            get
+            {
+                if (Content == null)
+                    AddContentControl(new PanelEx());
+                return Content;
+            }
+        }
+
         public Control GetItemAt(System.Drawing.Point pt)
         {
             var containerPt = Content.PointToClient(pt);

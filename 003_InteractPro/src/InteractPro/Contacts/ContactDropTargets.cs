@@ -472,8 +472,9 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             _targetTypes = targetTypes.ToArray();
             _configuration = config;
             
-            _container.Register(this);
-            _container.ControlAdded += OnControlAdded;
+            _container.AddDropTargets(this);
+            var host = _container.DropTargetContainerControl;
+            if (host != null) host.ControlAdded += OnControlAdded;
 
             _fadeTimer = new Timer {Interval = FADE_TIMER_INTERVAL};
             _fadeTimer.Tick += FadeTimer_Tick;
@@ -481,7 +482,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
             UpdateResources();
 
-            _configuration.SettingChanged += (sender, e) => UpdateResources();
+            _configuration.ChangesApplied += (sender, e) => UpdateResources();
         }
 
         private void UpdateResources()
@@ -537,7 +538,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         private void UpdateLayout()
         {
-            var control = _container.ParentControl;
+            var control = _container.DropTargetContainerControl;
             if (control == null) return;
             double parentLocation = 0;
             var split = control.Width / (double) _targetTypes.Length;
@@ -553,7 +554,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         private void MakeTarget(DropTargetItem target, double split, double parentLocation, int index)
         {
-            var control = _container.ParentControl;
+            var control = _container.DropTargetContainerControl;
             if (control == null) return;
 
             target.BaseDimension = split;
@@ -594,7 +595,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         public void OnAddedToControl()
         {
             if (_added) return;
-            var control = _container.ParentControl;
+            var control = _container.DropTargetContainerControl;
             if (control == null) return;
             _added = true;
             var location = 0.0;
@@ -624,7 +625,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                 _fadeTimer.Stop();
                 return;
             }
-            var control = _container.ParentControl;
+            var control = _container.DropTargetContainerControl;
             if (control == null)
             {
                 _fadeTimer.Stop();
@@ -658,7 +659,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         private void ApplyExistingSize(DropTargetItem dropTypeArea)
         {
-            var control = _container.ParentControl;
+            var control = _container.DropTargetContainerControl;
             if (control == null)
             {
                 return;
@@ -691,8 +692,9 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         public void Dispose()
         {
             _fadeTimer.Dispose();
-            _container.ControlAdded -= OnControlAdded;
-            _container.Unregister(this);
+            var host = _container.DropTargetContainerControl;
+            if (host != null) host.ControlAdded -= OnControlAdded;
+            _container.RemoveDropTargets(this);
             FadeChanged -= FadeChanged_Changed;
             foreach (var d in _targets)
             {
@@ -723,7 +725,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                 }
             }
 
-            var control = _container.ParentControl;
+            var control = _container.DropTargetContainerControl;
             if (!redraw || control == null) return;
             control.Invalidate();
             _fadeTimer.Start();
@@ -740,7 +742,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                 redraw = true;
             }
 
-            var control = _container.ParentControl;
+            var control = _container.DropTargetContainerControl;
             if (!redraw || control == null) return;
             control.Invalidate();
             _fadeTimer.Start();
@@ -756,7 +758,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             _opacity = 0;
             _showTips = false;
             _opacityStep = (MAX_OPACITY - 0) / (FADE_TIMER / (double) FADE_TIMER_INTERVAL);
-            _fadeStepTimer.ChangeTimer(FADE_TIMER_INTERVAL, FADE_TIMER_INTERVAL);
+            _fadeStepTimer.Change(FADE_TIMER_INTERVAL, FADE_TIMER_INTERVAL);
         }
 
         private void FadeChanged_Changed(object sender, EventArgs e)
@@ -769,7 +771,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                     t.ShowTip = false;
                 }
 
-                var control = _container.ParentControl;
+                var control = _container.DropTargetContainerControl;
                 if (control == null) return;
                 control.Invalidate();
             });
@@ -788,7 +790,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             if (_opacity <= 0)
             {
                 _opacity = 0;
-                _fadeStepTimer.ChangeTimer(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
+                _fadeStepTimer.Change(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
             }
             if (FadeChanged != null) FadeChanged(null, EventArgs.Empty);
         }

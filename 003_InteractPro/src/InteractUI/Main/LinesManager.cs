@@ -204,7 +204,7 @@ namespace Fensatix.Interact.UI
                 DragDropEffects retVal = DragDropEffects.None;
                 if (this.Parent is SimpleScrollPanel)
                 {
-                    Control hitControl = (this.Parent as SimpleScrollPanel).HitTest(new Point(e.X, e.Y));
+                    Control hitControl = (this.Parent as SimpleScrollPanel).GetItemAt(new Point(e.X, e.Y));
                     if (hitControl != null)
                     {
                         if (e.Data.GetDataPresent(typeof(PersonalContactControl)))
@@ -235,7 +235,7 @@ namespace Fensatix.Interact.UI
         {
             if (this.Parent is SimpleScrollPanel)
             {
-                Control hitControl = (this.Parent as SimpleScrollPanel).HitTest(new Point(e.X, e.Y));
+                Control hitControl = (this.Parent as SimpleScrollPanel).GetItemAt(new Point(e.X, e.Y));
                 if (hitControl != null && hitControl is LineButton)
                 {
                     Boolean success = false;

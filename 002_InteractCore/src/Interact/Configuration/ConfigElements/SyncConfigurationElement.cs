@@ -1,4 +1,5 @@
 using System;
+using OutlookPresenceSetting = IPCInterface.OutlookPresenceSetting;
 using ContactEndpointType = Microsoft.Lync.Model.ContactEndpointType;
 
 namespace Fensatix.Interact.Data
@@ -31,6 +32,14 @@ namespace Fensatix.Interact.Data
 			public bool OverrideAtHome;
 			public bool OverrideOnBusinessTrip;
 			public bool OverrideOnVacation;
+			public bool OverrideInAMeeting;
+			public bool OverrideBusy;
+			public bool OverrideOutOfOffice;
+			public Presence InCallPresence;
+			public Presence InactiveAwayPresence;
+			public Presence LockedPresence;
+			public Presence BusyAwayStatus;
+			public Presence OfficeNightStatus;
 			public bool ModifyPresenceWhenLocked;
 			public bool ModifyPresenceWhenInactiveAway;
 			public bool ModifyPresenceWhenLyncIsInACall;
@@ -67,6 +76,14 @@ namespace Fensatix.Interact.Data
 				this.OverrideAtHome = true;
 				this.OverrideOnBusinessTrip = true;
 				this.OverrideOnVacation = true;
+				this.OverrideInAMeeting = true;
+				this.OverrideBusy = true;
+				this.OverrideOutOfOffice = true;
+				this.InCallPresence = Presence.InACall;
+				this.InactiveAwayPresence = Presence.Away;
+				this.LockedPresence = Presence.Away;
+				this.BusyAwayStatus = Presence.DoNotDisturb;
+				this.OfficeNightStatus = Presence.DoNotDisturb;
 				this.ModifyPresenceWhenLocked = false;
 				this.ModifyPresenceWhenInactiveAway = false;
 				this.ModifyPresenceWhenLyncIsInACall = false;
@@ -105,6 +122,14 @@ namespace Fensatix.Interact.Data
 					OverrideAtHome = this.OverrideAtHome,
 					OverrideOnBusinessTrip = this.OverrideOnBusinessTrip,
 					OverrideOnVacation = this.OverrideOnVacation,
+					OverrideInAMeeting = this.OverrideInAMeeting,
+					OverrideBusy = this.OverrideBusy,
+					OverrideOutOfOffice = this.OverrideOutOfOffice,
+					InCallPresence = this.InCallPresence,
+					InactiveAwayPresence = this.InactiveAwayPresence,
+					LockedPresence = this.LockedPresence,
+					BusyAwayStatus = this.BusyAwayStatus,
+					OfficeNightStatus = this.OfficeNightStatus,
 					ModifyPresenceWhenLocked = this.ModifyPresenceWhenLocked,
 					ModifyPresenceWhenInactiveAway = this.ModifyPresenceWhenInactiveAway,
 					ModifyPresenceWhenLyncIsInACall = this.ModifyPresenceWhenLyncIsInACall,
@@ -244,6 +269,60 @@ namespace Fensatix.Interact.Data
 			get => ElementData.OverrideOnVacation;
 			set => Set(ElementData.OverrideOnVacation != value, () => ElementData.OverrideOnVacation = value);
 		}
+		public bool OverrideInAMeeting {
+			get => ElementData.OverrideInAMeeting;
+			set => Set(ElementData.OverrideInAMeeting != value, () => ElementData.OverrideInAMeeting = value);
+		}
+		public bool OverrideBusy {
+			get => ElementData.OverrideBusy;
+			set => Set(ElementData.OverrideBusy != value, () => ElementData.OverrideBusy = value);
+		}
+		public bool OverrideOutOfOffice {
+			get => ElementData.OverrideOutOfOffice;
+			set => Set(ElementData.OverrideOutOfOffice != value, () => ElementData.OverrideOutOfOffice = value);
+		}
+
+		/// <summary>
+		/// A presence the settings choose for a situation; System is the phone-system presence set then.
+		/// </summary>
+		public struct PresenceChoice {
+			public PresenceChoice(Presence system) { System = system; }
+			public Presence System { get; }
+		}
+
+		public PresenceChoice InCallPresence => new PresenceChoice(ElementData.InCallPresence);
+		public PresenceChoice InactiveAwayPresence => new PresenceChoice(ElementData.InactiveAwayPresence);
+		public PresenceChoice LockedPresence => new PresenceChoice(ElementData.LockedPresence);
+
+		public Presence OfflineAwayStatus {
+			get => ElementData.InactiveAwayPresence;
+			set => Set(ElementData.InactiveAwayPresence != value, () => ElementData.InactiveAwayPresence = value);
+		}
+
+		public Presence BusyAwayStatus {
+			get => ElementData.BusyAwayStatus;
+			set => Set(ElementData.BusyAwayStatus != value, () => ElementData.BusyAwayStatus = value);
+		}
+
+		public Presence OfficeNightStatus {
+			get => ElementData.OfficeNightStatus;
+			set => Set(ElementData.OfficeNightStatus != value, () => ElementData.OfficeNightStatus = value);
+		}
+
+		/// <summary>
+		/// The Lync availability shown while a call is active or held.
+		/// </summary>
+		public UserSelectableLyncAvailability BusyState => CurrentAvailability;
+
+		// kept in the registry values the Outlook add-in reads
+		private readonly global::IPCInterface.SynchronizedRegistryEntry<bool> appointmentSyncEntry = global::Softphone.RegistryEntryBase<bool>.Create("SyncAppointmentsToFensatix", true);
+		private readonly global::IPCInterface.SynchronizedRegistryEntry<OutlookPresenceSetting> defaultOutlookPresenceEntry = new global::Softphone.EnumRegistryEntry<OutlookPresenceSetting>("DefaultOutlookPresence", OutlookPresenceSetting.InOffice);
+
+		public OutlookPresenceSetting DefaultOutlookPresence {
+			get => defaultOutlookPresenceEntry.GetValue();
+			set => Set(DefaultOutlookPresence != value, () => defaultOutlookPresenceEntry.SetValue(value));
+		}
+
 		public bool ModifyPresenceWhenLocked {
 			get => ElementData.ModifyPresenceWhenLocked;
 			set => Set(ElementData.ModifyPresenceWhenLocked != value, () => ElementData.ModifyPresenceWhenLocked = value);
@@ -261,8 +340,8 @@ namespace Fensatix.Interact.Data
 			set => Set(ElementData.ModifyDNDWhenLocked != value, () => ElementData.ModifyDNDWhenLocked = value);
 		}
 		public bool SyncAppointmentsToFensatix {
-			get => ElementData.SyncAppointmentsToFensatix;
-			set => Set(ElementData.SyncAppointmentsToFensatix != value, () => ElementData.SyncAppointmentsToFensatix = value);
+			get => appointmentSyncEntry.GetValue();
+			set => Set(SyncAppointmentsToFensatix != value, () => { ElementData.SyncAppointmentsToFensatix = value; appointmentSyncEntry.SetValue(value); });
 		}
 		public bool SyncCallStateToFensatix {
 			get => ElementData.SyncCallStateToFensatix;

@@ -23,6 +23,10 @@ namespace Fensatix.Interact.Data
 					Enabled = false;
 				}
 
+				public static KeyboardShortcutSet CreateDefault() {
+					return new KeyboardShortcutSet();
+				}
+
 				public KeyboardShortcutSet Copy() {
 					return new KeyboardShortcutSet {
 						Enabled = this.Enabled,
@@ -62,6 +66,7 @@ namespace Fensatix.Interact.Data
 			public Keys AttendedTransferFilterKey = Keys.ShiftKey;
 			public Keys VoicemailTransferFilterKey = Keys.Menu;
 			public Keys ParkToFilterKey = Keys.ControlKey;
+			public bool ShowDragDropTips = true;
 
 			public KeyboardAndMouseConfigurationElement.KeyboardShortcutsConfiguration Copy() {
 				return new KeyboardShortcutsConfiguration {
@@ -72,7 +77,8 @@ namespace Fensatix.Interact.Data
 					BlindTransferFilterKey = this.BlindTransferFilterKey,
 					AttendedTransferFilterKey = this.AttendedTransferFilterKey,
 					VoicemailTransferFilterKey = this.VoicemailTransferFilterKey,
-					ParkToFilterKey = this.ParkToFilterKey
+					ParkToFilterKey = this.ParkToFilterKey,
+					ShowDragDropTips = this.ShowDragDropTips
 				};
 			}
 		}
@@ -83,7 +89,15 @@ namespace Fensatix.Interact.Data
 			Key = Keys.ControlKey
 		};
 
+		private static KeyboardAndMouseConfigurationElement settings;
+
+		// The first element made is the one the configuration registers; the drop targets read their tips from it.
+		public static KeyboardAndMouseConfigurationElement Settings => settings ?? new KeyboardAndMouseConfigurationElement();
+
 		public KeyboardAndMouseConfigurationElement() {
+			if (settings == null) {
+				settings = this;
+			}
 			SetInitialData(ElementData);
 			AfterDropPendingChanges += (sender, e) => {
 				this.StopMonitoring?.Invoke(this, EventArgs.Empty);
@@ -185,6 +199,81 @@ namespace Fensatix.Interact.Data
 			newElement.StopMonitoring += (sender, e) => { RaiseStopMonitoring(); };
 			return newElement;
 		}
+
+		// The shortcut section of the options names the three shortcut sets by the calls they act on:
+		// a ringing (flashing) call is answered, the active call is ended, a call is held.
+		public KeyboardAndMouseConfigurationElement KeyboardShortcuts => this;
+
+		public KeyboardShortcutsConfiguration.KeyboardShortcutSet EntireShortcutFlashing {
+			get => AnswerKeys;
+			set => AnswerKeys = value;
+		}
+
+		public KeyboardShortcutsConfiguration.KeyboardShortcutSet ActiveOnlyShortcutFlashing {
+			get => EndKeys;
+			set => EndKeys = value;
+		}
+
+		public KeyboardShortcutsConfiguration.KeyboardShortcutSet HeldShortcutCrashing {
+			get => HoldKeys;
+			set => HoldKeys = value;
+		}
+
+		// The drag-and-drop section names the mode and the filter keys by the rows it shows them in.
+		public bool ValueControlEnabled {
+			get => UseLegacyDragAndDropCurrentCallsMode;
+			set => UseLegacyDragAndDropCurrentCallsMode = value;
+		}
+
+		public Keys MouseKeystrokeMakeUp {
+			get => AttendedTransferFilterKey;
+			set => AttendedTransferFilterKey = value;
+		}
+
+		public Keys MouseKeystrokeMakeDown {
+			get => BlindTransferFilterKey;
+			set => BlindTransferFilterKey = value;
+		}
+
+		public Keys MouseKeystrokeDropUp {
+			get => VoicemailTransferFilterKey;
+			set => VoicemailTransferFilterKey = value;
+		}
+
+		public Keys DesktopMouseKeystrokeUp {
+			get => ParkToFilterKey;
+			set => ParkToFilterKey = value;
+		}
+
+		public bool ShowDragDropTips {
+			get => ElementData.ShowDragDropTips;
+			set {
+				if (value == ElementData.ShowDragDropTips) {
+					return;
+				}
+				ElementData.ShowDragDropTips = value;
+				MarkDirty();
+			}
+		}
+
+		public Keys ParkTo => ParkToFilterKey;
+		public Keys AttendedTransfer => AttendedTransferFilterKey;
+		public Keys BlindTransfer => BlindTransferFilterKey;
+		public Keys NewVoiceMail => VoicemailTransferFilterKey;
+
+		public bool KeyEqualsBehaviorVariable(Keys key) {
+			return DragAndDropFilterKeysOverlap(key);
+		}
+
+		public void AppConfigurationSetNotified() { RaiseStopMonitoring(); }
+		public void AppConfigurationRefresh() { RaiseStartMonitoring(); }
+
+		public bool EntireShortcutFlashingSameAsHeldCrashing(KeyboardShortcutsConfiguration.KeyboardShortcutSet keySet) {
+			return KeyboardShortcutsOverlap(keySet);
+		}
+
+		public void SuspendKeyboardShortcuts() { RaiseStopMonitoring(); }
+		public void ResumeKeyboardShortcuts() { RaiseStartMonitoring(); }
 
 		public void RaiseStartMonitoring() { this.StartMonitoring?.Invoke(this, EventArgs.Empty); }
 		public void RaiseStopMonitoring() { this.StopMonitoring?.Invoke(this, EventArgs.Empty); }

@@ -20,5 +20,7 @@ namespace Fensatix.Interact.Data
         Custom2,
         Custom3,
         Custom4,
+        Offline, NoAvailabilityUpdates, CustomActivityCollapsed, CustomActivityVisible, SoftPhone, SoftPhoneRinging,
+        Conferencing = InAConferenceCall, FirstCustomActivity = Custom1,
     }
 }

@@ -11,6 +11,8 @@ namespace Fensatix.Interact.Data
         Parked,
         Conference,
         Unregistered,
-        IdleUser = Idle, RingingUser = Ringing, InUseUser = Active, QueuedUser = Queued, ParkedUser = Parked, Talking = Active
+        IdleUser = Idle, RingingUser = Ringing, InUseUser = Active, QueuedUser = Queued, ParkedUser = Parked, Talking = Active,
+        Paged = Unregistered + 1, CallTransfer, CallForward,
+        Offline = Unregistered, Online = Idle, Available = Idle, Conferencing = Conference, OnTheCall = Active
     }
 }

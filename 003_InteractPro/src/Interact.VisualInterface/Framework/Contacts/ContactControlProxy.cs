@@ -572,6 +572,14 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		}
 
 		/// <inheritdoc />
+		protected override Control CreateNewControl()
+		{
+			_ContactControl = GetContactControl();
+			_ContactControl.SizeChanged += OnControlSizeChanged;
+			return _ContactControl;
+		}
+
+		/// <inheritdoc />
 		protected override void DisposeControlInternal()
 		{
 			_ContactControl.SizeChanged -= OnControlSizeChanged;

@@ -28,7 +28,7 @@ namespace Fensatix.Interact.Data
         {
             bool updated = false;
 
-            if (statusNode.Info?.Equals(this) == true)
+            if (statusNode.Extension == Extension)
             {
                 updated = UpdateOnStatusAndLoggedQueue(statusNode);
             }
@@ -109,6 +109,42 @@ namespace Fensatix.Interact.Data
             }
         }
 
+        private bool IsBitSet(int queueIndex)
+        {
+            return ( ServicingQueueMask & ( 1 << ( queueIndex & 0x0F ) ) ) != 0;
+        }
+
+        public bool IsLoggedIn(int queueIndex)
+        {
+            return ( LoggedOnQueueMask & ( 1 << ( queueIndex & 0x0F ) ) ) != 0;
+        }
+
+        private bool UpdateOnQueueStatus(AgentStatusNode statusNode)
+        {
+            bool updated = false;
+            if (statusNode.Extension != Extension)
+            {
+                return false;
+            }
+            LoggedOnQueueMask = statusNode.LoggedOnQueueMask;
+
+            lock( _lock )
+            {
+                foreach( KeyValuePair<int, AgentStateTracker> entry in _stateTrackers )
+                {
+                    bool changed = entry.Value.TrySetServicing( IsLoggedIn( entry.Key ) );
+                    changed |= entry.Value.UpdateState( statusNode );
+                    if( changed )
+                    {
+                        SpawnStateUpdateEvent( entry.Key );
+                        updated = true;
+                    }
+                }
+            }
+
+            return updated;
+        }
+
         private void BuildStateTrackers()
         {
             lock( _lock )
@@ -118,9 +154,9 @@ namespace Fensatix.Interact.Data
         }
         private void InitializeStateTrackers(InitialQueueAgent agent)
         {
-            if (State != agent.State)
+            if (agent.ActiveQueueIndex >= 0)
             {
-                ServicingQueueMask = (ushort)( 0x01 << ( agent.State & 0x0F ) );
+                ServicingQueueMask = (ushort)( 0x01 << ( agent.ActiveQueueIndex & 0x0F ) );
             }
         }
 
@@ -130,7 +166,7 @@ namespace Fensatix.Interact.Data
             {
                 if (_stateTrackers.TryGetValue(index, out AgentStateTracker tracker))
                 {
-                    tracker.ApplyState( x.QueueState, x.Event );
+                    tracker.ApplyState( x.State, x.LastStateChange );
                 }
             }
         }
@@ -150,9 +186,9 @@ namespace Fensatix.Interact.Data
         {
             bool updated = false;
 
-            if( statusNode.Queue != ServicingQueueMask )
+            if( statusNode.ServicingQueueMask != ServicingQueueMask )
             {
-                ServicingQueueMask = statusNode.Queue;
+                ServicingQueueMask = statusNode.ServicingQueueMask;
                 SpawnServiceUpdateEvent();
 
                 updated = true;

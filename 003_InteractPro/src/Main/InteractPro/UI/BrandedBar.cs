@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
-using Fensatix.Interact.Core.Collections;
 
 using DevComponents.DotNetBar;
 

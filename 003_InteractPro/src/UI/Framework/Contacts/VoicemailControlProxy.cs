@@ -374,6 +374,13 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             voicemailControl?.ResetControl();
         }
 
+        protected override Control CreateNewControl()
+        {
+            voicemailControl = GetVoicemailControl();
+            voicemailControl.SizeChanged += OnSizeChanged;
+            return voicemailControl;
+        }
+
         protected override void DisposeControlInternal()
         {
             voicemailControl.SizeChanged -= OnSizeChanged;

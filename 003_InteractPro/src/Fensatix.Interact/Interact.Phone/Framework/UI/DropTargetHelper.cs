@@ -159,7 +159,7 @@ namespace Fensatix.Interact.UI.Framework
             }
             else if (target != null)
             {
-                target.Dragging(e);
+                target.DoDragOver(e);
             }
 
             OverTarget = target;
@@ -171,12 +171,12 @@ namespace Fensatix.Interact.UI.Framework
             if (EnterState)
             {
                 if (container != null)
-                    container.DragEnter(e);
+                    container.DoDragEnter(e);
             }
             else
             {
                 if (container != null)
-                    container.DragLeave();
+                    container.DoDragLeave();
             }
         }
 
@@ -187,7 +187,7 @@ namespace Fensatix.Interact.UI.Framework
 
             if (target != null)
             {
-                target.DragLeave();
+                target.DoDragLeave();
             }
         }
 

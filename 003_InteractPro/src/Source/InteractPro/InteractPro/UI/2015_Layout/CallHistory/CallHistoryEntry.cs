@@ -52,6 +52,15 @@ namespace Fensatix.Interact.UI
             m_Call.Update(call);
         }
 
+        protected override Control CreateNewControl()
+        {
+            m_control = s_controlPool.Get(this, -1) ?? new CallHistoryEntryControl(this);
+            m_control.SizeChanged += OnControlSizeChanged;
+            if (m_dropTargets != null) m_control.AddDropTargets(m_dropTargets);
+            if (m_matches != null) m_control.HighlightSearchMatches(m_matches);
+            return m_control;
+        }
+
         protected override void DisposeControlInternal()
         {
             m_control.SizeChanged -= OnControlSizeChanged;
@@ -134,7 +143,7 @@ namespace Fensatix.Interact.UI
                     var control = m_controls.FirstOrDefault(cntl => cntl.ControlId == controlId) ?? m_controls.Last();
                     // ReSharper disable once UnusedVariable
                     var rm = m_controls.Remove(control);
-                    return control.InitializeControl(call);
+                    return control.Repurpose(call);
                 }
             }
 
