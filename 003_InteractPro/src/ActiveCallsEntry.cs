@@ -20,6 +20,7 @@ namespace Fensatix.Interact.UI
         #region Fields
 
         private readonly Control control;
+        private ActiveCallsList callsList;
 
         #endregion
 
@@ -47,11 +48,19 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// Gets the list of active calls the entry shows.
+        /// </summary>
+        internal FensatixList CallsList
+        {
+            get { return callsList ?? (callsList = new ActiveCallsList(this)); }
+        }
+
+        /// <summary>
         /// Sets the Height property.
         /// </summary>
         public int Height
         {
-            set { ItemHeight = value; }
+            set { base.Height = value; }
         }
 
         /// <summary>

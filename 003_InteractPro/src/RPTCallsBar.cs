@@ -63,7 +63,7 @@ namespace Fensatix.Interact.UI
 
         private void panelDockContainer_VisibleChanged(object sender, EventArgs e)
         {
-            UsageAnalytics.Instance.TrackVisibility("ActiveCalls",
+            Fensatix.Interact.Utility.FeatureUsageTracker.Instance.LogFeatureDelayed("ActiveCalls",
                 () => this.InvokeIfRequired(() => panelDockContainer.Visible),
                 VisibilityUpdateInterval);
         }

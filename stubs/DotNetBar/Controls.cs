@@ -154,10 +154,21 @@ namespace DevComponents.DotNetBar
 
         private static bool HasBackground(Office2007ButtonItemStateColorTable s) { return s?.Background != null && !s.Background.IsEmpty; }
 
+        /// <summary>Paints the button in its own BackColor and ForeColor when no colour table gives it colours.</summary>
+        private void PaintPlain(Graphics g)
+        {
+            Color back = pressed || isChecked ? ControlPaint.Dark(BackColor) : mouseOver ? ControlPaint.Light(BackColor) : BackColor;
+            var bounds = new Rectangle(0, 0, Width - 1, Height - 1);
+            using (var b = new SolidBrush(back)) g.FillRectangle(b, bounds);
+            using (var pen = new Pen(ControlPaint.Dark(BackColor))) g.DrawRectangle(pen, bounds);
+            Color fore = !TextColor.IsEmpty ? TextColor : ForeColor;
+            TextRenderer.DrawText(g, Text, Font, bounds, Enabled ? fore : SystemColors.GrayText, Align.Flags(TextAlign, true));
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             var colors = StateColors();
-            if (colors == null) { base.OnPaint(e); return; }
+            if (colors == null) { PaintPlain(e.Graphics); return; }
             Graphics g = e.Graphics;
             g.SmoothingMode = AntiAlias ? SmoothingMode.AntiAlias : SmoothingMode.Default;
             var bounds = new Rectangle(0, 0, Width, Height);

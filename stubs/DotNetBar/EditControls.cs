@@ -187,6 +187,7 @@ namespace DevComponents.DotNetBar.Controls
         public ListViewEx() { SetStyle(ControlStyles.OptimizedDoubleBuffer, true); OwnerDraw = true; }
 
         public Font ColumnHeaderFont { get { return columnHeaderFont ?? Font; } set { columnHeaderFont = value; Invalidate(); } }
+        public ElementStyle Border { get; } = new ElementStyle();
 
         protected override void OnDrawColumnHeader(DrawListViewColumnHeaderEventArgs e)
         {

@@ -257,6 +257,14 @@ namespace Fensatix.Interact.Properties
             public static string OutsideLines_Text => GetString("StringsAnalytics.OutsideLines_Text");
         }
 
+        public static class UserDisplay
+        {
+            public static string col_caller => GetString("UserDisplay.col_caller");
+            public static string col_destination => GetString("UserDisplay.col_destination");
+            public static string col_duration => GetString("UserDisplay.col_duration");
+            public static string col_time => GetString("UserDisplay.col_time");
+        }
+
         public static class Strings
         {
             public static string Answer => GetString("Strings.Answer");

@@ -6,6 +6,8 @@ namespace Fensatix.Interact.Server
         Supervisor,
         AllAgents,
         Agent,
-        None
+        None,
+        Full,
+        Other
     }
 }

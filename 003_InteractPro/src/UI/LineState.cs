@@ -10,6 +10,10 @@ namespace Fensatix.Interact.UI
         RingingThisStation = 4,
         RingingOtherStation = 5,
         Parked = 6,
-        OnHold = 7
+        OnHold = 7,
+        NotAvailable = 8,
+        Available = Idle,
+        InUse = InUseThisStation,
+        Disabled = InUseOtherStation
     }
 }

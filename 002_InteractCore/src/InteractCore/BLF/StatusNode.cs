@@ -66,6 +66,7 @@ namespace Fensatix.Interact.Data
             State = (BLFState)data[STATE_OFFSET];
             parseTags(data);
             DataInitialized = true;
+            lastRawStatusUpdate = DateTime.UtcNow;
         }
 
         /// <summary>
@@ -122,6 +123,32 @@ namespace Fensatix.Interact.Data
         }
 
         /// <summary>
+        /// True while the node's status arrives as tags (queue and agent nodes).
+        /// </summary>
+        protected bool isTransmittingTags;
+
+        /// <summary>
+        /// UTC time the node's status was parsed from a BLF packet.
+        /// </summary>
+        protected DateTime lastRawStatusUpdate;
+
+        /// <summary>
+        /// True when a node may update this one: same ID and holding parsed status.
+        /// </summary>
+        protected bool isValidUpdateNode(StatusNode node)
+        {
+            return node != null && node.Valid && ID != null && ID.Equals(node.ID) && node.DataInitialized;
+        }
+
+        /// <summary>
+        /// True when the node's status differs from this one's.
+        /// </summary>
+        protected bool wasModified(StatusNode node)
+        {
+            return node == null || !DataInitialized || State != node.State || lastRawStatusUpdate != node.lastRawStatusUpdate;
+        }
+
+        /// <summary>
         /// Takes the status of a newer node with the same ID.
         /// </summary>
         /// <param name="node">Newer node.</param>
@@ -152,6 +179,7 @@ namespace Fensatix.Interact.Data
             DataInitialized = node.DataInitialized;
             IsSubscribed = node.IsSubscribed;
             DeleteOnDisconnect = node.DeleteOnDisconnect;
+            lastRawStatusUpdate = node.lastRawStatusUpdate;
         }
 
         /// <summary>

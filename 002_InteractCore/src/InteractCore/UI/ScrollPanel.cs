@@ -453,7 +453,7 @@ namespace Fensatix.Interact.UI
 			{
 				if (e.Delta != 0)
 				{
-					SetContentPosition(e.Delta);
+					SetContentPosition(ScrollStep > 0 ? Math.Sign(e.Delta) * ScrollStep : e.Delta);
 				}
 			}
 		}
@@ -764,6 +764,31 @@ namespace Fensatix.Interact.UI
 		{
 			item.MouseEnter -= onItemMouseEnter;
 			content.Remove(item);
+		}
+		#endregion
+
+		#region Single content (one item the panel scrolls)
+
+		// Distance the content moves per mouse wheel notch; 0 moves it by the wheel delta.
+		public int ScrollStep { get; set; }
+
+		protected bool IsScrollable => vertBarPanel.Width > 0 || horizBarPanel.Height > 0;
+
+		public void SetContent(ScrollPanelItem item)
+		{
+			Clear();
+			Add(item);
+		}
+
+		public void InvokeAction(Action action)
+		{
+			this.InvokeIfRequired(action);
+		}
+
+		// Fits the viewport and scrollbars to the current size of the content.
+		public void UpdatePanelScroll()
+		{
+			ReconcileViewportAndScrollbarSizes();
 		}
 		#endregion
 	}

@@ -97,6 +97,14 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// True if the line has a BLF node the server can report on.
+        /// </summary>
+        private bool LineStateIsUp
+        {
+            get { return ID != null && ID.ID != 0; }
+        }
+
+        /// <summary>
         /// Gets or sets the line state of this outside line.
         /// </summary>
         internal LineState State
@@ -200,7 +208,7 @@ namespace Fensatix.Interact.UI
         {
             if (LineStateChanged != null)
             {
-                LineStateChanged(this, State);
+                LineStateChanged(this, new LineStateChangedEventArgs(this));
             }
         }       
     }

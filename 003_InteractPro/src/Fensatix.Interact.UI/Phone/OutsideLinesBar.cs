@@ -119,7 +119,7 @@ namespace Fensatix.Interact.UI
 
         private void ContainerVisibleChanged(object sender, EventArgs e)
         {
-            AnalyticsTracker.Instance.TrackVisibility("", ContainerVisibleInvoke, 0);
+            Fensatix.Interact.Utility.FeatureUsageTracker.Instance.LogFeatureDelayed("", ContainerVisibleInvoke, 0);
         }
 
         /// <summary>
@@ -257,7 +257,7 @@ namespace Fensatix.Interact.UI
             this.Name = "outsideLinesBar";
             this.RoundCorners = true;
             this.SelectedDockTab = 0;
-            this.Size = this.GetInitialSize();
+            this.Size = this.InitialSize;
             ((System.ComponentModel.ISupportInitialize)(this)).EndInit();
             this.panelDockContainer.ResumeLayout(false);
             this.ResumeLayout(false);

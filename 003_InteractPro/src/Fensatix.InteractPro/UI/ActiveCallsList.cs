@@ -12,10 +12,11 @@ using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.XhtmlParser;
 using Fensatix.Interact.Notifications;
 using Fensatix.Interact.Properties;
+using Fensatix.Interact.UI.Invoke;
 using Fensatix.Utility;
 using DevComponents.DotNetBar;
 
-using string_ui = Fensatix.Interact.Resources.UserDisplay;
+using string_ui = Fensatix.Interact.Properties.Resources.UserDisplay;
 
 #endregion
 
@@ -380,7 +381,7 @@ namespace Fensatix.Interact.UI
         {
             try
             {
-                Safe.InvokeAction( this, action );
+                this.InvokeIfRequired( action );
             }
             catch ( Exception stackTrace )
             {

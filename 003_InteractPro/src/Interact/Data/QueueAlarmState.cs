@@ -5,6 +5,7 @@ namespace Fensatix.Interact.Data
         Unknown,
         Green,
         Yellow,
-        Red
+        Red,
+        NONE = Unknown
     }
 }

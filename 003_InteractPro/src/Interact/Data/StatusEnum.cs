@@ -4,6 +4,11 @@ namespace Fensatix.Interact.Data
     {
         UnDefined,
         CallsInQueue,
-        LongestWaitTime
+        LongestWaitTime,
+        LongestWaitSec,
+        ACDCalls,
+        Priority,
+        queue0Num,
+        queue0Time
     }
 }

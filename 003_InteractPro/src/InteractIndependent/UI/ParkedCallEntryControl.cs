@@ -119,7 +119,7 @@ namespace Fensatix.Interact.UI
         if (REMLabel == null)
           return;
 
-        REMLabel.Text = Formatting.FormatDuration(span);
+        REMLabel.Text = Time.FormatDuration(span);
       }));
       }
       catch(Exception ex)
@@ -131,7 +131,7 @@ namespace Fensatix.Interact.UI
     {
       base.OnPaint(e);
 
-      RenderText(e.Graphics, Labels);
+      ControlRendererWrapper.RenderAll(e.Graphics, Labels);
     }
 
     protected override void Dispose(bool disposing)

@@ -503,6 +503,12 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         public DropTargetType Over { get; private set; }
 
+        // Whether the targets have been laid out on the container.
+        public bool Visible
+        {
+            get { return _added && _targets.Count > 0; }
+        }
+
         public DropTargetHelper.Flow FlowDirection
         {
             private get { return _flow; }

@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using Fensatix.Interact.Data;
-using Fensatix.Interact.Model;
 using Fensatix.Interact.Properties;
 using DevComponents.DotNetBar.Controls;
 using Fensatix.Interact.Services;
 using OutlookAccess;
-using Fensatix.Interact.Analytics;
 
 namespace Fensatix.Interact.UI
 {
@@ -38,7 +36,7 @@ namespace Fensatix.Interact.UI
             ScrollStep = RowPadding;
             SetContent(entry);
             List.SizeChanged += ActiveCalls_SizeChanged;
-            List.NumberOfRowsChanged += (p, rows) => EntryCountChanged?.Invoke(this, rows);
+            List.EntryCountChanged += (p, rows) => EntryCountChanged?.Invoke(this, rows);
         }
 
         public event EventHandler<int> EntryCountChanged;
@@ -145,7 +143,7 @@ namespace Fensatix.Interact.UI
         void ResizeLiz()
         {
             label1.Height = InitialLabelHeight();
-            ExpandedHeight = panelContent.Top + label1.Top + label1.Height + 20;
+            FullHeight = panelContent.Top + label1.Top + label1.Height + 20;
         }
 
         int InitialLabelHeight() => TextRenderer.
@@ -184,7 +182,7 @@ namespace Fensatix.Interact.UI
 			AutoScaleMode = AutoScaleMode.Dpi;
 			this.BackColor = System.Drawing.Color.FromArgb(82, 82, 82);
             this.Name = "ThPtyDescription";
-            this.Title = "";
+            this.SectionTitle = "";
             panelContent.ResumeLayout(false);
             this.ResumeLayout(false);
         }
@@ -244,7 +242,7 @@ namespace Fensatix.Interact.UI
 
             columnSorter = new DateTimeColumnSorter();
             columnSorter.SortColumn = 1;
-            columnSorter.Order = SortOrder.Descending;
+            columnSorter.SortOrder = SortOrder.Descending;
             this.ListViewItemSorter = columnSorter;
         }
         private void SetupEvents()
@@ -284,19 +282,19 @@ namespace Fensatix.Interact.UI
 
             if (e.Column == columnSorter.SortColumn)
             {
-                if (columnSorter.Order == SortOrder.Ascending)
+                if (columnSorter.SortOrder == SortOrder.Ascending)
                 {
-                    columnSorter.Order = SortOrder.Descending;
+                    columnSorter.SortOrder = SortOrder.Descending;
                 }
                 else
                 {
-                    columnSorter.Order = SortOrder.Ascending;
+                    columnSorter.SortOrder = SortOrder.Ascending;
                 }
             }
             else
             {
                 columnSorter.SortColumn = e.Column;
-                columnSorter.Order = SortOrder.Ascending;
+                columnSorter.SortOrder = SortOrder.Ascending;
             }
             listView.Sort();
         }

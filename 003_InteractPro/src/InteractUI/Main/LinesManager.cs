@@ -14,8 +14,8 @@ namespace Fensatix.Interact.UI
 {
     public class LinesManager : FlowLayoutPanel
     {
-        Dictionary<String, LineButton> outsideButtons;
-        Dictionary<String, OutsideLine> outsideLines;
+        Dictionary<int, LineButton> outsideButtons;
+        Dictionary<int, OutsideLine> outsideLines;
         private bool DoingButtonResize = false;
         private int MaxButtonWidth;
         private Phone.Phone phone;
@@ -25,8 +25,8 @@ namespace Fensatix.Interact.UI
         public LinesManager()
         {
             this.InitializeComponent();
-            outsideLines = new Dictionary<String, OutsideLine>();
-            outsideButtons = new Dictionary<String, LineButton>();
+            outsideLines = new Dictionary<int, OutsideLine>();
+            outsideButtons = new Dictionary<int, LineButton>();
         }
 
         public Phone.Phone Phone { get => phone; set => phone = value; }
@@ -71,7 +71,7 @@ namespace Fensatix.Interact.UI
 
                 Controls.Add(btn);
                 this.outsideButtons.Add(i.LineNumber, btn);
-                Trace.Instance.traceDebug(string.Format("Finished creating outside line button {0}", i.LineNumber));
+                Trace.Instance.TraceDebug(string.Format("Finished creating outside line button {0}", i.LineNumber));
             }
         }
 
@@ -180,12 +180,12 @@ namespace Fensatix.Interact.UI
 
         public void OutsideLinesUpdate(object sender, BLFStatusEventArgs e)
         {
-            foreach(StatusNode sn in e.StatusList)
+            foreach(StatusNode sn in e.Nodes)
             {
-                OutsideLine l = this.outsideLines.Values.FirstOrDefault(line => line.Status.Equals(sn.Status));
+                OutsideLine l = this.outsideLines.Values.FirstOrDefault(line => line.ID.Equals(sn.ID));
                 if (l != null)
                 {
-                    l.SetState(sn);
+                    l.UpdateBLFState(sn);
                 }
             }
         }

@@ -7,6 +7,7 @@ using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Logic.Sync;
 using Fensatix.Interact.Server;
 using Fensatix.Utility;
+using StatusBar = Fensatix.Interact.UI.StatusBar;
 
 namespace Fensatix.Interact.UI
 {

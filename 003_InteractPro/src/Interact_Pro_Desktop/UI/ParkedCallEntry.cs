@@ -1,7 +1,6 @@
 namespace Fensatix.Interact.UI
 {
     using Fensatix.Interact.Data;
-    using Fensatix.Interact.Resources;
     using Fensatix.Interact.Utility;
     using System.Collections.Generic;
     using System.Linq;

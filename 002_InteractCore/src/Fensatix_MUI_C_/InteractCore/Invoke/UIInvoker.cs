@@ -239,6 +239,11 @@ namespace Fensatix.Interact.UI.Invoke
 
 		public static T InvokeIfRequired<T>(this Control obj, Func<T> action) => UIInvoker.Instance.InvokeIfRequired(action);
 
+		public static void UI(this Control obj, Action action)
+		{
+			obj.InvokeIfRequired(action);
+		}
+
 		public static void BeginInvokeIfRequired(this Control obj, Action action)
 		{
 			UIInvoker.Instance.BeginInvokeIfRequired(action);

@@ -56,5 +56,13 @@ namespace Fensatix.Interact.Server
         {
             return (Epoch + offset + ClockSkew).ToLocalTime();
         }
+
+        /// <summary>
+        /// UTC time (on this PC's clock) of a server time given as an offset from 1970
+        /// </summary>
+        public DateTime utcTimeFromUnixEpochTimeSpan(TimeSpan offset)
+        {
+            return Epoch + offset + ClockSkew;
+        }
     }
 }

@@ -67,6 +67,12 @@ namespace Fensatix.Interact.Data
 			public Keys VoicemailTransferFilterKey = Keys.Menu;
 			public Keys ParkToFilterKey = Keys.ControlKey;
 			public bool ShowDragDropTips = true;
+			// Keys held during a drag of a current call that pick the command performed on the drop.
+			public Keys ConferenceKey = Keys.C;
+			public Keys WhisperKey = Keys.W;
+			public Keys MonitorKey = Keys.M;
+			public Keys RecordKey = Keys.R;
+			public bool ShowFeatureButtonTargets = true;
 
 			public KeyboardAndMouseConfigurationElement.KeyboardShortcutsConfiguration Copy() {
 				return new KeyboardShortcutsConfiguration {
@@ -78,7 +84,12 @@ namespace Fensatix.Interact.Data
 					AttendedTransferFilterKey = this.AttendedTransferFilterKey,
 					VoicemailTransferFilterKey = this.VoicemailTransferFilterKey,
 					ParkToFilterKey = this.ParkToFilterKey,
-					ShowDragDropTips = this.ShowDragDropTips
+					ShowDragDropTips = this.ShowDragDropTips,
+					ConferenceKey = this.ConferenceKey,
+					WhisperKey = this.WhisperKey,
+					MonitorKey = this.MonitorKey,
+					RecordKey = this.RecordKey,
+					ShowFeatureButtonTargets = this.ShowFeatureButtonTargets
 				};
 			}
 		}
@@ -253,6 +264,19 @@ namespace Fensatix.Interact.Data
 				}
 				ElementData.ShowDragDropTips = value;
 				MarkDirty();
+			}
+		}
+
+		public Keys ConferenceKey => ElementData.ConferenceKey;
+		public Keys WhisperKey => ElementData.WhisperKey;
+		public Keys MonitorKey => ElementData.MonitorKey;
+		public Keys RecordKey => ElementData.RecordKey;
+		public bool ShowFeatureButtonTargets => ElementData.ShowFeatureButtonTargets;
+
+		// Takes over the values of the registered settings when this element is a copy of them.
+		public void Refresh() {
+			if (settings != null && settings != this) {
+				UpdateFromWithoutDirtyFlag(settings);
 			}
 		}
 

@@ -61,5 +61,33 @@ namespace Fensatix.Interact.Phone
                 this._queueAlarmUpdate = value;
             }
         }
+
+        /// <summary>
+        /// UTC time stamp the queue ended at, from the PF update or the login change.
+        /// </summary>
+        public int? Ended
+        {
+            get
+            {
+                if (this._blfPfUpdate != null && this._blfPfUpdate.PfInfo != null)
+                    return this._blfPfUpdate.PfInfo.QueueEndedUtcTs;
+                if (this._loginChanged != null && this._loginChanged.AgentLoginInfo != null)
+                    return this._loginChanged.AgentLoginInfo.QueueEndedUtcTs;
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Wrap-up seconds of the queue appearance.
+        /// </summary>
+        public int? WrapUp
+        {
+            get { return this._queueAppearance?.WrapUpTimeSec; }
+        }
+
+        public QueueAlarmUpdate AlarmUpdate
+        {
+            get { return this._queueAlarmUpdate; }
+        }
     }
 }

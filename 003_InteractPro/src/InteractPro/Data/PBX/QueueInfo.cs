@@ -23,12 +23,22 @@ namespace Fensatix.Interact.Data
 		}
 
 		public int Index { get => _index; private set => _index = value; }
+		public int Id { get => Index; }
+		public int ID { get => Index; }
+
+		/// <summary>
+		/// Most calls the queue holds waiting before it takes no more.
+		/// </summary>
+		public int MaximumWaiting { get; set; } = int.MaxValue;
+
+		public bool Enabled { get; set; }
         public BLFID BLFID { get => CallQueue.BLF; }
 
         public QueueDistAlgo DistAlgo { get => _queueDistAlgo; private set => _queueDistAlgo = value; }
 		public string DistAlgoDescription { get => DistAlgo.DistAlgoDescription; }
 
 		public CallQueue CallQueue { get => _callQueue; set => _callQueue = value; }
+		public CallQueue Queue { get => CallQueue; }
 
 		public bool IsRingAllQueue { get => DistAlgo.DistAlgoType == DistAlgoEnum.DistAlgoRingAll; }
 	}

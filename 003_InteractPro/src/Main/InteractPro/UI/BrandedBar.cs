@@ -59,6 +59,36 @@ namespace Fensatix.Interact.UI
             return false;
         }
 
+        /// <summary>
+        /// True when the bar is docked along the top or bottom of its dock site.
+        /// </summary>
+        protected bool PanelDockedHorizontally
+        {
+            get { return DockSide == eDockSide.Top || DockSide == eDockSide.Bottom; }
+        }
+
+        /// <summary>
+        /// The form showing the bar while it is auto-hidden and popped out, or null.
+        /// </summary>
+        protected Form GetAutoHidePanel()
+        {
+            return AutoHide && AutoHideVisible ? FindForm() : null;
+        }
+
+        /// <summary>
+        /// Titles the auto-hide pop-out and, when docked horizontally with the view shown, gives it its height.
+        /// </summary>
+        protected void UpdateAutoHidePanel(bool dockedHorizontally, string title, Func<bool> isViewVisible, int height)
+        {
+            Form panel = GetAutoHidePanel();
+            if (panel == null)
+                return;
+
+            panel.Text = title;
+            if (dockedHorizontally && isViewVisible())
+                Height = height;
+        }
+
         private void InitializeComponent()
         {
             this.panelDockContainerItem = new DevComponents.DotNetBar.DockContainerItem();

@@ -135,6 +135,38 @@ namespace Fensatix.Interact.Server
 		}
 
         /// <summary>
+        /// Queues this monitoring agent supervises.
+        /// </summary>
+		public bool IsSupervisorQueue
+		{
+			get { return IsSupervisor; }
+		}
+
+        /// <summary>
+        /// Queues this monitoring agent is a member of.
+        /// </summary>
+		public bool IsAgentQueue
+		{
+			get { return IsAgent; }
+		}
+
+        /// <summary>
+        /// Queues shown to this monitoring agent: those it has some control over.
+        /// </summary>
+		public bool IsVisible
+		{
+			get { return AccessAllowed; }
+		}
+
+        /// <summary>
+        /// Name of the queue as shown.
+        /// </summary>
+		public string DisplayName
+		{
+			get { return CallQueue == null ? Id.ToString() : CallQueue.Name; }
+		}
+
+        /// <summary>
         /// If the monitoring agent has at least some control over this queue.
         /// </summary>
 		public bool AccessAllowed
@@ -213,9 +245,9 @@ namespace Fensatix.Interact.Server
         /// <returns>If the queue's statistics need updating</returns>
         internal bool ApplyStatusNode(QueueStatusNode qStatus)
         {
-            Values[StatusEnum.ACDCalls].Value = qStatus.Calls;
+            Values[StatusEnum.ACDCalls].Value = qStatus.NumInQueue;
             Values[StatusEnum.LongestWaitSec].Text = qStatus.LongestWait;
-            NumAgentsLoggedIn = qStatus.NumAgents;
+            NumAgentsLoggedIn = qStatus.NumLoggedInAgents;
 
             return true;
         }

@@ -129,7 +129,7 @@ namespace Fensatix.Interact.UI.Framework
             }
 
             CallCmdIndex index;
-            if (!dropTargetTypeToCallCmdIndex.TryGetValue(value.DragDropType, out index))
+            if (!dropTargetTypeToCallCmdIndex.TryGetValue(value.Over, out index))
             {
                 return CallCmdIndex.CallCmdUnassigned;
             }
@@ -251,7 +251,7 @@ namespace Fensatix.Interact.UI.Framework
             GetCommandForKeyCombination();
             PossiblyAddTargets();
 
-            listManager.CacheClear();
+            listManager.UpdateList();
 
             if (IsFeatureKeyDown())
             {
@@ -285,7 +285,7 @@ namespace Fensatix.Interact.UI.Framework
             {
                 foreach (var contactDropTargets in addedDropTargetContainers.Values)
                 {
-                    contactDropTargets.ShowFeatureTargets();
+                    contactDropTargets.OnAddedToControl();
                 }
             }
         }
@@ -301,7 +301,7 @@ namespace Fensatix.Interact.UI.Framework
                 }
 
                 // We must add the targets to the control.
-                foreach (var target in listManager.Items)
+                foreach (var target in listManager.GetDropTargetContainers())
                 {
                     var dt = new ContactDropTargets(target, GetTypesInOrder(target, overCall), KeyboardAndMouseConfigurationElement);
 
@@ -317,7 +317,7 @@ namespace Fensatix.Interact.UI.Framework
         private ContactDropTargets.DropTargetType[] GetTypesInOrder(ContactCallOperationTarget buttonThatWasClicked, Call cal)
         {
             var helper = new ContactCallAvailability(buttonThatWasClicked, Phone, cal);
-            helper.CommandToPerform = commandToPerformOnDrop;
+            helper.ForceOperation = commandToPerformOnDrop;
             helper.ShowFeatureTargetButtons = KeyboardAndMouseConfigurationElement.ShowFeatureButtonTargets;
 
             var result = new List<ContactDropTargets.DropTargetType>();
@@ -386,7 +386,7 @@ namespace Fensatix.Interact.UI.Framework
 
                 DestroyAddedDropTargets();
                 commandToPerformOnDrop = CallCmdIndex.CallCmdUnassigned;
-                listManager.CacheClear();
+                listManager.UpdateList();
 
                 featureTargetsPending = true;
             }
@@ -403,7 +403,7 @@ namespace Fensatix.Interact.UI.Framework
             {
                 foreach (var contactDropTargets in addedDropTargetContainers.Values)
                 {
-                    contactDropTargets.DestroyAddedTargetButtons();
+                    contactDropTargets.Dispose();
                 }
                 addedDropTargetContainers.Clear();
             }
@@ -427,7 +427,7 @@ namespace Fensatix.Interact.UI.Framework
         {
             DestroyAddedDropTargets();
             PossiblyAddTargets();
-            listManager.CacheClear();
+            listManager.UpdateList();
         }
 
         // Returns whether targets were created for the container and are visible.

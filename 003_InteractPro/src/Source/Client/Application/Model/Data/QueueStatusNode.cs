@@ -86,6 +86,20 @@ namespace Fensatix.Interact.Data
             set { numLoggedInAgents = value; }
         }
 
+        /// <summary>
+        /// Seconds the oldest call in this queue has waited, as text
+        /// </summary>
+        public string LongestWait
+        {
+            get
+            {
+                DateTime start = OldestCallStartTime;
+                if (start == DateTime.MinValue)
+                    return "0";
+                return ((int)Math.Max(0, (DateTime.UtcNow - start).TotalSeconds)).ToString();
+            }
+        }
+
         public QueueAlarmState AlarmState
         {
             get { return alarmState; }
@@ -108,22 +122,22 @@ namespace Fensatix.Interact.Data
             if (statusTagID == BLFStatusTagID.QueueCallWaiting && tagData.Length == 4)
             {
                 //seconds since Unix epoch that the longest waiting call started
-                oldestCallStartOffsetFromEpoch = new TimeSpan(0, 0, (int)Utility.ParseBytesToUInt(tagData, 0, 4));
+                oldestCallStartOffsetFromEpoch = new TimeSpan(0, 0, (int)generateUint(tagData, 0, 4));
             }
             else if (statusTagID == BLFStatusTagID.QueueCallsInQueue && tagData.Length == 4)
             {
                 //# calls waiting
-                numInQueue = (int)Utility.ParseBytesToUInt(tagData, 0, 4);
+                numInQueue = (int)generateUint(tagData, 0, 4);
             }
             else if (statusTagID == BLFStatusTagID.QueueAgentsLoggedIn && tagData.Length == 4)
             {
                 //# agents logged in
-                numLoggedInAgents = (int)Utility.ParseBytesToUInt(tagData, 0, 4);
+                numLoggedInAgents = (int)generateUint(tagData, 0, 4);
             }
             else if (statusTagID == BLFStatusTagID.QueueAlarmState && tagData.Length == 4)
             {
                 //alarm state
-                alarmState = (QueueAlarmState)Utility.ParseBytesToUInt(tagData, 0, 4);
+                alarmState = (QueueAlarmState)generateUint(tagData, 0, 4);
             }
             return tag;
         }

@@ -1,0 +1,37 @@
+using Fensatix.Interact.Server;
+
+namespace Fensatix.Interact.Data
+{
+    /// <summary>
+    /// The current logon session: the server it is logged on to and that server's clock.
+    /// </summary>
+    public class Session
+    {
+        private static readonly Session instance = new Session();
+
+        private Session()
+        {
+        }
+
+        public static Session Instance
+        {
+            get { return instance; }
+        }
+
+        /// <summary>
+        /// The server of this session
+        /// </summary>
+        public FensatixServer Server
+        {
+            get { return FensatixServer.Instance; }
+        }
+
+        /// <summary>
+        /// Turns the server's times, given as offsets from 1970, into times on this PC's clock
+        /// </summary>
+        public ServerTimeExpert ServerTimeOffsetFromUnixEpoch
+        {
+            get { return ServerTimeExpert.Instance; }
+        }
+    }
+}
