@@ -7,6 +7,7 @@ namespace Fensatix.Attribute { }
 namespace Fensatix.CSharpErrorReporting { }
 namespace Fensatix.ComLib { }
 namespace Fensatix.IO { }
+namespace Fensatix.IPCInterface.Interfaces { }
 namespace Fensatix.Interact.AppCenter { }
 namespace Fensatix.Interact.Cats { }
 namespace Fensatix.Interact.Contacts { }

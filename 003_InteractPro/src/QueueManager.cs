@@ -112,13 +112,13 @@ namespace Fensatix.Interact.Server
                     InvokeResult ir = asr.Authenticate(sr.Credentials, aeh);
                 }
                 );
-                SetQueueList(asr.Queues);
+                SetQueueList(asr.QueueInfo);
             }
         }
         public void Initialize(List<RingAppearance> queueAppearanceList, List<RingAppearance> acdAppearanceList)
         {
             FensatixServer sr = ServerManager.Instance.Server;
-            object[] languages = Language.Languages(sr.CurrentUserInfo, ServerConfigEnums.Languages);
+            object[] languages = sr.Config.GetObjects(ServerConfigEnums.Languages);
             this.QueueAppearances = queueAppearanceList;
             AcdStatusRequest asr = new AcdStatusRequest();
             sr.Invoke(delegate (AuthenticationErrorHandler aeh)
@@ -126,7 +126,7 @@ namespace Fensatix.Interact.Server
                 InvokeResult ir = asr.Authenticate(sr.Credentials, aeh);
             }
             );
-            List<InitialQueueInfo> l = asr.Queues;
+            List<InitialQueueInfo> l = asr.QueueInfo;
             if (queueManagementDictionaryMap != null)
             {
                 queueManagementDictionaryMap.Clear();
@@ -167,11 +167,11 @@ namespace Fensatix.Interact.Server
                 if (queueManagementDictionaryMap.ContainsKey(info.BLFID))
                 {
                     queueInfo = queueManagementDictionaryMap[info.BLFID];
-                    if (info.AgentStatus != null)
+                    if (info.Agents != null)
                     {
-                        if (info.AgentStatus.Count() > 0)
+                        if (info.Agents.Count() > 0)
                         {
-                            foreach (InitialQueueAgent qa in info.AgentStatus)
+                            foreach (InitialQueueAgent qa in info.Agents)
                             {
                                 if (!QueueAgents.ContainsKey(qa.Extension))
                                 {
@@ -188,16 +188,16 @@ namespace Fensatix.Interact.Server
         }
         private void SetQueueList(List<InitialQueueInfo> queueList)
         {
-            object[] l = Language.Languages(Server.ServerManager.Instance.Server.CurrentUserInfo, ServerConfigEnums.Languages);
+            object[] l = Server.ServerManager.Instance.Server.Config.GetObjects(ServerConfigEnums.Languages);
 
             QueueManagementInfo queueInfo = null;
             foreach (InitialQueueInfo info in queueList)
             {
                 if (queueManagementDictionaryMap.ContainsKey(info.BLFID))
                 {
-                    if (info.AgentStatus != null)
+                    if (info.Agents != null)
                     {
-                        if (info.AgentStatus.Count() > 0)
+                        if (info.Agents.Count() > 0)
                         {
                             RemoveAgentsFromQueue(info);
 
@@ -206,7 +206,7 @@ namespace Fensatix.Interact.Server
                             {
                                 queueManagementDictionaryMap.Add(queueInfo.BLFID, queueInfo);
                             }
-                            foreach (InitialQueueAgent qa in info.AgentStatus)
+                            foreach (InitialQueueAgent qa in info.Agents)
                             {
                                 if (!QueueAgents.ContainsKey(qa.Extension))
                                 {
@@ -232,7 +232,7 @@ namespace Fensatix.Interact.Server
                         {
                             if (QueueAgents.ContainsKey(CurrentUser.Extension))
                             {
-                                if (!info.IsSupervisor)
+                                if (!queueManagementDictionaryMap[info.BLFID].IsSupervisor)
                                 {
                                     QueueAgents[CurrentUser.Extension].RemoveQueue(info.ID);
                                     queueManagementDictionaryMap.Remove(info.BLFID);
@@ -253,6 +253,20 @@ namespace Fensatix.Interact.Server
             foreach (QueueAgent qa in QueueAgents.Values)
                 qa.RaiseStateUpdateForAll();
         }
+        /// <summary>
+        /// Build the state of a queue from its initial information: the current user is an agent
+        /// of the queue when its extension is among the queue's agents.
+        /// </summary>
+        private QueueManagementInfo BuildNewQueueState(InitialQueueInfo info, object[] languages, string extension)
+        {
+            if (info == null || info.CallQueue == null)
+                return null;
+            bool isAgent = info.Agents != null && info.Agents.Any(agent => agent.Extension == extension);
+            QueueManagementInfo queueInfo = new QueueManagementInfo(info, Phone != null && Phone.IsSoftphone);
+            queueInfo.IsAgent = isAgent;
+            queueInfo.LoggedIn = isAgent;
+            return queueInfo;
+        }
         private void RemoveAgentsFromQueue(InitialQueueInfo queueToRemove)
         {
             foreach (QueueAgent qa in QueueAgents.Values)
@@ -271,28 +285,28 @@ namespace Fensatix.Interact.Server
         #region BLF Events
         public void AgentBlfUpdate(object sender, BLFStatusEventArgs e)
         {
-            if ((e != null) && (e.IsAgent))
+            if ((e != null) && (e.HasStatus))
             {
                 foreach (AgentStatusNode node in GetAgents(e.Nodes))
                 {
                     QueueAgent qAgent;
-                    if (!String.IsNullOrEmpty(node.ExtensionNumber))
+                    if (!String.IsNullOrEmpty(node.Extension))
                     {
-                        if (QueueAgents.TryGetValue(node.ExtensionNumber, out qAgent))
+                        if (QueueAgents.TryGetValue(node.Extension, out qAgent))
                         {
                             if (qAgent != null)
-                                qAgent.SetState(node);
-                            AgentBLFToExtMap[node.BLFID] = node.ExtensionNumber;
+                                qAgent.Update(node);
+                            AgentBLFToExtMap[node.ID] = node.Extension;
                             continue;
                         }
                     }
                     string AgentExt;
-                    if (AgentBLFToExtMap.TryGetValue(node.BLFID, out AgentExt))
+                    if (AgentBLFToExtMap.TryGetValue(node.ID, out AgentExt))
                     {
                         if (QueueAgents.TryGetValue(AgentExt ?? string.Empty, out qAgent))
                         {
                             if (qAgent != null)
-                                qAgent.SetState(node);
+                                qAgent.Update(node);
                         }
                     }
                 }
@@ -300,24 +314,24 @@ namespace Fensatix.Interact.Server
         }
         private static IEnumerable<AgentStatusNode> GetAgents(IEnumerable<StatusNode> Nodes)
         {
-            return Nodes.Select(node => node as AgentStatusNode).Where(node => node != null && node.BLFID != null);
+            return Nodes.Select(node => node as AgentStatusNode).Where(node => node != null && node.ID != null);
         }
         public void QueueBLFUpdate(object sender, BLFStatusEventArgs e)
         {
             if (e != null)
             {
-                if (e.IsQueue)
+                if (e.HasStatus)
                 {
                     foreach(StatusNode node in e.Nodes)
                     {
                         if (node is QueueStatusNode)
                         {
                             QueueStatusNode qn = node as QueueStatusNode;
-                            if (queueManagementDictionaryMap.ContainsKey(qn.BLFID))
+                            if (queueManagementDictionaryMap.ContainsKey(qn.ID))
                             {
-                                if (queueManagementDictionaryMap[qn.BLFID].IsVisible)
+                                if (queueManagementDictionaryMap[qn.ID].IsVisible)
                                 {
-                                    QueueManagementInfo queue = queueManagementDictionaryMap[qn.BLFID];
+                                    QueueManagementInfo queue = queueManagementDictionaryMap[qn.ID];
                                     if (queue.ApplyStatusNode(qn))
                                     {
                                         OnCallQueueStatusChange(queue);
@@ -336,17 +350,16 @@ namespace Fensatix.Interact.Server
                 return;
             }
             string queueBlfId = null;
-            if (queuePfkInfo.Acd != null)
+            if (queuePfkInfo.QueueAppr != null)
             {
-                queueBlfId = queuePfkInfo.Acd.BLFID.Raw;
+                queueBlfId = queuePfkInfo.QueueAppr.BLFID;
             }
-            else if (queuePfkInfo.QueueStatistics != null)
+            else if (queuePfkInfo.AlarmUpdate != null)
             {
-                int id = queuePfkInfo.QueueStatistics.ID;
+                int id = queuePfkInfo.AlarmUpdate.PfIndex;
                 if (queueAlarms.ContainsKey(id))
                 {
-                    queueBlfId = queueAlarms[id].BLFID.Raw;
-                    queuePfkInfo.QueueStatistics.Acd = queueAlarms[id].Clone();
+                    queueBlfId = queueAlarms[id].BLFID;
                 }
             }
             if (!string.IsNullOrEmpty(queueBlfId))
@@ -373,10 +386,10 @@ namespace Fensatix.Interact.Server
             {
                 foreach (QueueManagementInfo info in queueManagementDictionaryMap.Values)
                 {
-                    if (info.Acd != null)
+                    if (info.QueueAlarmUpdate != null)
                     {
-                        if (info.Acd.InAlarm)
-                            if (info.Acd.AlarmStatistics.Unanswered > 0)
+                        if (info.ActiveAlarm)
+                            if (info.HasPendingCall)
                             {
                                 alarming = true;
                                 break;

@@ -241,9 +241,16 @@ namespace DevComponents.DotNetBar
         {
             SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor, true);
             Style.StyleChanged += (s, e) => Invalidate();
+            StyleMouseDown.StyleChanged += (s, e) => Invalidate();
+            StyleMouseOver.StyleChanged += (s, e) => Invalidate();
         }
 
+        private bool mouseOver, mouseDown;
         public ItemStyle Style { get; } = new ItemStyle();
+        /// <summary>Style painted while a mouse button is down on the panel (when it sets a background).</summary>
+        public ItemStyle StyleMouseDown { get; } = new ItemStyle();
+        /// <summary>Style painted while the mouse is over the panel (when it sets a background).</summary>
+        public ItemStyle StyleMouseOver { get; } = new ItemStyle();
         public eDotNetBarStyle ColorSchemeStyle { get; set; } = eDotNetBarStyle.Office2007;
         public bool AntiAlias { get; set; } = true;
         public bool ThemeAware { get; set; }
@@ -263,9 +270,18 @@ namespace DevComponents.DotNetBar
         {
             if (AntiAlias) e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
             if (Enabled || disabledBackColor.IsEmpty)
-                Style.Paint(e.Graphics, ClientRectangle, Text, Font, BackColor, ForeColor);
+            {
+                var style = mouseDown ? StyleMouseDown : mouseOver ? StyleMouseOver : Style;
+                if (style.BackColor1.Color.IsEmpty) style = Style;
+                style.Paint(e.Graphics, ClientRectangle, Text, Font, BackColor, ForeColor);
+            }
             base.OnPaint(e);
         }
+
+        protected override void OnMouseEnter(EventArgs e) { mouseOver = true; Invalidate(); base.OnMouseEnter(e); }
+        protected override void OnMouseLeave(EventArgs e) { mouseOver = mouseDown = false; Invalidate(); base.OnMouseLeave(e); }
+        protected override void OnMouseDown(MouseEventArgs e) { mouseDown = true; Invalidate(); base.OnMouseDown(e); }
+        protected override void OnMouseUp(MouseEventArgs e) { mouseDown = false; Invalidate(); base.OnMouseUp(e); }
     }
 
     /// <summary>Panel inside a dock bar that holds the bar's content.</summary>

@@ -113,6 +113,7 @@ namespace Fensatix.Interact.Phone
             {
                 this.Update(parameters);
                 m_initialized = true;
+                Current = this;
             }
             else
             {
@@ -215,6 +216,11 @@ namespace Fensatix.Interact.Phone
             get { return m_busyLampFieldFwd; }
             private set { m_busyLampFieldFwd = value; }
         }
+
+        /// <summary>
+        /// The parameters the phone system sent last.
+        /// </summary>
+        public static PhoneParameters Current { get; private set; }
 
         public ParkListFilterMode ParkListFilter
         {

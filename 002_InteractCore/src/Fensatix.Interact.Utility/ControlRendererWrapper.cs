@@ -22,5 +22,13 @@ namespace Fensatix.Interact.Utility
                 RenderInto(graphics, renderer);
             }
         }
+
+        /// <summary>
+        /// Paint the renderers onto the control that holds them
+        /// </summary>
+        public static void DrawForParent(this IEnumerable<ControlRenderer> renderers, Graphics graphics)
+        {
+            RenderAll(graphics, renderers);
+        }
     }
 }

@@ -197,7 +197,7 @@ namespace Fensatix.Interact.Data
 		/// </summary>
 		public enum PacketType : byte
 		{
-			Invalid = 0, Status, Query, QResp, CallInfo, ServerStatus, ServerSub, ServerAck, UserInfo, UniCastSubscribe, UserDeviceStatus, MultisiteStatus, MultisiteDirectedParkStatus,
+			Invalid = 0, Status, Query, QResp, CallInfo, ServerStatus, ServerSub, ServerAck, UserInfo, UniCastSubscribe, UserDeviceStatus, MultisiteStatus, MultisiteDirectedParkStatus, ADTV,
 		}
 
 		public const int HeaderSize = 16;

@@ -14,6 +14,7 @@ using Fensatix.Interact.UI.Helpers;
 using Fensatix.Interact.UI.Invoke;
 using Fensatix.Interact.Utility;
 using Fensatix.Utility;
+using static Fensatix.Interact.UI.DockerControlPanelView;
 using DevComponents.DotNetBar;
 using Singletons;
 #endregion
@@ -168,7 +169,7 @@ namespace Fensatix.Interact.UI
                 return;
             }
 
-            timerAutoHideControlPanel = ThreadingTimerWrapper.TimerFactory(AutoHideControlPanelView, null, timerInterval, timerInterval, "auto hide parked panel controls");
+            timerAutoHideControlPanel = new ThreadingTimerWrapper(AutoHideControlPanelView, null, timerInterval, timerInterval, "auto hide parked panel controls");
         }
 
         private void AutoHideControlPanelView(object sender)

@@ -23,6 +23,7 @@ namespace Fensatix.Interact.UI
         protected DevComponents.DotNetBar.Controls.TextBoxX numberEntryBox;
         private bool m_isCellphoneDialing = false;
         private string m_previousText = "";
+        private const char FlashChar = '!';
 
         public Phone.Phone Phone
         {
@@ -42,6 +43,9 @@ namespace Fensatix.Interact.UI
         }
 
         public event EventHandler DeleteDialedDigit;
+
+        /// <summary> Raised when the user types the flash character ('!') during a call </summary>
+        public event EventHandler FlashRequested;
 
         #region Events
 
@@ -426,6 +430,13 @@ namespace Fensatix.Interact.UI
         {
             AllowNumbersOnlyWhileR2();
 
+            if (IsDialingMode && e.KeyChar == FlashChar)
+            {
+                e.Handled = true;
+                FlashRequested?.Invoke(this, EventArgs.Empty);
+                return;
+            }
+
             if (KeyPressed != null)
             {
                 KeyPressed(sender, e);
@@ -522,7 +533,7 @@ namespace Fensatix.Interact.UI
 
             if (ring == RingtoneName.None) { return; }
 
-            ((VergePhone)m_phone).SendDeskTop20Alert(DeviceType, ring);
+            ((VergePhone)m_phone).PlayDialpadTone(DeviceType, ring);
         }
 
         private RingtoneName GetAlphaTone(char toneString)

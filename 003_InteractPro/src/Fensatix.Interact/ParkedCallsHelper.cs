@@ -23,7 +23,7 @@ namespace Fensatix.Interact.UI
             get
             {
                 _High_Performance_Gateway_Api_Enabled = _High_Performance_Gateway_Api_Enabled ??
-                                                        CurrentSession.Instance.IsFeatureEnabled(ServerFeature.High_Performance_Gateway_Api);
+                                                        Session.Instance.IsFeatureEnabled(ServerFeature.High_Performance_Gateway_Api);
 
                 return _High_Performance_Gateway_Api_Enabled.Value;
             }
@@ -94,7 +94,7 @@ namespace Fensatix.Interact.UI
         public bool ShouldBeShownBasedOnParkListFilterFromHpg(ParkingOrbit orbit)
         {
             // If any park list filter is set, only the calls the user is interested in are shown.
-            if (CurrentSession.Instance.ParkListFilterMode != ParkListFilterMode.DefaultAllCalls)
+            if (Session.Instance.ParkListFilterMode != ParkListFilterMode.DefaultAllCalls)
             {
                 if (!IsParkedForMe(orbit) && !ParkedByMeFilter(orbit))
                 {
@@ -243,7 +243,7 @@ namespace Fensatix.Interact.UI
 
         private User GetUser()
         {
-            return CurrentSession.Instance.ServerConfig
+            return Session.Instance.ServerConfig
                 .GetUsers(ServerConfigEnums.Users)
                 .Cast<User>()
                 .FirstOrDefault(u => !string.IsNullOrEmpty(u.SystemPhone));

@@ -244,6 +244,7 @@ namespace Fensatix.Interact.Properties
             public static class CurrentCallsBar
             {
                 public static string BarName => GetString("Labels.CurrentCallsBar.BarName");
+                public static string BarNameAppend => GetString("Labels.CurrentCallsBar.BarNameAppend");
             }
         }
 

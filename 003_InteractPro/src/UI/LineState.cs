@@ -14,6 +14,7 @@ namespace Fensatix.Interact.UI
         NotAvailable = 8,
         Available = Idle,
         InUse = InUseThisStation,
+        Connected = InUseThisStation,
         Disabled = InUseOtherStation
     }
 }

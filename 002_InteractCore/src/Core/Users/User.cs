@@ -14,6 +14,7 @@ namespace Fensatix.Interact.Data
 		private const string VoiceMailEnabledKey = "voicemailEnabled";
 		private const string SiteNameKey = "siteName";
 		private const string DisplayValueKey = "displayValue";
+		private const string SystemPhoneKey = "systemPhone";
 		private PresenceEventHandler presenceUpdate;
 		private UserImage image;
 		private UserName name;
@@ -122,6 +123,11 @@ namespace Fensatix.Interact.Data
 			set { siteName = value; }
 		}
 
+		/// <summary>
+		/// Extension of the system phone the server gives this user, if any.
+		/// </summary>
+		public string SystemPhone { get; set; }
+
 		public override ExtensionType Type
 		{
 			get { return ExtensionType.User; }
@@ -181,6 +187,7 @@ namespace Fensatix.Interact.Data
 				this.Parkable = (userInfo[App.Strings.ReadString(141695)] == App.Strings.ReadString(129060));
 			}
 			this.SiteName = userInfo["siteName"];
+			this.SystemPhone = userInfo.ContainsKey(SystemPhoneKey) ? userInfo[SystemPhoneKey] : null;
 			this.Name = new UserName(userInfo);
 			this.Image = new UserImage(userInfo);			
 		}

@@ -149,6 +149,11 @@ namespace Fensatix.Interact.UI
             return CreateFont(style, size);
         }
 
+        public Font CreateCssFont(FontStyle style, float size)
+        {
+            return CreateFont(style, size);
+        }
+
         public Font NewFont(FontStyle style, float size)
         {
             return CreateFont(style, size);

@@ -31,6 +31,26 @@ namespace Fensatix.Interact.Data
         public ParkingOrbit Orbit { get; private set; }
 
         /// <summary>
+        /// The orbit of this node, carrying the node's BLF state before and after its last change.
+        /// </summary>
+        public ParkingOrbit BLFStatusNode
+        {
+            get
+            {
+                if (Orbit == null)
+                {
+                    Orbit = new ParkingOrbit(ID);
+                }
+                if (Orbit.CurrentState != Status)
+                {
+                    Orbit.OldState = Orbit.CurrentState;
+                    Orbit.CurrentState = Status;
+                }
+                return Orbit;
+            }
+        }
+
+        /// <summary>
         /// Parked when the node's BLF state says so.
         /// </summary>
         public new ParkStatus State

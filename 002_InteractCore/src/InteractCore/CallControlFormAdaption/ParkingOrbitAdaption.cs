@@ -169,6 +169,15 @@ namespace Fensatix.Interact.Data
         public Image DisplayAvatar => Image;
         public string PositionID => ID == null ? string.Empty : ID.ToString();
         public DateTime ParkingTime => Time;
+
+        // the orbit as its park node's BLF status reports it
+        public ParkingOrbit BLFId => this;
+        public string CurrentExt => Extension;
+        public string TargetExt => ParkedForExtension;
+        public string Orbit => PositionID;
+        public BLFState OldState { get; set; }
+        public BLFState CurrentState { get; set; }
+        public BLFState CallState => CurrentState;
         #endregion
 
         public bool Equals(ParkingOrbit orbit)

@@ -68,6 +68,11 @@ namespace Fensatix.Interact.Server
         {
             return configData.GetObjects(eKey);
         }
+
+        public object[] GetUsers(ServerConfigEnums eKey)
+        {
+            return GetObjects(eKey) ?? new object[0];
+        }
         #endregion
     }
 }

@@ -449,8 +449,13 @@ namespace Fensatix.Interact.Phone
                 Trace.Instance.TraceWarning("Call state for unknown call " + statusEvent.UniqueID);
                 return;
             }
+            bool wasHeld = call.State != null && call.State.IsOnHold;
             if (call.updateState(statusEvent.State, statusEvent.RecordPort))
+            {
                 CallStateChange(this, call);
+                if (call.State != null && wasHeld != call.State.IsOnHold)
+                    OnHeldUpdate?.Invoke(this, call);
+            }
         }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using Fensatix.Interact.Data;
+
 namespace Fensatix.Interact.Phone
 {
     /// <summary>
@@ -48,5 +50,102 @@ namespace Fensatix.Interact.Phone
         public bool IsActiveCallOngoing => ActiveCallCount > 0;
 
         public bool OnPhone() => ActiveCallCount > 0;
+
+        /// <summary>
+        /// Make the call the one the next command acts on
+        /// </summary>
+        public void SelectCall(Call call) => SetCurrentCall(call, "Phone.SelectCall");
+
+        /// <summary>
+        /// Commands can be sent to calls: the phone is connected and not in use elsewhere
+        /// </summary>
+        public bool IsCallControlAvailable => Connection != null && Connection.IsConnected && !Connection.IsPhoneAlreadyInUse;
+
+        public bool CanDeleteCallHistory => CanDeleteHistoryEntry;
+
+        public bool TransferState => IsXferActive;
+
+        /// <summary>
+        /// The current call is to voicemail
+        /// </summary>
+        public bool IsInVoicemail
+        {
+            get
+            {
+                Call call = CurrentCall;
+                return call != null && call.Outbound && !string.IsNullOrEmpty(VoicemailPrefix)
+                    && !string.IsNullOrEmpty(call.DNISNum) && call.DNISNum.StartsWith(VoicemailPrefix);
+            }
+        }
+
+        /// <summary>
+        /// The call is one of this phone's own calls
+        /// </summary>
+        public bool IsForMyContact(Call call) => call != null && ContainsCall(call);
+
+        /// <summary>
+        /// Which calls the retrieve shortcut of the current calls bar acts on
+        /// </summary>
+        public Fensatix.Interact.Server.FocusRetrieveDepth FocusRetrieveDepth { get; set; } = Fensatix.Interact.Server.FocusRetrieveDepth.None;
+
+        /// <summary>
+        /// The orbit was parked by this user's handset
+        /// </summary>
+        public bool IsParkedByMe(BLFNode parkedBy) => parkedBy != null && IsMyBlfId(parkedBy.ID);
+
+        public void UpdateParkingOrbit(ParkingOrbit orbit, System.Action<ParkingOrbit> callback) => UpdateContactInfoForParkingOrbit(orbit, callback);
+
+        public void ClearParkingOrbit(ParkingOrbit orbit, System.Action<ParkingOrbit> callback) => UpdateDestinationInfoForParkingOrbit(orbit, callback);
+
+        /// <summary>
+        /// Answer the call alerting on an outside line
+        /// </summary>
+        public void OutsideLineAccept(int lineNumber, string callId)
+        {
+            foreach (LineAppearance line in OutsideLineAppearances.Values)
+            {
+                if (line.LineNumber == lineNumber)
+                {
+                    AnswerLine(line);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drop the outgoing call still ringing the far end on an outside line
+        /// </summary>
+        public void OutsideLineRemoteRingingDrop(int lineNumber, string callId)
+        {
+            foreach (LineAppearance line in OutsideLineAppearances.Values)
+            {
+                if (line.LineNumber != lineNumber)
+                    continue;
+                foreach (Call call in new System.Collections.Generic.List<Call>(Calls.Values))
+                {
+                    if (call.Appearance == line.ID && (string.IsNullOrEmpty(callId) || call.CallId == callId))
+                    {
+                        Release(call);
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// A call went on or off hold
+        /// </summary>
+        public event System.EventHandler<Call> OnHeldUpdate;
+
+        /// <summary>
+        /// The phone's last call ended
+        /// </summary>
+        public event System.EventHandler<Call> OnLastCallEnded;
+
+        public event CallUpdateHandler OnCallUpdate
+        {
+            add { CallChange += value; }
+            remove { CallChange -= value; }
+        }
     }
 }

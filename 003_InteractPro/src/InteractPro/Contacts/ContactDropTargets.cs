@@ -759,6 +759,16 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             UpdateOver(pt);
         }
 
+        // The names the list entries use for the calls above.
+        public void Draw(Graphics graphics) => PaintToOtherControl(graphics);
+        public void OnPaint(Graphics graphics) => PaintToOtherControl(graphics);
+        public void DoMouseMove(Point pt) => UpdateOver(pt);
+        public void DoMouseLeave() => DoDragLeave();
+        public void ResetMatches() => DoDragLeave();
+
+        // Whether the cursor is over one of the targets.
+        public bool GetHasMatches() => Over != DropTargetType.None;
+
         public void StartFade()
         {
             _opacity = 0;

@@ -433,5 +433,30 @@ namespace Fensatix.Interact.UI
         {
             return call.Hidden;
         }
+        /// <summary>
+        /// Run the action on the UI thread
+        /// </summary>
+        private void DoIfRequired(Action action)
+        {
+            global::Fensatix.Interact.UI.Invoke.InvokeExtensions.InvokeIfRequired(this, action);
+        }
+        /// <summary>
+        /// Take the colour unless the panel was given one of its own (one that differs from its parent's)
+        /// </summary>
+        private void SetBackColorIfNotSupplied(Color color)
+        {
+            if (Parent == null || BackColor == Parent.BackColor) BackColor = color;
+        }
+        private void SetForeColorIfNotSupplied(Color color)
+        {
+            if (Parent == null || ForeColor == Parent.ForeColor) ForeColor = color;
+        }
+        /// <summary>
+        /// Fit the start time and duration texts to the room the labels have now
+        /// </summary>
+        private void ensureRepresentationUpdates()
+        {
+            setRepresentation();
+        }
     }
 }

@@ -45,6 +45,12 @@ namespace Singletons
             set { mUseLegacyDragAndDrop = value; }
         }
 
+        // Feature targets (whisper, conference, monitor, swap) show unless the legacy drag and drop is used.
+        public bool ShowFeatureTargetButtons
+        {
+            set { mUseLegacyDragAndDrop = !value; }
+        }
+
         private bool lyncSupportedInCurrentRelease
         {
             get

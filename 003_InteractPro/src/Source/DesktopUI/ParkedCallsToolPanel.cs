@@ -85,6 +85,15 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// The selected filter, as the bar saves and restores it in the tool preferences.
+        /// </summary>
+        public Data.ParkedCallsFilterType SelectedIndex
+        {
+            get { return FilterType; }
+            set { FilterType = value; }
+        }
+
+        /// <summary>
         /// Raised when the filter type changes.
         /// </summary>
         public event EventHandler<Data.ParkedCallsFilterType> FilterTypeChanged;

@@ -55,5 +55,16 @@ namespace Fensatix.Interact.Utility
         {
             tracker.LogFeatureUse(category + "." + uiEvent);
         }
+
+        /// <summary>
+        /// Counts a use of the feature when <paramref name="isInUse"/> says it is in use.
+        /// </summary>
+        public static void TrackFeatureUse(this FeatureUsageTracker tracker, string featureName, Func<bool> isInUse)
+        {
+            if (isInUse())
+            {
+                tracker.LogFeatureUse(featureName);
+            }
+        }
     }
 }

@@ -238,6 +238,11 @@ namespace Fensatix.Interact.Phone
                     SetCurrentCall(null, "CallEnded: was current call");
             }
 
+            bool lastCall;
+            lock (_callsLock)
+                lastCall = _calls.Count == 0;
+            if (lastCall)
+                OnLastCallEnded?.Invoke(this, call);
         }
 
         private void RemoveRetiredCall(Call c)

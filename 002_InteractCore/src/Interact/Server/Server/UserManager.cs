@@ -223,6 +223,14 @@ namespace Fensatix.Interact.Server
             return Users.Exists((c) => c.Extension.Equals(number));
         }
 
+        /// <summary>
+        /// True when the other party of the call is a user of this phone system.
+        /// </summary>
+        public bool IsFromFensatix(Phone.Call call)
+        {
+            return call != null && !string.IsNullOrEmpty(call.CIDNum) && Users != null && IsSystemContact(call.CIDNum);
+        }
+
         public void Shutdown()
         {
             return;

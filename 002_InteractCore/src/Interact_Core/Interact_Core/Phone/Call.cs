@@ -148,6 +148,18 @@ namespace Fensatix.Interact.Phone
         /// <summary>
         /// Gets the previous and current call state
         /// </summary>
+        /// <summary>
+        /// The line (appearance) the call is on, and the call's id as text
+        /// </summary>
+        string LineId { get; }
+        string CallId { get; }
+
+        bool InCall { get; }
+        event CallUpdateHandler OnCallUpdate;
+        event CallUpdateHandler OnCallEnded;
+        bool InCallWithMultipleParties();
+        void SendCommand(CallCmdIndex command);
+
         CallState PreviousState { get; }
         CallState State { get; }
 

@@ -71,6 +71,7 @@ namespace Fensatix.Interact.Phone
             DNISNum = call.DNISNum;
             OutBound = call.Outbound;
             IsIntercom = call.UsingIntercom;
+            LineId = call.Appearance;
             CallStatus = call.WasAnswered ? CallStatus.Completed : (call.Outbound ? CallStatus.NoAnswer : CallStatus.Missed);
             ContactUid = call.HasContactUid ? call.ContactUid : InvalidContactUid;
             StartTime = DateTime.Now;
@@ -101,7 +102,7 @@ namespace Fensatix.Interact.Phone
         public string Orbit { get; set; }
         public string ContactUid { get; set; }
         public object ContactInfo { get; set; }
-        public object ContactImage { get; set; }
+        public System.Drawing.Image ContactImage { get; set; }
         public System.Drawing.Image SmallContactImage { get; set; }
         public System.Drawing.Image LargeContactImage { get; set; }
         public bool IsSystem { get; set; }
@@ -161,9 +162,250 @@ namespace Fensatix.Interact.Phone
             return Enum.TryParse(status.Trim(), true, out named) ? named : CallStatus.Unknown;
         }
 
+        /// <summary>
+        /// Whether the call was answered (by anyone), went unanswered, or is not known
+        /// </summary>
+        public CallsetState CallsetState
+        {
+            get
+            {
+                switch (CallStatus)
+                {
+                    case CallStatus.Completed:
+                    case CallStatus.AnsweredElsewhere:
+                    case CallStatus.Parked:
+                    case CallStatus.Transferred:
+                        return CallsetState.Answered;
+                    case CallStatus.NoAnswer:
+                    case CallStatus.Missed:
+                    case CallStatus.Busy:
+                        return CallsetState.Unanswered;
+                    default:
+                        return CallsetState.Unknown;
+                }
+            }
+        }
+
+        public bool WasMissedCall
+        {
+            get { return CallStatus == CallStatus.Missed; }
+        }
+
+        public bool UnansweredCall
+        {
+            get { return CallStatus == CallStatus.NoAnswer; }
+        }
+
+        /// <summary>
+        /// A missed call the caller left to voicemail
+        /// </summary>
+        public bool MissedToVoicemail { get; set; }
+
+        public bool SystemCall
+        {
+            get { return IsSystem; }
+        }
+
+        public bool SupportsXfrDirCmd
+        {
+            get { return SupportsVMXferCmd; }
+        }
+
+        public bool CanParkCall
+        {
+            get { return Parkable; }
+        }
+
+        public string PhoneNumber
+        {
+            get { return Number; }
+        }
+
+        /// <summary>
+        /// The line (appearance) the call was on, when the call ended on this client
+        /// </summary>
+        public string LineId { get; set; }
+
+        public string Line
+        {
+            get { return LineId; }
+        }
+
+        public string CallId
+        {
+            get { return UniqueID; }
+        }
+
+        /// <summary>
+        /// An entry from the phone's history is of an ended call; one the client made is ended once it has a status
+        /// </summary>
+        public bool CallEnded
+        {
+            get { return CallStatus != CallStatus.Unknown || Duration > TimeSpan.Zero; }
+        }
+
+        /// <summary>
+        /// The other party's name, else number
+        /// </summary>
+        public string CallerDisplay
+        {
+            get
+            {
+                string name = OutBound ? DNISName : CIDName;
+                return string.IsNullOrEmpty(name) ? Number : name;
+            }
+        }
+
+        /// <summary>
+        /// Text shown instead of the caller (e.g. a contact's name); null shows the caller
+        /// </summary>
+        public string CallerDisplayOverride { get; set; }
+
+        public string CalledNumber
+        {
+            get { return Number; }
+        }
+
+        /// <summary>
+        /// Text shown instead of the number; null shows the number
+        /// </summary>
+        public string CalledNumberDisplayOverride { get; set; }
+
+        public System.Drawing.Image IconImage
+        {
+            get { return Fensatix.Interact.UI.Framework.CallHistoryInfoProvider.GetCallStateImage(this); }
+        }
+
+        /// <summary>
+        /// The caller withheld the number
+        /// </summary>
+        public bool Hidden
+        {
+            get { return string.IsNullOrEmpty(Number); }
+        }
+
+        public string ConnectedNumber
+        {
+            get { return Number; }
+        }
+
+        public string ConnectedDisplay
+        {
+            get { return CallerDisplay; }
+        }
+
+        /// <summary>
+        /// The number this side presented: ours when calling out, the dialed one when called
+        /// </summary>
+        public string SentNumber
+        {
+            get { return OutBound ? CIDNum : DNISNum; }
+        }
+
+        public DateTime Commenced
+        {
+            get { return StartTime; }
+        }
+
+        public string TimeInitiated
+        {
+            get { return StartTime.ToString(); }
+        }
+
+        public string TrunkIdentifier
+        {
+            get { return IsLineAppearance ? LineId : null; }
+        }
+
+        public CallDirection Direction
+        {
+            get { return OutBound ? CallDirection.Outbound : CallDirection.Inbound; }
+        }
+
+        public CallStatus Disposition
+        {
+            get { return CallStatus; }
+        }
+
+        public CallStatus Reason
+        {
+            get { return CallStatus; }
+        }
+
+        public TimeSpan TotalDuration
+        {
+            get { return Duration; }
+        }
+
+        /// <summary>
+        /// The transferred leg of the call, when the call was transferred
+        /// </summary>
+        public CallDirection TransferDirection { get; set; }
+        public CallStatus TransferDisposition { get; set; }
+        public CallStatus TransferReason { get; set; }
+        public TimeSpan TransferDuration { get; set; }
+        public TimeSpan TransferTotalDuration { get; set; }
+
+        /// <summary>
+        /// Who answered the call
+        /// </summary>
+        public string HandledBy { get; set; }
+
+        /// <summary>
+        /// Take the newer state of the same history entry
+        /// </summary>
+        public void Update(HistoriedCall call)
+        {
+            if (call == null || call == this)
+                return;
+            HistoryIndex = call.HistoryIndex;
+            CIDName = call.CIDName;
+            CIDNum = call.CIDNum;
+            DNISName = call.DNISName;
+            DNISNum = call.DNISNum;
+            OutBound = call.OutBound;
+            IsIntercom = call.IsIntercom;
+            IsLineAppearance = call.IsLineAppearance;
+            CanDial = call.CanDial;
+            Orbit = call.Orbit;
+            CallStatus = call.CallStatus;
+            StartTime = call.StartTime;
+            Duration = call.Duration;
+            MissedToVoicemail = call.MissedToVoicemail;
+            if (call.LineId != null)
+                LineId = call.LineId;
+            if (call.HasContactUid)
+                ContactUid = call.ContactUid;
+            TransferDirection = call.TransferDirection;
+            TransferDisposition = call.TransferDisposition;
+            TransferReason = call.TransferReason;
+            TransferDuration = call.TransferDuration;
+            TransferTotalDuration = call.TransferTotalDuration;
+            HandledBy = call.HandledBy;
+        }
+
         public override string ToString()
         {
             return UniqueID + " " + CIDName + " " + CIDNum;
         }
+    }
+
+    /// <summary>
+    /// Whether a call in the history was answered
+    /// </summary>
+    public enum CallsetState
+    {
+        Unknown,
+        Answered,
+        Unanswered
+    }
+
+    /// <summary>
+    /// Which way a call in the history went
+    /// </summary>
+    public enum CallDirection
+    {
+        Inbound,
+        Outbound
     }
 }

@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.Globalization;
 using System.Resources;
+using System.Windows.Forms;
 
 namespace Fensatix.Interact
 {
@@ -46,5 +47,29 @@ namespace Fensatix.Interact
         public static string sharedAccountType => GetString("sharedAccountType");
         public static string strError => GetString("strError");
         public static string strMenuBool_Edit => GetString("strMenuBool_Edit");
+
+        /// <summary>The text of a message box, kept as "owner_message" in Language.resx</summary>
+        public static string LocalizedStringMessageBox(string owner, MessageBoxEnums message)
+        {
+            return GetString(owner + "_" + message);
+        }
+
+        /// <summary>Shows a message box on the window's thread without waiting for the user to close it</summary>
+        public static void BeginResolveMessageBox(Form window, string text)
+        {
+            if (window == null || !window.IsHandleCreated)
+            {
+                return;
+            }
+            window.BeginInvoke((MethodInvoker)(() => MessageBox.Show(window, text, window.Text, MessageBoxButtons.OK, MessageBoxIcon.Information)));
+        }
+    }
+
+    /// <summary>
+    /// The message boxes whose texts are in Language.resx.
+    /// </summary>
+    public enum MessageBoxEnums
+    {
+        AnswerQueue,
     }
 }

@@ -30,10 +30,10 @@ namespace Fensatix.Interact.UI
       SetupCaptionAndIcon();
       SetupBarAndItem();
       CanCustomize = false;
-      callProgressPanel.TargetCheck = panelDockContainer.Checker;
+      callProgressPanel.SpecialMouseEnter = targetCheck;
       callProgressPanel.Click += new MouseEventHandler(callEntryWidgetClick);
       callProgressPanel.EntryClick += new EventHandler(targetCheck);
-      panelDockContainer.CursorChangeRequest += new CursorChangeHandler(setCursor);
+      callProgressPanel.CursorChangeRequest += new CursorChangeHandler(setCursor);
 
       callProgressPanel.DragOver += delegate(Object o, DragEventArgs e) { e.Effect = DragDropEffects.None; };
       callProgressPanel.CallEntryCountChanged += new EventHandler<int>(callProgressPanel_CallEntryCountChanged);
@@ -63,7 +63,7 @@ namespace Fensatix.Interact.UI
         FrameworkCallEntryControl widget = sender as FrameworkCallEntryControl;
         if (widget != null)
         {
-          if (Phone.IsForMyContact(widget.GetCall()))
+          if (Phone.IsForMyContact(widget.Call))
           {
             widget.Cursor = Cursors.Hand;
           }
@@ -82,7 +82,7 @@ namespace Fensatix.Interact.UI
           {
             if (Phone.FocusRetrieveDepth != Server.FocusRetrieveDepth.None)
             {
-              Phone.SetCallCommandNotSafeToCall(ActiveEntryControl.GetCall(), null);
+              Phone.SetCallCommandNotSafeToCall(ActiveEntryControl.Call, null);
             }
           }
         }
@@ -105,10 +105,10 @@ namespace Fensatix.Interact.UI
             active = false;
             break;
           case Server.FocusRetrieveDepth.Fensatix:
-            active = UserManager.Instance.IsFromFensatix(callEntryWidget.GetCall());
+            active = UserManager.Instance.IsFromFensatix(callEntryWidget.Call);
             break;
           case Server.FocusRetrieveDepth.User:
-            active = Phone.IsForMyContact(callEntryWidget.GetCall());
+            active = Phone.IsForMyContact(callEntryWidget.Call);
             break;
         }
       }
@@ -312,7 +312,7 @@ namespace Fensatix.Interact.UI
 
     private void newCallReceived(Object sender, Call call)
     {
-      Fensatix.Interact.Framework.Invoking.InvokeIfRequired(this, sender, call);
+      Fensatix.Interact.Framework.Invoking.InvokeIfRequired(this, () => NewCall(sender, call));
       if (newParkedCallNotification != null)
       {
         newParkedCallNotification(sender, call);

@@ -80,14 +80,14 @@ namespace Fensatix.Interact.UI
       public void Initialize()
         {
             // Initial state
-            _MainView.InitializeState();
+            _MainView.Initialize();
         }
 
         private void InitializeComponent()
         {
             int leftSide = 975;
             _MenuPanel = new PanelEx();
-            _MainView = new StatusDisplay();
+            _MainView = new StatusDisplay(this);
             bool showQueueButton = true;
             _QueueButton = new MetroUIButtonX();
             _StartViewButton = new MetroUIButtonX();
@@ -287,7 +287,7 @@ namespace Fensatix.Interact.UI
             item.Text = StatusBarResources.Options;
             _QueueButton.SubItems.Add(item);
 
-            foreach (QueueManagementInfo qmi in QueueManager.Instance.SdkAssumingGetQueueList())
+            foreach (QueueManagementInfo qmi in QueueManager.Instance.VisibleQueues)
             {
                 _QueueButton.SubItems.Add(GetQueueItem(qmi));
             }

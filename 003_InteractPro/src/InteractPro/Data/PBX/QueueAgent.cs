@@ -11,6 +11,8 @@ namespace Fensatix.Interact.Data
 
         public const int MaxQueues = 16;
 
+        public string Name => DisplayName;
+
         private readonly object _lock = new object();
         private Dictionary<int, AgentStateTracker> _stateTrackers;
 

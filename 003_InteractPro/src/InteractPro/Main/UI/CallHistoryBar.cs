@@ -252,7 +252,7 @@ namespace Fensatix.Interact.UI
 			CallHistoryEntryControl entryControl = sender as CallHistoryEntryControl;
 			if (null != entryControl)
 			{
-				entry = entryControl.HistoryEntry;
+				entry = entryControl.Entry;
 			}
 			return entry;
 		}

@@ -7,6 +7,7 @@ using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Rendering;
 using DevComponents.DotNetBar.Controls;
 using Fensatix.Interact.UI.Invoke;
+using Thread = Fensatix.Interact.UI.ThreadWait;
 
 namespace Fensatix.Interact.UI
 {
@@ -637,7 +638,7 @@ namespace Fensatix.Interact.UI
         private static bool IsCallOnHold(Call call)
         {
             if (call != null)
-                return call.State == CallState.Held;
+                return CallState.GetState(call.State) == CallState.State.Held;
             return false;
         }
 
@@ -688,7 +689,7 @@ namespace Fensatix.Interact.UI
             PhoneCallOrHangup.Click += new EventHandler(OnDialpadButtonClick);
 
             this.BarStateChanged += new BarStateChangedEventHandler(BrandedBar_BarStateChanged);
-            dialNumberBox1.EnterButton += new DialNumberBox.EnterButtonHandler(DoEnterAction);
+            dialNumberBox1.DoEnterButton += new DialNumberBox.EnterButtonHandler(DoEnterAction);
             dialNumberBox1.NumberTextChanged += new EventHandler(dialNumberBox1_TextChanged);
             dialNumberBox1.KeyPressed += new KeyPressEventHandler(dialNumberBox1_KeyPress);
             dialNumberBox1.FlashRequested += new EventHandler(dialNumberBox1_FlashRequested);
@@ -950,6 +951,21 @@ namespace Fensatix.Interact.UI
         private void ClearNumberBox()
         {
             dialNumberBox1.ClearNumber();
+        }
+
+        // A call was held or retrieved, or the last call ended: show the buttons for the current call.
+        private void HandleCallActivity()
+        {
+            if (currentCall != null)
+                updateButtonsForCall(currentCall);
+            else
+                RefreshState();
+        }
+
+        // The call button can hang up the active call, dial the entered number or restore the last dialed one.
+        private void RefreshState()
+        {
+            PhoneCallOrHangup.Enabled = IsCallActive(currentCall) || dialNumberBox1.HasNumber || CanRedial;
         }
 
         private void ResetDialingMode()

@@ -11,6 +11,9 @@ namespace Fensatix.Interact.UI
 {
     public class BrandedBar : Bar
     {
+        // floating size of the call bars
+        protected const int USERINFOBAR_DEFAULT_FLOAT_WIDTH = 207;
+        protected const int USERINFOBAR_DEFAULT_FLOAT_HEIGHT = 352;
 
         protected DevComponents.DotNetBar.PanelDockContainer panelDockContainer;
         protected DevComponents.DotNetBar.DockContainerItem panelDockContainerItem;
@@ -57,6 +60,14 @@ namespace Fensatix.Interact.UI
         protected virtual bool getInitialVisibility()
         {
             return false;
+        }
+
+        /// <summary>
+        /// The size the bar needs to hold its immediate child, the dock container panel.
+        /// </summary>
+        protected Size ImmediateChildSize()
+        {
+            return panelDockContainer.Size + (Size - ClientSize);
         }
 
         /// <summary>

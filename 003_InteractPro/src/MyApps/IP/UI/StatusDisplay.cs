@@ -36,6 +36,8 @@ namespace Fensatix.Interact.UI
 
         public AlertType Alert { get => _alert; private set => _alert = value; }
 
+        public DisplayEnum Display { get => Alert == AlertType.None ? DisplayEnum.Monitoring : DisplayEnum.Alerting; }
+
         public StatusDisplay(StatusBar statusBar)
         {
             _statusBar = statusBar;
@@ -49,7 +51,7 @@ namespace Fensatix.Interact.UI
         {
             var mgr = Fensatix.Interact.Server.QueueManager.Instance;
 
-            var queueData = mgr.GetAllQueueData();
+            var queueData = mgr.VisibleQueues;
 
             Trace.Instance.Command(string.Format("Queue count: {0}", queueData.Count));
 
@@ -62,7 +64,7 @@ namespace Fensatix.Interact.UI
                     var entry = CreateEntry(mgmt_info);
                     Controls.Add(entry, 0, NextRowIndex);
 
-                    _queues.Add(mgmt_info.InputNumber, entry);
+                    _queues.Add(mgmt_info.Id, entry);
 
                     entry.SizeChanged += (sender, e) => {
                         if(Controls.Count > 0)
@@ -86,7 +88,7 @@ namespace Fensatix.Interact.UI
                 Height = queueData.Count * (QueueEntry.ITEM_HEIGHT + 1);
             }
 
-            mgr.OnQueuesUpdated += (sender, data) => { OnQueueUpdated(sender, data); };
+            mgr.QueueUpdate += (sender, data) => { OnQueueUpdated(sender, data); };
 
             mgr.NotifyAllQueues();
 
@@ -103,14 +105,14 @@ namespace Fensatix.Interact.UI
                 {
                     Trace.Instance.Command("[QUEUE] Dequeuing call {0}", new object[0]);
                     targetQueue.RefreshAlarmStatus();
-                    Server.QueueManager.Instance.Update();
+                    Server.QueueManager.Instance.Reload();
                 }
                 else if ("info".Equals(cmd))
                 {
                     Trace.Instance.Command("[QUEUE] Queue Info:\r\n{0}", new object[0]);
                     targetQueue.ResetAlarmUpdate();
                     OnQueueUpdated(this, targetQueue);
-                    Server.QueueManager.Instance.Update();
+                    Server.QueueManager.Instance.Reload();
                 }
                 else
                 {
@@ -126,7 +128,7 @@ namespace Fensatix.Interact.UI
                 return;
             }
 
-            Server.QueueManager.Instance.Load(sd);
+            Server.QueueManager.Instance.AnswerQueue(sd);
         }
 
         internal void ClearEntries()
@@ -140,7 +142,7 @@ namespace Fensatix.Interact.UI
         {
             QueueEntry entry = null;
 
-            var callDistAlg = Data.Receptionists.UpdateTarget(mgmt_info.DistAlg);
+            var callDistAlg = mgmt_info.DistAlgo.DistAlgoType;
 
             if (callDistAlg == DistAlgoEnum.CYCLIC)
             {
@@ -148,9 +150,9 @@ namespace Fensatix.Interact.UI
             }
             else
             {
-                if (Data.Receptionists.HasActiveTargets(mgmt_info) && mgmt_info.Calls.Count > 0)
+                if (mgmt_info.NumAgentsLoggedIn > 0 && mgmt_info.HasPendingCall)
                 {
-                    entry = new CallEntry(mgmt_info);
+                    entry = new ACDQueueEntry(mgmt_info);
                 }
                 else
                 {
@@ -192,18 +194,18 @@ namespace Fensatix.Interact.UI
 
         internal void OnQueueUpdated(object sender, Fensatix.Interact.Server.QueueManagementInfo mgmt_info)
         {
-            if (mgmt_info != null && _queues.ContainsKey(mgmt_info.InputNumber))
+            if (mgmt_info != null && _queues.ContainsKey(mgmt_info.Id))
             {
-                _queues[mgmt_info.InputNumber].UpdateRenderer(mgmt_info);
+                _queues[mgmt_info.Id].UpdateRenderer(mgmt_info);
             }
 
             AlertType alert = AlertType.None;
 
             foreach (var entry in _queues.Values)
             {
-                if (entry.QueueData.QCall != null)
+                if (entry.QueueData.QueueAlarmUpdate != null)
                 {
-                    int lt = entry.QueueData.QCall.TrackCall.TraceLevel;
+                    int lt = (int)(entry.QueueData.ActiveAlarm ? Trace.TraceLevels.Error : Trace.TraceLevels.Warning);
 
                     if (lt == (int)Trace.TraceLevels.Warning)
                     {
@@ -234,7 +236,7 @@ namespace Fensatix.Interact.UI
 
             Alert = alert;
 
-            _statusBar?.OnStatusObjectChanged();
+            _statusBar?.RefreshTitle();
         }
 
         protected override void Dispose(bool disposing)
@@ -280,6 +282,13 @@ namespace Fensatix.Interact.UI
             None = 0,
             Yellow = 1,
             Red = 2,
+        }
+
+        public enum DisplayEnum
+        {
+            Monitoring = 0,
+            Alerting = 1,
+            LicenseExceeded = 2,
         }
     }
 }

@@ -107,6 +107,45 @@ namespace Fensatix.Interact.Server
             }
         }
 
+        /// <summary>
+        /// If calls wait in the queue.
+        /// </summary>
+        public bool HasPendingCall
+        {
+            get { return Values[StatusEnum.ACDCalls].Value > 0; }
+        }
+
+        /// <summary>
+        /// If an agent of the queue is servicing one of its calls.
+        /// </summary>
+        public bool HasConnectedCall
+        {
+            get
+            {
+                return Agents.Exists(agent =>
+                {
+                    var tracker = agent.GetAgentStateTracker(Id);
+                    return tracker != null && tracker.IsServicing;
+                });
+            }
+        }
+
+        /// <summary>
+        /// If a waiting call can be taken from the queue.
+        /// </summary>
+        public bool IsInLoad
+        {
+            get { return HasPendingCall && CanAnswerQueue(); }
+        }
+
+        /// <summary>
+        /// If the monitoring agent is logged into the queue and no call waits.
+        /// </summary>
+        public bool IsLoadedIdle
+        {
+            get { return LoggedIn && !HasPendingCall; }
+        }
+
 		/// <summary>
 		/// The number of agents currently logged into the queue.
 		/// </summary>

@@ -180,6 +180,40 @@ namespace Fensatix.Interact.UI.Framework
             }
         }
 
+        // The container a drop lands on, while the cursor is over one.
+        public DropTargetContainer DropTarget { get; private set; }
+
+        // The cursor is over the container (or over none): it becomes the drop target and the target the cursor is over.
+        public void SetDropTarget(DragEventArgs e, DropTargetContainer target)
+        {
+            DropTarget = target;
+            UpdateOverTarget(e, target);
+        }
+
+        // The drop was handled: no container is the drop target any more.
+        public void ClearDropTarget()
+        {
+            DropTarget = null;
+            HideDragImage();
+        }
+
+        // The dragged image left the list: the target it was over leaves its fading state.
+        public void HideDragImage()
+        {
+            DoDragLeave();
+            OverTarget = null;
+        }
+
+        // The command of a drop on the container: the one chosen from the keyboard, else that of the button under the cursor.
+        public CallCmdIndex GetCallCommandIndex(DropTargetContainer container)
+        {
+            if (commandToPerformOnDrop != CallCmdIndex.CallCmdUnassigned || container == null)
+            {
+                return commandToPerformOnDrop;
+            }
+            return GetDragDropCallCommand(container);
+        }
+
         // Something called out to us that the original cursor is no longer over the container.
         public void DoDragLeave()
         {

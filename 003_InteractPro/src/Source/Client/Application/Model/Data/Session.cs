@@ -1,3 +1,4 @@
+using Fensatix.Interact.Phone;
 using Fensatix.Interact.Server;
 
 namespace Fensatix.Interact.Data
@@ -24,6 +25,27 @@ namespace Fensatix.Interact.Data
         public FensatixServer Server
         {
             get { return FensatixServer.Instance; }
+        }
+
+        /// <summary>
+        /// The configuration the server of this session sent
+        /// </summary>
+        public ServerConfig ServerConfig
+        {
+            get { return Server.Config; }
+        }
+
+        /// <summary>
+        /// Which parked calls the park list shows, as the phone system's parameters say
+        /// </summary>
+        public ParkListFilterMode ParkListFilterMode
+        {
+            get { return PhoneParameters.Current == null ? ParkListFilterMode.DefaultAllCalls : PhoneParameters.Current.ParkListFilter; }
+        }
+
+        public bool IsFeatureEnabled(ServerFeature feature)
+        {
+            return Server.FeatureAllowed(feature);
         }
 
         /// <summary>

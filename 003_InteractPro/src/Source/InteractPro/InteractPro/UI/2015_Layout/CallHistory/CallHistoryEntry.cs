@@ -32,6 +32,8 @@ namespace Fensatix.Interact.UI
         public bool SystemCall { get { return m_Call.SystemCall; } }
         internal string PrimaryNumber { get { return m_Call.PhoneNumber; } }
         public bool WasMissedCall { get { return m_Call.WasMissedCall || m_Call.MissedToVoicemail || m_Call.UnansweredCall ||  m_Call.CallsetState == CallsetState.Unanswered; } }
+        internal HistoriedCall CurrentPointOnCall { get { return m_Call; } }
+        public bool Missed { get { return WasMissedCall; } }
         public SuperTooltip ToolTip { private get { return m_toolTip; } set { m_toolTip = value; } }
 
         /// <summary>

@@ -1,0 +1,74 @@
+namespace Fensatix.Interact.Phone
+{
+    /// <summary>
+    /// The names the Pro client calls a call by
+    /// </summary>
+    public partial class CallImpl
+    {
+        /// <summary>
+        /// The line (appearance) the call is on
+        /// </summary>
+        public string LineId => Appearance;
+
+        /// <summary>
+        /// The call's id as text, as the call history keeps it
+        /// </summary>
+        public string CallId => ID == null ? null : ID.ToString();
+
+        /// <summary>
+        /// The call is up (connected, held or in conference), not dialing or ringing
+        /// </summary>
+        public bool InCall => IsActive;
+
+        public bool InCallWithMultipleParties() => InConference;
+
+        public event CallUpdateHandler OnCallUpdate
+        {
+            add { CallUpdate += value; }
+            remove { CallUpdate -= value; }
+        }
+
+        public event CallUpdateHandler OnCallEnded
+        {
+            add { CallEndUpdate += value; }
+            remove { CallEndUpdate -= value; }
+        }
+
+        /// <summary>
+        /// Carry out a call command on this call through its phone
+        /// </summary>
+        public void SendCommand(CallCmdIndex command)
+        {
+            switch (command)
+            {
+                case CallCmdIndex.Hangup:
+                case CallCmdIndex.Drop:
+                case CallCmdIndex.DropCmdIndex:
+                    Phone.Release(this);
+                    break;
+                case CallCmdIndex.Hold:
+                case CallCmdIndex.HoldCmdIndex:
+                    Phone.Hold(this);
+                    break;
+                case CallCmdIndex.Answer:
+                case CallCmdIndex.AnswerCmdIndex:
+                    Phone.Answer(this);
+                    break;
+                case CallCmdIndex.ResumeCmdIndex:
+                case CallCmdIndex.RetrieveCall:
+                    Phone.Resume(this);
+                    break;
+                case CallCmdIndex.Park:
+                case CallCmdIndex.ParkCall:
+                    Phone.Park(this);
+                    break;
+                case CallCmdIndex.Transfer:
+                    Phone.Transfer(this);
+                    break;
+                default:
+                    Phone.SetState(command, this);
+                    break;
+            }
+        }
+    }
+}
