@@ -172,18 +172,6 @@ namespace Singletons
         }
     }
 
-    /// <summary>panel.searchTextBox, a protected field of the search option panels</summary>
-    internal static class StaticHolder1222
-    {
-        private static readonly System.Reflection.FieldInfo field = typeof(SearchOptionsPanel).GetField(
-            "searchTextBox", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-
-        public static SearchBox Get(SearchOptionsPanel panel)
-        {
-            return (SearchBox)field.GetValue(panel);
-        }
-    }
-
     /// <summary>control.Invoke(action): runs the action on the control's thread and waits</summary>
     internal static class UiInvoker
     {
@@ -199,18 +187,6 @@ namespace Singletons
         public static void Invoke(Control control, Action action)
         {
             control.BeginInvoke(action);
-        }
-    }
-
-    /// <summary>control.GetAccountAvailabilityMessage(), a protected member of the account listing controls</summary>
-    internal static class AvailabilityTextProvider
-    {
-        private static readonly System.Reflection.MethodInfo method = typeof(ForeignAccountListingControl).GetMethod(
-            "GetAccountAvailabilityMessage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-
-        public static string GetText(ForeignAccountListingControl control)
-        {
-            return (string)method.Invoke(control, null);
         }
     }
 
@@ -409,29 +385,6 @@ namespace Singletons
         public static void Call(Fensatix.Utility.Trace trace, Exception exception)
         {
             trace.TraceError(exception);
-        }
-    }
-
-    /// <summary>node.Extension</summary>
-    internal static class InstanceHolder1109
-    {
-        public static short? Call(Fensatix.Interact.Data.OutsideLineStatusNode node)
-        {
-            return node.Extension;
-        }
-
-        public static short? Invoke(Fensatix.Interact.Data.OutsideLineStatusNode node)
-        {
-            return node.Extension;
-        }
-    }
-
-    /// <summary>node.Extension = extension, through its private setter</summary>
-    internal static class SoundBank
-    {
-        public static void Call(Fensatix.Interact.Data.OutsideLineStatusNode node, short? extension)
-        {
-            NonPublicMember.Set(typeof(Fensatix.Interact.Data.OutsideLineStatusNode), node, "Extension", extension);
         }
     }
 

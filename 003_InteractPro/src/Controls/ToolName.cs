@@ -8,6 +8,8 @@ namespace Fensatix.Interact.UI
     public enum ToolName
     {
         [Description("ParkedCalls")]
-        ParkedCalls
+        ParkedCalls,
+        [Description("CallHistory")]
+        CallHistory
     }
 }

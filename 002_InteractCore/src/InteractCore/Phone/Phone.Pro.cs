@@ -65,6 +65,33 @@ namespace Fensatix.Interact.Phone
 
         public bool TransferState => IsXferActive;
 
+        public void SetQueueStatusAlarming(bool alarming) => HandleAlarmStateChange(alarming);
+
+        /// <summary>
+        /// The phone's settings as the dialpad reads them
+        /// </summary>
+        public PhoneSettings Settings => new PhoneSettings(this);
+
+        /// <summary>
+        /// Send digits to the current call. With feedback on, each digit goes as its own command so the phone
+        /// plays each tone back; otherwise the digits go in one command.
+        /// </summary>
+        public void SendDtmf(string digits, DtmfMode mode)
+        {
+            Call call = CurrentCall;
+            if (call == null || string.IsNullOrEmpty(digits))
+                return;
+            if (mode == DtmfMode.Feedback)
+            {
+                foreach (char digit in digits)
+                    SpeedDial(digit.ToString(), call.Appearance);
+            }
+            else
+            {
+                SpeedDial(digits, call.Appearance);
+            }
+        }
+
         /// <summary>
         /// The current call is to voicemail
         /// </summary>
@@ -147,5 +174,29 @@ namespace Fensatix.Interact.Phone
             add { CallChange += value; }
             remove { CallChange -= value; }
         }
+    }
+
+    /// <summary>
+    /// How digits are sent to a call: with or without the phone's tone feedback
+    /// </summary>
+    public enum DtmfMode
+    {
+        NoFeedback,
+        Feedback
+    }
+
+    /// <summary>
+    /// The phone's settings the Pro client reads, taken from the parameters the server sent
+    /// </summary>
+    public class PhoneSettings
+    {
+        private readonly Phone phone;
+
+        public PhoneSettings(Phone phone)
+        {
+            this.phone = phone;
+        }
+
+        public DtmfMode DtmfMode => phone.Parameters != null && phone.Parameters.DtmfFeedbackEnabled ? DtmfMode.Feedback : DtmfMode.NoFeedback;
     }
 }

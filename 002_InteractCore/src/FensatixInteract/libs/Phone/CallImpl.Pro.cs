@@ -22,6 +22,11 @@ namespace Fensatix.Interact.Phone
 
         public bool InCallWithMultipleParties() => InConference;
 
+        /// <summary>
+        /// The line the call is on, with its state as the line buttons show it
+        /// </summary>
+        public CallLine Line => new CallLine(this);
+
         public event CallUpdateHandler OnCallUpdate
         {
             add { CallUpdate += value; }
@@ -68,6 +73,44 @@ namespace Fensatix.Interact.Phone
                 default:
                     Phone.SetState(command, this);
                     break;
+            }
+        }
+    }
+
+    /// <summary>
+    /// The line a call is on: its appearance and the line state the call puts it in
+    /// </summary>
+    public class CallLine
+    {
+        private readonly Call call;
+
+        public CallLine(Call call)
+        {
+            this.call = call;
+        }
+
+        public string Appearance => call.LineId;
+
+        public Fensatix.Interact.UI.LineState State
+        {
+            get
+            {
+                switch (call.State.EffectiveState)
+                {
+                    case CallState.State.STATE_DIALING:
+                    case CallState.State.STATE_ACTIVE:
+                    case CallState.State.STATE_CONNECTED:
+                        return Fensatix.Interact.UI.LineState.Connected;
+                    case CallState.State.STATE_ALERTING:
+                        return Fensatix.Interact.UI.LineState.RingingThisStation;
+                    case CallState.State.STATE_HELD:
+                    case CallState.State.STATE_ONHOLD_LINECONSULT:
+                        return Fensatix.Interact.UI.LineState.OnHold;
+                    case CallState.State.STATE_PARKED:
+                        return Fensatix.Interact.UI.LineState.Parked;
+                    default:
+                        return Fensatix.Interact.UI.LineState.Idle;
+                }
             }
         }
     }

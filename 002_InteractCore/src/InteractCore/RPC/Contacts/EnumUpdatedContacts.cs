@@ -65,6 +65,16 @@ namespace Fensatix.Interact.Server.RPC.Contacts
       [DataMember(Name = "sourceDeviceDesc")]
       public string SourceDeviceDescription { get; set; }
 
+      public string SourceName { get { return Source; } }
+      public bool SharingDecisionPending { get { return (StorageClass & STORAGE_CLASS_DECISION_NOT_YET_MADE) != 0; } }
+      public bool SharedGlobally { get { return (StorageClass & STORAGE_CLASS_GLOBAL) != 0; } }
+      public bool VisibleLocally { get { return (StorageClass & STORAGE_CLASS_LOCAL) != 0; } }
+      public bool ImagesShared { get { return (StorageClass & STORAGE_CLASS_CONTACT_IMAGES) != 0; } }
+      public string DeviceName { get { return SourceDevice; } }
+      public string DeviceNameDescription { get { return SourceDeviceDescription; } }
+
+      public bool IsLocallyManagedAccount { get { return ContactUtils.IsLocallyManagedDevice(SourceDevice); } }
+
       private static int computeStorageClass(ReadonlySourceAccountData account)
       {
          int classCode = STORAGE_CLASS_UNKNOWN;

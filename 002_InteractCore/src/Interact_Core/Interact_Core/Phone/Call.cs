@@ -158,6 +158,7 @@ namespace Fensatix.Interact.Phone
         event CallUpdateHandler OnCallUpdate;
         event CallUpdateHandler OnCallEnded;
         bool InCallWithMultipleParties();
+        CallLine Line { get; }
         void SendCommand(CallCmdIndex command);
 
         CallState PreviousState { get; }

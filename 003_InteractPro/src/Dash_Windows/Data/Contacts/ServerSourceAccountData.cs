@@ -34,6 +34,7 @@ namespace Fensatix.Interact.Data.Contacts
 			SharingDecisionMade = !sourceAccount.SharingDecisionPending;
 			SharedGlobally = sourceAccount.SharedGlobally;
 			VisibleLocally = sourceAccount.VisibleLocally;
+			ImagesShared = sourceAccount.ImagesShared;
 			IsLocallyManagedAccount = sourceAccount.IsLocallyManagedAccount;
 			DeviceName = sourceAccount.DeviceName;
 			DeviceNameDescription = sourceAccount.DeviceNameDescription;
@@ -44,13 +45,13 @@ namespace Fensatix.Interact.Data.Contacts
 			Data = new List<ServerContactData>();
 			_RemovedContacts = new List<ContactData>();
 			Datasource = datasource;
-			Id = parameters.Id;
+			Id = parameters.ServerAccountId;
 			_SourceName = parameters.SourceName;
 			_Group = parameters.Group;
 			SharingDecisionMade = parameters.SharingDecisionMade;
 			VisibleLocally = parameters.VisibleLocally;
 			SharedGlobally = parameters.SharedGlobally;
-			IsLocallyManagedAccount = parameters.IsLocallyManagedAccount;
+			IsLocallyManagedAccount = ContactUtils.IsLocallyManagedDevice(parameters.DeviceName);
 			DeviceName = parameters.DeviceName;
 			DeviceNameDescription = parameters.DeviceNameDescription;
 		}
@@ -98,7 +99,16 @@ namespace Fensatix.Interact.Data.Contacts
 			}
 		}
 
-		public bool ImagesShared { get { return _ImagesShared; } }
+		public bool ImagesShared
+		{
+			get { return _ImagesShared; }
+			set
+			{
+				if (_ImagesShared == value) return;
+				_ImagesShared = value;
+				IsDirty = true;
+			}
+		}
 
 		public string DeviceName
 		{
@@ -157,7 +167,7 @@ namespace Fensatix.Interact.Data.Contacts
 
 		public bool HasNewOrChangedContacts
 		{
-			get { return _HasNewOrChangedContacts || ServerContacts.Any(c => c.HasOutstandingChanges()); }
+			get { return _HasNewOrChangedContacts || ServerContacts.Any(c => c.IsDirty); }
 		}
 
 		public IEnumerable<ContactData> RemovedContacts
@@ -191,7 +201,7 @@ namespace Fensatix.Interact.Data.Contacts
 
 		public void RemoveContact(ReadonlyContactData contactData)
 		{
-			var container = FindContactByUid(contactData.InternalContactID);
+			var container = FindContactByUid(contactData.ServerUid);
 			if (container == null) return;
 			var removed = Data.Remove(container);
 			_RemovedContacts.Add(container);
@@ -212,14 +222,14 @@ namespace Fensatix.Interact.Data.Contacts
 
 		public ServerContactData FindContactByUid(string contactUid)
 		{
-			return Data.FirstOrDefault(c => c.InternalContactID == contactUid);
+			return Data.FirstOrDefault(c => c.ServerUid == contactUid);
 		}
 
 		private void _ShareAllContacts()
 		{
-			foreach (var c in Contacts)
+			foreach (var c in Data)
 			{
-				c.SharingDecision = null;
+				c.MarkDirty();
 			}
 		}
 
@@ -238,7 +248,7 @@ namespace Fensatix.Interact.Data.Contacts
 
 		public void CompleteRemoval(IEnumerable<string> removed)
 		{
-			_RemovedContacts = _RemovedContacts.Where(c => !removed.Contains(c.InternalContactID)).ToList();
+			_RemovedContacts = _RemovedContacts.Where(c => !removed.Contains(c.ServerUid)).ToList();
 		}
 	}
 }

@@ -406,8 +406,8 @@ namespace Fensatix.Interact.UI
 		{
 			return this.InvokeIfRequired<bool>(delegate
 			{
-				StatusState statusState = StatusState.Instance(State.OutlookDatabaseProblem, ErrorCode.RetrieveOutlookContactsFail);
-				using (MessageForm messageForm = MessageForm.Instance())
+				StatusState statusState = new StatusState(State.OutlookDatabaseProblem, ErrorCode.RetrieveOutlookContactsFail);
+				using (MessageForm messageForm = new MessageForm())
 				{
 					return DialogResult.Yes == messageForm.Display(MessageForm.DisplayType.WarnAndContinue, statusState, this.FindForm());
 				}
@@ -495,11 +495,11 @@ namespace Fensatix.Interact.UI
 		/// <returns>The display order and search settings for this tool</returns>
 		public ToolPreference GetToolPreferences()
 		{
-			return ToolPreference.Create(
-				ToolsXml.Instance[ToolName.CallHistory],
-				this.CallHistoryCtrl.Name,
+			return new ToolPreference(
+				Helpers.EnumHelpers.GetDescription(ToolName.CallHistory),
 				this.CallHistoryCtrl.Order,
-				this.CallHistoryCtrl.Search);
+				this.CallHistoryCtrl.Search,
+				this.CallHistoryCtrl.SearchPref);
 		}
 
 		/// <summary>

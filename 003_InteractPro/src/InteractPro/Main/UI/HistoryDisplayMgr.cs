@@ -101,6 +101,11 @@ namespace Fensatix.Interact.UI
 			get { return search; }
 		}
 
+		public SearchPref SearchPref
+		{
+			get { return searchPref; }
+		}
+
 		#region Call log changes
 
 		public void AddHistoryEntries(List<HistoriedCall> calls)

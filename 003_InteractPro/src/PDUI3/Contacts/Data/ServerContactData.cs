@@ -65,7 +65,7 @@ namespace Fensatix.Interact.Data.Contacts
             }
             private set
             {
-                lock (_source.SyncRoot)
+                lock (_source.Lock)
                     _dirty = value;
             }
         }
@@ -74,11 +74,11 @@ namespace Fensatix.Interact.Data.Contacts
         {
             get
             {
-                return Source.SupportsContactImages && _imageDirty;
+                return Source.ImagesShared && _imageDirty;
             }
             private set
             {
-                lock (_source.SyncRoot)
+                lock (_source.Lock)
                     _imageDirty = value;
             }
         }
@@ -279,7 +279,7 @@ namespace Fensatix.Interact.Data.Contacts
         {
             get
             {
-                return Source.CanEditContacts;
+                return _source.IsLocallyManagedAccount;
             }
         }
         
@@ -294,7 +294,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public bool IsLocalContact
         {
-            get { return _source.IsLocal; }
+            get { return _source.IsLocallyManagedAccount; }
         }
 
         public ReadonlyContactPhoneNumberData AddPhoneNumber(CommonPhoneNumberFormat parameters)
@@ -307,10 +307,10 @@ namespace Fensatix.Interact.Data.Contacts
 
         public ReadonlyContactImageData AddOrReplaceImage(ContactImageParameters parameters)
         {
-            if (parameters != null && parameters.Data.Length != 0 && parameters.Data.SequenceEqual(Image.Data))
+            if (parameters != null && parameters.Bytes.Length != 0 && parameters.Bytes.SequenceEqual(Image.Bytes))
                 return Image;
 
-            _sentImage = (parameters == null) ? null : parameters.Data;
+            _sentImage = (parameters == null) ? null : parameters.Bytes;
             _sendImageSize = MaxImageSizeInPixels;
             SetImage(parameters);
             return Image;
@@ -334,7 +334,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public void ClearImage()
         {
-            if (!Image.HasData)
+            if (!Image.HasImage)
                 return;
 
             _image = null;
@@ -347,29 +347,35 @@ namespace Fensatix.Interact.Data.Contacts
 
         public void CommitChanges()
         {
-            Source.SaveChanges();
+            Source.CommitChanges();
         }
 
         public void ClearDirtyFlag()
         {
             IsDirty = false;
-            if (Source.SupportsContactImages)
+            if (Source.ImagesShared)
                 ImageDirty = false;
         }
 
         public void UpdateFromSetContactsResult(JSONSetContactsResultContact result)
         {
-            ServerUid = result.uid;
-            ChangesetId = result.changesetUid;
+            ServerUid = result.Uid;
+            ChangesetId = result.ChangesetId;
             if (_image != null)
             {
-                _image.Version = result.contactImageVersion;
+                _image.ServerId = result.ImageUid;
             }
         }
 
         public void EnsureImageIsSent()
         {
             ImageDirty = true;
+        }
+
+        public void UnshareImage()
+        {
+            _sentImage = null;
+            ImageDirty = false;
         }
 
         internal void ResetImageCache()
@@ -393,9 +399,9 @@ namespace Fensatix.Interact.Data.Contacts
             }
             Fensatix.Utility.Trace.Instance.Verbose(string.Format("Decreasing image quality to {0} and resending image", _sendImageSize), new object[0]);
             var p = new ContactImageParameters();
-            p.SetName(Image.Name);
-            p.SetNameAlwaysEncoded(Image.NameAlwaysEncoded);
-            p.SetData(ImageHelper.ScaleImage(_sentImage, _sendImageSize));
+            p.UniqueId = Image.UniqueId;
+            p.ServerImageId = Image.ServerId;
+            p.Bytes = ImageHelper.ScaleImage(_sentImage, _sendImageSize);
             SetImage(p);
         }
     }

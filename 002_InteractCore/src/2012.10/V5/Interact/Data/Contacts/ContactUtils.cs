@@ -103,6 +103,11 @@ namespace Fensatix.Interact.Data.Contacts {
 			return GetDeviceIdentifierForAccount(account) == DeviceIdentifier();
 		}
 
+		public static bool IsLocallyManagedDevice(string deviceGuidAndName) {
+			var deviceIdentifier = deviceGuidAndName == null ? null : deviceGuidAndName.Split(new[] { ':' }).Skip(1).FirstOrDefault();
+			return deviceIdentifier == DeviceIdentifier();
+		}
+
 		public static string GetDeviceIdentifierForAccount(ReadonlySourceAccountData account) {
 			var deviceGuidAndName = account.DeviceName;
 			var deviceIdentifier = deviceGuidAndName == null ? null : deviceGuidAndName.Split(new[] { ':' }).Skip(1).FirstOrDefault();
