@@ -181,6 +181,20 @@ namespace Fensatix.Interact.Data
             Dirty = false;
         }
 
+        protected void SetOriginalData(ICopyableData data)
+        {
+            SetInitialData(data);
+        }
+
+        /// <summary>
+        /// The element's data as stored, without what a derived element does on reading or writing it
+        /// </summary>
+        protected TData Copyable
+        {
+            get { return elementData; }
+            set { elementData = value; }
+        }
+
         public void ParseXmlNode(XmlNode dataNode)
         {
             var serializer = new XmlSerializer(ElementData.GetType());

@@ -43,6 +43,25 @@ namespace Fensatix.Interact.Data
 
         public AgentState State { get; set; }
 
+        public AgentState PrimaryState
+        {
+            get
+            {
+                return State;
+            }
+        }
+
+        /// <summary>
+        /// How long the agent has been in the current state, as shown in the agent list.
+        /// </summary>
+        public string InfoString
+        {
+            get
+            {
+                return FormattedElapsed;
+            }
+        }
+
         private TimeSpan TimeAgentHasBeenInCurrentState
         {
             get

@@ -51,6 +51,11 @@ namespace Fensatix.Interact.Data
             set { State = value; }
         }
 
+        public BusyReasonEnum Reason
+        {
+            get { return BusyReason; }
+        }
+
         public BusyReasonEnum BusyReason
         {
             get { return m_parsedBusyReason; }

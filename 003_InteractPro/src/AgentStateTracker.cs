@@ -26,6 +26,14 @@ namespace Fensatix.Interact.Data
 
         public AgentQueueState QueueState { get; set; }
 
+        public AgentQueueState CurrentState
+        {
+            get
+            {
+                return QueueState;
+            }
+        }
+
 
         public AgentStateTracker(int index)
         {

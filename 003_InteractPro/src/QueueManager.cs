@@ -143,6 +143,20 @@ namespace Fensatix.Interact.Server
             foreach (QueueAgent agent in QueueAgents.Values)
                 agent.RaiseStateUpdateForAll();
         }
+        /// <summary>
+        /// Sends the current state of a queue and its agents to a newly shown agent list.
+        /// </summary>
+        public void AddQueueAndAgentEvents(object sender, int queueIndex)
+        {
+            foreach (QueueManagementInfo queue in queueManagementDictionaryMap.Values)
+            {
+                if (queue.Id != queueIndex)
+                    continue;
+                OnCallQueueStatusChange(queue);
+                foreach (QueueAgent agent in queue.Agents)
+                    agent.RaiseStateUpdateForAll();
+            }
+        }
         private void AddNewQueuesToQueueStatusMap(List<InitialQueueInfo> queueList, object[] languages, List<RingAppearance> queueAppearances)
         {
             QueueManagementInfo queueInfo;

@@ -19,6 +19,26 @@ namespace Fensatix.Interact.UI.Framework
 
 		public bool IsSystem { private get; set; }
 
+		/// <summary>
+		/// The contact the avatar shows
+		/// </summary>
+		public object Contact { get; private set; }
+
+		public void SetContact(object contact)
+		{
+			Contact = contact;
+			DoInvalidate();
+		}
+
+		/// <summary>
+		/// Mark the avatar by the kind of contact it shows: a system contact gets the corner triangle
+		/// </summary>
+		public void SetContactAppearance(ContactAppearance contactType)
+		{
+			IsSystem = contactType == ContactAppearance.System;
+			DoInvalidate();
+		}
+
 		public Color TriangleColor
 		{
 			private get { return _triangleColor; }
@@ -109,5 +129,15 @@ namespace Fensatix.Interact.UI.Framework
 			Invalidate();
 			Update();
 		}
+	}
+
+	/// <summary>
+	/// The kinds of contact an avatar can show
+	/// </summary>
+	public enum ContactAppearance
+	{
+		Personal,
+		Server,
+		System
 	}
 }

@@ -61,6 +61,7 @@ namespace Fensatix.Interact.Properties
         public static string CustomActivityVisible => GetString("CustomActivityVisible");
         public static Bitmap DefaultContactLarge => PlaceholderArt.GetImage("DefaultContactLarge", 32);
         public static Bitmap DefaultContactSmall => PlaceholderArt.GetImage("DefaultContactSmall", 16);
+        public static Bitmap DefaultContactImage => PlaceholderArt.GetImage("DefaultContactImage", 48);
         public static string DeleteContactsFailed => GetString("DeleteContactsFailed");
         public static string DeleteContactsUnexpectRpcResult => GetString("DeleteContactsUnexpectRpcResult");
         public static string DIRECT_PHONE_LABEL => GetString("DIRECT_PHONE_LABEL");

@@ -41,7 +41,7 @@ namespace Fensatix.Interact.UI
                 Icon icon;
                 if (!icons.TryGetValue(name, out icon))
                 {
-                    icon = new Icon(new MemoryStream(CreateBlankIconFile(size)));
+                    icon = new Icon(new MemoryStream(UIResource.CreateBlankIconFile(size)));
                     icons.Add(name, icon);
                 }
                 return icon;
@@ -53,61 +53,12 @@ namespace Fensatix.Interact.UI
         /// </summary>
         public static byte[] GetCursorFile(int size)
         {
-            byte[] bytes = CreateBlankIconFile(size);
+            byte[] bytes = UIResource.CreateBlankIconFile(size);
             // a cursor directory is an icon directory of type 2 whose planes/bit count hold the hot spot
             bytes[2] = 2;
             BitConverter.GetBytes((short)(size / 2)).CopyTo(bytes, 10);
             BitConverter.GetBytes((short)(size / 2)).CopyTo(bytes, 12);
             return bytes;
-        }
-
-        /// <summary>
-        /// Bytes of a .ico file holding one transparent 32 bit image.
-        /// </summary>
-        private static byte[] CreateBlankIconFile(int size)
-        {
-            int pixelBytes = size * size * 4;
-            int maskBytes = ((size + 31) / 32) * 4 * size;
-            int imageBytes = 40 + pixelBytes + maskBytes;
-
-            using (var stream = new MemoryStream())
-            using (var writer = new BinaryWriter(stream))
-            {
-                // ICONDIR, then one ICONDIRENTRY
-                writer.Write((short)0);
-                writer.Write((short)1);
-                writer.Write((short)1);
-                writer.Write((byte)size);
-                writer.Write((byte)size);
-                writer.Write((byte)0);
-                writer.Write((byte)0);
-                writer.Write((short)1);
-                writer.Write((short)32);
-                writer.Write(imageBytes);
-                writer.Write(6 + 16);
-                // BITMAPINFOHEADER (height counts the image and its mask)
-                writer.Write(40);
-                writer.Write(size);
-                writer.Write(size * 2);
-                writer.Write((short)1);
-                writer.Write((short)32);
-                writer.Write(0);
-                writer.Write(pixelBytes + maskBytes);
-                writer.Write(0);
-                writer.Write(0);
-                writer.Write(0);
-                writer.Write(0);
-                // transparent pixels, then an AND mask with every pixel masked out
-                writer.Write(new byte[pixelBytes]);
-                byte[] mask = new byte[maskBytes];
-                for (int i = 0; i < mask.Length; i++)
-                {
-                    mask[i] = 0xFF;
-                }
-                writer.Write(mask);
-                writer.Flush();
-                return stream.ToArray();
-            }
         }
     }
 

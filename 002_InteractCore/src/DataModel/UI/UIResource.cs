@@ -246,7 +246,7 @@ namespace Fensatix.Interact.UI
         /// <summary>
         /// Bytes of a .ico file holding one transparent 32 bit image.
         /// </summary>
-        private static byte[] CreateBlankIconFile(int size)
+        internal static byte[] CreateBlankIconFile(int size)
         {
             int pixelBytes = size * size * 4;
             int maskBytes = ((size + 31) / 32) * 4 * size;

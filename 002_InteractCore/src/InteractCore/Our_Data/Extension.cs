@@ -19,6 +19,10 @@ namespace Fensatix.Interact.Data {
 			Description = descript;
 		}
 
+		public static Extension Parse(string ext) {
+			return new Extension(ext?.Trim() ?? string.Empty);
+		}
+
 		private string description;
 		private string owner;
 

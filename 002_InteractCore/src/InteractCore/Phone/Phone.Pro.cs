@@ -68,6 +68,25 @@ namespace Fensatix.Interact.Phone
         public void SetQueueStatusAlarming(bool alarming) => HandleAlarmStateChange(alarming);
 
         /// <summary>
+        /// This user's extension may use the phone by the station configuration
+        /// </summary>
+        public bool IsExtensionAllowed() => Configuration.IsUserAllowed(User != null ? User.Extension : string.Empty);
+
+        /// <summary>
+        /// Raised to ask the contacts manager to add a contact from the given contact info
+        /// </summary>
+        public event System.Action<object> ContactAddRequested;
+
+        /// <summary>
+        /// Raised to ask the contacts manager to read the Outlook contacts again
+        /// </summary>
+        public event System.EventHandler OutlookContactsReloadRequested;
+
+        public void AddContact(object contactInfo) => ContactAddRequested?.Invoke(contactInfo);
+
+        public void ReloadOutlookContacts() => OutlookContactsReloadRequested?.Invoke(this, System.EventArgs.Empty);
+
+        /// <summary>
         /// The phone's settings as the dialpad reads them
         /// </summary>
         public PhoneSettings Settings => new PhoneSettings(this);

@@ -24,6 +24,13 @@ namespace Fensatix.Interact.UI
 			public int ContactLines { get; set; }
 			public float ContactLine1FontSize { get; set; }
 			public float ContactLine2FontSize { get; set; }
+			public int RowPadding { get; set; }
+			public int ColumnGutterSize { get; set; }
+
+			public ZoomLevelParameters Copy()
+			{
+				return (ZoomLevelParameters)MemberwiseClone();
+			}
 		}
 
 		private const int DefaultColumnGutter = 4;

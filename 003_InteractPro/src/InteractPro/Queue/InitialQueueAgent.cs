@@ -37,6 +37,14 @@ namespace Fensatix.Interact.Data
             mActiveQueueIndex = servicingQueue;
         }
 
+        /// <summary>
+        /// Creates an InitialQueueAgent from an ACD status record; the queue it services is not known yet.
+        /// </summary>
+        public static InitialQueueAgent createQueueAgent(string agentId, string extension, string name, string specialties, AgentState state, long stateTime, short numCalls)
+        {
+            return new InitialQueueAgent(agentId, name, extension, agentId, state, stateTime, -1);
+        }
+
         public DateTime LastStateChange { get { return mLastStateChange; } }
 
         /// <summary>
@@ -66,6 +74,11 @@ namespace Fensatix.Interact.Data
         }
 
         public InitialQueueAgent[] Agents { get { return mAgents; } private set { mAgents = value; } }
+
+        public static InitialQueueInfo createInitialQueueInfo(int id, QueueDistAlgo distAlgo, CallQueue callQueue, InitialQueueAgent[] agents)
+        {
+            return new InitialQueueInfo(id, distAlgo, callQueue, agents);
+        }
 
         public void RemoveAllAgents()
         {

@@ -130,7 +130,7 @@ namespace Fensatix.Interact.Data
             }
 
             mParametersList[level] = zoomLevelParameters;
-            ApplyChanges.Invoke(this);
+            ApplyChanges();
         }
 
         private void updateLookupTableFromParameters()
@@ -201,7 +201,7 @@ namespace Fensatix.Interact.Data
         {
             ElementData = new ContactDisplaySettings();
             SetOriginalData(ElementData);
-            ApplyChanges.Invoke(this);
+            ApplyChanges();
         }
 
         protected override ContactDisplaySettingsElement NewElement()

@@ -102,6 +102,23 @@ namespace Fensatix.Interact.Phone
         public string Orbit { get; set; }
         public string ContactUid { get; set; }
         public object ContactInfo { get; set; }
+        public object Contact
+        {
+            get { return ContactInfo; }
+        }
+
+        /// <summary>
+        /// The kind of contact the entry matched: system, a server contact, else personal
+        /// </summary>
+        public Fensatix.Interact.UI.Framework.ContactAppearance ContactType
+        {
+            get
+            {
+                if (IsSystem)
+                    return Fensatix.Interact.UI.Framework.ContactAppearance.System;
+                return HasContactUid ? Fensatix.Interact.UI.Framework.ContactAppearance.Server : Fensatix.Interact.UI.Framework.ContactAppearance.Personal;
+            }
+        }
         public System.Drawing.Image ContactImage { get; set; }
         public System.Drawing.Image SmallContactImage { get; set; }
         public System.Drawing.Image LargeContactImage { get; set; }

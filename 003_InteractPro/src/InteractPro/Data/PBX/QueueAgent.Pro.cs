@@ -10,6 +10,11 @@ namespace Fensatix.Interact.Data
         /// </summary>
         public string GetFensatixId() => Extension;
 
+        /// <summary>
+        /// The agent's first name: the first word of its display name
+        /// </summary>
+        public string UserFirstname => (DisplayName ?? string.Empty).Trim().Split(' ')[0];
+
         public event AgentUpdateHandler UpdateRefresh
         {
             add { StateUpdate += value; }

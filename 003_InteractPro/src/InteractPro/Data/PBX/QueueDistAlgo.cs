@@ -18,6 +18,11 @@ namespace Fensatix.Interact.Data
             DistAlgoDescription = algoDesc;
         }
 
+        public static QueueDistAlgo createQueueDistAlgo(string algoStr, string algoDesc, string three)
+        {
+            return new QueueDistAlgo(algoStr, algoDesc, three);
+        }
+
         private void ConstructFromText(string text)
         {
             if (text == "0" || text == "1" || text == "2" || text == "3")

@@ -419,8 +419,8 @@ namespace Fensatix.Interact.UI
 			this.BeginInvoke(new Action(() =>
 			{
 				CallHistoryDetailsForm tempForm = new CallHistoryDetailsForm(entry, this.Phone);
-				tempForm.btnAddContact.Click += (s, e) => this.Phone.AddContact(entry.ContactInfo);
-				tempForm.btnAdd.Click += (s, e) =>
+				tempForm.AddContact += (s, e) => this.Phone.AddContact(entry.ContactInfo);
+				tempForm.AddContact += (s, e) =>
 					{
 						var handler = this.AddContactFromCallHistory;
 						if (handler == null) return;

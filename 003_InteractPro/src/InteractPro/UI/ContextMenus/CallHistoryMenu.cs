@@ -98,6 +98,17 @@ namespace Singletons
 				buttonItem.Visible = false;
 			}
 		}
+		private void ShowPhoneItems(Call call, Phone phone, bool canHold, bool canDial)
+		{
+			ShowCallItems(call, canHold);
+			callItem.Visible = canDial;
+			answerItem.Visible = call != null && call.IsRinging;
+			audioModeMenu.Visible = call != null;
+			createContactItem.Visible = true;
+			deleteEntryItem.Visible = phone.CanDeleteCallHistory;
+			deleteAllItem.Visible = phone.CanDeleteCallHistory;
+			detailsItem.Visible = true;
+		}
 		private void ShowCallItems(Call call, bool canHold)
 		{
 			if (call != null)

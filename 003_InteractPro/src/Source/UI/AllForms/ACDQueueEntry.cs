@@ -3,7 +3,6 @@ using Fensatix.Interact.Server;
 using System.Drawing;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
-using Fensatix.Interact.Core;
 using DevComponents.DotNetBar.Controls;
 
 namespace Fensatix.Interact.UI

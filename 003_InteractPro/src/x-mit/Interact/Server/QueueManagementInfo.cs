@@ -42,6 +42,22 @@ namespace Fensatix.Interact.Server
 		}
 
         /// <summary>
+        /// Index of the queue whose agents the ACD entry lists.
+        /// </summary>
+        public int ACD_AgentsListed
+        {
+            get { return Id; }
+        }
+
+        /// <summary>
+        /// The agents waiting on the queue's ACD calls, as listed in the ACD entry.
+        /// </summary>
+        public List<QueueAgent> ACD_AgentsWaiting
+        {
+            get { return Agents; }
+        }
+
+        /// <summary>
         /// If this monitoring agent is also a supervisor of this queue
         /// </summary>
         public bool IsSupervisor

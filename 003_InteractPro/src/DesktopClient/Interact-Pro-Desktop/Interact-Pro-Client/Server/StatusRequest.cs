@@ -9,6 +9,9 @@ namespace Fensatix.Interact.Server {
         private const string ACDSTATUS = "acdStatus";
         private const string GETACDSTATUSKEY = "GetAcdStatus";
         private const int REQUEST_TIMEOUT = 150000;
+        private const int ROW_LENGTH = 1;           // one { } record per queue
+        private const int FAILURE_COUNT = 0;        // no queue read means the request failed
+        private const int WIDTH_OF_RECORD = 11;     // a queue record carries more keys than this
         protected override int Timeout {
             get { return REQUEST_TIMEOUT; }
         }
@@ -40,7 +43,7 @@ namespace Fensatix.Interact.Server {
 
             if (Initialize(serverInfo)) {
                 RequestKey = GETACDSTATUSKEY;
-                result = Execute(errorDelegate);
+                result = Invoke(errorDelegate);
             }
 
             return result;
@@ -110,6 +113,10 @@ namespace Fensatix.Interact.Server {
                 }
             }
             return queueinfo;
+        }
+
+        private static AgentState parseAgentState(AgentStateEnum state, BusyReasonEnum reason) {
+            return new AgentState(state, reason);
         }
     }
 }

@@ -51,9 +51,27 @@ namespace Fensatix.Interact.UI
                 agent.UpdatePoll += _eventAgentServiceUpdated;
             }
 
-            Interact.Instance.AddQueueAndAgentEvents(this, queueIndex);
+            Server.QueueManager.Instance.AddQueueAndAgentEvents(this, queueIndex);
 
             SetupEvents();
+        }
+
+        /// <summary>
+        /// Lists the agents of the queue anew.
+        /// </summary>
+        public void UpdateAgents(int queueIndex, List<QueueAgent> agents)
+        {
+            TeardownEvents();
+            foreach ( AgentListItem agentItem in agentItems.Values )
+            {
+                agentItem.Agent.UpdateRefresh -= _eventAgentUpdated;
+                agentItem.Agent.UpdatePoll -= _eventAgentServiceUpdated;
+            }
+            agentItems.Clear();
+            Items.Clear();
+
+            QueueIndex = queueIndex;
+            InitializeData(queueIndex, agents);
         }
 
         internal void UpdateHeight(EventArgs e)
