@@ -18,18 +18,35 @@ namespace Fensatix.Interact.Utility
         {
             using (var image = Image.FromFile(fileName))
             {
-                double scale = System.Math.Min(1.0, System.Math.Min((double)width / image.Width, (double)height / image.Height));
-                int w = System.Math.Max(1, (int)(image.Width * scale));
-                int h = System.Math.Max(1, (int)(image.Height * scale));
-                using (var resized = new Bitmap(w, h))
+                return GetResizedImageBytes(image, height, width);
+            }
+        }
+
+        /// <summary>
+        /// Scale the image bytes to fit within width x height (keeping their aspect ratio) and return them as JPEG bytes.
+        /// </summary>
+        public static byte[] GetResizedImageBytes(byte[] bytes, int height, int width)
+        {
+            using (var input = new MemoryStream(bytes))
+            using (var image = Image.FromStream(input))
+            {
+                return GetResizedImageBytes(image, height, width);
+            }
+        }
+
+        private static byte[] GetResizedImageBytes(Image image, int height, int width)
+        {
+            double scale = System.Math.Min(1.0, System.Math.Min((double)width / image.Width, (double)height / image.Height));
+            int w = System.Math.Max(1, (int)(image.Width * scale));
+            int h = System.Math.Max(1, (int)(image.Height * scale));
+            using (var resized = new Bitmap(w, h))
+            {
+                using (var g = Graphics.FromImage(resized))
                 {
-                    using (var g = Graphics.FromImage(resized))
-                    {
-                        g.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                        g.DrawImage(image, 0, 0, w, h);
-                    }
-                    return ToJpegBytes(resized, 90);
+                    g.InterpolationMode = InterpolationMode.HighQualityBicubic;
+                    g.DrawImage(image, 0, 0, w, h);
                 }
+                return ToJpegBytes(resized, 90);
             }
         }
 

@@ -1,7 +1,3 @@
-using System.Drawing;
-using System.Drawing.Imaging;
-using System.IO;
-
 namespace Fensatix.Interact.Data.Contacts
 {
     /// <summary>
@@ -43,19 +39,7 @@ namespace Fensatix.Interact.Data.Contacts
             if (imageData == null || imageData.Length == 0)
                 return new byte[0];
 
-            using (var input = new MemoryStream(imageData))
-            using (var original = Image.FromStream(input))
-            {
-                var scale = System.Math.Min(1.0, (double)maxPixels / System.Math.Max(original.Width, original.Height));
-                var width = System.Math.Max(1, (int)(original.Width * scale));
-                var height = System.Math.Max(1, (int)(original.Height * scale));
-                using (var scaled = new Bitmap(original, width, height))
-                using (var output = new MemoryStream())
-                {
-                    scaled.Save(output, ImageFormat.Jpeg);
-                    return output.ToArray();
-                }
-            }
+            return Fensatix.Interact.Utility.ImageUtil.GetResizedImageBytes(imageData, maxPixels, maxPixels);
         }
     }
 }
