@@ -18,6 +18,19 @@ namespace Fensatix.Interact.Data.Contacts
 			{ PhoneNumberType.FaxHome, "Fax Home" },
 			{ PhoneNumberType.Pager, "Pager" },
 			{ PhoneNumberType.Custom, "Custom" },
+			{ PhoneNumberType.Main, "Main" },
+			{ PhoneNumberType.Other, "Other" },
+			{ PhoneNumberType.WorkMobile, "Work Mobile" },
+			{ PhoneNumberType.Fax, "Fax" },
+			{ PhoneNumberType.DIRECT, "Direct" },
+			{ PhoneNumberType.Voip, "VoIP" },
+			{ PhoneNumberType.Text, "Text" },
+			{ PhoneNumberType.Video, "Video" },
+			{ PhoneNumberType.ATM, "ATM" },
+			{ PhoneNumberType.Assistant, "Assistant" },
+			{ PhoneNumberType.Extension, "Extension" },
+			{ PhoneNumberType.Voicemail, "Voicemail" },
+			{ PhoneNumberType.DialUnmodified, String.Empty },
 			{ PhoneNumberType.Unknown, String.Empty }
 		};
 

@@ -22,6 +22,8 @@ namespace Fensatix.Interact.Data.Contacts.Outlook { }
 namespace Fensatix.Interact.Data.Customization { }
 namespace Fensatix.Interact.Data.DAOs { }
 namespace Fensatix.Interact.Data.DataSets { }
+namespace Fensatix.Interact.Core.OutlookAccess { }
+namespace Fensatix.Interact.Controls { }
 namespace Fensatix.Interact.Data.Delegates { }
 namespace Fensatix.Interact.Data.Domain { }
 namespace Fensatix.Interact.Data.Graphics { }
@@ -81,6 +83,7 @@ namespace Fensatix.Interact.UI.Activity { }
 namespace Fensatix.Interact.UI.Brand { }
 namespace Fensatix.Interact.UI.Bridge { }
 namespace Fensatix.Interact.UI.Config.Configs.Contacts { }
+namespace Fensatix.Interact.UI.Controls { }
 namespace Fensatix.Interact.UI.Contacts { }
 namespace Fensatix.Interact.UI.Dialogs.Settings { }
 namespace Fensatix.Interact.UI.Enums { }

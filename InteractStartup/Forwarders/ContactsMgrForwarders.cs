@@ -120,12 +120,12 @@ namespace Singletons
         }
     }
 
-    /// <summary>contact.ServerUid, the id the contact control handlers look the contact up by</summary>
+    /// <summary>contact.SourceGuid, the id the contact control handlers look the contact up by</summary>
     internal static class ContactNameReader
     {
         public static string Invoke(ReadonlyContactData contact)
         {
-            return contact.ServerUid;
+            return contact.SourceGuid;
         }
     }
 
@@ -485,6 +485,168 @@ namespace Singletons
         public static IEnumerable<ReadonlyContactPhoneNumberData> Invoke(PersonalContactData personalContact)
         {
             return personalContact.PhoneNumbers;
+        }
+    }
+
+    /// <summary>account.NeedToSendImages = value</summary>
+    internal static class Sentinel09
+    {
+        public static void Invoke(ServerSourceAccountData account, bool value)
+        {
+            account.NeedToSendImages = value;
+        }
+    }
+
+    /// <summary>account.ImagesShared</summary>
+    internal static class SingletonHolder1414
+    {
+        public static bool Call(ServerSourceAccountData account)
+        {
+            return account.ImagesShared;
+        }
+    }
+
+    /// <summary>account.IsAContactSourceFromThisDevice</summary>
+    internal static class InstanceHolder1082
+    {
+        public static bool Call(ReadonlySourceAccountData account)
+        {
+            return account.IsAContactSourceFromThisDevice;
+        }
+    }
+
+    /// <summary>account.UseAsContactSource</summary>
+    internal static class InstanceHolder0935
+    {
+        public static bool Invoke(SourceAccountData account)
+        {
+            return account.UseAsContactSource;
+        }
+    }
+
+    /// <summary>account.IsSourceAccountOptionProvider</summary>
+    internal static class SingletonHolder0954
+    {
+        public static bool Invoke(SourceAccountData account)
+        {
+            return account.IsSourceAccountOptionProvider;
+        }
+    }
+
+    /// <summary>accountId == ContactSourceAccountIds.Uncreated</summary>
+    internal static class InstanceHolder0176
+    {
+        public static bool Call(int accountId)
+        {
+            return accountId == ContactSourceAccountIds.Uncreated;
+        }
+    }
+
+    /// <summary>accountId == ContactSourceAccountIds.Uncreated</summary>
+    internal static class Sentinel1002
+    {
+        public static bool Invoke(int accountId)
+        {
+            return accountId == ContactSourceAccountIds.Uncreated;
+        }
+    }
+
+    /// <summary>accountId == ContactSourceAccountIds.LegacySpeedDial</summary>
+    internal static class Sentinel070
+    {
+        public static bool Invoke(int accountId)
+        {
+            return accountId == ContactSourceAccountIds.LegacySpeedDial;
+        }
+    }
+
+    /// <summary>options.Compare(dest, source)</summary>
+    internal static class Sentinel068
+    {
+        public static SourceAccountSyncData Call(ContactSyncOptions options, ContactDatasource dest, ReadonlyContactDatasource source)
+        {
+            return options.Compare(dest, source);
+        }
+    }
+
+    /// <summary>new ContactSyncOptions(syncUserPreferences)</summary>
+    internal static class InstanceHolder0054
+    {
+        public static ContactSyncOptions Call(bool syncUserPreferences)
+        {
+            return new ContactSyncOptions(syncUserPreferences);
+        }
+    }
+
+    /// <summary>datasource.ServerChangesetId = changesetId</summary>
+    internal static class InstanceHolder0927
+    {
+        public static void Invoke(DatabaseContactDatasource datasource, string changesetId)
+        {
+            datasource.ServerChangesetId = changesetId;
+        }
+    }
+
+    /// <summary>datasource.SourceAccountsChangesetId = changesetId</summary>
+    internal static class InstanceHolder962
+    {
+        public static void Invoke(DatabaseContactDatasource datasource, string changesetId)
+        {
+            datasource.SourceAccountsChangesetId = changesetId;
+        }
+    }
+
+    /// <summary>analytics.LogServerContactCount(count)</summary>
+    internal static class InstanceHolder1216
+    {
+        public static void Invoke(Fensatix.Analytics.ContactsAnalytics analytics, int count)
+        {
+            analytics.LogServerContactCount(count);
+        }
+    }
+
+    /// <summary>analytics.LogPrimaryAccountContactCount(count)</summary>
+    internal static class ProxyHolder04
+    {
+        public static void Invoke(Fensatix.Analytics.ContactsAnalytics analytics, int count)
+        {
+            analytics.LogPrimaryAccountContactCount(count);
+        }
+    }
+
+    /// <summary>manager.NotificationConfig</summary>
+    internal static class SingletonHolder0895
+    {
+        public static NotificationConfigurationElement Invoke(ContactsMgr manager)
+        {
+            return manager.NotificationConfig;
+        }
+    }
+
+    /// <summary>contact.Image</summary>
+    internal static class InstanceHolder1089
+    {
+        public static ReadonlyContactImageData Invoke(ReadonlyContactData contact)
+        {
+            return contact.Image;
+        }
+    }
+
+    /// <summary>image.Bytes</summary>
+    internal static class InstanceHolder1166
+    {
+        public static byte[] Invoke(ReadonlyContactImageData image)
+        {
+            return image.Bytes;
+        }
+    }
+
+    /// <summary>proxy.SetImage(bytes)</summary>
+    internal static class Marker003
+    {
+        public static void Invoke(ContactControlProxy proxy, byte[] bytes)
+        {
+            proxy.SetImage(bytes);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Reflection.Emit;
+using Fensatix.Interact.Data.Outlook;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Threading;
 using Fensatix.Interact.UI;
@@ -70,6 +73,53 @@ namespace Singletons
         public static void Call(CsvMappingForm form, Dictionary<int, ContactFileFieldType> mapping)
         {
             form.Mapping = mapping;
+        }
+    }
+
+    /// <summary>UIStrings.Config_Seconds, the unit beside the Outlook sync delay</summary>
+    internal static class RepeatCaption
+    {
+        public static string Invoke()
+        {
+            return UIStrings.Config_Seconds;
+        }
+    }
+
+    /// <summary>base.Dispose(disposing) of the settings panel: the ConfigurationPanel's own Dispose, called without
+    /// the virtual dispatch that would come back to the panel's override</summary>
+    internal static class ControlDisposer
+    {
+        private static readonly Action<ConfigurationPanel, bool> baseDispose = CreateBaseDispose();
+
+        private static Action<ConfigurationPanel, bool> CreateBaseDispose()
+        {
+            MethodInfo dispose = typeof(ConfigurationPanel).GetMethod("Dispose",
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(bool) }, null);
+            var method = new DynamicMethod("ConfigurationPanelDispose", null,
+                new[] { typeof(ConfigurationPanel), typeof(bool) }, typeof(ConfigurationPanel), true);
+            ILGenerator il = method.GetILGenerator();
+            il.Emit(OpCodes.Ldarg_0);
+            il.Emit(OpCodes.Ldarg_1);
+            il.Emit(OpCodes.Call, dispose);
+            il.Emit(OpCodes.Ret);
+            return (Action<ConfigurationPanel, bool>)method.CreateDelegate(typeof(Action<ConfigurationPanel, bool>));
+        }
+
+        public static void Dispose(ConfigurationPanel panel, bool disposing)
+        {
+            baseDispose(panel, disposing);
+        }
+    }
+
+    /// <summary>The Outlook contacts account that the Pro client reads from this PC's Outlook</summary>
+    internal static class ExportUtilities
+    {
+        internal static class ProOutlookContactsGroupProvider
+        {
+            public static bool IsProOutlookContactsSourceAccount(ReadonlySourceAccountData account)
+            {
+                return account is OutlookSourceAccountData;
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.Contacts;
+using Fensatix.Interact.Server.RPC.Contacts;
 
 namespace Singletons
 {
@@ -66,6 +67,78 @@ namespace Singletons
         public static string Call(ServerContactDatasourceImpl datasource)
         {
             return datasource.ServerChangesetId;
+        }
+    }
+
+    /// <summary>sourceAccount.IsDirty</summary>
+    internal static class InstanceHolder055
+    {
+        public static bool Invoke(ServerSourceAccountData sourceAccount)
+        {
+            return sourceAccount.IsDirty;
+        }
+    }
+
+    /// <summary>sourceAccount.IsLocallyManagedAccount</summary>
+    internal static class SingletonHolder0456
+    {
+        public static bool Invoke(ServerSourceAccountData sourceAccount)
+        {
+            return sourceAccount.IsLocallyManagedAccount;
+        }
+    }
+
+    /// <summary>A source account id the server knows (not one still to create)</summary>
+    internal static class AccessRestrictionFilter
+    {
+        public static bool Call(int sourceAccountId)
+        {
+            return sourceAccountId != SetSourceAccountsRequest.CreateAccountId;
+        }
+    }
+
+    /// <summary>image.UniqueId (of contact.Image, InstanceHolder1089 in ContactsMgrForwarders)</summary>
+    internal static class SingletonHolder076
+    {
+        public static string Invoke(ReadonlyContactImageData image)
+        {
+            return image.UniqueId;
+        }
+    }
+
+    /// <summary>contact.ServerUid of a server contact</summary>
+    internal static class SingletonHolder0034
+    {
+        public static string Invoke(ServerContactData contact)
+        {
+            return contact.ServerUid;
+        }
+    }
+
+    /// <summary>Whether a uid is set</summary>
+    internal static class InstanceHolder1403
+    {
+        public static bool Invoke(string uid)
+        {
+            return !string.IsNullOrEmpty(uid);
+        }
+    }
+
+    /// <summary>contact's source account .RemoveContact(contact)</summary>
+    internal static class Mantle
+    {
+        public static void Invoke(ServerContactData contact)
+        {
+            ((ServerSourceAccountData)contact.Source).RemoveContact(contact);
+        }
+    }
+
+    /// <summary>!contact.IsDirty: the server has the contact as the client has it</summary>
+    internal static class ContactStateCheck
+    {
+        public static bool Invoke(ServerContactData contact)
+        {
+            return !contact.IsDirty;
         }
     }
 }

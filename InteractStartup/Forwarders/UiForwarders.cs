@@ -298,6 +298,11 @@ namespace Singletons
         {
             trace.TraceError(exception);
         }
+
+        public static void Log(Fensatix.Utility.Trace trace, string message)
+        {
+            trace.TraceError(message);
+        }
     }
 
     /// <summary>trace.TraceVerbose(message)</summary>

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace PbxServer
@@ -12,7 +13,9 @@ namespace PbxServer
         private const string Ok = "success";
         /// <summary>Per-item status of a deleted contact or source account: the client compares it with its table text "OK".</summary>
         private const string Deleted = "OK";
-        private int changeset = 1, nextUid = 1, nextAccount = 2;
+        /// <summary>The personal account: the client sends SetContacts for it (its source id for contacts made by hand).</summary>
+        private const int Personal = 5;
+        private int changeset = 1, nextUid = 1, nextAccount = Personal + 1;
         private readonly Dictionary<string, JObject> contacts = new Dictionary<string, JObject>();
         private readonly Dictionary<int, JObject> accounts = new Dictionary<int, JObject>();
         private readonly List<(string uid, int cs)> deleted = new List<(string, int)>();
@@ -20,13 +23,13 @@ namespace PbxServer
 
         public ContactStore()
         {
-            accounts[1] = new JObject { ["id"] = 1, ["source"] = "Server", ["group"] = "Personal", ["storageClass"] = 2 | 4,
+            accounts[Personal] = new JObject { ["id"] = Personal, ["source"] = "Server", ["group"] = "Personal", ["storageClass"] = 2 | 4,
                 ["sourceDevice"] = "PBX", ["sourceDeviceDesc"] = "Phone system" };
         }
 
         public void Seed(JArray seed)
         {
-            foreach (JObject c in seed) Store(c, 1);
+            foreach (JObject c in seed) Store(c, Personal);
         }
 
         private string Store(JObject c, int defaultAccount)
@@ -93,14 +96,21 @@ namespace PbxServer
                 : new JObject { ["requestStatus"] = "notfound", ["UID"] = uid }))
         };
 
-        /// <summary>SetContacts / set_system_contacts: one result per contact, in order.</summary>
-        public JObject Set(JToken list, int defaultAccount)
+        /// <summary>SetContacts (whole contacts of the personal account) / set_system_contacts (only the fields they carry
+        /// change on a contact of another account): one result per contact, in order.</summary>
+        public JObject Set(JToken list, bool system)
         {
             var results = new JArray();
-            foreach (JObject c in list ?? new JArray())
+            foreach (JObject given in list ?? new JArray())
             {
+                var c = given;
+                if (system && contacts.TryGetValue((string)given["UID"] ?? "", out var old))
+                {
+                    c = (JObject)old.DeepClone();
+                    c.Merge(given, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });
+                }
                 if (UsedBytes + c.ToString().Length > MaxBytes) { results.Add(new JObject { ["requestStatus"] = "storagefull", ["UID"] = c["UID"] }); continue; }
-                var uid = Store(c, defaultAccount);
+                var uid = Store(c, Personal);
                 results.Add(new JObject { ["requestStatus"] = Ok, ["UID"] = uid, ["changesetId"] = contacts[uid]["changesetId"],
                     ["imageUID"] = contacts[uid]["image"]?["UID"] });
             }

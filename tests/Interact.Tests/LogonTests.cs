@@ -1,14 +1,58 @@
+extern alias pbx;
+using System;
+using System.ComponentModel;
+using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using App;
 using Fensatix.Interact.Data;
+using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
+using Fensatix.Interact.Validation;
 using Xunit;
+using PbxHost = pbx::PbxServer.Program.Host;
 
 namespace Interact.Tests
 {
+    [Collection("RpcPort")]
     public class LogonTests
     {
+        /// <summary>The logon phases as the framework's background worker runs them, against the phone-system stand-in.</summary>
+        static ProgressIndicator Validate(string password)
+        {
+            var login = ServerLoginInfo.Create();
+            login.Host = "127.0.0.1";
+            login.User = "alice";
+            login.Password = password;
+            var args = new DoWorkEventArgs(null);
+            int before = RPCServerRequest.RpcPort;
+            using (var server = PbxHost.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.json")))
+            {
+                RPCServerRequest.RpcPort = server.HttpPort;
+                try { new FrameworkValidator { LogonInfo = login }.Validate(null, args); }
+                finally { RPCServerRequest.RpcPort = before; }
+            }
+            return (ProgressIndicator)args.Result;
+        }
+
+        [Fact]
+        public void TheRightPasswordLogsOnAndStopsAtTheRefusedLicenceCheck()
+        {
+            var progress = Validate("alice-pw");
+
+            Assert.Equal(CurrentPhase.LicenseActivation, progress.Phase);
+            Assert.Equal(ErrorCode.XSMiscError, progress.Code);
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefusedAtTheServerConnection()
+        {
+            var progress = Validate("wrong");
+
+            Assert.Equal(CurrentPhase.Logon, progress.Phase);
+            Assert.Equal(ErrorCode.LoginFailure, progress.Code);
+        }
+
         static T Field<T>(object owner, string name) =>
             (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 

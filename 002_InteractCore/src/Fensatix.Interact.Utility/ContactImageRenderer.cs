@@ -11,6 +11,13 @@ namespace Fensatix.Interact.Utility
         {
         }
 
+        // A read-only (system) contact gets the corner triangle
+        public bool IsReadOnly { set { IsSystem = value; } }
+
+        public bool IsNotified { set { ShowNotification = value; } }
+
+        public Color TileColor { set { TriangleColor = value; } }
+
         public void PaintToOtherControl(Graphics graphics)
         {
             if(Visible)

@@ -50,6 +50,22 @@ namespace Fensatix.Interact.Data
 		{ }
 
 		/// <summary>
+		/// Creates a node from raw node data whose first two bytes are the node ID.
+		/// </summary>
+		/// <param name="data">Node data.</param>
+		public static BLFNode CreateInstance( byte[] data )
+		{
+			var node = new BLFNode();
+			if ( data != null && data.Length >= 2 )
+			{
+				node.setNodeID( data, 0, 2 );
+				node.Valid = true;
+				node.DataInitialized = true;
+			}
+			return node;
+		}
+
+		/// <summary>
 		/// BLF ID.
 		/// </summary>
 		public BLFID ID { get; set; }
@@ -190,7 +206,7 @@ namespace Fensatix.Interact.Data
 	/// <summary>
 	/// BLF Packet class.  This is the structure of an actual BLF packet.
 	/// </summary>
-	public class BLFPacket : IBLFPacket
+	public partial class BLFPacket : IBLFPacket
 	{
 		/// <summary>
 		/// BLF packet type.
@@ -198,6 +214,7 @@ namespace Fensatix.Interact.Data
 		public enum PacketType : byte
 		{
 			Invalid = 0, Status, Query, QResp, CallInfo, ServerStatus, ServerSub, ServerAck, UserInfo, UniCastSubscribe, UserDeviceStatus, MultisiteStatus, MultisiteDirectedParkStatus, ADTV,
+			CallLogSinceReset, RawExtensionStatus, SBCAStatus, Unknown = Invalid,
 		}
 
 		public const int HeaderSize = 16;
@@ -217,6 +234,24 @@ namespace Fensatix.Interact.Data
 		public List<IBLFNode> Nodes { get; set; }
 
 		public System.Net.IPAddress SenderAddress { get; set; }
+
+		/// <summary>
+		/// Address of the packet's sender, as the packet parser names it.
+		/// </summary>
+		public System.Net.IPAddress IPAddress
+		{
+			get { return SenderAddress; }
+			set { SenderAddress = value; }
+		}
+
+		/// <summary>
+		/// Nodes of the packet, as the packet parser names them.
+		/// </summary>
+		public List<IBLFNode> RawNodes
+		{
+			get { return Nodes; }
+			set { Nodes = value; }
+		}
 
 		public PacketType Type { get; private set; }
 
@@ -593,6 +628,15 @@ namespace Fensatix.Interact.Data
 		public byte[] Data
 		{
 			get { return tagData; }
+			set { tagData = value; }
+		}
+
+		/// <summary>
+		/// Sets the tag's value to a string.
+		/// </summary>
+		public void setStringValue( String value )
+		{
+			String = value;
 		}
 
 		/// <summary>

@@ -35,6 +35,11 @@ namespace Fensatix.Interact.UI
 		#region public properties
 
 		protected override string SectionId => "datasyncoverrides";
+
+		public SyncConfigurationElement Config
+		{
+			set { SetControlsFromConfigurationElement(value); }
+		}
 		#endregion
 
 		#region private methods

@@ -35,10 +35,10 @@ namespace Fensatix.Interact.Data.Contacts
         }
         public OutlookContactDatasource CreateOutlookDatasource(ContactsConfigElement config)
         {
-            var ds = new OutlookContactDatasource();
-            ds.Server = mServer;
-            ds.RpcContext = mServer.RpcContext;
-            ds.setConfiguration(config);
+            var ds = OutlookContactDatasourceImpl.Instance;
+            ds.MAC = mServer.MAC;
+            ds.User = mServer.Credentials?.User;
+            ds.ContactsConfigElement = config;
             return ds;
         }
 

@@ -6,7 +6,7 @@ using Fensatix.Interact.Main;
 
 namespace Fensatix.Interact.Data
 {
-    public class UserStatusNode : StatusNode
+    public partial class UserStatusNode : StatusNode
     {
         private const byte _Feature1 = 15;
 

@@ -12,6 +12,7 @@ using Fensatix.Interact.Utility;
 using Fensatix.Interact.UI.Framework;
 using Fensatix.Interact.Phone;
 using Fensatix.Interact.UI.Framework.Contacts;
+using Fensatix.Interact.UI.Invoke;
 using Fensatix.Interact.Threading;
 using Fensatix.Utility;
 using Singletons;

@@ -14,6 +14,44 @@ namespace Fensatix.Interact.UI
 
             public bool InstallNow { get; set; }
             public bool AskAgain { get; set; }
+
+            /// <summary>The user wants no more Lync prompts: synchronizing is turned off.</summary>
+            public static readonly LyncDetectedResponse DISABLE = new LyncDetectedResponse { AskAgain = false };
+            /// <summary>The user installs Interact Sync for Lync now.</summary>
+            public static readonly LyncDetectedResponse INSTALL_LYNC_SYNC = new LyncDetectedResponse { InstallNow = true, AskAgain = true };
+        }
+
+        public enum ResponsePromptType
+        {
+            NORMAL,
+            STARTUP
+        }
+
+        /// <summary>
+        /// Asks whether to install Sync for Lync: OK to install, Cancel otherwise.
+        /// </summary>
+        public static DialogResult PromptForInstall(ResponsePromptType promptType, Form parentForm)
+        {
+            return PromptForResponse(promptType, parentForm) == LyncDetectedResponse.INSTALL_LYNC_SYNC ? DialogResult.OK : DialogResult.Cancel;
+        }
+
+        /// <summary>
+        /// Asks what to do now that Lync is detected: INSTALL_LYNC_SYNC, DISABLE (not to be asked again, offered
+        /// at startup only), or the user's answer as given.
+        /// </summary>
+        public static LyncDetectedResponse PromptForResponse(ResponsePromptType promptType, Form parentForm)
+        {
+            LyncDetectedResponse answer;
+            using (var form = new LyncDetectedForm())
+            {
+                form.dontShowThisMessageCheckBox_.Visible = promptType == ResponsePromptType.STARTUP;
+                answer = form.PromptUser(parentForm);
+            }
+            if (answer.InstallNow)
+            {
+                return LyncDetectedResponse.INSTALL_LYNC_SYNC;
+            }
+            return answer.AskAgain ? answer : LyncDetectedResponse.DISABLE;
         }
 
         private LyncDetectedResponse response_;

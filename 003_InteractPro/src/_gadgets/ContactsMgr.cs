@@ -151,8 +151,8 @@ namespace Fensatix.Interact.Data.Contacts
 
             public event EventHandler OutlookStatusChanged
             {
-                add { owner.outlookDatasource.OutlookStatusChanged += value; }
-                remove { owner.outlookDatasource.OutlookStatusChanged -= value; }
+                add { owner.outlookDatasource.OutlookAccessErrorStatusChanged += value; }
+                remove { owner.outlookDatasource.OutlookAccessErrorStatusChanged -= value; }
             }
 
             public ContactActivityTracker ActivityTracker { get { return owner.activityTracker; } }
@@ -230,7 +230,7 @@ namespace Fensatix.Interact.Data.Contacts
                 DatabaseContactDatasource dds = owner.databaseSource;
                 dds.RemoteAccounts = serverDs.RemoteAccounts;
                 dds.LocalAccounts = serverDs.LocalAccounts;
-                SourceAccountSyncData sas = new SourceAccountSyncData(GlobalOptions.BackupDuration != 0, dds, serverDs);
+                SourceAccountSyncData sas = new ContactSyncOptions(dds.SyncLocalDatasource).Compare(dds, serverDs);
                 dds.SaveSynchronizationAccounts();
             }
 

@@ -74,6 +74,14 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// The helper stands for its font family where a font is built from it directly.
+        /// </summary>
+        public static implicit operator FontFamily(FontHelper helper)
+        {
+            return helper.family;
+        }
+
+        /// <summary>
         /// Regular size scaled to the screen's text scaling (96 DPI = 100%).
         /// </summary>
         public static float ScaledRegularFontSize

@@ -71,6 +71,11 @@ namespace Fensatix.Interact.UI
         public static readonly Color DisabledRed = Color.FromArgb(255, 144, 32);
         public static Color BarSingleLineColor = BaseShade4;
 
+        /// <summary>The logo the branded windows show in their branding strip, if any.</summary>
+        public static Image LogoImage { get; set; }
+
+        public static bool HasLogoImage => LogoImage != null;
+
         private static Dictionary<ThemeName, Dictionary<ThemeColorKey, Color>> AllColors
         {
             get

@@ -41,6 +41,7 @@ namespace Fensatix.Utility {
         public void Out(object data) => TraceInformation(Indented(data));
         public void FileFormat(object data) => TraceInformation(Indented(data));
         public void LogMessage(object data) => TraceInformation(Indented(data));
+        public void LogMessage(string format, params object[] args) => TraceInformation(Indented(Formatted(format, args)));
         public void LogAppMessage(object data) => TraceInformation(Indented(data));
         public void WriteClientLine(object data) => TraceInformation(Indented(data));
         public void WriteShowMessage(object data) => TraceInformation(Indented(data));
@@ -71,6 +72,7 @@ namespace Fensatix.Utility {
         public void LogException(Exception e) => TraceError(e);
         public void TraceException(Exception e) => TraceError(e);
         public void WriteException(Exception e) => TraceError(e);
+        public void WriteLine(Exception e) => TraceError(e);
         public void writeException(Exception e) => TraceError(e);
 
         /// <summary>Writes at the level named by a logging level (e.g. Common.Logging's Error, Warn, Info).</summary>
@@ -91,6 +93,9 @@ namespace Fensatix.Utility {
                     break;
             }
         }
+
+        /// <summary>Writes a message and its exception at the level named by a logging level.</summary>
+        public void Log<TLevel>(TLevel level, object data, Exception e) where TLevel : struct => Log(level, data + Environment.NewLine + e);
 
         /// <summary>Writes a line at the given level.</summary>
         public void FormattedLine(string line, TraceLevels level) {

@@ -154,6 +154,17 @@ namespace Fensatix.Interact.Data.Contacts
             get { return _isAContactSourceFromThisDevice;  }
         }
 
+        public bool ShowInDirectory { get; set; } = true;
+        public bool UseForCallerId { get; set; } = true;
+        public bool IsSearchable { get; set; } = true;
+
+        public bool Backup_ContactGroup { get; set; }
+        public bool Backup_LocalSynch { get; set; }
+        public bool Backup_Unsynchables { get; set; }
+        public bool Restore_ContactGroup { get; set; }
+        public bool Restore_RemoteSynch { get; set; }
+        public bool Restore_RemoteDelete { get; set; }
+
         #endregion
 
         #region SourceAccountData members

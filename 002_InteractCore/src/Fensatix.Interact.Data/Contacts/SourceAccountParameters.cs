@@ -100,5 +100,35 @@ namespace Fensatix.Interact.Data.Contacts
             get { return _group; }
             set { _group = value; }
         }
+
+        public string ContactAccountID
+        {
+            get { return SourceName; }
+            set { SourceName = value; }
+        }
+
+        public string Name
+        {
+            get { return SourceName; }
+            set { SourceName = value; }
+        }
+
+        public ContactGroup ContactGroup
+        {
+            get { return Group; }
+            set { Group = value; }
+        }
+
+        public bool ImportSucceeded { get; set; }
+        public bool ReadOnlyData { get; set; }
+        public bool IsDeleted { get; set; }
+
+        // How the account is backed up to and restored from the server
+        public bool BackupContactGroup { get; set; }
+        public bool LocalIsAuthoritative { get; set; }
+        public bool KeepUnsynchable { get; set; }
+        public bool RestoreContactGroup { get; set; }
+        public bool RemoteIsAuthoritative { get; set; }
+        public bool DeleteRemotesNotInLocal { get; set; }
     }
 }

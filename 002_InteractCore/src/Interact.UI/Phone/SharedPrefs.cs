@@ -62,6 +62,11 @@ namespace Fensatix.Interact.Phone
             LoadSettings();
         }
 
+        public void Set(string key, string value)
+        {
+            SetSetting(key, value);
+        }
+
         public void SetSetting(string key, string value)
         {
             try

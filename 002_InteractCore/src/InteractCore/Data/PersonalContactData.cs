@@ -30,7 +30,10 @@ namespace Fensatix.Interact.Data
 
 		public string SourceGuid { get; }
 
-		public string FirstName => Name.FirstName;
+		public string FirstName { get => Name.FirstName; set => Name.FirstName = value; }
+
+		/// <summary>The made-up details of a sample contact (null for a real contact).</summary>
+		public GeneratedContactData GeneratedContact { get; set; }
 
 		public string LastName => Name.LastName;
 
@@ -145,7 +148,7 @@ namespace Fensatix.Interact.Data
 			Name = new UserName(string.Empty);
 		}
 
-		private PersonalContactData(string sourceGuid, string uid, IEnumerable<ReadonlyContactPhoneNumberData> phoneNumbers) : this(sourceGuid, phoneNumbers, true)
+		internal PersonalContactData(string sourceGuid, string uid, IEnumerable<ReadonlyContactPhoneNumberData> phoneNumbers) : this(sourceGuid, phoneNumbers, true)
 		{
 			Name.Uid = uid;
 		}
@@ -158,6 +161,19 @@ namespace Fensatix.Interact.Data
 		public static PersonalContactData CreateSampleContact(string sourceGuid, string userName, IEnumerable<ReadonlyContactPhoneNumberData> phoneNumbers)
 		{
 			return new PersonalContactData(sourceGuid, userName, phoneNumbers);
+		}
+
+		/// <summary>The digits of the contact's default (or only) number, safe to put in a command line.</summary>
+		public static string GetSafeProxyMessageString(PersonalContactData contact)
+		{
+			string number = contact?.AutoSelectPhoneNumber?.PhoneNumber ?? string.Empty;
+			return new string(number.Where(char.IsDigit).ToArray());
+		}
+
+		/// <summary>The contact's name as shown in the contact list.</summary>
+		public static string GetContactName(PersonalContactData contact)
+		{
+			return contact?.DisplayName ?? string.Empty;
 		}
 		
 		public PersonalContactData(ReadonlyContactData contactData) : this(contactData.SourceGuid, contactData.PhoneNumbers, true)

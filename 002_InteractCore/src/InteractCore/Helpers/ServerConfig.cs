@@ -39,6 +39,22 @@ namespace Fensatix.Interact.Server
             return result;
         }
 
+        /// <summary>
+        /// The configuration the server sent at logon, or null before logon.
+        /// </summary>
+        public static ServerConfig GetSCFromComponents(FensatixServer server)
+        {
+            return server?.Config;
+        }
+
+        /// <summary>
+        /// A configuration value as text, or null when there is none.
+        /// </summary>
+        public string GetValue(ServerConfigEnums eKey)
+        {
+            return configData == null ? null : GetString(eKey);
+        }
+
         public byte[] GetBytes(ServerConfigEnums eKey)
         {
             return configData.GetBytes(eKey);

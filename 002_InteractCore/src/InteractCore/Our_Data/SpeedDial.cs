@@ -52,7 +52,7 @@ namespace Fensatix.Interact.Data {
 		/// The speed dial as a system extension (as the configuration stores speed dials)
 		/// </summary>
 		public SystemExt ToSystemExt() {
-			return new SystemExt(number, SystemExt.ExtensionType.SpeedDial) { IsFavorite = isFavorite };
+			return new SystemExt(number, displayName, destination, RedDot.UserStatus.Unknown, SystemExt.ExtensionType.SpeedDial) { IsFavorite = isFavorite };
 		}
 
 		public override string ToString() {

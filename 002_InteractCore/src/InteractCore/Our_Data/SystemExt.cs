@@ -42,6 +42,19 @@ namespace Fensatix.Interact.Data {
 			this.type = type;
 		}
 
+		// An extension known by its number, the name it is shown with, the number it forwards to (speed dials) and its user's status
+		public SystemExt(string ext, string name, string destination, Fensatix.Interact.Data.RedDot.UserStatus status, ExtensionType type = ExtensionType.Extension) : this(ext, type) {
+			this.name = name;
+			Destination = destination ?? String.Empty;
+			ExtUserStatus = status;
+		}
+
+		private string name;
+
+		public string Destination { get; private set; } = String.Empty;
+
+		public Fensatix.Interact.Data.RedDot.UserStatus ExtUserStatus { get; set; }
+
 		/// <summary>
 		/// Extension number
 		/// </summary>
@@ -80,7 +93,7 @@ namespace Fensatix.Interact.Data {
 		/// Text shown on the contact's label
 		/// </summary>
 		public virtual string ContactLabelText {
-			get { return Extension; }
+			get { return String.IsNullOrEmpty(name) ? Extension : name; }
 		}
 
 		/// <summary>

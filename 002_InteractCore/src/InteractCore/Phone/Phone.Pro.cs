@@ -43,6 +43,37 @@ namespace Fensatix.Interact.Phone
             remove { ConnectionNotifyHandler -= value; }
         }
 
+        private System.EventHandler registered;
+        private System.EventHandler unregistered;
+        private bool registrationHooked;
+
+        // Raised when the phone connects to the server, and when it loses the connection
+        public event System.EventHandler Registered
+        {
+            add { HookRegistration(); registered += value; }
+            remove { registered -= value; }
+        }
+
+        public event System.EventHandler Unregistered
+        {
+            add { HookRegistration(); unregistered += value; }
+            remove { unregistered -= value; }
+        }
+
+        private void HookRegistration()
+        {
+            if (registrationHooked)
+                return;
+            registrationHooked = true;
+            ConnectionNotifyHandler += (sender, e) =>
+            {
+                if (e.NotifyLevel == NotifyLevel.Connected)
+                    registered?.Invoke(this, System.EventArgs.Empty);
+                else if (e.NotifyLevel == NotifyLevel.Disconnected)
+                    unregistered?.Invoke(this, System.EventArgs.Empty);
+            };
+        }
+
         public Call ActiveCall => CurrentCall;
 
         public CallCmdIndex SelectedCommand => CommandIndex;

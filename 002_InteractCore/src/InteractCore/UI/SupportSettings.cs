@@ -40,6 +40,15 @@ namespace Fensatix.Interact.UI
 			}
 		}
 
+		/// <summary>
+		/// Whether the screensaver helper may be loaded (kept in the user's shared preferences).
+		/// </summary>
+		public bool EnableScreensaverDll
+		{
+			get { return Fensatix.Interact.Phone.SharedPrefs.Instance.GetBool("EnableScreensaverDll", false); }
+			set { Fensatix.Interact.Phone.SharedPrefs.Instance.SetSetting("EnableScreensaverDll", value.ToString()); }
+		}
+
 		public SupportConfigurationElement ConfigElement
 		{
 			private get

@@ -81,6 +81,15 @@ namespace Fensatix.Interact.Utility
             _timer.Dispose();           
         }
 
+        /// <summary>
+        /// Stops the timer and lets it go without waiting for a callback that is running
+        /// </summary>
+        public void StopThreadNoWait()
+        {
+            _timer.Change(Timeout.Infinite, Timeout.Infinite);
+            _timer.Dispose();
+        }
+
         public void Dispose(WaitHandle notifyObject)
         {
             var result = _timer.Dispose(notifyObject);

@@ -170,7 +170,7 @@ namespace Fensatix.Interact.UI
 
         private void OnPanelHeaderMouseUp(object sender, MouseEventArgs mouseEventArgs)
         {
-            if (MouseStillInHeaderRegion())
+            if (IsCollapsible && MouseStillInHeaderRegion())
             {
                 Expanded = !Expanded;
             }
@@ -239,6 +239,14 @@ namespace Fensatix.Interact.UI
             Height = h;
         }
 
+        /// <summary>
+        /// Sets the height the section has when expanded (its header and content).
+        /// </summary>
+        internal void SetHeight(int height)
+        {
+            FullHeight = height;
+        }
+
         private int CollapsedHeight()
         {
             return panelHeaderDock.Top + panelHeaderDock.Height;
@@ -286,6 +294,30 @@ namespace Fensatix.Interact.UI
             {
                 pctTriangle.Image = UIResource.TriangleRight20;
             }
+        }
+
+        /// <summary>
+        /// Whether a click on the header collapses and expands the section.
+        /// </summary>
+        [UsedImplicitly]
+        public bool IsCollapsible { get; set; } = true;
+
+        /// <summary>
+        /// Sets the height the section has when expanded.
+        /// </summary>
+        protected void SetHeaderHeight(int height)
+        {
+            FullHeight = height;
+        }
+
+        public void SaveExpandedState(Dictionary<string, bool> expandableSections)
+        {
+            SaveExpandedSectionState(expandableSections);
+        }
+
+        public void RestoreExpandedState(Dictionary<string, bool> expandedSections)
+        {
+            RestoreExpandedSectionState(expandedSections);
         }
 
         // Save and Restore our expanded settings from our options dictionary

@@ -141,7 +141,7 @@ namespace Fensatix.Interact.UI
             {
                 state = State.InvalidRedHighlight;
             }
-            else if (_account.IsShared() && NotShared)
+            else if (_account.SharedGlobally && NotShared)
             {
                 state = State.ValidConfirmed;
             }
@@ -151,8 +151,8 @@ namespace Fensatix.Interact.UI
                 return;
             }
 
-            var status = state.Create(new StatusDetail(StatusDetailType.AccountConfiguration, _account.SourceName));
-            if (MessageForm.Show(Resources.ConfirmationCaption, MessageForm.DisplayType.Generic, status, FindForm()) != DialogResult.No)
+            var status = new StatusState(state, new StateDetails(StatusDetailType.AccountConfiguration, _account.SourceName));
+            if (new MessageForm { Text = Resources.ConfirmationCaption }.ShowDialog(MessageForm.DisplayType.YesNo, status, FindForm()) != DialogResult.No)
             {
                 DialogResult = DialogResult.OK;
             }
@@ -182,9 +182,9 @@ namespace Fensatix.Interact.UI
                 ? State.InvalidRedHighlight
                 : State.Valid;
 
-            var status = state.Create(new StatusDetail(StatusDetailType.ForgetConfiguration, _account.SourceName));
+            var status = new StatusState(state, new StateDetails(StatusDetailType.ForgetConfiguration, _account.SourceName));
 
-            if (MessageForm.Show(Resources.ConfirmationCaption, MessageForm.DisplayType.Generic, status, FindForm()) != DialogResult.No)
+            if (new MessageForm { Text = Resources.ConfirmationCaption }.ShowDialog(MessageForm.DisplayType.YesNo, status, FindForm()) != DialogResult.No)
             {
                 ForgetAccount = true;
                 DialogResult = DialogResult.OK;

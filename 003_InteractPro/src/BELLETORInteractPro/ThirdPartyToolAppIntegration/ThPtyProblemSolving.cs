@@ -93,6 +93,49 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// Shows the examples of the saved rules.
+        /// </summary>
+        public void GetDataItem(ThirdpartyConfigurationElement config)
+        {
+            PassOnMouseWheelScroller();
+            SetControlsFromConfigurationElement(config);
+        }
+
+        public void LoadDefaults(ThirdpartyConfigurationElement config)
+        {
+            PassOnMouseWheelScroller();
+            SetControlsFromConfigurationElement(config);
+        }
+
+        /// <summary>
+        /// The rules changed: the examples follow them.
+        /// </summary>
+        public void RefreshState(ThirdpartyConfigurationElement config)
+        {
+            if (config != null)
+            {
+                PassOnMouseWheelScroller();
+                OnConfigChanged(config);
+            }
+        }
+
+        /// <summary>
+        /// The examples scroll the options page they are on: they get the scroller of that page.
+        /// </summary>
+        private void PassOnMouseWheelScroller()
+        {
+            for (Control parent = Parent; parent != null; parent = parent.Parent)
+            {
+                var panel = parent as ConfigurationPanel;
+                if (panel != null && panel.GetMouseWheelScroller() != null)
+                {
+                    SetMouseWheelScroller(panel.GetMouseWheelScroller());
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
         /// Called by parent form to save which sections are expanded.
         /// </summary>
         /// <param name="expandableSections">Dictionary of section ids and their state.</param>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 using Fensatix.Interact.Data.Outlook;
@@ -113,6 +114,113 @@ namespace Fensatix.Interact.Data.Contacts
             internal void SaveContact()
             {
                 manager.SaveContactToDatabase(new ContactParameters(contact), null);
+            }
+        }
+
+        /// <summary>Finds the Outlook account of a source account.</summary>
+        private sealed partial class AccountFilter
+        {
+            public ReadonlySourceAccountData account;
+        }
+
+        /// <summary>The account predicates the synchronization passes around.</summary>
+        private sealed class DelegateCache
+        {
+            public static readonly DelegateCache Instance = new DelegateCache();
+
+            /// <summary>The server account of the user's own (personal) contacts.</summary>
+            internal bool IsAccountTypeA(SourceAccountData account)
+            {
+                return account.Group == ContactGroup.Personal && account.IsAContactSourceFromThisDevice;
+            }
+
+            /// <summary>The local account of the user's personal contacts.</summary>
+            internal bool IsAccountTypeB(SourceAccountData account)
+            {
+                return account.Group == ContactGroup.Personal;
+            }
+        }
+
+        /// <summary>
+        /// The source accounts seen by a client that does not use the server contacts: only the
+        /// accounts of the local contacts database, which this client does not change on the server.
+        /// </summary>
+        private partial class PassiveAccountProvider
+        {
+            public event EventHandler OutlookStatusChanged
+            {
+                add { if (owner.outlookDatasource != null) owner.outlookDatasource.OutlookAccessErrorStatusChanged += value; }
+                remove { if (owner.outlookDatasource != null) owner.outlookDatasource.OutlookAccessErrorStatusChanged -= value; }
+            }
+
+            public ContactActivityTracker ActivityTracker => owner.activityTracker;
+
+            public IEnumerable<ReadonlySourceAccountData> SourceAccounts =>
+                owner.databaseSource == null ? Enumerable.Empty<ReadonlySourceAccountData>() : owner.databaseSource.SourceAccounts.Cast<ReadonlySourceAccountData>().ToList();
+
+            public bool? ShouldSyncFromOutlook
+            {
+                get { return owner.AllowContactsAccess; }
+                set
+                {
+                    if (owner.AllowContactsAccess == value)
+                        return;
+
+                    owner.AllowContactsAccess = value;
+                    owner.accountWorkQueue.PerformAction(owner.StartLoadFromOutlook);
+                }
+            }
+
+            public void UpdateSourceAccountOptions(IDictionary<int, SourceAccountParameters> sourceAccountParameters)
+            {
+                owner.accountWorkQueue.PerformAction(() =>
+                {
+                    foreach (SourceAccountData account in owner.databaseSource.SourceAccounts.Where(a => sourceAccountParameters.ContainsKey(a.Id)))
+                    {
+                        SourceAccountParameters parameters = sourceAccountParameters[account.Id];
+                        account.VisibleLocally = parameters.VisibleLocally;
+                        account.SharedGlobally = parameters.SharedGlobally;
+                        account.ImagesShared = parameters.ImagesShared;
+                        account.SharingDecisionMade = parameters.SharingDecisionMade;
+                    }
+
+                    owner.databaseSource.Save();
+                    RaiseAccountsChanged();
+                });
+            }
+
+            public void RemoveAccounts(IReadOnlyList<ReadonlySourceAccountData> accounts)
+            {
+                owner.accountWorkQueue.PerformAction(() =>
+                {
+                    owner.RemoveAccounts2(accounts);
+                    RaiseAccountsChanged();
+                });
+            }
+
+            public void RaiseAccountsChanged()
+            {
+                owner.accountWorkQueue.PerformAction(() => AccountsChaged?.Invoke(this, EventArgs.Empty));
+            }
+
+            public void RefreshContacts()
+            {
+                owner.accountWorkQueue.PerformAction(owner.StartLoadFromOutlook);
+            }
+
+            public bool IsLocallyAvailableAccount(ReadonlySourceAccountData account)
+            {
+                return owner.HasOutlookAccounts(account);
+            }
+
+            public bool IsLocallyManagedAccount(ReadonlySourceAccountData account)
+            {
+                return ContactUtils.IsLocallyManagedAccount(account);
+            }
+
+            public string GetAccountAvailabilityMessage(ReadonlySourceAccountData account)
+            {
+                return owner.GetAccountStatus(account);
             }
         }
 

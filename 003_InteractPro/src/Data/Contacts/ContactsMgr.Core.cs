@@ -187,6 +187,28 @@ namespace Fensatix.Interact.Data.Contacts
         /// <summary>The current text filter (see <see cref="DoFilter"/>).</summary>
         public string FilterText { get; private set; } = string.Empty;
 
+        /// <summary>The notification settings the user contact tiles are shown with.</summary>
+        public NotificationConfigurationElement NotificationConfig { get; set; } = new NotificationConfigurationElement();
+
+        /// <summary>The contact counts recorded in the analytics.</summary>
+        private Fensatix.Analytics.ContactsAnalytics Analytics { get; } = new Fensatix.Analytics.ContactsAnalytics();
+
+        /// <summary>The logged-in user.</summary>
+        private User CurrentUser => GetLoggedInUser();
+
+        /// <summary>The logged-in user, null before the log-on.</summary>
+        private User User => GetLoggedInUser();
+
+        /// <summary>Whether the phone system contacts are already in the local contacts database.</summary>
+        private bool IsImportedData
+        {
+            get
+            {
+                List<string> stored = databaseSource.Contacts.Select(c => c.SourceGuid).ToList();
+                return legacySource.LegacyContacts.All(legacy => stored.Contains(legacy.SourceGuid));
+            }
+        }
+
         #endregion properties
 
         #region UserSource
@@ -312,6 +334,38 @@ namespace Fensatix.Interact.Data.Contacts
             {
                 proxy.RefreshContactControl();
             }
+        }
+
+        /// <summary>
+        /// Gives an Outlook account the directory, caller id and search options stored for it,
+        /// those of the local database first, else those of the server.
+        /// </summary>
+        private void RestoreAccountOptions(OutlookSourceAccountData account)
+        {
+            account.ShowInDirectory = GetAccountSetting(databaseSource, account) ?? (serverSource != null ? GetAccountSetting(serverSource, account) : null) ?? true;
+            account.UseForCallerId = GetAccountOption(databaseSource, account) ?? (serverSource != null ? GetAccountOption(serverSource, account) : null) ?? true;
+            account.IsSearchable = FindAccountFlag(databaseSource, account) ?? (serverSource != null ? FindAccountFlag(serverSource, account) : null) ?? true;
+        }
+
+        /// <summary>
+        /// Reads an attribute of the logged-in user, kept with the user's own contact.
+        /// </summary>
+        private T GetUserAttribute<T>(string attribute)
+        {
+            User user = User;
+            ReadonlyContactData contact = user == null ? null : legacySource?.LegacyContacts.FirstOrDefault(c => c.ContactUser != null && c.ContactUser.Number == user.Number);
+            object value = null;
+            if (contact != null && attribute == Fensatix.Interact.Core.DatabaseWorkOrders.NotifyOnParkAttribute)
+            {
+                value = contact.NotifyOnPark;
+            }
+
+            return value is T typed ? typed : default(T);
+        }
+
+        private MatchedContactInfo findMatchingInfoInContactsByUid(string contactUid)
+        {
+            return MatchUid(contactUid);
         }
 
         private void ResynchronizeNow()
@@ -499,7 +553,7 @@ namespace Fensatix.Interact.Data.Contacts
                 Trigger();
             }
 
-            /// <summary>Withdraws a signal whose action has not started yet.</summary>
+            /// <summary>Re-arms the worker: the next signal queues another run, even while one is queued.</summary>
             public void Reset()
             {
                 Interlocked.Exchange(ref triggered, 0);
@@ -559,10 +613,7 @@ namespace Fensatix.Interact.Data.Contacts
 
             private void RunTriggered()
             {
-                if (Interlocked.Exchange(ref triggered, 0) == 0)
-                {
-                    return;
-                }
+                Interlocked.Exchange(ref triggered, 0);
 
                 try
                 {

@@ -41,7 +41,7 @@ namespace Fensatix.Interact.Data.Contacts
             {
                 foreach (var contact in importedAccount.Contacts)
                 {
-                    contact.SyncToOutlook();
+                    SyncOutlookContact(contact);
                 }
             }
         }
@@ -154,7 +154,7 @@ namespace Fensatix.Interact.Data.Contacts
                 proxy.OnSecondaryHeaderChangeInternal();
             }
 
-            proxy.PrimaryHeader = contactToModify.DisplayName;
+            proxy.ModifyFromContact(contactToModify, false);
 
             proxy.RefreshContactControl();
         }
@@ -189,7 +189,7 @@ namespace Fensatix.Interact.Data.Contacts
                 proxy.OnTertiaryHeaderChangeInternal();
             }
 
-            proxy.PrimaryHeader = contactToModify.DisplayName;
+            proxy.ModifyFromContact(contactToModify, false);
             proxy.RefreshContactControl();
         }
 
@@ -227,7 +227,7 @@ namespace Fensatix.Interact.Data.Contacts
                 return;
             }
 
-            source.RemoveContact(contactToRemove);
+            source.DeleteContact(contactToRemove);
 
             ExecuteGuarded(source.CommitChanges);
         }
@@ -254,11 +254,11 @@ namespace Fensatix.Interact.Data.Contacts
 
         public ContactData GetContactDataForLoggedInUser(User user)
         {
-            if (Server.AmClusterController && serverSource == null)
+            if (AllowServerContacts && serverSource == null)
             {
                 serverSource = CreateServerDatasource2();
             }
-            else if (!Server.AmClusterController && !IsManager)
+            else if (!AllowServerContacts && !IsManager)
             {
                 var waitResult = contactsLoaded.WaitOne();
             }
@@ -279,14 +279,14 @@ namespace Fensatix.Interact.Data.Contacts
 
             if (databaseSource != null)
             {
-                var oldContacts = new SourceAccountSyncData(FensatixServer.TheUsernameThatIUseInPathsAsFirstDirectory, serverSource, databaseSource);
+                var oldContacts = databaseSource.GetContacts().ToList();
             }
 
             var updatedContacts = serverSource;
 
             ContactSourceRetry.RetryErrors(updatedContacts);
 
-            updatedContacts.ContactLoadErrorMessage += ShowMessage;
+            updatedContacts.ContactsUpdated += ShowMessage;
 
             RefreshContactsLocked(null, false);
 
@@ -316,7 +316,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         protected virtual User GetLoggedInUser()
         {
-            var user = Server.UserManager.GetConfigItems(ServerConfigEnums.Users).Cast<User>().FirstOrDefault(u => u.ServerUserId == Server.ServerUserId);
+            var user = FensatixServer.Instance?.CurrentUser;
 
             return user;
         }

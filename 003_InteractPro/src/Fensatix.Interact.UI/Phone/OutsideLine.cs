@@ -126,6 +126,34 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// The line state a line button shows.
+        /// </summary>
+        internal LineState ControlState
+        {
+            get { return State; }
+        }
+
+        /// <summary>
+        /// Dials a number dropped on the line: on this line, or to the transfer being set up.
+        /// </summary>
+        internal void Drop(string number, bool dialNumAsIs, bool transferState)
+        {
+            Phone.Phone phone = UI.Main.Instance == null ? null : UI.Main.Instance.Phone;
+            if (phone == null || string.IsNullOrEmpty(number))
+                return;
+            Phone.LineAppearance appearance = null;
+            if (!transferState)
+            {
+                foreach (Phone.LineAppearance lineAppearance in phone.OutsideLineAppearances.Values)
+                {
+                    if (lineAppearance.LineNumber == Line)
+                        appearance = lineAppearance;
+                }
+            }
+            phone.Dial(number, dialNumAsIs, appearance);
+        }
+
+        /// <summary>
         /// Update the blf state of the outside line.
         /// </summary>
         /// <param name="node">A blf status node for the outside line.</param>

@@ -338,7 +338,8 @@ namespace Fensatix.Interact.Data
                StripExternalDialingPrefix = StripExternalDialingPrefix,
                StripUsCountryCode = StripUsCountryCode,
                HomeAreaCode = HomeAreaCode,
-               AppearanceExclusions = new HashSet<string>(AppearanceExclusions)
+               AppearanceExclusions = new HashSet<string>(AppearanceExclusions),
+               Callerid = Callerid, UrlEncodeParameters = UrlEncodeParameters, MaxMessageLength = MaxMessageLength, RawXml = RawXml
             };
             return copy;
          }
@@ -400,6 +401,10 @@ namespace Fensatix.Interact.Data
                return false;
             }
             if (cmd.HomeAreaCode != HomeAreaCode)
+            {
+               return false;
+            }
+            if (cmd.Callerid != Callerid || cmd.UrlEncodeParameters != UrlEncodeParameters || cmd.MaxMessageLength != MaxMessageLength)
             {
                return false;
             }

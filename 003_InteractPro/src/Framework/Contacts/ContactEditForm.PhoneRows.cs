@@ -12,6 +12,18 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         private const int maxPhoneNameLength = ContactUtils.MaxPhoneNumberFieldLength;
 
         /// <summary>
+        /// The name typed into the form (first and last name), which the contacts list filters by
+        /// once the new contact is saved.
+        /// </summary>
+        public string ResultingFilterString => EnteredName(" ");
+
+        internal string EnteredName(string separator)
+        {
+            string[] parts = { firstNameBox.Text, lastNameBox.Text };
+            return string.Join(separator, System.Array.FindAll(parts, part => !string.IsNullOrWhiteSpace(part))).Trim();
+        }
+
+        /// <summary>
         /// The "remove" link at the end of a phone number row.
         /// </summary>
         private ClickableLabel CreateRemoveLabel()

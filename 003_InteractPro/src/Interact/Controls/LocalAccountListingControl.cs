@@ -20,6 +20,11 @@ namespace Fensatix.Interact.UI
             this.InitializeComponent();
         }
 
+        /// <summary>
+        /// The account this listing shows.
+        /// </summary>
+        private Fensatix.Interact.Data.Contacts.ReadonlySourceAccountData SelectedSoftphoneItem => Account;
+
         public override bool IsForeign
         {
             get 

@@ -75,7 +75,7 @@ namespace Fensatix.Interact.UI
                         else
                         {
                             AddPhantombarCallIfNeeded(call);
-                            entry = call.GetID().CreateFrameworkCallEntry();
+                            entry = new FrameworkCallEntry(call);
                             DisplayedCalls.Add(call.GetID(), entry);
                             entry.AddToDisplay(this);
                         }

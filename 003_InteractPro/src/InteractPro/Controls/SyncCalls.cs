@@ -247,6 +247,31 @@ namespace Fensatix.Interact.UI
             this.checkboxX1.Checked = enabled;
         }
 
+        public SyncConfigurationElement Config
+        {
+            set { this.SetControlsFromConfigurationElement(value); }
+        }
+
+        public bool CheckState
+        {
+            get { return this.checkboxX1.Checked; }
+            set { this.SetEnabled(value); }
+        }
+
+        /// <summary>
+        /// Lays the section out again (its height follows the settings table).
+        /// </summary>
+        public void RecalculateLayout()
+        {
+            this.settingsTable.PerformLayout();
+            this.ReSizeHeight();
+        }
+
+        private bool LyncIsRunning()
+        {
+            return Rules.ObservedClientManager.IsClientRunning;
+        }
+
         #endregion
 
         #region Framework non-sense

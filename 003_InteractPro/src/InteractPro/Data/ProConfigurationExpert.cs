@@ -24,6 +24,9 @@ namespace Fensatix.Interact.Data
 		private readonly ThirdpartyExecutor thirdpartyExecutor;
 		private readonly KeyboardShortcutController keyboardShortcutController;
 		private bool isLyncSync;
+		private readonly PhoneType phoneType;
+		private readonly Fensatix.Interact.Phone.Phone phone;
+		private string externalPrefix = string.Empty;
 		#endregion // Member Variables
 
 		#region Public Constructor
@@ -43,6 +46,13 @@ namespace Fensatix.Interact.Data
 			keyboardShortcutController = phone == null ? null : new KeyboardShortcutController(keyboardAndMouseConfigurationElement, phone);
 
 			isLyncSync = ReadLyncSyncSetting();
+			phoneType = phone == null ? PhoneType.Interact : phone.PhoneType;
+			this.phone = phone;
+			if (phone != null)
+			{
+				// the third-party rules run on every new call of the phone
+				phone.NewCall += NewCall;
+			}
 		}
 		#endregion // Public Constructor
 
@@ -51,9 +61,25 @@ namespace Fensatix.Interact.Data
 		{
 			set
 			{
+				externalPrefix = value ?? string.Empty;
 				ThirdpartyExecutor.ExternalPrefix = value;
 			}
 		}
+
+		/// <summary>
+		/// The phone whose settings the options window shows.
+		/// </summary>
+		public PhoneType PhoneType => phoneType;
+
+		/// <summary>
+		/// The appearances of the user's phone, which the third-party rules can skip.
+		/// </summary>
+		public PfkAndAppearanceConfiguration PhoneConfig => phone?.Configuration;
+
+		/// <summary>
+		/// The external dialing prefix the third-party commands strip from numbers.
+		/// </summary>
+		public string DialFormat => externalPrefix;
 
 		public ThirdpartyConfigurationElement ThirdpartyElement => thirdpartyConfigurationElement;
 
@@ -82,6 +108,11 @@ namespace Fensatix.Interact.Data
 
 		public override void NewCall(object sender, Call e)
 		{
+			if (string.IsNullOrEmpty(externalPrefix))
+			{
+				// the outside-line prefix of the server's dial plan, once logged on
+				ExternalPrefix = Fensatix.Interact.Server.FensatixServerImpl.Instance.ExternalPrefix;
+			}
 			thirdpartyExecutor.NewCall(e);
 		}
 
@@ -108,6 +139,10 @@ namespace Fensatix.Interact.Data
 		public override void Dispose()
 		{
 			StopKeyboardShortcutMonitoring();
+			if (phone != null)
+			{
+				phone.NewCall -= NewCall;
+			}
 			Configuration configuration = Configuration.Instance;
 			configuration.UnRegisterConfigurationElement(thirdpartyConfigurationElement);
 			configuration.UnRegisterConfigurationElement(keyboardAndMouseConfigurationElement);

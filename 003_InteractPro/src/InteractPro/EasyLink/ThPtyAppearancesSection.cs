@@ -105,6 +105,42 @@ namespace Fensatix.Interact.UI {
         }
 
         /// <summary>
+        /// Checks the appearances that are among the exclusions.
+        /// </summary>
+        public void SetExclusions(HashSet<string> appearanceExclusions) {
+            SetControlsFromConfigurationElement(appearanceExclusions ?? new HashSet<string>());
+        }
+
+        /// <summary>
+        /// Adds the checked appearances to the exclusions.
+        /// </summary>
+        public HashSet<string> GetExclusions(HashSet<string> exclusions) {
+            return AddExclusions(exclusions);
+        }
+
+        public void SelectAllAppearances() {
+            SelectAll();
+        }
+
+        public void DeselectAllAppearances() {
+            DeselectAll();
+        }
+
+        /// <summary>
+        /// Shows each appearance's name as the tooltip of its check box (the box may be too narrow for it).
+        /// </summary>
+        public void ShowTooltip(bool show) {
+            if (show && tooltips == null) {
+                tooltips = new System.Windows.Forms.ToolTip();
+            }
+            foreach (var pair in names) {
+                tooltips?.SetToolTip(pair.Value, show ? pair.Key : null);
+            }
+        }
+
+        private System.Windows.Forms.ToolTip tooltips;
+
+        /// <summary>
         /// Sets all appearance names checked status to checked.
         /// </summary>
         public void SelectAll() {

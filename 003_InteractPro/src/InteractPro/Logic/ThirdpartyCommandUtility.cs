@@ -50,7 +50,7 @@ namespace Fensatix.Interact.Logic
             value = value ?? string.Empty;
             if (IsUri(commandType))
             {
-                return Uri.EscapeDataString(value);
+                return config == null || config.UrlEncodeParameters ? Uri.EscapeDataString(value) : value;
             }
 
             return config != null && config.EscapeQuotes ? value.Replace("\"", "\\\"") : value;

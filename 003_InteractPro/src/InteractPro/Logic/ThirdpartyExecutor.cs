@@ -33,6 +33,23 @@ namespace Fensatix.Interact.Logic
         public event EventHandler ExecutionFailed;
 
         /// <summary>
+        /// Raised when the commands run by <see cref="SetCall"/> are done.
+        /// </summary>
+        public event EventHandler CommandResultsAvailable;
+
+        /// <summary>
+        /// Runs every configured command for the call at once, whatever its conditions (to try the commands).
+        /// </summary>
+        public void SetCall(Call call)
+        {
+            foreach (ThirdpartyConfigurationElement.ThirdpartyConfigurationCommand commandConfig in _thirdpartyConfigurationElement.Commands.Where(HasCommandToExecute))
+            {
+                CreateExecutionContext(call, commandConfig).RunNow();
+            }
+            CommandResultsAvailable?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
         /// Gets the macro list.
         /// </summary>
         /// <value>
@@ -160,6 +177,11 @@ namespace Fensatix.Interact.Logic
                     _thirdpartyCommandHistory.AddRecord(CommandStatus.Run, string.Empty);
                     PerformCommand();
                 }
+            }
+
+            internal void RunNow()
+            {
+                PerformCommand();
             }
 
             public void NewOutboundCall()
@@ -290,7 +312,7 @@ namespace Fensatix.Interact.Logic
                     return
                         call.Ringappearances.Single(
                             ringAppearance =>
-                                ringAppearance.Appearance == call.Line()).Callid
+                                ringAppearance.Appearance == call.Appearance).Callid
                             .StartsWith(call.Callid);
                 }
                 catch (InvalidOperationException)

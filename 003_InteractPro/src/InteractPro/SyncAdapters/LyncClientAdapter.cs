@@ -10,7 +10,6 @@ using Fensatix.Interact.Logic.Sync.ContactsModel;
 using Fensatix.Interact.Logic.Sync.DataClasses;
 using Fensatix.Interact.Logic.Sync.Helpers;
 using Fensatix.Interact.Logic.Threading;
-using Fensatix.Interact.Logic.Utility;
 using Fensatix.Interact.Threading;
 using Fensatix.Utility;
 using Microsoft.Lync.Model;

@@ -127,12 +127,12 @@ namespace Fensatix.Interact.UI
                     if (btn.IsInUse)
                     {
                         Trace.Instance.traceDebug(Constants.OPERATION_SUCCESSFUL, "LinesManager.Btn_Click: Accepting call");
-                        this.phone.OutsideLineAccept(btn.Line.LineNumber, btn.Line.Incoming.CallId);
+                        this.phone.OutsideLineAccept(btn.Line.LineNumber, btn.Line.Incoming?.CallId);
                     }
                     else if (btn.IsRinging)
                     {
                         Trace.Instance.traceDebug(Constants.OPERATION_SUCCESSFUL, "LinesManager.Btn_Click: Remote ringing after hitting cancel");
-                        this.phone.OutsideLineRemoteRingingDrop(btn.Line.LineNumber, btn.Line.Outgoing.CallId);
+                        this.phone.OutsideLineRemoteRingingDrop(btn.Line.LineNumber, btn.Line.Outgoing?.CallId);
                     }
                     return;
                 }
@@ -245,7 +245,7 @@ namespace Fensatix.Interact.UI
                         ReadonlyContactPhoneNumberData data = e.Data.GetData(typeof(ReadonlyContactPhoneNumberData)) as ReadonlyContactPhoneNumberData;
 
                         dropData = data.PhoneNumber;
-                        success = (data.Type == Interact.Data.Contacts.PhoneNumberTypes.SIP);
+                        success = (data.Type == Interact.Data.Contacts.PhoneNumberType.SipAddress);
                     }
                     else if (e.Data.GetDataPresent(typeof(CallHistoryEntryControl)))
                     {
@@ -314,6 +314,8 @@ namespace Fensatix.Interact.UI
         }
 
         public OutsideLine Line { get; private set; }
+
+        public OutsideLine NewState => Line;
     }
 
 }

@@ -25,6 +25,45 @@ namespace Fensatix.Interact.UI
                 get { return askAgain; }
                 set { askAgain = value; }
             }
+
+            /// <summary>The user keeps synchronizing through Lync and installs nothing.</summary>
+            public static readonly InstallResponse LYNC = new InstallResponse();
+            /// <summary>The user installs Interact Sync now.</summary>
+            public static readonly InstallResponse SYNC = new InstallResponse { InstallNow = true };
+        }
+
+        public enum InstallPromptType
+        {
+            NORMAL,
+            CONNECT_TO_LYNC
+        }
+
+        /// <summary>
+        /// Asks whether to install Sync: SYNC to install it, LYNC (when Lync sync was chosen) to keep Lync,
+        /// otherwise the user's answer as given.
+        /// </summary>
+        public static InstallResponse PromptForInstall(InstallPromptType promptType, Form parentForm)
+        {
+            InstallResponse answer;
+            using (var form = new InstallSyncForm())
+            {
+                answer = form.PromptUser(parentForm);
+            }
+            if (answer.InstallNow)
+            {
+                return InstallResponse.SYNC;
+            }
+            return promptType == InstallPromptType.CONNECT_TO_LYNC ? InstallResponse.LYNC : answer;
+        }
+
+        public static bool IsUacDisabled()
+        {
+            return !Fensatix.Utility.VistaUtility.UacEnabled;
+        }
+
+        public static bool IsUserAdministrator()
+        {
+            return Fensatix.Utility.VistaUtility.ProcessIsElevated;
         }
 
         InstallResponse response;

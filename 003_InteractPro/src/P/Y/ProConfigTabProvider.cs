@@ -49,6 +49,10 @@ namespace Fensatix.Interact.UI {
             {
                 EnableScreensaverDll = SelfHolder072.Invoke(configExpert)
             };
+            notificationSettings.ConfigElement = configExpert.NotificationElement;
+            thirdpartySettings.PhoneConfig = configExpert.PhoneConfig;
+            thirdpartySettings.ConfigElement = configExpert.ThirdpartyElement;
+            supportSettings.ConfigElement = configExpert.SupportElement;
         }
         public IEnumerable<ConfigurationTabInfo> GetTabs() {
             List<ConfigurationTabInfo> a = new List<ConfigurationTabInfo>();
@@ -56,7 +60,7 @@ namespace Fensatix.Interact.UI {
             a.Add(new ConfigurationTabInfo(HibiscusMarker.Get(), contactSettings));
             a.Add(new ConfigurationTabInfo(InstanceHolder1234.Get(), displaySettings));
             a.Add(new ConfigurationTabInfo(StaticHolder0652.Get(), thirdpartySettings));
-            if (ColorPalette.Get()) {
+            if (Singletons.ColorPalette.Get()) {
                 a.Add(new ConfigurationTabInfo(Island.Get(), syncSettings));
             }
             a.Add(new ConfigurationTabInfo(Sentinel0642.Get(), keyboardAndMouseSettings));

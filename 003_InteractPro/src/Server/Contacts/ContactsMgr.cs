@@ -34,7 +34,7 @@ namespace Fensatix.Interact.Data.Contacts
             internal bool MatchesSystemExtName(ContactControlProxy proxy)
             {
                 SystemExt systemExt = proxy.SystemExt;
-                string name = systemExt == null ? null : systemExt.Name;
+                string name = systemExt == null ? null : systemExt.Extension;
                 return name == targetName;
             }
         }
@@ -46,7 +46,7 @@ namespace Fensatix.Interact.Data.Contacts
             internal bool MatchesUserName(ContactControlProxy proxy)
             {
                 User user = proxy.User;
-                string name = user == null ? null : user.Name;
+                string name = user == null ? null : user.Extension;
                 return name == targetName;
             }
         }
@@ -58,7 +58,7 @@ namespace Fensatix.Interact.Data.Contacts
             internal bool MatchesSystemExtNameOrProxy(ContactControlProxy proxy)
             {
                 SystemExt systemExt = proxy.SystemExt;
-                string name = systemExt == null ? null : systemExt.Name;
+                string name = systemExt == null ? null : systemExt.Extension;
                 if (name == targetName)
                 {
                     return proxy.IsParkNotify;
@@ -74,7 +74,7 @@ namespace Fensatix.Interact.Data.Contacts
             internal bool MatchesUserNameOrProxy(ContactControlProxy proxy)
             {
                 User user = proxy.User;
-                string name = user == null ? null : user.Name;
+                string name = user == null ? null : user.Extension;
                 if (name == targetName)
                 {
                     return proxy.IsParkNotify;

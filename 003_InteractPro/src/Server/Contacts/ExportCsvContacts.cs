@@ -35,7 +35,7 @@ namespace Fensatix.Interact.Data.Contacts
             newEntry.Add((contact.FirstName ?? string.Empty));
             newEntry.Add(contact.LastName ?? string.Empty);
             newEntry.Add(contact.EmailAddress ?? string.Empty);
-            newEntry.Add(contact.Extension ?? string.Empty);
+            newEntry.Add(contact.PhoneNumbers.FirstOrDefault(n => n.Type == PhoneNumberType.ATM)?.PhoneNumber ?? string.Empty);
             newEntry.Add(contact.Title ?? string.Empty);
             newEntry.Add(contact.Company ?? string.Empty);
             newEntry.Add(contact.Department ?? string.Empty);
@@ -59,7 +59,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         private static String GetFirstNumber(ContactData contact)
         {
-            var firstNumber = contact.PrimaryNumber;
+            var firstNumber = contact.DefaultNumber;
             return (firstNumber == null ? null : firstNumber.FormattedNumber) ?? string.Empty;
         }
     }

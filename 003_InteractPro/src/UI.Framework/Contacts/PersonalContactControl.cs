@@ -161,6 +161,8 @@ namespace Singletons
 
 		public string OriginalNumber => DisplayNumber;
 
+		private string DisplayNumber => PhoneNumberHelper.FormatPhoneNumberForDisplay(_number);
+
 		public string SpeedDialDestination => _speedDialDes;
 
 		public string TextType => string.Empty;

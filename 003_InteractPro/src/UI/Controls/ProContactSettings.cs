@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Fensatix.Interact.Data.Contacts;
-using Fensatix.Interact.Data.Configuration.Elements;
 using Fensatix.Interact.UI.Activity;
 using DevComponents.DotNetBar;
 using System.Drawing;
@@ -155,16 +154,16 @@ namespace Fensatix.Interact.UI
 			{
 				if (accountProvider != null)
 				{
-					accountProvider.AccountsChanged -= OnSourceChanged;
-					accountProvider.ContactActivityTracker.ActivityStateChanged -= OnContactActivityChanged;
+					accountProvider.AccountsChaged -= OnSourceChanged;
+					accountProvider.ActivityTracker.ActivityStateChanged -= OnContactActivityChanged;
 				}
 
 				accountProvider = value;
 
-				accountProvider.AccountsChanged += OnSourceChanged;
-				accountProvider.ContactActivityTracker.ActivityStateChanged += OnContactActivityChanged;
+				accountProvider.AccountsChaged += OnSourceChanged;
+				accountProvider.ActivityTracker.ActivityStateChanged += OnContactActivityChanged;
 
-				UpdateActivityState(accountProvider.ContactActivityTracker.CurrentActivityState);
+				UpdateActivityState(accountProvider.ActivityTracker.State);
 
 				secondAccountList.AccountProvider = value;
 				accountList.AccountProvider = value;
@@ -201,7 +200,7 @@ namespace Fensatix.Interact.UI
 
 		void OnAccountIdChanged(object sender, int accountId)
 		{
-			var selectedAccount = accountProvider.GetReadonlySourceAccountsSnapshot().FirstOrDefault(sad => sad.SourceHandlerId == accountId);
+			var selectedAccount = accountProvider.SourceAccounts.FirstOrDefault(sad => sad.Id == accountId);
 
 			if (selectedAccount == null)
 			{
@@ -211,11 +210,11 @@ namespace Fensatix.Interact.UI
 
 			var parameters = new Dictionary<int, SourceAccountParameters>();
 
-			var p = selectedAccount.ToSourceAccountParameters();
-			p.SetParameter(SourceAccountParameterKey.RequestAccountRefresh, true);
+			var p = new SourceAccountParameters(selectedAccount);
+			accountProvider.RefreshContacts();
 			parameters.Add(accountId, p);
 
-			accountProvider.UpdateSourceAccounts(parameters);
+			accountProvider.UpdateSourceAccountOptions(parameters);
 		}
 
 		void UpdateOwnHeight(object sender, EventArgs e)
@@ -243,7 +242,7 @@ namespace Fensatix.Interact.UI
 
 		private List<ReadonlySourceAccountData> GetUnmanagedAccounts()
 		{
-			return accountProvider.GetReadonlySourceAccountsSnapshot().
+			return accountProvider.SourceAccounts.
 			    Where(IsSelectableAccount).ToList();
 		}
 
@@ -257,13 +256,13 @@ namespace Fensatix.Interact.UI
 
 		private List<ReadonlySourceAccountData> GetReadonlyAccounts()
 		{
-			return accountProvider.GetReadonlySourceAccountsSnapshot().
+			return accountProvider.SourceAccounts.
 			    Where(IsAccountVisible).ToList();
 		}
 
 		private bool IsSelectableAccount(ReadonlySourceAccountData sourceAccountData)
 		{
-			if ((int)sourceAccountData.SourceType != EmbeddedBinaryReader.ReadInt32(379056))
+			if ((int)sourceAccountData.Group != EmbeddedBinaryReader.ReadInt32(379056))
 			{
 				return EmbeddedBinaryReader.ReadInt32(379060) != 0;
 			}
@@ -278,9 +277,9 @@ namespace Fensatix.Interact.UI
 
 		private bool IsAccountManaged(ReadonlySourceAccountData sourceAccountData)
 		{
-			if (!accountProvider.IsManagedBySystem(sourceAccountData))
+			if (!accountProvider.IsLocallyAvailableAccount(sourceAccountData))
 			{
-				return accountProvider.IsManagedByUser(sourceAccountData);
+				return accountProvider.IsLocallyManagedAccount(sourceAccountData);
 			}
 
 			return EmbeddedBinaryReader.ReadInt32(379068) != 0;
@@ -288,7 +287,7 @@ namespace Fensatix.Interact.UI
 
 		private bool IsAccountVisible(ReadonlySourceAccountData sourceAccountData)
 		{
-			if ((int)sourceAccountData.SourceType != EmbeddedBinaryReader.ReadInt32(379072))
+			if ((int)sourceAccountData.Group != EmbeddedBinaryReader.ReadInt32(379072))
 			{
 				return EmbeddedBinaryReader.ReadInt32(379076) != 0;
 			}
@@ -298,7 +297,7 @@ namespace Fensatix.Interact.UI
 				return EmbeddedBinaryReader.ReadInt32(379080) != 0;
 			}
 
-			if (!ContactUtils.IsDeviceAccount(sourceAccountData))
+			if (!ContactUtils.IsLocallyManagedAccount(sourceAccountData))
 			{
 				return EmbeddedBinaryReader.ReadInt32(379084) != 0;
 			}

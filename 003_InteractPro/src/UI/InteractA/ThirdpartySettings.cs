@@ -54,7 +54,7 @@ namespace Fensatix.Interact.UI
                 if (value == DataItem)
                     return;
                 this.fConfigElement = value.Clone() as Data.ThirdpartyConfigurationElement;
-                base.DataItem = value;
+                base.ConfigElement = value;
 
                 this.thPtyRuleAggregator1.SetDataItem(this.fConfigElement);
             }
@@ -64,7 +64,45 @@ namespace Fensatix.Interact.UI
         public PfkAndAppearanceConfiguration PhoneConfig
         {
             get { return fPhoneConfig; }
-            set { fPhoneConfig = value; }
+            set
+            {
+                fPhoneConfig = value;
+                this.thPtyRuleAggregator1.SetPhoneConfig(value);
+            }
+        }
+
+        /// <summary>
+        /// the element the panel shows and saves
+        /// </summary>
+        private Data.ThirdpartyConfigurationElement DataItem => base.ConfigElement as Data.ThirdpartyConfigurationElement;
+
+        /// <summary>
+        /// raised when the element changes
+        /// </summary>
+        private event EventHandler DataItemChanged
+        {
+            add { this.DataChanged += value; }
+            remove { this.DataChanged -= value; }
+        }
+
+        /// <summary>
+        /// whether the sections that need a rule (troubleshooting) are enabled
+        /// </summary>
+        private bool GroupEnabled
+        {
+            get { return this.thPtyProblemSolving1.Enabled; }
+            set { this.thPtyProblemSolving1.Enabled = value; }
+        }
+
+        /// <summary>
+        /// the rules were edited: the element takes them, to be applied and saved
+        /// </summary>
+        private void ItemChanged(Data.ThirdpartyConfigurationElement element)
+        {
+            if (DataItem == null || element == null)
+                return;
+            DataItem.SetCommands(element.Commands);
+            this.ApplyEnabled = this.IsDataChanged && DataItem.IsDataValid;
         }
         #endregion
 

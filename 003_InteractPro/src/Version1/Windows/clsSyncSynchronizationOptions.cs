@@ -183,6 +183,49 @@ namespace Fensatix.Interact.UI
             this.appointments.Expanded = true;
         }
 
+        /// <summary>
+        ///     The panel that holds the sections.
+        /// </summary>
+        public Panel ViewWindow
+        {
+            get { return this.panelContent; }
+        }
+
+        /// <summary>
+        ///     Shows the current settings again.
+        /// </summary>
+        public void UpdateDisplay()
+        {
+            if (this._config != null)
+            {
+                this.SetControlsFromConfigurationElement(this._config);
+            }
+            this.Shown();
+        }
+
+        public void SaveExpandedSections(Dictionary<string, bool> expandedSections)
+        {
+            this.SaveExpandedSectionState(expandedSections);
+        }
+
+        public void RestoreExpandedSections(Dictionary<string, bool> expandedSections)
+        {
+            this.RestoreExpandedSectionState(expandedSections);
+        }
+
+        public void RestoreExpanded(bool expanded)
+        {
+            this.Expanded = expanded;
+        }
+
+        /// <summary>
+        ///     The section ends below the separator panel, at the given top, with the summary padding.
+        /// </summary>
+        private void SetHeaderSummaryLocation(int top)
+        {
+            this.SetHeight(top + this.SummaryHeightPadding);
+        }
+
         private void uncheckAllSections()
         {
             this.calls.CheckState = false;

@@ -84,13 +84,13 @@ namespace Fensatix.Interact.Data.Contacts
 		static MatchedContactInfo ToMatchInfo(ContactControlProxy control)
 		{
 			return new MatchedContactInfo(
-				control.GetContactPhoto(),
-				control.ContactDisplayName,
-				control.Status,
+				control.Contact?.FullName ?? control.SortKey,
+				control.SmallImage,
+				control.LargeImage,
 				control.IsReadOnlyContact,
-				control.NumberString,
-				control.CurrentNumberType,
-				control.UserHasStatus);
+				control.IsSpeedDial,
+				control.SupportsVmXferCmd,
+				control.Parkable);
 		}
 
 		static ContactControlProxy FindNumberProxy(
@@ -129,7 +129,7 @@ namespace Fensatix.Interact.Data.Contacts
 		static ContactControlProxy FindUidProxy(string uid, ContactControlCollection controlContainer)
 		{
 			return controlContainer.Contacts
-		        .FirstOrDefault(contact => contact.ContactDisplayName == uid);
+		        .FirstOrDefault(contact => contact.MatchesUniqueID(uid));
 		}
 
 		static string GetContactIdentity(ContactControlProxy control)
@@ -203,12 +203,12 @@ namespace Fensatix.Interact.Data.Contacts
 				return outlookAccount;
 
 			var monochromeAccount = new SimpleSourceAccountData(outlookSourceAccount);
-			monochromeAccount.SetAccountName(outlookAccount.AccountName);
-			monochromeAccount.SetSyncName(outlookAccount.SyncName);
-			monochromeAccount.SetShortAccountName(outlookAccount.ShortAccountName);
-			monochromeAccount.SetShouldBeEnabled(outlookAccount.ShouldBeEnabled);
-			monochromeAccount.SetEnabled(outlookAccount.Enabled);
-			monochromeAccount.SetCanEnable(outlookAccount.CanEnable);
+			monochromeAccount.DeviceName = outlookAccount.DeviceName;
+			monochromeAccount.DeviceNameDescription = outlookAccount.DeviceNameDescription;
+			monochromeAccount.SharingDecisionMade = outlookAccount.SharingDecisionMade;
+			monochromeAccount.SharedGlobally = outlookAccount.SharedGlobally;
+			monochromeAccount.VisibleLocally = outlookAccount.VisibleLocally;
+			monochromeAccount.ImagesShared = outlookAccount.ImagesShared;
 
 			return monochromeAccount;
 		}

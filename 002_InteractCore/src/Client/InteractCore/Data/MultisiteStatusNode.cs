@@ -17,6 +17,23 @@ namespace Fensatix.Interact.Data
             MultisiteId = generateUint(data, MULTISITE_ID);
         }
 
+        /// <summary>
+        /// The status node of a switch extension that a multisite status packet reports, under the site's handset bitmap.
+        /// </summary>
+        public static MultisiteStatusNode CreateInstance(string extension, ushort handsetBitmap)
+        {
+            return new MultisiteStatusNode(new BLFID(extension), handsetBitmap);
+        }
+
+        /// <summary>
+        /// Sets the node's state from the packet rather than from its tags.
+        /// </summary>
+        public void OverrideState(BLFState state)
+        {
+            State = state;
+            DataInitialized = true;
+        }
+
         protected MultisiteStatusNode(StatusNode node) : base(node)
         {
             MultisiteStatusNode mNode = node as MultisiteStatusNode;

@@ -80,6 +80,24 @@ namespace Fensatix.Interact.UI.Invoke
 			BeginInvokeIfRequired_impl(() => ThreadPoolWrapper.DoAction(action));
 		}
 
+		/// <summary>
+		/// Runs the action on the UI thread; an exception it throws is traced, not passed on.
+		/// </summary>
+		public void SafeInvoke(Action action)
+		{
+			InvokeIfRequired(() =>
+			{
+				try
+				{
+					action();
+				}
+				catch (Exception ex)
+				{
+					Trace.Instance.Error(ex);
+				}
+			});
+		}
+
 		public void BeginInvoke(Action action)
 		{
 			var result = MainControl.BeginInvoke(new Action(() => ThreadPoolWrapper.DoAction(action)));
@@ -247,6 +265,41 @@ namespace Fensatix.Interact.UI.Invoke
 		public static void BeginInvokeIfRequired(this Control obj, Action action)
 		{
 			UIInvoker.Instance.BeginInvokeIfRequired(action);
+		}
+
+		/// <summary>
+		/// Runs the action on the control's thread unless the control is gone; an exception is traced.
+		/// </summary>
+		public static void SafeInvoke(this Control obj, Action action)
+		{
+			if (obj.IsDisposed)
+				return;
+			UIInvoker.Instance.SafeInvoke(() =>
+			{
+				if (!obj.IsDisposed)
+					action();
+			});
+		}
+
+		/// <summary>
+		/// Queues the action to the control's thread unless the control is gone; an exception is traced.
+		/// </summary>
+		public static void SafeBeginInvoke(this Control obj, Action action)
+		{
+			if (obj.IsDisposed)
+				return;
+			UIInvoker.Instance.BeginInvokeIfRequired(() =>
+			{
+				try
+				{
+					if (!obj.IsDisposed)
+						action();
+				}
+				catch (Exception ex)
+				{
+					Trace.Instance.Error(ex);
+				}
+			});
 		}
 	}
 }

@@ -23,7 +23,10 @@ namespace Fensatix.Interact.Data
 	{
 		Nowhere,
 		Tooltip,
-		Window
+		Window,
+		// names the Pro notification settings use
+		NotAnywhere = Nowhere,
+		BeforeHoursOnly = Window
 	}
 
 	/// <summary>

@@ -368,6 +368,13 @@ namespace Fensatix.Interact.Data
 			set => Set(ElementData.MeetingSelected != value, () => ElementData.MeetingSelected = value);
 		}
 
+		/// <summary>
+		/// Saves the settings, the registry values the Outlook add-in reads among them.
+		/// </summary>
+		public void WriteRegistryValues() {
+			SaveChanges();
+		}
+
 		public bool isEnabled() {
 			return Enabled;
 		}

@@ -147,7 +147,7 @@ namespace Fensatix.Interact.Server
             ServerConfigLoader.LoadResult loaded = LoadConfig(logon);
             if (loaded == null)
             {
-                results.ErrorCode = ErrorCode.SERVER_CONNECTION_FAIL;
+                results.ErrorCode = ErrorCode.NetworkFailure;
                 return results;
             }
             switch (loaded.Result)
@@ -156,11 +156,11 @@ namespace Fensatix.Interact.Server
                     break;
                 case InvokeResult.Unauthorized:
                 case InvokeResult.Terminal:
-                    results.ErrorCode = ErrorCode.Authentication;
+                    results.ErrorCode = ErrorCode.LoginFailure;
                     return results;
                 case InvokeResult.SERVER_CONNECTION_FAIL:
                 case InvokeResult.TempUnavailable:
-                    results.ErrorCode = ErrorCode.SERVER_CONNECTION_FAIL;
+                    results.ErrorCode = ErrorCode.NetworkFailure;
                     return results;
                 default:
                     results.ErrorCode = ErrorCode.LoginFailed;

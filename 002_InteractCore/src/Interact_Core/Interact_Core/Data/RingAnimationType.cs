@@ -11,6 +11,10 @@ namespace Fensatix.Interact.Data
     {
         None = 0,
         Flash = 1,
-        Pulse = 2
+        Pulse = 2,
+        // when the Pro notification settings animate: on a call, on an escalating call, in do-not-disturb
+        OnCall = 3,
+        Escalating = 4,
+        DoNotDisturb = 5
     }
 }

@@ -13,6 +13,6 @@ namespace Fensatix.Interact.Data
         Unregistered,
         IdleUser = Idle, RingingUser = Ringing, InUseUser = Active, QueuedUser = Queued, ParkedUser = Parked, Talking = Active,
         Paged = Unregistered + 1, CallTransfer, CallForward,
-        Offline = Unregistered, Online = Idle, Available = Idle, Conferencing = Conference, OnTheCall = Active
+        Offline = Unregistered, Online = Idle, Available = Idle, Conferencing = Conference, OnTheCall = Active, OnCall = Active, Busy = Active, Buddy = Ringing
     }
 }

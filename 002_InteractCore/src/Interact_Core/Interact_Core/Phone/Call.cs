@@ -24,7 +24,7 @@ namespace Fensatix.Interact.Phone
     /// <summary>
     /// Interface for a phone call
     /// </summary>
-    public interface Call: ParkedEntity
+    public partial interface Call: ParkedEntity
     {
         event CallUpdateHandler InfoChanged;
         event CallUpdateHandler StateChange;

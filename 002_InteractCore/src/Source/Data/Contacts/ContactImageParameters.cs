@@ -37,6 +37,8 @@ namespace Fensatix.Interact.Data.Contacts
             set => uniqueId = value;
         }
 
+        public string Description { get; set; }
+
         public string ServerImageId
         {
             get => serverImageId;

@@ -274,6 +274,32 @@ namespace Fensatix.Interact.Data.Contacts
 
         public string Last { get => LastName; set => LastName = value; }
 
+        /// <summary>
+        /// Fields read from imported contact files
+        /// </summary>
+        public string DisplayName { get; set; }
+        public string Description { get; set; }
+        public string ExternalId { get; set; }
+        public string PrimaryEmailAddress { get; set; }
+        public string SecondaryEmailAddress { get; set; }
+        public string AlternateEmailAddress { get; set; }
+        public bool IsPrivate { get; set; }
+
+        public string CompanyName { get => Organization; set => Organization = value; }
+
+        public string AddressType { get => Prefix; set => Prefix = value; }
+
+        /// <summary>The location (country) typed in the contact form.</summary>
+        public string MainType { get; set; }
+
+        /// <summary>The e-mail address typed in the contact form.</summary>
+        public string MainName { get; set; }
+
+        /// <summary>The note typed in the contact form.</summary>
+        public string MainNumber { get; set; }
+
+        public int AccessGroupId { get; set; }
+
         /// <inheritdoc />
         public bool IsFavorite
         {

@@ -13,5 +13,7 @@ namespace Fensatix.Interact.Phone
         /// <summary>Ends the id part of USB devices that come back with a suffix (".usb:")</summary>
         public const string WDEV_LEGACY_UUID_DELIMITER = ".usb:";
         public const int AUDIO_PATH_MAX_DEVICES_IN_LIST = 32;
+        /// <summary>The appearance type of a call the phone received</summary>
+        public const AppearanceType Call = AppearanceType.Call;
     }
 }

@@ -106,6 +106,44 @@ namespace Singletons
     protected override void initializeAttributes()
     { }
 
+    /// <summary>
+    /// The width of the vertical scrollbar.
+    /// </summary>
+    private int VerticalScrollbarWidth
+    {
+      set
+      {
+        if (vertBarPanel != null)
+          vertBarPanel.Width = value;
+        if (verticalScrollBar != null)
+          verticalScrollBar.Width = value;
+      }
+    }
+
+    /// <summary>
+    /// The display's zoom, the tooltip font is scaled by.
+    /// </summary>
+    private static float ContentScale => Display.Zoom;
+
+    /// <summary>
+    /// Scrolls to the position.
+    /// </summary>
+    private void ResetScroll(ScrollbarPositionToken position)
+    {
+      restoreScrollbarPositionFromToken(position);
+    }
+
+    /// <summary>
+    /// Runs the action on the UI thread (later, if called from another thread).
+    /// </summary>
+    private void MarshalToMainThread(System.Action action)
+    {
+      if (InvokeRequired)
+        BeginInvoke(action);
+      else
+        action();
+    }
+
     public override void SetColorTheme()
     {
       ResetScrollPosition();

@@ -29,8 +29,8 @@ namespace Fensatix.Interact.Data.Contacts
         public ContactMouseEvents MouseEvents => _mouseEvents;
 
         #region local contact image properties
-        public bool LoggedInUserHasImage => Users().Find(u => u.UserId == UserContext.LocalUserId)?.HasProfileImage ?? UserSettings.LocalUser.Image.HasImage;
-        public bool CanChangeContactImage => Users().Find(u => u.UserId == UserContext.LocalUserId)?.CanChangeProfileImage ?? UserSettings.LocalUser.CanChangeImage;
+        public bool LoggedInUserHasImage => GetContactDataForLoggedInUser(null)?.Image.HasImage ?? false;
+        public bool CanChangeContactImage => GetContactDataForLoggedInUser(null)?.CanSetImage ?? false;
 
         private bool? AllowContactsAccess
         {
@@ -81,10 +81,10 @@ namespace Fensatix.Interact.Data.Contacts
 
         // We can use the following calls for contacts if the server supports it.
         protected virtual bool Contacts2 => _supportsContacts2 ??
-            (_supportsContacts2 = Interact.Server.ServerVersion.MinVersion(ApplicationServices.CurrentServerInfo, ServerFeature.Contacts2)).Value;
+            (_supportsContacts2 = FensatixServer.Instance?.FeatureAllowed(ServerFeature.Contacts2) == true).Value;
 
         private bool ContactSourceFeatureEnabled => _supportsEnhancedContacts ??
-            (_supportsEnhancedContacts = Interact.Server.ServerVersion.MinVersion(ApplicationServices.CurrentServerInfo, ServerFeature.EnhancedContacts)).Value;
+            (_supportsEnhancedContacts = FensatixServer.Instance?.FeatureAllowed(ServerFeature.EnhancedContacts) == true).Value;
 
         #endregion server info properties
 
@@ -288,9 +288,9 @@ namespace Fensatix.Interact.Data.Contacts
             admin.DeviceID = databaseSource?.DeviceId ?? Defaults.LocalContacts.DeviceId;
             admin.UserID = databaseSource?.UserId ?? Defaults.LocalContacts.UserId;
 
-            admin.SyncFailed += HandleSyncFailed;
-            admin.SyncCancelled += HandleSyncCancelled;
-            admin.SourceChanged += OnSourceChanged;
+            admin.ActivityStarted += HandleSyncStarted;
+            admin.ActivityEnded += HandleSyncCompleted;
+            admin.ReloadEntireContactsList += OnSourceChanged;
 
             return admin;
         }

@@ -20,6 +20,15 @@ namespace Fensatix.Interact.UI
             remove => _installed -= value;
         }
 
+        /// <summary>
+        /// Raised once the user answered the upgrade prompt (same as Installed).
+        /// </summary>
+        public event EventHandler InitiateSyncSetup
+        {
+            add => _installed += value;
+            remove => _installed -= value;
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);

@@ -120,6 +120,15 @@ namespace Fensatix.Interact.UI
          };
       }
 
+      /// <summary>
+      /// Raised when the user starts the Sync setup (the install button).
+      /// </summary>
+      public event EventHandler InitiateSyncSetup
+      {
+         add { copyToClipboardbutton.Click += value; }
+         remove { copyToClipboardbutton.Click -= value; }
+      }
+
       private void updateMainHeight()
       {
          TopPanel.Height = panel4.Top;

@@ -140,6 +140,17 @@ namespace Fensatix.Interact.Data.Contacts
 
 		public bool IsAContactSourceFromThisDevice { get { return true; } }
 
+		public bool ShowInDirectory { get; set; } = true;
+		public bool UseForCallerId { get; set; } = true;
+		public bool IsSearchable { get; set; } = true;
+
+		public bool Backup_ContactGroup { get; set; }
+		public bool Backup_LocalSynch { get; set; }
+		public bool Backup_Unsynchables { get; set; }
+		public bool Restore_ContactGroup { get; set; }
+		public bool Restore_RemoteSynch { get; set; }
+		public bool Restore_RemoteDelete { get; set; }
+
 		public bool NeedToSendImages { get; set; }
 
 		public bool IsSourceAccountOptionProvider { get { return true; } }

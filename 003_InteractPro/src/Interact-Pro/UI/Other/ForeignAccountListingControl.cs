@@ -106,10 +106,10 @@ namespace Fensatix.Interact.UI
                 if (_outlookProvider == value) return;
 
                 if (_outlookProvider != null)
-                    _outlookProvider.AccountStatusChanged -= OnOutlookStatusChanged;
+                    _outlookProvider.OutlookStatusChanged -= OnOutlookStatusChanged;
 
                 _outlookProvider = value;
-                _outlookProvider.AccountStatusChanged += OnOutlookStatusChanged;
+                _outlookProvider.OutlookStatusChanged += OnOutlookStatusChanged;
             }
         }
 
@@ -120,6 +120,15 @@ namespace Fensatix.Interact.UI
 
         public virtual bool IsForeign { get { return EmbeddedBinaryReader.ReadInt32(208) != 0; } }
 
+        /// <summary>
+        /// Set on the last listing of a list: while the list still waits for an account below it, the line
+        /// above this listing stays hidden.
+        /// </summary>
+        public bool ShowingEmptyAccount
+        {
+            set { settingsSeparatorTop.Visible = !value; }
+        }
+
         #endregion Properties
 
         #region Mmm Helpers
@@ -127,7 +136,7 @@ namespace Fensatix.Interact.UI
         private void OnDispoed(object sender, EventArgs e)
         {
             if (AccountProvider != null)
-                AccountProvider.AccountStatusChanged -= OnOutlookStatusChanged;
+                AccountProvider.OutlookStatusChanged -= OnOutlookStatusChanged;
         }
 
         private void HandleLabelXForeignUserSizeChanged(object sender, EventArgs e)
@@ -163,7 +172,7 @@ namespace Fensatix.Interact.UI
         {
             if (Account.IsAnotherAccount)
             {
-                if (Account.IsShared)
+                if (Account.SharedGlobally)
                 {
                     return Language.sharedAccountType;
                 }
@@ -196,12 +205,12 @@ namespace Fensatix.Interact.UI
 
         private void OnLinkLabelXEditDetailsLinkClicked(object sender, EventArgs e)
         {
-            EditClicked?.Invoke(this, Account.SourceId);
+            EditClicked?.Invoke(this, Account.Id);
         }
 
         private void BtnShareFromOnClick(object sender, EventArgs e)
         {
-            ShareFromClicked?.Invoke(this, Account.SourceId);
+            ShareFromClicked?.Invoke(this, Account.Id);
         }
 
         protected string GetAccountAvailabilityMessage()

@@ -334,7 +334,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		/// <summary>
 		/// The common contact image format for this control.
 		/// </summary>
-		public CommonContactImageFormat Image => NullContactImageData.Instance;
+		CommonContactImageFormat CommonContactFormat.Image => NullContactImageData.Instance;
+		public Image Image => SmallImage;
 
 		/// <summary>
 		/// The control that houses this contact, used when dragging and dropping.
@@ -576,6 +577,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		{
 			_ContactControl = GetContactControl();
 			_ContactControl.SizeChanged += OnControlSizeChanged;
+			ContactControlCreated?.Invoke(this, EventArgs.Empty);
 			return _ContactControl;
 		}
 

@@ -14,6 +14,9 @@ namespace Fensatix.Interact.Data.Contacts
     /// <summary>Whether the local datasource is kept in sync with the server.</summary>
     bool SyncLocalDatasource { get; set; }
     string DeviceId { get; }
+    /// <summary>The server's contacts and source accounts changesets the database holds.</summary>
+    string ServerChangesetId { get; set; }
+    string SourceAccountsChangesetId { get; set; }
     string UserId { get; }
 
     IEnumerable<SourceAccountData> Accounts { get; }

@@ -42,6 +42,11 @@ namespace Fensatix.Interact.Data.Contacts
 
     public bool SyncLocalDatasource { get; set; }
 
+    /// <summary>The server's contacts and source accounts changesets the database holds.</summary>
+    public string ServerChangesetId { get; set; }
+
+    public string SourceAccountsChangesetId { get; set; }
+
     public bool ShouldInitializeLoggedInUserParkNotification { get; set; }
 
     /// <summary>Id of this device, made once and kept in the database.</summary>
@@ -230,6 +235,8 @@ namespace Fensatix.Interact.Data.Contacts
         DeviceId = deviceId,
         ContactsSourceOutlook = ContactsSourceOutlook,
         SyncLocalDatasource = SyncLocalDatasource,
+        ServerChangesetId = ServerChangesetId,
+        SourceAccountsChangesetId = SourceAccountsChangesetId,
         Accounts = Accounts.Select(StoredAccount.From).ToList()
       };
 
@@ -270,6 +277,8 @@ namespace Fensatix.Interact.Data.Contacts
 
       ContactsSourceOutlook = file.ContactsSourceOutlook;
       SyncLocalDatasource = file.SyncLocalDatasource;
+      ServerChangesetId = file.ServerChangesetId;
+      SourceAccountsChangesetId = file.SourceAccountsChangesetId;
       accounts = (file.Accounts ?? new List<StoredAccount>()).Select(stored => stored.ToAccount()).ToList();
       log?.Info(string.Format("Contacts database loaded: {0} accounts, {1} contacts", accounts.Count, accounts.Sum(a => a.Contacts.Count())));
     }
@@ -328,6 +337,8 @@ namespace Fensatix.Interact.Data.Contacts
       public string DeviceId;
       public bool? ContactsSourceOutlook;
       public bool SyncLocalDatasource;
+      public string ServerChangesetId;
+      public string SourceAccountsChangesetId;
       public List<StoredAccount> Accounts;
     }
 

@@ -113,6 +113,36 @@ namespace Fensatix.Interact.Data.Contacts
     }
 
     /// <summary>
+    /// Saves the users and system extensions read from the server in the configuration (under the logged-in
+    /// user), so the contacts are known before the server answers on the next start.
+    /// </summary>
+    public void Export(Configuration configuration)
+    {
+      Export(configuration, server?.Credentials?.User);
+    }
+
+    /// <summary>
+    /// Saves the users and system extensions read from the server in the configuration under the given user.
+    /// </summary>
+    public void Export(User user)
+    {
+      Export(Configuration.Instance, user?.SystemName ?? server?.Credentials?.User);
+    }
+
+    private void Export(Configuration configuration, string userName)
+    {
+      if (configuration == null || server?.MAC == null || string.IsNullOrEmpty(userName))
+      {
+        return;
+      }
+
+      List<LegacyContactData> list = LegacyContacts.ToList();
+      configuration.SaveSystemData(server.MAC, userName,
+        list.Where(c => c.ContactUser != null).Select(c => c.ContactUser).ToList(),
+        list.Where(c => c.ContactUser == null).Select(c => c.Extension).ToList());
+    }
+
+    /// <summary>
     /// Where a legacy contact comes from.
     /// </summary>
     public sealed class LegacyAccountInformation
@@ -153,6 +183,12 @@ namespace Fensatix.Interact.Data.Contacts
       public User ContactUser { get; }
 
       public SourceAccessLevel AccessLevel { get; }
+
+      /// <summary>The phone system user, null for a system extension.</summary>
+      public User User => ContactUser;
+
+      /// <summary>The contact as a speed dial: its number, name and the number dialled.</summary>
+      public SpeedDial SpeedDial => new SpeedDial(PrimaryNumber, Extension.ContactDisplayName, ForwardToWorkNumber);
 
       public LegacyAccountInformation ParentDatasourceAccountInformation => SystemInformation;
 

@@ -12,6 +12,9 @@ namespace Fensatix.Interact.Data.Contacts
   {
     string ServerChangesetId { get; set; }
     string SourceAccountsChangesetId { get; set; }
+    /// <summary>The device and user of the local contacts database the server contacts are kept for.</summary>
+    string DeviceID { get; set; }
+    string UserID { get; set; }
     SourceAccountData FensatixBasedSourceAccount { get; }
     object Lock { get; }
     IReadOnlyList<ServerSourceAccountData> ServerSourceAccounts { get; }

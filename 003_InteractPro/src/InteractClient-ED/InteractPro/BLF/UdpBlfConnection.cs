@@ -40,6 +40,11 @@ namespace Fensatix.Interact.BLF
         #endregion
         private IPAddress _connectedServerIp;
 
+        /// <summary>
+        /// True while the UDP socket is open and listened to.
+        /// </summary>
+        public bool IsConnected { get; private set; }
+
         #region Events
         /// <summary>
         /// Notify upon change of reception

@@ -79,11 +79,11 @@ namespace Fensatix.Interact.Data.Contacts
 	    {
 		    switch (ContactGroupReader.Invoke(rd))
 		    {
-			    case ContactGroup.Public:
+			    case ContactGroup.Shared: case ContactGroup.Enterprise:
 				    return fensatixProxies;
-			    case ContactGroup.Account:
+			    case ContactGroup.Local: case ContactGroup.System:
 				    return databaseProxies;
-			    case ContactGroup.Personal:
+			    case ContactGroup.Personal: case ContactGroup.User:
 				    return userProxies;
 			    default:
 				    throw new InvalidEnumArgumentException(EmbeddedStringTable.ReadString(1405417), (int)ContactGroupReader.Invoke(rd), typeof(ContactGroup));
@@ -121,7 +121,7 @@ namespace Fensatix.Interact.Data.Contacts
 
 	    private global::Fensatix.Interact.Data.PrimaryNumberChangeHandler CreatePrimaryNumberChangeHandler(string contactID)
 	    {
-		    return (sender, e) => QueueContactFieldUpdate(contactID, e);
+		    return sender => QueueContactFieldUpdate(contactID, (sender as PersonalContactData)?.DefaultNumber);
 	    }
 
 	    private void QueueContactFieldUpdate(string contactID, object tempObject)

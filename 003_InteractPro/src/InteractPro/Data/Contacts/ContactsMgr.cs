@@ -126,7 +126,7 @@ namespace Fensatix.Interact.Data.Contacts
         private void MergeContacts()
         {
             List<ContactData> contacts = databaseSource.GetSourceAccounts()
-                .Where(each => each.ContactGroup == ContactGroup.Outlook)
+                .Where(each => each.ContactGroup == ContactGroup.Personal)
                 .SelectMany(each => each.Contacts)
                 .ToList();
 
@@ -145,7 +145,7 @@ namespace Fensatix.Interact.Data.Contacts
 
             foreach (ContactControlProxy proxy in fensatixProxies.Contacts.ToList())
             {
-                if (contacts.FirstOrDefault(cData => cData.AccountID == proxy.EntityDetails.AccountID && cData.ContactID == proxy.EntityDetails.ContactID) == null)
+                if (contacts.FirstOrDefault(cData => proxy.MatchesUniqueID(cData.SourceGuid)) == null)
                 {
                     fensatixProxies.Remove(proxy);
                 }
@@ -233,7 +233,7 @@ namespace Fensatix.Interact.Data.Contacts
         {
             var sourceAccountParameters = new SourceAccountParameters((ContactGroup)EmbeddedBinaryReader.ReadInt32(422544));
             sourceAccountParameters.ContactAccountID = contactsGroup.AccountID;
-            sourceAccountParameters.EncryptedPassword = contactsGroup.EncryptedPassword;
+            sourceAccountParameters.DeviceName = contactsGroup.DeviceName;
             sourceAccountParameters.ImportSucceeded = contactsGroup.DbImportStatus;
             sourceAccountParameters.Name = contactsGroup.Name;
             sourceAccountParameters.ContactGroup = contactsGroup.ContactGroup;

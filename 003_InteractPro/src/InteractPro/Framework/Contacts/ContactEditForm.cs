@@ -151,17 +151,17 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             {
                 // Fill in the details of this number.
                 ContactPhoneNumberParameters additionalPhoneDetail = new ContactPhoneNumberParameters(entry.SelectedType);
-                additionalPhoneDetail.Name = entry.TypeText;
-                additionalPhoneDetail.NormalizedNumber = ContactPhoneNumberParameters.normalizeNumber(entry.Number);
+                additionalPhoneDetail.Label = entry.TypeText;
+                additionalPhoneDetail.OriginalNumber = entry.Number;
                 additionalPhoneDetail.PhoneNumber = entry.Number;
 
                 // Append to the list of phone number if the phone has a non-empty name
-                if (!string.IsNullOrEmpty(additionalPhoneDetail.Name))
+                if (!string.IsNullOrEmpty(additionalPhoneDetail.Label))
                 {
-                    contactParams.PhoneNumbers.Add(additionalPhoneDetail);
+                    contactParams.AddPhoneNumber(additionalPhoneDetail);
                     if (entry.IsChecked)
                     {
-                        contactParams.SmsTargets.Add(additionalPhoneDetail);
+                        contactParams.DefaultNumber = additionalPhoneDetail;
                     }
                 }
             }
@@ -172,7 +172,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             if (photoBytes != null)
             {
                 ContactImageParameters imageParams = new ContactImageParameters();
-                imageParams.Blob = photoBytes.ToArray();
+                imageParams.Bytes = photoBytes.ToArray();
                 imageParams.Description = string.Format("Image {0} bytes, {1}",
                     photoBytes.Length, DateTime.Now);
                 contactParams.Image = imageParams;

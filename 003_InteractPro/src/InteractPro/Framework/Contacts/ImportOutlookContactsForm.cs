@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using Fensatix.Interact.Analytics;
 using Fensatix.Interact.Core;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Utilities;

@@ -133,6 +133,26 @@ namespace Singletons {
         }
 
         /// <summary>
+        /// Raised when one of the menu's items is clicked.
+        /// </summary>
+        public event EventHandler ItemClick {
+            add { OnItemClicked += value; }
+            remove { OnItemClicked -= value; }
+        }
+
+        /// <summary>
+        /// Shows the menu for the voicemail of the proxy.
+        /// </summary>
+        internal void SetVoicemail(VoicemailManager mgr, InboundVoicemailControlProxy proxy) {
+            UpdateButtonItem(mgr, proxy);
+        }
+
+        /// <summary>
+        /// The voicemail the menu was last shown for.
+        /// </summary>
+        internal InboundVoicemailControlProxy SelectedProxy => ControlProxy;
+
+        /// <summary>
         /// Removes all sub items from the menu.
         /// </summary>
         private void ClearSubItems() {

@@ -98,36 +98,36 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         private void ApplyMaxLengths()
         {
-            firstNameBox.MaxLength = CommonContactFormat.MaxFirstNameLength;
-            lastNameBox.MaxLength = CommonContactFormat.MaxLastNameLength;
-            companyBox.MaxLength = CommonContactFormat.MaxCompanyLength;
-            emailBox.MaxLength = CommonContactFormat.MaxEmailLength;
-            noteBox.MaxLength = CommonContactFormat.MaxNoteLength;
-            prefixCombo.MaxLength = CommonContactFormat.MaxTitleLength;
-            countryCombo.MaxLength = CommonContactFormat.MaxLocationLength;
+            firstNameBox.MaxLength = ContactUtils.MaxNameFieldLength;
+            lastNameBox.MaxLength = ContactUtils.MaxNameFieldLength;
+            companyBox.MaxLength = ContactUtils.MaxNameFieldLength;
+            emailBox.MaxLength = ContactUtils.MaxNameFieldLength;
+            noteBox.MaxLength = ContactUtils.MaxNameFieldLength;
+            prefixCombo.MaxLength = ContactUtils.MaxPrefixSuffixFieldLength;
+            countryCombo.MaxLength = ContactUtils.MaxNameFieldLength;
         }
 
         public void PopulateFrom( CommonContactFormat contact )
         {
-            prefixCombo.Text = contact.Title;
+            prefixCombo.Text = contact.Prefix;
             firstNameBox.Text = contact.FirstName;
             lastNameBox.Text = contact.LastName;
-            companyBox.Text = contact.Company;
-            countryCombo.Text = contact.Location;
-            noteBox.Text = contact.Note;
-            emailBox.Text = contact.Email;
-            IsDefault = contact.IsPersonalContact;
+            companyBox.Text = contact.Organization;
+            countryCombo.Text = contact.Location();
+            noteBox.Text = contact.Note();
+            emailBox.Text = contact.Email();
+            IsDefault = contact.IsFavorite;
 
             ClearPhoneNumbers();
-            var personalNum = contact.PrimaryPhoneNumber;
+            var personalNum = contact.DefaultNumber;
             phoneNumbersLayout.SuspendLayout();
             foreach (var number in contact.PhoneNumbers)
             {
                 AppendRowToList();
                 var lastRow = phoneEntries.Last();
                 lastRow.IsChecked = Equals(personalNum, number);
-                lastRow.Number = number.Number;
-                lastRow.TypeText = number.Type == PhoneNumberType.Other ? number.CustomType : number.Type.ToString();
+                lastRow.Number = number.PhoneNumber;
+                lastRow.TypeText = number.Type == PhoneNumberType.Other ? number.Label : number.Type.ToString();
             }
 
             UpdateHeaderLabel();
@@ -136,7 +136,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             phoneNumbersLayout.ResumeLayout(false);
 
 
-            var bytes = contact.ImageData.ToArray();
+            var bytes = (contact.Image?.Bytes ?? new byte[0]).ToArray();
 
             if (!bytes.Any())
             {

@@ -37,6 +37,15 @@ namespace Fensatix.Interact.Logic
 			get { EnsureState(); return installRevision != 0 && latestRevision > installRevision; }
 		}
 
+		/// <summary>True once the installation state was read.</summary>
+		public static bool StateRead
+		{
+			get { lock (stateLock) { return stateRead; } }
+		}
+
+		/// <summary>Raised each time the installation state was read (again).</summary>
+		public static event EventHandler InstallStateRefreshed;
+
 		public static void RefreshInstallState()
 		{
 			uint revision = IPCHelper.GetSyncInstallRevision();
@@ -50,6 +59,7 @@ namespace Fensatix.Interact.Logic
 				stateRead = true;
 			}
 			Trace.Instance.TraceVerbose(string.Format("SyncManager: install revision {0}, latest {1}, client adapter {2}", revision, latest, adapter));
+			InstallStateRefreshed?.Invoke(null, EventArgs.Empty);
 		}
 
 		private static void EnsureState()

@@ -406,7 +406,7 @@ namespace Fensatix.Interact.UI
 		{
 			return this.InvokeIfRequired<bool>(delegate
 			{
-				StatusState statusState = new StatusState(State.OutlookDatabaseProblem, ErrorCode.RetrieveOutlookContactsFail);
+				StatusState statusState = new StatusState(Validation.State.OutlookDatabaseProblem, ErrorCode.RetrieveOutlookContactsFail);
 				using (MessageForm messageForm = new MessageForm())
 				{
 					return DialogResult.Yes == messageForm.Display(MessageForm.DisplayType.WarnAndContinue, statusState, this.FindForm());

@@ -162,7 +162,9 @@ namespace Fensatix.Interact.UI
 
         public override void SetColorTheme()
         {
-            InitializeDialpadButtonImages();
+            // the base bar's constructor asks before this bar's components exist; InitializeComponentEx asks again
+            if (dialNumberBox1 != null)
+                InitializeDialpadButtonImages();
             base.SetColorTheme();
         }
 

@@ -1,6 +1,6 @@
 using System.Drawing;
 
-namespace Fensatix.Interact.UI
+namespace Fensatix.Interact.Core
 {
     /// <summary>
     /// Colours of the settings pages.

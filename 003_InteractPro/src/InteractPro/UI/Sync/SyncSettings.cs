@@ -7,6 +7,7 @@ using Fensatix.Interact.Core;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Logic;
 using Fensatix.Interact.Logic.Sync.Adapters;
+using Fensatix.Interact.UI.Invoke;
 
 namespace Fensatix.Interact.UI
 {
@@ -54,6 +55,40 @@ namespace Fensatix.Interact.UI
 		/// Whether Sync is offered (install prompt) when the client starts.
 		/// </summary>
 		public bool PopOnStartup { get; set; }
+
+		private SyncAccountSettings accountSettings;
+
+		/// <summary>
+		/// The settings the "Sync installed" view shows.
+		/// </summary>
+		private SyncAccountSettings AccountSettings
+		{
+			get { return accountSettings ?? (accountSettings = new SyncAccountSettings(() => this.element ?? this.SyncConfigurationElement, () => this.lyncClient)); }
+		}
+
+		/// <summary>
+		/// The sync settings as the panel's configuration element: once applied, the sections show them again.
+		/// </summary>
+		private SyncConfigurationElement SyncConfigurationElement
+		{
+			get { return base.ConfigElement as SyncConfigurationElement; }
+			set
+			{
+				if (value != null)
+				{
+					base.ConfigElement = value;
+				}
+			}
+		}
+
+		private void SectionUpdated(SyncConfigurationElement updated)
+		{
+			if (updated == null || this.syncInstalled == null)
+			{
+				return;
+			}
+			this.syncInstalled.SetControlsFromConfigurationElement(updated);
+		}
 
 		public SyncSettings()
 		{

@@ -140,7 +140,7 @@ namespace Fensatix.Interact.UI
       content.Width = zippyPanel.Width;
 
       // Setup the scrolling behaviors
-      var scrollingManager = new ScrollingManager(content, zippyPanel, hScrollBar, vScrollBar, false);
+      var scrollingManager = new ScrollingManager(new PanelSizePositionProxy(content), new PanelSizePositionProxy(zippyPanel), new ScrollbarProxy(hScrollBar, vScrollBar, vScrollBar.Width));
 
       container.Layout += delegate { scrollingManager.UpdateScrollBars(); };
       scrollingManager.UpdateScrollBars();

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using Fensatix.Interact.Core.Config;
 using Fensatix.Interact.Data;
-using Fensatix.Interact.UI.Common;
 
 namespace Fensatix.Interact.UI
 {
@@ -43,7 +42,7 @@ namespace Fensatix.Interact.UI
         public void SetControlsFromConfigurationElement(ThirdpartyConfigurationElement config)
         {
             List<ThirdpartyConfigurationElement.ThirdpartyConfigurationCommand> configCommands =
-                config.ThirdpartyConfigurationCommand.ToList();
+                config.ProblemSolvingExamples.ToList();
             IEnumerable<int> oldKeys = this.GetControlKeys();
 
             this.HideRemovedControlsAndRemoveControlFromCollection(configCommands);
@@ -193,7 +192,7 @@ namespace Fensatix.Interact.UI
         /// </summary>
         public void OnConfigChanged(ThirdpartyConfigurationElement config)
         {
-            var configCommands = config.ThirdpartyConfigurationCommand.ToList();
+            var configCommands = config.ProblemSolvingExamples.ToList();
             IEnumerable<int> oldKeys = this.GetControlKeys();
 
             this.HideRemovedControlsAndRemoveControlFromCollection(configCommands);

@@ -39,6 +39,16 @@ namespace Fensatix.Interact.UI {
             }
         }
         public int ConfigId { get; private set; }
+        /// <summary>The caption of the section, naming the rule.</summary>
+        private System.Windows.Forms.Label _pnlCaption => lblSectionName;
+        /// <summary>The id of the rule the example tries.</summary>
+        public int GUID => ConfigId;
+        public void SetControlFromConfig(ThirdpartyConfigurationElement.ThirdpartyConfigurationCommand config) {
+            SetControlsFromConfigurationElement(config);
+        }
+        public void UpdateHoldsControlSettings(ThirdpartyConfigurationElement.ThirdpartyConfigurationCommand config) {
+            OnConfigChanged(config);
+        }
         protected override void OnLoad(EventArgs e) {
             base.OnLoad(e);
             if (initialized) return;
@@ -95,7 +105,7 @@ namespace Fensatix.Interact.UI {
             newCallEvent.SetDialedNumber(IncomingDialString + number);
             newCallEvent.SetExternalNumber(number.Substring(number.Length - 10));
             newCallEvent.SetExternalName(personalContactData.GeneratedContact.LastName.ToUpperInvariant() + ", " + personalContactData.GeneratedContact.FirstName.ToUpperInvariant());
-            return new Call(newCallEvent, null);
+            return new CallImpl(newCallEvent, null);
         }
         public void SetControlsFromConfigurationElement(ThirdpartyConfigurationElement.ThirdpartyConfigurationCommand config) {
             ConfigId = config.Id;

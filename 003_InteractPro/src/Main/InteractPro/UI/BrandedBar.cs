@@ -9,6 +9,16 @@ using DevComponents.DotNetBar;
 
 namespace Fensatix.Interact.UI
 {
+    /// <summary>
+    /// The states a bar may be in
+    /// </summary>
+    public enum CollapseBarStates
+    {
+        Docked,
+        Floating,
+        AutoHide
+    }
+
     public class BrandedBar : Bar
     {
         // floating size of the call bars
@@ -68,6 +78,19 @@ namespace Fensatix.Interact.UI
         protected Size ImmediateChildSize()
         {
             return panelDockContainer.Size + (Size - ClientSize);
+        }
+
+        /// <summary>
+        /// Whether the bar is docked, floating or auto-hidden.
+        /// </summary>
+        public CollapseBarStates State
+        {
+            get
+            {
+                if (AutoHide || BarState == eBarState.AutoHide)
+                    return CollapseBarStates.AutoHide;
+                return Docked ? CollapseBarStates.Docked : CollapseBarStates.Floating;
+            }
         }
 
         /// <summary>

@@ -13,40 +13,40 @@ namespace Fensatix.Interact.Data.Contacts
     {
         private EnumUpdatedContactsRequest.JSONResult RequestUpdatedContacts(string changesetId)
         {
-            CarefulCrash.CrashTest(CrashTestLocation.UpdateContacts);
+            CrashTestInstigator.PossiblyInstigateCrash(CrashTestLocation.UpdateContacts);
             ContactsRpcRequestWithChangesetId<EnumUpdatedContactsRequest.JSONResult> request = this.requestFactory.CreateEnumUpdatedContacts();
 
             // First pass
             EnumUpdatedContactsRequest.JSONResult result = this.SendChangesetRequest<EnumUpdatedContactsRequest.JSONResult>(request, changesetId);
-            if (result == null || result.JSONError == JSONError.NONE)
+            if (result == null || result.Status == Result.Success)
             {
                 return result;
             }
-            switch (result.JSONStatus)
+            switch (result.Status)
             {
                 case "allchangesgiven":
                 case "maxchangesexceeded":
                     {
                         // Second pass without a change set id
-                        Trace.Instance.Error("contacts: Received out of date status for change set id '" + changesetId + "'.  Server change set = '" + result.JSONChangesetId + "'");
+                        Trace.Instance.Error("contacts: Received out of date status for change set id '" + changesetId + "'.  Server change set = '" + result.CurrentChangesetId + "'");
                         result = this.SendChangesetRequest<EnumUpdatedContactsRequest.JSONResult>(request, "");
-                        if (result == null || result.JSONError == JSONError.NONE)
+                        if (result == null || result.Status == Result.Success)
                         {
                             return result;
                         }
 
-                        Trace.Instance.Error("contacts: Second pass request failed with error '" + result.JSONStatus + "'.  Server change set = '" + result.JSONChangesetId + "'");
+                        Trace.Instance.Error("contacts: Second pass request failed with error '" + result.Status + "'.  Server change set = '" + result.CurrentChangesetId + "'");
                         return null;
                     }
                 case "resetrequired":
                     {
-                        Trace.Instance.Info("contacts: Resetting source accounts for change set id '" + changesetId + "'.  Server change set = '" + result.JSONChangesetId + "'");
+                        Trace.Instance.Info("contacts: Resetting source accounts for change set id '" + changesetId + "'.  Server change set = '" + result.CurrentChangesetId + "'");
                         this.ClearAccounts2();
                         return null;
                     }
                 default:
                     {
-                        Trace.Instance.Error("contacts: Received for change set id '" + changesetId + "' server status '" + result.JSONStatus + "'.  Treating this as an unexpected error.  Server change set = '" + result.JSONChangesetId + "'");
+                        Trace.Instance.Error("contacts: Received for change set id '" + changesetId + "' server status '" + result.Status + "'.  Treating this as an unexpected error.  Server change set = '" + result.CurrentChangesetId + "'");
                         return null;
                     }
             }
@@ -95,43 +95,43 @@ namespace Fensatix.Interact.Data.Contacts
                 return;
             }
 
-            ReloadData(this, accounts.JSONError);
-            JSONSourceAccount[] updatedAccounts = accounts.JSONUpdatedAccounts;
+            ReloadData(this, accounts.ChangesetId);
+            JSONSourceAccount[] updatedAccounts = accounts.Accounts;
             for (int index = 0; index < updatedAccounts.Length; index++)
             {
                 JSONSourceAccount account = updatedAccounts[index];
-                ServerSourceAccountData accountData = FindAccountByIndex(account.JSONAccountId);
+                ServerSourceAccountData accountData = FindAccountByIndex(account.Id);
                 if (accountData != null)
                 {
                     bool isVisibleLocally = IsVisibleLocallySet(account);
-                    if (isVisibleLocally != accountData.IsVisibleLocally)
+                    if (isVisibleLocally != accountData.VisibleLocally)
                     {
-                        accountData.SetIsVisibleLocallyServerCallback(isVisibleLocally);
+                        accountData.VisibleLocally = isVisibleLocally;
                         alwaysDirty = true;
                     }
-                    if (IsSharedLocallySet(account) != accountData.IsShared)
+                    if (IsVisibleLocallySet(account) != accountData.VisibleLocally)
                     {
-                        accountData.SetShared(IsSharedLocallySet(account));
+                        accountData.VisibleLocally = IsVisibleLocallySet(account);
                         alwaysDirty = true;
                     }
-                    if (IsSharedGloballySet(account) != accountData.IsSharedGlobally)
+                    if (IsSharedGloballySet(account) != accountData.SharedGlobally)
                     {
-                        accountData.SetSharedGlobally(IsSharedGloballySet(account));
+                        accountData.SharedGlobally = IsSharedGloballySet(account);
                         alwaysDirty = true;
                     }
                     if (IsImagesSharedSet(account) != accountData.ImagesShared)
                     {
-                        accountData.SetImagesShared(IsImagesSharedSet(account));
+                        accountData.ImagesShared = IsImagesSharedSet(account);
                         alwaysDirty = true;
                     }
-                    if (account.JSONSharingDecisionNeeded != accountData.SharingDecisionNotMade)
+                    if (account.SharingDecisionPending == accountData.SharingDecisionMade)
                     {
-                        accountData.SetSharingDecisionNotMade(account.JSONSharingDecisionNeeded);
+                        accountData.SharingDecisionMade = !account.SharingDecisionPending;
                         alwaysDirty = true;
                     }
-                    if (account.JSONName != accountData.Name)
+                    if (account.DeviceNameDescription != accountData.DeviceNameDescription)
                     {
-                        accountData.SetName(account.JSONName);
+                        accountData.DeviceNameDescription = account.DeviceNameDescription;
                         alwaysDirty = true;
                     }
                 }
@@ -139,12 +139,12 @@ namespace Fensatix.Interact.Data.Contacts
 
             lock (this.syncLock)
             {
-                foreach (JSONSourceAccount newAccount in updatedAccounts.Where(a => a.JSONDeleted == 0).Where(c => FindAccountByIndex(c.JSONAccountId) == null))
+                foreach (JSONSourceAccount newAccount in updatedAccounts.Where(a => a.Group != null && ContactGroupConverter.StringToEnum.ContainsKey(a.Group)).Where(c => FindAccountByIndex(c.Id) == null))
                 {
                     this.sourceAccounts.Add(new ServerSourceAccountData(this, newAccount));
                     alwaysDirty = true;
                 }
-                foreach (ServerSourceAccountData accountData in this.sourceAccounts.Where(a => a.MyAccountState == ServerSourceAccountData.AccountState.Deleted).ToList())
+                foreach (ServerSourceAccountData accountData in this.sourceAccounts.Where(a => updatedAccounts.All(u => u.Id != a.Id)).ToList())
                 {
                     this.sourceAccounts.Remove(accountData);
                     alwaysDirty = true;
@@ -155,33 +155,33 @@ namespace Fensatix.Interact.Data.Contacts
         {
             lock (this.syncLock)
             {
-                return this.sourceAccounts.FirstOrDefault(account => account.MyAccountId == accountId);
+                return this.sourceAccounts.FirstOrDefault(account => account.Id == accountId);
             }
         }
         public static bool IsVisibleLocallySet(JSONSourceAccount account)
         {
-            return HasFlag(account, 1);
+            return account.VisibleLocally;
         }
 
         private static bool HasFlag(JSONSourceAccount account, int flag)
         {
-            return ((account.JSONFlags & (1 << flag)) > 0);
+            return ((account.StorageClass & (1 << flag)) > 0);
         }
         public static bool IsSharedGloballySet(JSONSourceAccount account)
         {
-            return HasFlag(account, 2);
+            return account.SharedGlobally;
         }
         public static bool IsImagesSharedSet(JSONSourceAccount account)
         {
-            return HasFlag(account, 3);
+            return account.ImagesShared;
         }
         public static bool IsSharingDecisionNotMadeSet(JSONSourceAccount account)
         {
-            return HasFlag(account, 6);
+            return account.SharingDecisionPending;
         }
         private ContactSyncResult BuildContactsBatch(EnumUpdatedContactsRequest.JSONResult jsonResult)
         {
-            if (!jsonResult.JSONContacts.Any())
+            if (!jsonResult.UpdatedContacts.Any())
             {
                 return new ContactSyncResult()
                 {

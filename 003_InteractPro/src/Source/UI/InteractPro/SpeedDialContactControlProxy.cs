@@ -33,7 +33,7 @@ namespace Fensatix.Interact.UI
     public override bool Parkable { get { return contact.CanPark(); } }
     public override bool NotifyOnPark { get { return contact.CanNotifyOnPark(); } }
     public override string DisplayedNumber { get { return ShowNumberOnly ? DefaultPhone?.FormattedNumber : $"{DefaultPhone?.FormattedNumber} >{DialingUtilities.ApplyExternalDialingPrefix(DefaultPhone?.Number, externalDialingPrefix)}"; } }
-    public override SystemExt Extension { get { return speedDial; } }
+    public override SystemExt Extension { get { return speedDial?.ToSystemExt(); } }
     public override string Organization { get { return contact.Company(); } }
     private string ContactName { get {return (NameOrder == DisplayOrder.LastNameFirst) ? contact.DisplayNameLastFirst() : contact.DisplayNameFirstLast(); } }
     protected override string ToolTipName { get { return ContactName; } }
@@ -49,7 +49,7 @@ namespace Fensatix.Interact.UI
     /// <summary>
     /// Gets or sets if this disaply is favorite
     /// </summary>
-    public override bool IsFavorite { get { return ContactUser.IsFavorite(); } protected set { ContactUser.IsFavorite(value); } }
+    public override bool IsFavorite { get { return ContactUser.IsFavorite; } protected set { ContactUser.IsFavorite = value; } }
 
 
     #region Constructors
@@ -103,14 +103,14 @@ namespace Fensatix.Interact.UI
     {
       this.contact = contact;
       speedDial = (SpeedDial)contact.UnderlyingSystemExt();
-      PhoneNumber = contact.PhoneNumbers().FirstOrDefault()?.Number;
+      PhoneNumber = contact.PhoneNumbers.FirstOrDefault()?.Number;
 
       var ext = contact as LegacyContactDatasourceImpl.LegacyContactData;
       var u = ext?.User;
       if (u == null)
       {
         u = contact.ToUser();
-        u.IsFavorite(contact.IsFavorite());
+        u.IsFavorite = contact.IsFavorite;
       }
       var user = u;
       if (string.IsNullOrEmpty(PhoneNumber))

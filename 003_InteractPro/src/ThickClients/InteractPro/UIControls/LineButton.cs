@@ -19,6 +19,7 @@ namespace Fensatix.Interact.UI
         ThreadingTimerWrapper timer;
         private const int blinkInterval = 500;
         private const int blinkTimerPeriod = 100;
+        LinearGradientColorTable activeStateTable, hotStateTable, holdStateTable, pushedStateTable;
 
         public LineButton(Appearance appearance)
         {
@@ -60,6 +61,10 @@ namespace Fensatix.Interact.UI
         internal bool IsAlerting => IsInUse || IsRinging;
         internal bool IsInUse => DisplayState == LineDisplayState.InUse;
         internal bool IsRinging => DisplayState == LineDisplayState.Ringing;
+        internal bool NoCallState => DisplayState == LineDisplayState.Idle || DisplayState == LineDisplayState.Unknown;
+        internal LineAppearance Line => Appearance as LineAppearance;
+
+        static Office2007ButtonItemStateColorTable Clone(Office2007ButtonItemStateColorTable table) => Fensatix.Interact.UI.Framework.ColorTablePreparer.CopyButtonItemColorTable(table);
 
         public override void SetBackgroundColors(bool isChecked, bool redraw = false)
         {

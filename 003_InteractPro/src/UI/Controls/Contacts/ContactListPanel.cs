@@ -128,6 +128,88 @@ namespace Singletons
 		{
 		}
 
+		/// <summary>
+		/// The tile under a drag, marked as the drop target.
+		/// </summary>
+		private ContactControl dropIndicatorControl;
+
+		private int itemHeight;
+
+		/// <summary>
+		/// The height of a row of the list (section headings are as tall as a contact row).
+		/// </summary>
+		internal int ItemHeight
+		{
+			get { return itemHeight; }
+			set
+			{
+				itemHeight = value;
+				content.SectionHeadingHeight = value;
+			}
+		}
+
+		/// <summary>
+		/// The tile at the screen point, or null.
+		/// </summary>
+		internal ScrollPanelItem GetProxyAt(System.Drawing.Point screenPoint)
+		{
+			return GetItemAt(screenPoint);
+		}
+
+		/// <summary>
+		/// Marks the tile at the screen point as the drop target.
+		/// </summary>
+		internal void ShowDropIndicator(System.Drawing.Point screenPoint)
+		{
+			ContactControl control = GetControlAt(screenPoint) as ContactControl;
+			if (ReferenceEquals(control, dropIndicatorControl))
+			{
+				return;
+			}
+			ClearDropIndicator();
+			dropIndicatorControl = control;
+			dropIndicatorControl?.ShowDropIndicator(true);
+		}
+
+		/// <summary>
+		/// Removes the drop target mark.
+		/// </summary>
+		internal void ClearDropIndicator()
+		{
+			if (dropIndicatorControl != null && !dropIndicatorControl.IsDisposed)
+			{
+				dropIndicatorControl.ShowDropIndicator(false);
+			}
+			dropIndicatorControl = null;
+		}
+
+		/// <summary>
+		/// The width of a column of contacts.
+		/// </summary>
+		private int ColumnWidth
+		{
+			set { content.MinimumColumnWidth = value; }
+		}
+
+		private void ClearItems()
+		{
+			Clear();
+		}
+
+		private void AddItem(ContactControlProxy contact)
+		{
+			Add(contact);
+		}
+
+		/// <summary>
+		/// Lays the contacts out again and scrolls to the position.
+		/// </summary>
+		private void RePopulate(ScrollbarPositionToken position)
+		{
+			DoLayout();
+			restoreScrollbarPositionFromToken(position);
+		}
+
 		public void ResetScrollPosition()
 		{
 			RePopulate(ScrollbarPositionToken.Default);
@@ -137,6 +219,31 @@ namespace Singletons
 		{
 			base.SetColorTheme();
 			DoLayout();
+		}
+	}
+}
+
+namespace Singletons
+{
+	/// <summary>
+	/// Values shared by the panels that show a DotNetBar tooltip.
+	/// </summary>
+	internal static class StaticUtility
+	{
+		/// <summary>
+		/// The key the tooltip component is given (the same table entry the logon form's tooltip uses).
+		/// </summary>
+		public static string ProductKey => App.Strings.ReadString(13373);
+	}
+
+	/// <summary>
+	/// Makes the sorter of contact names.
+	/// </summary>
+	internal static class ContactUnicodeSorterFactory
+	{
+		extension(ContactUnicodeSorter)
+		{
+			public static ContactUnicodeSorter Create() => new ContactUnicodeSorter();
 		}
 	}
 }

@@ -13,6 +13,8 @@ namespace Fensatix.Interact.UI
 	{
 		public event EventHandler<int> EditClicked;
 		public event EventHandler<int> ShareFromClicked;
+		public event EventHandler<int> AccountSelectionChanged;
+		public event EventHandler<int> RefreshButtonClicked;
 
 		private IContainer components = null;
 		private Panel panelAccounts;
@@ -64,7 +66,7 @@ namespace Fensatix.Interact.UI
 					UpdateAccountBorderStyle( false );
 
 					panelAccounts.ResumeLayout( false );
-                    SetTotalHeight( panelHeader.Height + panelAccounts.Controls[0].Bottom );
+                    SetHeight( panelHeader.Height + panelAccounts.Controls[0].Bottom );
                 } );
 			} );
 		}
@@ -112,10 +114,10 @@ namespace Fensatix.Interact.UI
 				panelAccounts.Controls.SetChildIndex( accountBox, index );
 
 				accountBox.EditClicked += accountBox_EditClicked;
-				accountBox.ShareToCompanyClicked += accountBox_ShareFromClicked;
+				accountBox.ShareFromClicked += accountBox_ShareFromClicked;
 			}
 
-			accountBox.Update( account );
+			accountBox.Account = account;
 		}
 
 		private IEnumerable<ReadonlySourceAccountData> ReverseAccounts( IEnumerable<ReadonlySourceAccountData> accounts )
@@ -126,15 +128,15 @@ namespace Fensatix.Interact.UI
 		private IEnumerable<ReadonlySourceAccountData> SortAccounts( List<ReadonlySourceAccountData> accounts )
 		{
 			return accounts.OrderByDescending( showOnlyInUseAccounts )
-				.ThenBy( a => a.IsEnabled )
-				.ThenBy( a => a.DisplayName )
-				.ThenBy( a => a.AccountId );
+				.ThenBy( a => a.UseAsContactSource )
+				.ThenBy( a => a.SourceName )
+				.ThenBy( a => a.Id );
 		}
 		private bool showOnlyInUseAccounts( ReadonlySourceAccountData account )
 		{
 			if( ForLocalAccounts )
 			{
-				if( ContactSourceAccountProvider.AccountInUse( account ) )
+				if( AccountProvider.IsLocallyAvailableAccount( account ) )
 				{
 					return account.IsDefaultAccount;
 				}
@@ -228,11 +230,13 @@ namespace Fensatix.Interact.UI
 		private void accountBox_EditClicked( object sender, int e )
 		{
 			EditClicked?.Invoke( sender, e );
+			AccountSelectionChanged?.Invoke( this, e );
 		}
 
 		private void accountBox_ShareFromClicked( object sender, int e )
 		{
 			ShareFromClicked?.Invoke( sender, e );
+			RefreshButtonClicked?.Invoke( this, e );
 		}
 	}
 }

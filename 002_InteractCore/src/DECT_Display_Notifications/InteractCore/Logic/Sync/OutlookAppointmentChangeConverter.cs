@@ -1,5 +1,6 @@
 namespace Fensatix.Interact.Logic.Sync.DataClasses
 {
+    using IPCInterface = global::IPCInterface;
     public static class OutlookAppointmentChangeConverter
     {
         public static OutlookApptChangeType Convert(IPCInterface.IPCHelper.OutlookAppointmentChangeType changeType)

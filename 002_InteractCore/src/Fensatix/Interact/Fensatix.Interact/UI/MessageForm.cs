@@ -113,6 +113,9 @@ namespace Fensatix.Interact.UI
 
         protected override void OnVisibleChanged(EventArgs e)
         {
+            // Mono's ShowDialog disables every open form, this one too when it was shown (and hidden) before
+            if (Visible && Modal && !Enabled)
+                Enabled = true;
             Activate();
             base.OnVisibleChanged(e);
         }
@@ -534,6 +537,32 @@ namespace Fensatix.Interact.UI
             OkLearnMore = 10,
             Information = OK, DISPLAY_TYPE_INFORMATION = OK, Error = OK, Progress = MessageOnly, WORKING = Cancel, UPDATE = Cancel,
             Problem = OkCancel, RESTART = OkCancel, LOW_POWER = OkCancel, IDLE = OkCancel, WarnAndContinue = YesNo,
+            Ok = OK, SYNC_INSTALL_EXECUTABLE_NOT_FOUND = OK, SYNC_INSTALL_EXECUTABLE_CANT_RUN = OK, SYNC_INSTALL_SUCCESS = OK,
+            LOG_MESSAGE = MessageOnly, ConfirmPresenceRule = OK,
+        }
+
+        /// <summary>A message form for an error (its icon and text come from the state shown).</summary>
+        public static MessageForm CreateErrorMessageForm()
+        {
+            return new MessageForm();
+        }
+
+        /// <summary>A message form for information (its icon and text come from the state shown).</summary>
+        public static MessageForm CreateInformationMessageForm()
+        {
+            return new MessageForm();
+        }
+
+        /// <summary>Shows the message on the form and waits for the user's answer.</summary>
+        public static DialogResult Show(MessageForm form, DisplayType displayType, StatusState state, Form parent)
+        {
+            return form.ShowDialog(displayType, state, parent);
+        }
+
+        /// <summary>Shows the message on the form without waiting.</summary>
+        public static void Show(MessageForm form, Form parent, DisplayType displayType, StatusState state)
+        {
+            form.Show(parent, displayType, state);
         }
     }
 }

@@ -121,6 +121,12 @@ namespace Fensatix.Interact.Data.Outlook
 
         public bool ManagedLocally { get; set; }
 
+        public bool ShowInDirectory { get; set; } = true;
+
+        public bool UseForCallerId { get; set; } = true;
+
+        public bool IsSearchable { get; set; } = true;
+
         #endregion
 
         public void UpdateIdFromServer(int id)

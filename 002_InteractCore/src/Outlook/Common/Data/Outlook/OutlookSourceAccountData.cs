@@ -35,6 +35,13 @@ namespace Fensatix.Interact.Data.Outlook
         bool ManagedLocally { get; set; }
 
         /// <summary>
+        /// Whether the account's contacts are shown in the directory, used for caller id and searched
+        /// </summary>
+        bool ShowInDirectory { get; set; }
+        bool UseForCallerId { get; set; }
+        bool IsSearchable { get; set; }
+
+        /// <summary>
         /// Event that gets fired when contacts are updated
         /// </summary>
         event EventHandler ContactsUpdated;

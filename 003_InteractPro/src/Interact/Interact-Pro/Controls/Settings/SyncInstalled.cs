@@ -177,6 +177,67 @@ namespace Fensatix.Interact.UI
             syncPresenceLog.RestoreExpanded();
         }
 
+        private Data.SyncConfigurationElement watchedConfig;
+
+        /// <summary>Raised when the Outlook add-in setup changed and the settings page must show its state again.</summary>
+        public event System.EventHandler InitiateSyncSetup;
+
+        /// <summary>Raised when the sync settings changed, the contacts' settings among them.</summary>
+        public event System.EventHandler ContactConflictsUpdated;
+
+        public void InitializeWithExpandedState(Dictionary<string, bool> expandedState)
+        {
+            if (expandedState == null) return;
+
+            RestoreExpandedSections(expandedState);
+        }
+
+        public void InitializeWithSyncSettings(SyncAccountSettings settings)
+        {
+            if (settings.LyncClient != null)
+            {
+                LyncClient = settings.LyncClient;
+            }
+
+            Data.SyncConfigurationElement config = settings.ConfigElement;
+            if (config == null) return;
+
+            SetControlsFromConfigurationElement(config);
+            if (watchedConfig != config)
+            {
+                if (watchedConfig != null) watchedConfig.PropertyChanged -= WatchedConfig_PropertyChanged;
+                watchedConfig = config;
+                watchedConfig.PropertyChanged += WatchedConfig_PropertyChanged;
+            }
+        }
+
+        private void WatchedConfig_PropertyChanged(object sender, System.EventArgs e)
+        {
+            ContactConflictsUpdated?.Invoke(this, System.EventArgs.Empty);
+        }
+
+        /// <summary>The page behind the view takes the view's background.</summary>
+        public void UpdateBackground()
+        {
+            BackColor = Theming.Colors.Light.C02_Layer_1_White_Primary();
+            if (Parent != null)
+            {
+                Parent.BackColor = BackColor;
+            }
+        }
+
+        public void UpdateContactConflicts()
+        {
+            syncSynchronizationOptions1.UpdateDisplay();
+        }
+
+        /// <summary>The Outlook add-in was installed or removed: the installation state is read again and the page updated.</summary>
+        public void EditClientAdapters()
+        {
+            Logic.SyncManager.RefreshInstallState();
+            InitiateSyncSetup?.Invoke(this, System.EventArgs.Empty);
+        }
+
         private void LSyncInstalled_SizeChanged(object sender, System.EventArgs e) => LSyncInstalled_SizeChanged();
 
         private void LSyncInstalled_SizeChanged()

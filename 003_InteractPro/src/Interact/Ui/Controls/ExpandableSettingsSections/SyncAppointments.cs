@@ -12,7 +12,7 @@ namespace Fensatix.Interact.UI
 {
     public partial class SyncAppointments : ExpandableSettingsSection
     {
-        SyncConfigurationElement synConfig;
+        AppointmentSyncSettings synConfig;
 
 
         readonly System.Collections.Generic.Dictionary<string, OutlookPresenceSetting> presenceSettings = new System.Collections.Generic.Dictionary<string, OutlookPresenceSetting>

@@ -153,6 +153,14 @@ namespace Fensatix.Interact.Logic.Sync.Adapters
 			get { return phone.Connection != null && phone.Connection.IsConnected; }
 		}
 
+		/// <summary>
+		/// True while the phone (the user's device) is connected: synchronizing with it can take effect.
+		/// </summary>
+		private bool CurrentlyHasDevice
+		{
+			get { return IsConnected; }
+		}
+
 		public bool ConnectedToLync
 		{
 			get

@@ -26,7 +26,15 @@ namespace Fensatix.Interact.Logic.Sync.DataClasses
 
 		public static readonly LyncAvailabilityInfo InvalidAvailabilityInfo = new LyncAvailabilityInfo((ContactAvailability)ContactAvailability.None, InvalidCustomActivityId);
 
+		/// <summary>The availability with the activity text Lync shows beside it</summary>
+		public static LyncAvailabilityInfo Presence(ContactAvailability availability, string activity)
+		{
+			return new LyncAvailabilityInfo(availability, activity);
+		}
+
 		public ContactAvailability Availability { get { return _availability; } }
+		public ContactAvailability AvailabilityId { get { return Availability; } }
+		public string Details { get { return Activity; } }
 		public string Activity { get { return _activity; } }
 		public bool IsCustom { get { return CustomActivityId != InvalidCustomActivityId; } }
 		public int CustomActivityId { get { return _customActivityId; } }

@@ -12,6 +12,7 @@ using Fensatix.Interact.UI.Framework;
 using Fensatix.Interact.UI.Framework.CurrentCalls;
 using Fensatix.Interact.UI.Interfaces;
 using Fensatix.Utility;
+using NotificationPeriod = Fensatix.Interact.Data.NotificationSetting;
 
 namespace Fensatix.Interact.UI
 {
@@ -30,7 +31,13 @@ namespace Fensatix.Interact.UI
 		public bool LightBehavior
 		{
 			get { return ofdRingAnimationOnCall.Checked; }
-			set { ofdRingAnimationOnCall.Checked = value; }
+			set
+			{
+				if (ConfigElement != null)
+				{
+					ofdRingAnimationOnCall.Checked = value;
+				}
+			}
 		}
 
 		public ProNotificationSettings(PhoneType phoneType)

@@ -305,7 +305,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         public abstract ReadonlyContactPhoneNumberData DialNumber { get; }
 
-        protected virtual bool Resizing => _resizing;
+        protected internal virtual bool Resizing { get => _resizing; set => _resizing = value; }
 
         public virtual IEnumerable<ReadonlyContactPhoneNumberData> PhoneNumbers => new List<ReadonlyContactPhoneNumberData>();
 

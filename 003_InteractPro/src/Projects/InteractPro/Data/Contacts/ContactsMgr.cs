@@ -27,7 +27,7 @@ namespace Fensatix.Interact.Data.Contacts
         {
             if (isPendingRefresh)
             {
-                Fensatix.Interact.UI.Framework.Application.EnqueueMain(this, ReloadContacts);
+                RunOnThread(ReloadContacts);
                 return;
             }
             hasPendingChanges = true;
@@ -76,7 +76,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         void OnContactMgrLoadComplete(object sender, EventArgs e)
         {
-            Fensatix.Interact.UI.Framework.Application.EnqueueMain(this, RefreshImpl);
+            RunOnThread(RefreshImpl);
         }
 
         void RefreshImpl()
@@ -289,7 +289,7 @@ namespace Fensatix.Interact.Data.Contacts
             }
 
             legacyContact.IsFavorite = userCtrl.IsFavorite;
-            legacyContact.PrimaryNumber = userCtrl.PrimaryNumber;
+            legacyContact.PrimaryNumber = userCtrl.DefaultNumber?.PhoneNumber;
 
             UI.ContactAppearenceHelper.AssignContactData(userCtrl, legacyContact, true);
         }

@@ -275,7 +275,7 @@ namespace Fensatix.Interact.Data.Contacts
             phoneParameters = AssignValueToPhoneNumberParameters(phoneParameters, value);
             if (!string.IsNullOrEmpty(phoneParameters.PhoneNumber))
             {
-                contactParameters.PhoneNumbers.Add(phoneParameters);
+                contactParameters.AddPhoneNumber(phoneParameters);
             }
 
             return contactParameters;

@@ -55,6 +55,11 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             }
         }
 
+        internal RingAnimationType NotificationMode
+        {
+            set { RingAnimationType = value; }
+        }
+
         /// <summary>
         /// Gets the current <see cref="UserPresence"/> of the <see cref="UserContactControlProxy"/>.
         /// </summary>

@@ -9,7 +9,6 @@ using Fensatix.Interact.Annotations;
 using Fensatix.Interact.Data;
 using static Fensatix.Interact.Data.ThirdpartyConfigurationElement;
 using Fensatix.Interact.UI.i18n;
-using Fensatix.Interact.UI.Message;
 using Fensatix.Interact.Utlities;
 
 namespace Fensatix.Interact.UI

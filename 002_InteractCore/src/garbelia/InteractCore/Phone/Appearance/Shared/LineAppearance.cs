@@ -27,6 +27,16 @@ namespace Fensatix.Interact.Phone
 
         public int LineNumber { get; protected set; }
 
+        /// <summary>
+        /// The inbound call on the line, if any.
+        /// </summary>
+        public Call Incoming => Call != null && !Call.Outbound ? Call : null;
+
+        /// <summary>
+        /// The outbound call on the line, if any.
+        /// </summary>
+        public Call Outgoing => Call != null && Call.Outbound ? Call : null;
+
         protected override void setFields(string[] fields)
         {
             int max;

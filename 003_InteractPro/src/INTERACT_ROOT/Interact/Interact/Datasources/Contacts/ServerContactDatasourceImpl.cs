@@ -20,14 +20,14 @@ namespace Fensatix.Interact.Data.Contacts
                 result.IsPartialSync = true;
                 return result;
             }
-            else if (spResponse.error != ARWX_ERROR_CODES.NONE)
+            else if (spResponse.Status != Result.Success)
             {
-                Trace.Instance.Error("ServerContactDatasourceImpl.PerformChangesInServerPhone: processMessage -> DB_OPERATION failed with code: " + spResponse.error + " -> " + spResponse.errorString);
+                Trace.Instance.Error("ServerContactDatasourceImpl.PerformChangesInServerPhone: processMessage -> DB_OPERATION failed with code: " + spResponse.Status + " -> " + spResponse.Reason);
                 result.IsPartialSync = true;
                 return result;
             }
 
-            ApplySourceAccounts(spResponse.sourceAccounts);
+            ApplySourceAccounts(spResponse.SourceAccounts);
 
             result = ProcessContacts(contactIds, spResponse, result);
             return result;
@@ -35,20 +35,20 @@ namespace Fensatix.Interact.Data.Contacts
 
         List<string> GetUpdatedContactIds(EnumUpdatedContactsRequest.JSONResult jsonResult)
         {
-            return jsonResult.arrSourceAccountContacts
-                .Where(d => d.phonesystemId == Fensatix.Interact.Server.Settings.Guid)
-                .SelectMany(d => d.arrContactIds)
-                .Where(id => IsValueChanged(id, jsonResult.strModTime)).ToList();
+            return jsonResult.UpdatedContacts
+                .Where(d => FindAccountByIndex(d.SourceAccountId) != null)
+                .SelectMany(d => d.ContactUids)
+                .Where(id => IsValueChanged(id, jsonResult.CurrentChangesetId)).ToList();
         }
 
         bool IsValueChanged(string contactIdCAB64, string dt)
         {
-            ContactData cData = Contacts.FirstOrDefault(c => c.ContactId == contactIdCAB64);
+            ContactData cData = Contacts.FirstOrDefault(c => c.ServerUid == contactIdCAB64);
             if (cData == null)
             {
                 return true; // Until we have stored the contact, this still counts as a change
             }
-            return cData.ModTime != dt;
+            return cData.ChangesetId != dt;
         }
  
         ServerContactDatasourceImpl.ContactSyncResult ProcessContacts(List<string> contactIds, GetContactsRequest.JSONResult spResponse, ServerContactDatasourceImpl.ContactSyncResult result)
@@ -57,7 +57,7 @@ namespace Fensatix.Interact.Data.Contacts
 
             for (int contactsReceivedCounter = 0; contactsReceivedCounter < contactIds.Count; ++contactsReceivedCounter)
             {
-                GetContactsRequest.JSONContact contactData = spResponse.contactData[contactsReceivedCounter];
+                GetContactsRequest.JSONContact contactData = spResponse.Contacts[contactsReceivedCounter];
                 string strContactIdCAB64 = contactIds[contactsReceivedCounter];
 
                 ServerContactData contactDataToUpdate = ResolveContact(contactData, strContactIdCAB64);
@@ -68,6 +68,7 @@ namespace Fensatix.Interact.Data.Contacts
                 contactsRequested += 1;
 
                 result = AppendContactImage(contactDataToUpdate, contactData, result);
+                contactDataToUpdate.ClearDirtyFlag();
             }
 
             result.TotalContacts = result.TotalContacts + (contactIds.Count - contactsRequested);
@@ -77,20 +78,20 @@ namespace Fensatix.Interact.Data.Contacts
         
         ServerContactData ResolveContact(GetContactsRequest.JSONContact jsonContact, string contactIdCAB64)
         {
-            if (jsonContact.contactType != ARWX_CONTACT_CALENDRA_TYPE.DIRECT)
+            if (jsonContact.RequestStatus != Result.Success)
             {
-                Trace.Instance.Error("ServerContactDatasourceImpl.FindContactInContacts: Unknown contact type: " + jsonContact.contactId + " -> " + contactIdCAB64 + " -> " + jsonContact.contactType);
+                Trace.Instance.Error("ServerContactDatasourceImpl.FindContactInContacts: Unknown contact type: " + jsonContact.Uid + " -> " + contactIdCAB64 + " -> " + jsonContact.RequestStatus);
                 return null;
             }
 
-            if (!jsonContact.arrPhoneNumbers.Any())
+            if (jsonContact.PhoneNumbers == null || !jsonContact.PhoneNumbers.Any())
             {
-                RefreshContact(jsonContact.contactId);
-                Trace.Instance.Error("ServerContactDatasourceImpl.FindContactInContacts: Contact has no phone numbers:" + jsonContact.contactId);
+                RefreshContact(jsonContact.Uid);
+                Trace.Instance.Error("ServerContactDatasourceImpl.FindContactInContacts: Contact has no phone numbers:" + jsonContact.Uid);
                 return null;
             }
 
-            ServerContactData localContactData = FindServerContact(jsonContact.contactId);
+            ServerContactData localContactData = FindServerContact(jsonContact.Uid);
             if (localContactData == null)
             {
                 return BuildServerContact(jsonContact);    
@@ -103,39 +104,39 @@ namespace Fensatix.Interact.Data.Contacts
         {
             lock (syncLock)
             {
-                return sourceAccounts.Select(csad => csad.Contacts.FirstOrDefault(c => c.ContactId == str_AB64SystemContactID)).FirstOrDefault(c => c != null);
+                return sourceAccounts.Select(csad => csad.FindContactByUid(str_AB64SystemContactID)).FirstOrDefault(c => c != null);
             }
         }
         
         static void UpdateContact(ServerContactData serverContactData, GetContactsRequest.JSONContact jsonContact)
         {
-            serverContactData.ContactName = jsonContact.strFirstName;
-            serverContactData.LastName = jsonContact.strLastName;
-            serverContactData.JSONTypeContactData = jsonContact.strContactTag;
-            serverContactData.Email = jsonContact.strEmailAddr;
-            serverContactData.Company = jsonContact.strCompany;
-            serverContactData.JobTitle = jsonContact.strJobTitle;
-            serverContactData.PictureFilePath = jsonContact.strContactPicture;
-            serverContactData.AccountId = jsonContact.accountID;
-            serverContactData.AccountName = jsonContact.accountName;
-            serverContactData.AccountPhoneType = (AccountPhoneType)jsonContact.accountPhoneType;
-            foreach (GetContactsRequest.JSONPhoneNumber jsonPhone in jsonContact.arrPhoneNumbers.Where(p => !serverContactData.PhoneNumbers.Any(n => n.PhoneNumber == p.strPhoneNumber)))
+            serverContactData.FirstName = jsonContact.FirstName;
+            serverContactData.LastName = jsonContact.LastName;
+            serverContactData.MiddleName = jsonContact.MiddleName;
+            serverContactData.Prefix = jsonContact.Prefix;
+            serverContactData.Organization = jsonContact.OrganizationName;
+            serverContactData.Suffix = jsonContact.Suffix;
+            serverContactData.Nickname = jsonContact.Nickname;
+            serverContactData.ChangesetId = jsonContact.ChangesetId;
+            serverContactData.IsFavorite = jsonContact.IsFavorite;
+            serverContactData.VoiceMailEnabled = jsonContact.VoicemailEnabled;
+            foreach (GetContactsRequest.JSONPhoneNumber jsonPhone in jsonContact.PhoneNumbers.Where(p => !serverContactData.PhoneNumbers.Any(n => n.PhoneNumber == p.PhoneNumber)))
             {
                 AddPhoneNumber(serverContactData, jsonPhone);
             }
-            foreach (ReadonlyContactPhoneNumberData nextNumber in serverContactData.PhoneNumbers.Where(n => !jsonContact.arrPhoneNumbers.Any(p => p.strPhoneNumber == n.PhoneNumber)).ToList())
+            foreach (ReadonlyContactPhoneNumberData nextNumber in serverContactData.PhoneNumbers.Where(n => !jsonContact.PhoneNumbers.Any(p => p.PhoneNumber == n.PhoneNumber)).ToList())
             {
                 serverContactData.RemovePhoneNumber(nextNumber);
             }
-            if (jsonContact.defaultPhoneNumberIndex == 0 ||
-                jsonContact.defaultPhoneNumberIndex > jsonContact.arrPhoneNumbers.Length - 1)
+            if (jsonContact.DefaultNumberIndex < 0 ||
+                jsonContact.DefaultNumberIndex > jsonContact.PhoneNumbers.Length - 1)
             {
-                serverContactData.DefaultPhoneNumber = null;
+                serverContactData.DefaultNumber = null;
                 return;
             }
             {
-                ContactPhoneNumberParameters defaultParameters = CreatePhoneNumberParameters(jsonContact.arrPhoneNumbers[jsonContact.defaultPhoneNumberIndex]);
-                serverContactData.DefaultPhoneNumber = serverContactData.PhoneNumbers.FirstOrDefault(n => n.PhoneNumber == defaultParameters.PhoneNumber);
+                ContactPhoneNumberParameters defaultParameters = CreatePhoneNumberParameters(jsonContact.PhoneNumbers[jsonContact.DefaultNumberIndex]);
+                serverContactData.DefaultNumber = serverContactData.PhoneNumbers.FirstOrDefault(n => n.PhoneNumber == defaultParameters.PhoneNumber);
             }
         }
 
@@ -147,16 +148,16 @@ namespace Fensatix.Interact.Data.Contacts
             }
             catch(MissingPhoneNumberNumberException)
             {
-                Trace.Instance.Error("ServerContactDatasourceImpl.ParseContactNumber: Contact has invalid phone number: " + contactData.ContactId);
+                Trace.Instance.Error("ServerContactDatasourceImpl.ParseContactNumber: Contact has invalid phone number: " + contactData.ServerUid);
             }
         }
 
         static ContactPhoneNumberParameters CreatePhoneNumberParameters(GetContactsRequest.JSONPhoneNumber jsonPhone)
         {
-            ContactPhoneNumberParameters vPhoneParameters = new ContactPhoneNumberParameters(jsonPhone.uiLineDescriptor);
-            vPhoneParameters.PhoneNumber = jsonPhone.strPhoneNumber;
-            vPhoneParameters.Dial = (jsonPhone.strDialString ?? jsonPhone.strPhoneNumber);
-            vPhoneParameters.Description = jsonPhone.strDescription;
+            ContactPhoneNumberParameters vPhoneParameters = new ContactPhoneNumberParameters(jsonPhone.Type);
+            vPhoneParameters.PhoneNumber = jsonPhone.PhoneNumber;
+            vPhoneParameters.OriginalNumber = (jsonPhone.OriginalNumber ?? jsonPhone.PhoneNumber);
+            vPhoneParameters.Label = jsonPhone.Label;
             return vPhoneParameters;
         }
    }

@@ -40,7 +40,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             set { _speedDial = value; }
         }
 
-        public override SystemExt Extension => (_sourceContact != null) ? _sourceContact.ForwardToWorkNumber : SpeedDial.ToSystemExt();
+        public override SystemExt Extension => (_sourceContact != null) ? _sourceContact.SpeedDial.ToSystemExt() : SpeedDial.ToSystemExt();
 
         public override bool IsSpeedDial => SpeedDial.Type != LegacySpeedDialType.External;
 

@@ -21,7 +21,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         public override int HighlightWidth
         {
-            get { return highlightPanel.Width; }
+            get { return highlightPanel?.Width ?? 0; }
             set { highlightPanel.Width = value; }
         }
 

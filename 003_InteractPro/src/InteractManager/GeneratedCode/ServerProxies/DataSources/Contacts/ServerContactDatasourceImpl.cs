@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Fensatix.Interact.Core.Data.Contacts;
-using Fensatix.Interact.Core.Data.PhoneNumbers;
 using Fensatix.Interact.Server.RPC.Contacts;
 using Fensatix.Utility;
 
@@ -17,24 +15,25 @@ namespace Fensatix.Interact.Data.Contacts
                                                            GetContactImagesRequest.JSONContactImage jsonContactImage)
         {
             // If the webserver doesn't have an image, skip this contact
-            if (jsonContactImage.ErrorCode != GetSourceAccountsRequest.JSONResult.NoErrorCode)
+            if (jsonContactImage.RequestStatus != Result.Success)
             {
                 var trace = Trace.Instance;
-                trace.WriteLine("Skipping image for guid '" + jsonContactImage.Guid + "' because the webserver does not have its image: " + jsonContactImage.ErrorCode + ".");
-                if (jsonContactImage.ErrorCode == GetContactImagesRequest.JSONContactImage.ErrorCodeUnchanged)
+                trace.WriteLine("Skipping image for guid '" + jsonContactImage.Uid + "' because the webserver does not have its image: " + jsonContactImage.RequestStatus + ".");
+                if (jsonContactImage.RequestStatus == Result.Unchanged)
                 {
-                    ++jsonResultContact.ImageNotUpdatedOnWebserver;
+                    ++jsonResultContact.ContactsNotModified;
                 }
                 return jsonResultContact;
             }
 
-            foreach (var contact in jsonResultContact.Contacts.Where(x => x.Guid == jsonContactImage.Guid))
+            foreach (var contact in jsonResultContact.Contacts2.Where(x => x.ServerUid == jsonContactImage.Uid))
             {
                 var contactImageData = new ContactImageParameters();
-                contactImageData.MimeType = jsonContactImage.Image.MimeType;
-                contactImageData.SetData(Convert.FromBase64String(jsonContactImage.Image.Data));
-                contactImageData.Hash = jsonContactImage.Image.Hash;
-                var imageData = new ReadonlyContactImageData(contact, contactImageData);
+                contactImageData.ServerImageId = jsonContactImage.Image.Uid;
+                contactImageData.Bytes = Convert.FromBase64String(jsonContactImage.Image.ContentBase64);
+                contactImageData.UniqueId = jsonContactImage.Image.OriginalHash;
+                var imageData = contact.AddOrReplaceImage(contactImageData);
+                contact.ClearDirtyFlag();
             }
 
             return jsonResultContact;
@@ -67,7 +66,7 @@ namespace Fensatix.Interact.Data.Contacts
         {
             lock (syncLock)
             {
-                return sourceAccounts.Where(x => x.ServerUIS == 0).Aggregate(false, AccumulateAccountResult);
+                return sourceAccounts.Where(x => x.Id != SetSourceAccountsRequest.CreateAccountId).Aggregate(true, AccumulateAccountResult);
             }
         }
 
@@ -80,7 +79,7 @@ namespace Fensatix.Interact.Data.Contacts
                 CommitChanges();
                 commitRetryTimer.Dispose();
             };
-            commitRetryTimer = new Timer(timerCallback, null, Timeout.Infinite, Timeout.Infinite, "ContactCommitRetry");
+            commitRetryTimer = new Timer(timerCallback, null, RESPONSE_TIMEOUT_SECS, Timeout.Infinite);
         }
 
         private bool CommitSourceAccounts()
@@ -90,34 +89,34 @@ namespace Fensatix.Interact.Data.Contacts
             List<ServerSourceAccountData> accountsToAdd;
             lock (syncLock)
             {
-                accountsToAdd = sourceAccounts.Where(x => x.ServerUIS != 0).ToList();
+                accountsToAdd = sourceAccounts.Where(x => x.Id == SetSourceAccountsRequest.CreateAccountId).ToList();
             }
             if (!accountsToAdd.Any())
                 return true;
 
             // Set new source accounts
             var request = requestFactory.CreateSetSourceAccounts();
-            request.AddSourceAccounts(accountsToAdd);
+            request.Accounts = accountsToAdd;
             while (true)
             {
-                var result = SendChangesetRequest(request, ChangesetId);
+                var result = SendChangesetRequest(request, SourceAccountsChangesetId);
                 if (result == null)
                 {
                     Trace.Instance.WriteLine("Failed to add new contacts");
                     return false;
                 }
 
-                if (result.Status == GetSourceAccountsRequest.JSONResult.NoErrorCode)
+                if (result.Status == Result.Success)
                 {
                     ApplySourceAccountResults(accountsToAdd, result);
                     return true;
                 }
 
                 // An error occurred
-                if (result.ErrorCode != SetSourceAccountsRequest.JSONResult.ErrorCodeUnknown)
+                if (result.ReasonCode != Result.UnknownError)
                 {
-                    Trace.Instance.WriteLine("Failed to add new contacts: " + result.ErrorCode + " - " + result.ErrorMessage + ".");
-                    if (result.ErrorCode == SetSourceAccountsRequest.JSONResult.ErrorCodeSinceUpdated)
+                    Trace.Instance.WriteLine("Failed to add new contacts: " + result.ReasonCode + " - " + result.Reason + ".");
+                    if (result.ReasonCode == Result.ContactsOutOfSync)
                         throw new InvalidOperationException();
                     return false;
                 }
@@ -132,9 +131,8 @@ namespace Fensatix.Interact.Data.Contacts
         {
             lock (syncLock)
             {
-                foreach (var account in sourceAccounts.Where(x => x.ReconcileContacts).ToList())
+                foreach (var account in sourceAccounts.Where(x => x.IsLocallyManagedAccount && !x.UseAsContactSource && x.Contacts.Any()).ToList())
                 {
-                    account.SetReconcileContacts(false);
                     RemoveAccountContacts(account);
                 }
             }
@@ -146,25 +144,25 @@ namespace Fensatix.Interact.Data.Contacts
                 return true;
 
             var request = requestFactory.CreateDeleteSourceAccounts();
-            request.AddUisList(accountsToDelete);
+            request.Accounts = accountsToDelete;
             DeleteSourceAccountsRequest.JSONResult result;
             while (true)
             {
-                result = SendChangesetRequest(request, ChangesetId);
+                result = SendChangesetRequest(request, SourceAccountsChangesetId);
                 if (result == null)
                 {
                     Trace.Instance.WriteLine("Failed to delete source accounts");
                     return false;
                 }
 
-                if (result.Status == GetSourceAccountsRequest.JSONResult.NoErrorCode)
+                if (result.Status == Result.Success)
                 {
-                    var deletedAccounts = result.SourceAccounts.Where(sa => sa.ErrorCode != DeleteSourceAccountsRequest.JSONResult.ErrorCodeValidationFailed).ToList();
-                    accountsToDelete.RemoveAll(x => deletedAccounts.Exists(y => y.UniqueId == x.ServerUIS));
+                    var deletedAccounts = result.Accounts.Where(sa => sa.RequestStatus != Result.ValidationFailed).ToList();
+                    accountsToDelete.RemoveAll(x => deletedAccounts.Exists(y => y.Id == x.Id));
                     return true;
                 }
 
-                if (result.ErrorCode != DeleteSourceAccountsRequest.JSONResult.ErrorCodeUnknown)
+                if (result.ReasonCode != Result.UnknownError)
                     break;
 
                 Trace.Instance.WriteLine("Failed to delete source accounts, will try again shortly.");
@@ -172,13 +170,13 @@ namespace Fensatix.Interact.Data.Contacts
                     break;
             }
 
-            Trace.Instance.WriteLine("Failed to delete source accounts" + result.ErrorCode + " - " + result.ErrorMessage + ".");
+            Trace.Instance.WriteLine("Failed to delete source accounts" + result.ReasonCode + " - " + result.Reason + ".");
             return false;
         }
 
         private static void RemoveAccountContacts(ServerSourceAccountData sourceAccount)
         {
-            sourceAccount.Contacts.Where(x => !x.IsDeleted).ToList().ForEach(x => x.Delete());
+            sourceAccount.Contacts.ToList().ForEach(sourceAccount.RemoveContact);
         }
 
         private static void ApplySourceAccountResults(IReadOnlyList<ServerSourceAccountData> accountsToUpdate, SetSourceAccountsRequest.JSONResult result)
@@ -186,7 +184,7 @@ namespace Fensatix.Interact.Data.Contacts
             var i = 0;
             while (i < accountsToUpdate.Count())
             {
-                ApplySourceAccountResult(result.SourceAccounts[i], accountsToUpdate[i]);
+                ApplySourceAccountResult(result.Accounts[i], accountsToUpdate[i]);
 
                 i += 1;
             }
@@ -194,20 +192,20 @@ namespace Fensatix.Interact.Data.Contacts
 
         private static void ApplySourceAccountResult(SetSourceAccountsRequest.JSONResultSourceAccount account, ServerSourceAccountData updatedAccount)
         {
-            if (account.ErrorCode != DeleteSourceAccountsRequest.JSONResult.NoErrorCode)
+            if (account.RequestStatus != Result.Success)
             {
-                Trace.Instance.WriteLine("Updated server UIS for account " + updatedAccount + " failed with error code " + account.ErrorCode);
+                Trace.Instance.WriteLine("Updated server UIS for account " + updatedAccount + " failed with error code " + account.RequestStatus);
                 return;
             }
 
-            updatedAccount.ServerUIS = account.UniqueId;
+            updatedAccount.UpdateFromSetSourceAccountsResult(account);
         }
 
         private bool ProcessAccount(ServerSourceAccountData sourceAccount)
         {
             var success = UploadAccountContacts(sourceAccount) & SendServerContacts(sourceAccount);
             if (success)
-                sourceAccount.MarkSynchronized();
+                sourceAccount.ClearDirtyFlag();
             return success;
         }
 

@@ -6,9 +6,8 @@ using UtilityExtensions;
 
 using IPCInterface;
 
-using Fensatix.Interact.Configuration;
 using Fensatix.Interact.Server;
-using Fensatix.Interact.Data.Configuration;
+using static Fensatix.Interact.Data.Configuration;
 using Fensatix.Interact.Validation;
 
 using Microsoft.Lync.Model;
@@ -157,6 +156,33 @@ namespace Fensatix.Interact.Data
 
         private static string installedVersion;
 
+        private SoftphoneConfiguration configData = new SoftphoneConfiguration();
+
+        /// <summary>The settings as they were when the element was made (the settings pages compare with them).</summary>
+        private readonly SoftphoneConfiguration initialSettings;
+
+        /// <summary>Windows XP (or older): the softphone does not run there.</summary>
+        private static bool IsOperatingOnWindowsXPArchitecture
+        {
+            get
+            {
+                OperatingSystem os = Environment.OSVersion;
+                return os.Platform == PlatformID.Win32NT && os.Version.Major < 6;
+            }
+        }
+
+        /// <summary>The softphone runs on Windows Vista and later.</summary>
+        private static bool IsSoftphoneSupportedOnOperatingSystem
+        {
+            get { return Environment.OSVersion.Platform == PlatformID.Win32NT && !IsOperatingOnWindowsXPArchitecture; }
+        }
+
+        /// <summary>A setting changed: the element has changes to apply and save.</summary>
+        private void IndicateChange()
+        {
+            MarkDirty();
+        }
+
         public SoftphoneConfigurationElement()
         {
             //keep our data for easier management in the settings pages, etc
@@ -186,7 +212,7 @@ namespace Fensatix.Interact.Data
             get
             {
                 //IPCHelperSoftphone stuff
-                IPCInterface.IPCHelperSoftphone.MessageLogger = Utility.Trace.Instance.TraceVerbose;
+                IPCHelperSoftphone.MessageLogger = Fensatix.Utility.Trace.Instance.TraceVerbose;
 
                 if (installedVersion != null)
                     return installedVersion;

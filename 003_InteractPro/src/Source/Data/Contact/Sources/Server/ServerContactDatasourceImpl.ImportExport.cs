@@ -15,8 +15,8 @@ namespace Fensatix.Interact.Data.Contacts
          /// <summary>The server contacts of this batch (their images are fetched after the batch).</summary>
          public List<ServerContactData> Contacts2 { get; } = new List<ServerContactData>();
 
-         /// <summary>Whether the image requests of the batch are all done.</summary>
-         public bool Completed { get; set; }
+         /// <summary>Whether the image requests of the batch are all done (a failed request clears it).</summary>
+         public bool Completed { get; set; } = true;
 
          /// <summary>Whether only part of the requested contacts came back (the rest is fetched on the next update).</summary>
          public bool IsPartialSync { get; set; }

@@ -20,7 +20,7 @@ namespace Fensatix.Interact.Data.Contacts
 
       private bool UploadAccountContacts(ServerSourceAccountData account)
       {
-         var deletedContacts = account.Contacts.Where(c => c.IsDeleted).ToList();
+         var deletedContacts = account.RemovedContacts.ToList();
          if (!deletedContacts.Any()) return true;
 
          var position = 0;
@@ -41,7 +41,7 @@ namespace Fensatix.Interact.Data.Contacts
          if (!deletedContacts.Any()) return true;
 
          var rpc = requestFactory.CreateDeleteContacts();
-         rpc.AddContactIds(deletedContacts.Select(contact => contact.ContactId));
+         rpc.SetContactIds(deletedContacts.Select(contact => contact.ServerUid));
 
          var result = SendRequest(rpc);
          if (result == null)
@@ -50,24 +50,24 @@ namespace Fensatix.Interact.Data.Contacts
             return false;
          }
 
-         if (result.ErrorCode == Result.Success)
+         if (result.Status == Result.Success)
          {
-            var deleted = result.GetResult().Where(uid => uid.ErrorCode == Result.Success).Select(uid => uid.ContactId);
-            account.RemoveContacts(deleted);
+            var deleted = result.ContactUids.Where(PredicateCache.Instance.IsDeletedContactUid).Select(PredicateCache.Instance.GetDeletedContactUid);
+            account.CompleteRemoval(deleted);
             return true;
          }
 
-         Trace.Instance.LogError(Resources.DeleteContactsUnexpectRpcResult + result.ErrorCode);
+         Trace.Instance.LogError(Resources.DeleteContactsUnexpectRpcResult + result.ReasonCode);
 
          return false;
       }
 
       private bool SendServerContacts(ServerSourceAccountData account)
       {
-         var updatedContacts = account.Contacts.Where(c => c.IsNew || c.IsUpdated).ToList();
+         var updatedContacts = account.ServerContacts.Where(c => c.IsDirty).ToList();
          if (!updatedContacts.Any()) return true;
 
-         if (account.AccountId != SystemAccountData.SystemAccountId)
+         if (!account.IsFensatixBased())
          {
             return SendContactBatchLegacy(updatedContacts);
          }
@@ -87,7 +87,7 @@ namespace Fensatix.Interact.Data.Contacts
       private bool SendContactBatch(IReadOnlyList<ServerContactData> updatedContacts)
       {
          var rpc = requestFactory.CreateSetContacts();
-         rpc.AddContacts(updatedContacts);
+         rpc.Contacts = updatedContacts;
          return HandleSetContactsResult(rpc, updatedContacts);
       }
 
@@ -102,13 +102,13 @@ namespace Fensatix.Interact.Data.Contacts
             return false;
          }
 
-         if (result.ErrorCode == Result.Success)
+         if (result.Status == Result.Success)
          {
             return VerifyContactResults(updatedContacts, result);
          }
 
-         Trace.Instance.LogError(Resources.UpdateContactsUnexpectRpcResult + result.ErrorCode);
-         if (result.ErrorCode == Result.UnknownError)
+         Trace.Instance.LogError(Resources.UpdateContactsUnexpectRpcResult + result.ReasonCode);
+         if (result.ReasonCode == Result.UnknownError)
          {
             throw new RpcException();
          }
@@ -119,7 +119,7 @@ namespace Fensatix.Interact.Data.Contacts
       private bool SendContactBatchLegacy(IReadOnlyList<ServerContactData> updatedContacts)
       {
          var rpc = requestFactory.CreateSetSystemContacts();
-         rpc.AddContacts(updatedContacts);
+         rpc.Contacts = updatedContacts;
          return HandleSetContactsResult(rpc, updatedContacts);
       }
 
@@ -127,23 +127,23 @@ namespace Fensatix.Interact.Data.Contacts
       {
          for (int i = 0; i < updatedContacts.Count; i = i + 1)
          {
-            if (!ApplyContactResult(result.GetResult()[i], updatedContacts[i])) return false;
+            if (!ApplyContactResult(result.Contacts[i], updatedContacts[i])) return false;
          }
          return true;
       }
 
       private bool ApplyContactResult(JSONSetContactsResultContact changedContact, ServerContactData contact)
       {
-         switch (changedContact.ErrorCode)
+         switch (changedContact.RequestStatus)
          {
             case Result.Success:
-               contact.ApplyChangesFromServer(changedContact);
-               contact.AcceptChanges();
+               contact.UpdateFromSetContactsResult(changedContact);
+               contact.ClearDirtyFlag();
                return true;
 
             default:
-               Trace.Instance.LogError(Resources.UpdateContactFailedOn + contact.ContactId + Resources.InClass + changedContact.ErrorCode);
-               switch (changedContact.ErrorCode)
+               Trace.Instance.LogError(Resources.UpdateContactFailedOn + contact.ServerUid + Resources.InClass + changedContact.RequestStatus);
+               switch (changedContact.RequestStatus)
                {
                   case Result.UnknownError:
                      throw new RpcException();
@@ -151,11 +151,11 @@ namespace Fensatix.Interact.Data.Contacts
                      OnContactsHaveChanged(null);
                      break;
                   case Result.ImageBelongsToOtherContact:
-                     contact.SetImage(null);
+                     contact.ClearImage();
                      break;
                   case Result.BadImage:
-                     contact.AcceptChanges();
-                     throw new UnknownServerException(contact.VcardFileName);
+                     contact.ClearDirtyFlag();
+                     throw new UnknownServerException(contact.ServerUid);
                   case Result.InvalidContactSource:
                      return SendSingleContact(contact);
                }
@@ -165,16 +165,16 @@ namespace Fensatix.Interact.Data.Contacts
 
       private bool SendSingleContact(ServerContactData contact)
       {
-         contact.RejectChanges();
+         contact.MarkDirty();
          var contacts = new[] { contact };
-         if (contact.ContactSource == ContactSource.System)
+         if (!contact.Source.IsFensatixBased())
          {
             var systemRpc = new SetSystemContactsRequest();
-            systemRpc.AddContacts(contacts);
+            systemRpc.Contacts = contacts;
             return HandleSetContactsResult(systemRpc, contacts);
          }
          var rpc = new SetContactsRequest();
-         rpc.AddContacts(contacts);
+         rpc.Contacts = contacts;
          return HandleSetContactsResult(rpc, contacts);
       }
 
@@ -203,12 +203,13 @@ namespace Fensatix.Interact.Data.Contacts
 
          lock (syncLock)
          {
-            foreach (var account in sourceAccounts) UpdateContacts(account);
+            foreach (var account in sourceAccounts) ProcessAccount(account);
          }
       }
 
       private void ClearAccounts()
       {
+         ReloadData(this, "");
          lock (syncLock)
          {
             sourceAccounts.Clear();
@@ -216,7 +217,7 @@ namespace Fensatix.Interact.Data.Contacts
          OnContactsHaveChanged(null);
          if (CanDownloadOnline)
          {
-            contactsChanged?.Invoke(this, AccountName);
+            contactsChanged?.Invoke(this, ServerChangesetId);
          }
       }
 
@@ -241,7 +242,7 @@ namespace Fensatix.Interact.Data.Contacts
          changesPending = false;
          if (account && CanDownloadOnline)
          {
-            contactsChanged?.Invoke(this, AccountName);
+            contactsChanged?.Invoke(this, ServerChangesetId);
          }
          else
          {

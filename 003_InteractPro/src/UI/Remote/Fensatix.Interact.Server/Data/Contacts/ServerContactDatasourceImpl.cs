@@ -12,29 +12,29 @@ namespace Fensatix.Interact.Data.Contacts
 	{
 		private ServerContactData BuildServerContact(GetContactsRequest.JSONContact data)
 		{
-			var sourceAccount = FindAccountByIndex(data.Source);
+			var sourceAccount = FindAccountByIndex(data.SourceAccountId);
 			if (sourceAccount == null)
 			{
-				Trace.Instance.WriteLine(string.Format(Language.ContactsDatasourceCantFindAccount, data.Source));
+				Trace.Instance.WriteLine(string.Format(Language.ContactsDatasourceCantFindAccount, data.SourceAccountId));
 				return null;
 			}
 
 			ContactParameters contactParameters = new ContactParameters();
-			contactParameters.Initials = data.Initials;
-			contactParameters.CompleteName = data.CompleteName;
+			contactParameters.ServerUid = data.Uid;
+			contactParameters.ChangesetId = data.ChangesetId;
 			contactParameters.FirstName = data.FirstName;
 			contactParameters.LastName = data.LastName;
-			contactParameters.OfficeAddress = data.OfficeAddress;
-			contactParameters.OfficeCity = data.OfficeCity;
-			contactParameters.OfficeState = data.OfficeState;
-			contactParameters.OfficeZip = data.OfficeZip;
-			contactParameters.OfficeCountry = data.OfficeCountry;
-			contactParameters.HomeAddress = data.HomeAddress;
-			contactParameters.HomeCity = data.HomeCity;
-			contactParameters.HomeState = data.HomeState;
-			contactParameters.HomeZip = data.HomeZip;
-			contactParameters.HomeCountry = data.HomeCountry;
-			contactParameters.EmailAddress1 = data.EmailAddress1;
+			contactParameters.MiddleName = data.MiddleName;
+			contactParameters.Prefix = data.Prefix;
+			contactParameters.Suffix = data.Suffix;
+			contactParameters.Nickname = data.Nickname;
+			contactParameters.Organization = data.OrganizationName;
+			contactParameters.IsFavorite = data.IsFavorite;
+			contactParameters.VoiceMailEnabled = data.VoicemailEnabled;
+			contactParameters.SourceGuid = data.SourceGuid;
+			contactParameters.CanSetImage = data.CanSetImage;
+			contactParameters.Parkable = data.Parkable;
+			contactParameters.NotifyOnPark = data.NotifyOnPark;
 
 			foreach (var phoneData in data.PhoneNumbers)
 			{
@@ -43,22 +43,22 @@ namespace Fensatix.Interact.Data.Contacts
 
 			contactParameters = AddFirstPhoneNumber(data, contactParameters);
 
-			return new ServerContactData(sourceAccount, contactParameters);
+			return sourceAccount.AddServerContact(contactParameters);
 		}
 
 		private static ContactParameters AddFirstPhoneNumber(GetContactsRequest.JSONContact data, ContactParameters contactParameters)
 		{
-			if (data.ImageSourceIndex == -1)
+			if (data.DefaultNumberIndex == -1)
 			{
 				return contactParameters;
 			}
-			else if (data.ImageSourceIndex > data.PhoneNumbers.Length - 1)
+			else if (data.DefaultNumberIndex > data.PhoneNumbers.Length - 1)
 			{
 				Trace.Instance.WriteLine("Contact image received from server for " + data.FirstName + " has no matching phone number, ignoring");
 				return contactParameters;
 			}
 
-			var phoneNumber = CreatePhoneNumberParameters(data.PhoneNumbers[data.ImageSourceIndex]);
+			var phoneNumber = CreatePhoneNumberParameters(data.PhoneNumbers[data.DefaultNumberIndex]);
 
 			ContactPhoneNumberParameters image = contactParameters.PhoneNumbers.FirstOrDefault(p => p.PhoneNumber == phoneNumber.PhoneNumber);
 			if (image == null)
@@ -67,7 +67,7 @@ namespace Fensatix.Interact.Data.Contacts
 			}
 			else
 			{
-				contactParameters.SetImage(image);
+				contactParameters.DefaultNumber = image;
 			}
 
 			return contactParameters;
@@ -79,10 +79,10 @@ namespace Fensatix.Interact.Data.Contacts
 			{
 				return result;
 			}
-			else if (jsonContact.Image == null || jsonContact.Image.ImageBytes.Length == 0)
+			else if (jsonContact.Image == null || jsonContact.Image.Base64SizeInBytes == 0)
 			{
 				// Image got removed
-				if (!serverContactData.IsImageEmpty)
+				if (serverContactData.Image.HasImage)
 				{
 					serverContactData.ResetImageCache();
 				}
@@ -90,10 +90,10 @@ namespace Fensatix.Interact.Data.Contacts
 			}
 
 			ContactImageParameters newImage = new ContactImageParameters();
-			newImage.Format = (ContactImageFormat)(jsonContact.Image.ImageFormat);
-			newImage.ImageData = new byte[] { };
+			newImage.ServerImageId = jsonContact.Image.Uid;
+			newImage.Bytes = new byte[] { };
 
-			serverContactData.SetImage(newImage);
+			serverContactData.AddOrReplaceImage(newImage);
 
 			result.Contacts2.Add(serverContactData);
 
@@ -102,15 +102,15 @@ namespace Fensatix.Interact.Data.Contacts
 
 		private static bool IsContactUnchanged(ServerContactData serverContactData, GetContactsRequest.JSONContact jsonContact)
 		{
-			var dataImage = StringHelpers.CalculateBase64(serverContactData.ImageData) ?? string.Empty;
+			var dataImage = serverContactData.Image.UniqueId ?? string.Empty;
 
-			var image = (jsonContact.Image == null ? null : (StringHelpers.CalculateBase64(jsonContact.Image.ImageBytes))) ?? string.Empty;
+			var image = (jsonContact.Image == null ? null : (jsonContact.Image.OriginalHash)) ?? string.Empty;
 			return dataImage == image;
 		}
 
 		private void ProcessUpdatedContacts(EnumUpdatedContactsRequest.JSONResult updatedEnumeration)
 		{
-			foreach (var id in updatedEnumeration.Changes)
+			foreach (var id in updatedEnumeration.DeletedContacts)
 			{
 				RefreshContact(id);
 			}
@@ -124,7 +124,7 @@ namespace Fensatix.Interact.Data.Contacts
 				return;
 			}
 
-			Datasource.DeleteContact(this, foundContact);
+			RemoveDeletedContact(foundContact);
 		}
 
 		/// <summary>
@@ -135,7 +135,7 @@ namespace Fensatix.Interact.Data.Contacts
 		{
 			Exec(() =>
 			{
-				m_Contacts.DeleteContactData(contact);
+				(contact.Source as ServerSourceAccountData)?.RemoveContact(contact);
 			});
 		}
 
@@ -148,7 +148,7 @@ namespace Fensatix.Interact.Data.Contacts
 		{
 			if (IsSourceAccountLimitReached(parameters))
 			{
-				Trace.Instance.WriteLine(Language.ContactsDatasourceCantAddOutlookBecause + parameters.Source + Language.ContactsDatasourceManuallyAdd);
+				Trace.Instance.WriteLine(Language.ContactsDatasourceCantAddOutlookBecause + parameters.SourceName + Language.ContactsDatasourceManuallyAdd);
 				return null;
 			}
 
@@ -160,7 +160,7 @@ namespace Fensatix.Interact.Data.Contacts
 
 		private static bool IsSourceAccountLimitReached(SourceAccountParameters parameters)
 		{
-			return parameters.Source < SourceAccountImportType.ImportFile;
+			return parameters.Group != ContactGroup.Shared;
 		}
 
 		/// <summary>
@@ -171,7 +171,7 @@ namespace Fensatix.Interact.Data.Contacts
 		{
 			Exec(() =>
 			{
-				m_Contacts.DeleteAccount(source);
+				RemoveSourceAccount(source);
 			});
 		}
 
@@ -183,7 +183,7 @@ namespace Fensatix.Interact.Data.Contacts
 			}
 			var contacts = result.Contacts2;
 			HashSet<string> enumerationContacts = new HashSet<string>();
-			enumerationContacts.UnionWith(contacts.Select((t) => t.ServerId));
+			enumerationContacts.UnionWith(contacts.Select((t) => t.ServerUid));
 			List<string> idsNeedingImages = enumerationContacts.Select((t) => t).ToList();
 			for (int i = 0; i < idsNeedingImages.Count; i += MaxContactsToTransmit)
 			{
@@ -200,7 +200,7 @@ namespace Fensatix.Interact.Data.Contacts
 		private ContactSyncResult FetchContactImagesBatch(IEnumerable<string> subsetIds, ContactSyncResult result)
 		{
 			var imageRequest = requestFactory.CreateGetContactImages();
-			imageRequest.SetContactsToRequest(subsetIds);
+			imageRequest.SetContactIds(subsetIds);
 
 			var jsonImageResult = SendRequest(imageRequest);
 			if (jsonImageResult == null)
@@ -215,7 +215,7 @@ namespace Fensatix.Interact.Data.Contacts
 
 		private static ContactSyncResult MergeImageResults(ContactSyncResult result, GetContactImagesRequest.JSONResult jsonImageResult)
 		{
-			return jsonImageResult.Contacts.Aggregate(result, LoadContactImages);
+			return jsonImageResult.ContactImages.Aggregate(result, LoadContactImages);
 		}
 	}
 }

@@ -172,33 +172,33 @@ namespace Fensatix.Interact.Data.Contacts
 
             foreach (var extension in GetSystemExts(configuration))
             {
-                var data = list.FirstOrDefault(contact => contact.Extension == extension.Number);
+                var data = list.FirstOrDefault(new SystemExtMatchContext { SystemExt = extension }.IsFirstPhoneMatchingSystemExt);
                 if (data == null)
                 {
                     continue;
                 }
-                data.IsParkedUser = extension.IsParkedUser.GetValueOrDefault();
+                data.Parkable = extension.Parkable;
             }
 
             foreach (var user in GetUsers(configuration))
             {
-                var data = list.FirstOrDefault(contact => contact.ServerUid == user.UserId);
+                var data = list.FirstOrDefault(new UserMatchContext { User = user }.IsFirstPhoneMatchingUser);
                 if (data == null)
                 {
                     continue;
                 }
-                data.IsParkedUser = user.IsParkedUser;
+                data.Parkable = user.Parkable;
             }
         }
 
         IEnumerable<SystemExt> GetSystemExts(Configuration configuration)
         {
-            return SourceAccountDataCreator.GetExtensions(configuration, server.ConnectionSettings, server.AuthenticationSettings);
+            return configuration.GetSystemExtensions(server.MAC, server.Credentials?.User ?? string.Empty);
         }
 
         IEnumerable<User> GetUsers(Configuration configuration)
         {
-            return SourceAccountDataCreator.GetUsers(configuration, server.ConnectionSettings, server.AuthenticationSettings);
+            return configuration.GetSystemUsers(server.MAC, server.Credentials?.User ?? string.Empty);
         }
         #endregion
 
@@ -246,19 +246,19 @@ namespace Fensatix.Interact.Data.Contacts
                 {
                     return false; //Request failed;
                 }
-                if (!isContinuation && result.changeSet == ServerChangesetId)
+                if (!isContinuation && result.CurrentChangesetId == ServerChangesetId)
                 {
                     Trace.Instance.Debug(nameof(ServerContactDatasourceImpl) + ": No Changes!");
                     return true; //Nothing to update
                 }
 
-                ApplySourceAccounts(result.sourceAccounts);
+                ApplySourceAccounts(result.SourceAccounts);
                 var batch = BuildContactsBatch(result);
                 if (!batch.Succeeded) return false;
 
                 batch = CollectContactImages(batch);
                 ProcessUpdatedContacts(result);
-                ServerChangesetId = result.changeSet;
+                ServerChangesetId = result.CurrentChangesetId;
                 SetAndSendUpdatedStatus();
                 SyncSourceAccountsIfNeeded();
 
@@ -273,11 +273,7 @@ namespace Fensatix.Interact.Data.Contacts
         {
             return this.Exec(() =>
             {
-                foreach (var source in sourceAccounts)
-                {
-                    source.ForceUpdateContactInfo(serverUid);
-                }
-                return true;
+                return new ContactRefreshAction { Datasource = this, ContactUid = serverUid }.RefreshContact();
             });
         }
 
@@ -295,7 +291,7 @@ namespace Fensatix.Interact.Data.Contacts
         {
             lock (syncLock)
             {
-                return sourceAccounts.Any(accountData => accountData.IsEnabled);
+                return sourceAccounts.Any(accountData => accountData.IsDirty);
             }
         }
         #endregion

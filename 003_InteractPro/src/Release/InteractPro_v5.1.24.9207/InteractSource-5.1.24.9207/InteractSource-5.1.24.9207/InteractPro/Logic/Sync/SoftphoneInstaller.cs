@@ -8,7 +8,6 @@ using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 
-using Fensatix.Interact.Theme;
 using Fensatix.Interact.UI;
 using Fensatix.Interact.UI.Invoke;
 using Fensatix.Interact.Validation;
