@@ -61,7 +61,8 @@ namespace Singletons
     internal static class ConfigurationElementAccessor
     {
         private static readonly System.Reflection.PropertyInfo property = typeof(ProContactSettings).GetProperty("ConfigElement",
-            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic
+            | System.Reflection.BindingFlags.DeclaredOnly);
 
         public static ContactsConfigElement Invoke(ProContactSettings settings)
         {

@@ -75,8 +75,8 @@ namespace Fensatix.Interact.UI
 
             string fullEmailAddress =
                 string.Concat(mailTo, "?Subject=", subject, "&body=", message);
-            AddLink(reportLink, "Download Interact Logs", fullEmailAddress);
-            AddLink(documentationLink, "http://www.kb.example/go/appkb", "http://www.kb.example/go/appkb");
+            AddLink(reportLink, "click here", fullEmailAddress);
+            AddLink(documentationLink, "click here", "http://www.kb.example/go/appkb");
         }
 
         private void AddLink(LinkLabel linkLabel, string displayText, string url)

@@ -375,6 +375,8 @@ namespace Fensatix.Interact.UI
                 systemIcon.SetNotify(CATSNotifyTypes.Lite, false);
                 updateStateEnabled(newestVersion != null);
 
+                OnPhoneConnected();
+
                 bool hidden = config.WindowLayout != null && config.WindowLayout.HiddenByUser;
                 new MainWindowScope { owner = this, showWindow = !hidden }.ToggleMainWindow();
             });
@@ -385,6 +387,13 @@ namespace Fensatix.Interact.UI
             }
 
             new Thread(StartServices) { Name = "StartServices" }.Start();
+        }
+
+        /// <summary>
+        /// The phone of this logon is connected and the window is about to show: a derived window hands the phone to its parts.
+        /// </summary>
+        protected virtual void OnPhoneConnected()
+        {
         }
 
         private bool isSoftphone()
@@ -409,7 +418,7 @@ namespace Fensatix.Interact.UI
 
             Connected = false;
             var args = new DoWorkEventArgs(null);
-            BackgroundWorkerDoWork(null, args);
+            BackgroundWorkerDoWork(new BackgroundWorker { WorkerSupportsCancellation = true }, args);
 
             var failure = args.Result as ProgressIndicator;
             if (failure != null)

@@ -19,6 +19,19 @@ namespace Fensatix.Interact.Phone
 
         public bool SetPresenceState(int presenceIndex) => SetPresence(presenceIndex);
 
+        /// <summary>
+        /// Have the server send the user's notification e-mail to the address
+        /// </summary>
+        public bool SendNotificationEmail(string emailAddress)
+        {
+            if (string.IsNullOrEmpty(emailAddress))
+                return false;
+            var request = new Fensatix.Interact.Server.NotificationEmailRequest { EmailAddress = emailAddress };
+            var result = Fensatix.Interact.Server.InvokeResult.SERVER_CONNECTION_FAIL;
+            this.fensatixServer.DoRequestWithErrorHandling(eh => result = request.Send(eh));
+            return result == Fensatix.Interact.Server.InvokeResult.Success;
+        }
+
         public void SetDoNotDisturbState(bool dnd) => setDND(dnd);
 
         public int CurrentPresence => UserPresence;

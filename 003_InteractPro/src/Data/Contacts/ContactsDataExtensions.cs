@@ -290,7 +290,7 @@ namespace Fensatix.Interact.Data.Contacts
         public string Number { get; }
 
         /// <summary>
-        /// Whether one of the numbers is the given one, with or without the area code in front.
+        /// Whether one of the numbers is the given one, as the phone number rules compare them (country code, area code).
         /// </summary>
         public bool MatchesNumber(string number, string areaCode)
         {
@@ -300,8 +300,8 @@ namespace Fensatix.Interact.Data.Contacts
                 return false;
             }
 
-            string withArea = StringSupport.TrimOutFormatting(areaCode) + digits;
-            return numbers.Select(StringSupport.TrimOutFormatting).Any(n => n == digits || n == withArea || withArea.EndsWith(n) && n.Length >= 7);
+            string area = StringSupport.TrimOutFormatting(areaCode);
+            return numbers.Select(StringSupport.TrimOutFormatting).Any(n => Fensatix.Interact.Utility.PhoneNumberUtils.PhoneNumberMatch(n, digits, area, string.Empty));
         }
     }
 

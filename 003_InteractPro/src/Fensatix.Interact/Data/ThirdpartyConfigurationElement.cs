@@ -26,6 +26,7 @@ namespace Fensatix.Interact.Data
          data.Commands = data.Commands.FindAll(cmd => cmd.IsDataValid);
          ElementData = data.CopyData();
          base.ElementData = ElementData;
+         SetInitialData(ElementData);
       }
       #endregion
 

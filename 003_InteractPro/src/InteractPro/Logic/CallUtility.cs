@@ -47,7 +47,7 @@ namespace Fensatix.Interact.Logic
             return new string((number ?? string.Empty).Where(char.IsDigit).ToArray());
         }
 
-        /// <summary>True when both numbers end alike (the longer may carry a prefix or country code).</summary>
+        /// <summary>True when both numbers are alike, or end alike in seven digits or more (the longer may carry a prefix or country code).</summary>
         internal static bool SameNumber(string first, string second)
         {
             string a = Digits(first);
@@ -56,7 +56,7 @@ namespace Fensatix.Interact.Logic
             {
                 return false;
             }
-            return a.Length >= b.Length ? a.EndsWith(b) : b.EndsWith(a);
+            return a == b || Math.Min(a.Length, b.Length) >= 7 && (a.Length >= b.Length ? a.EndsWith(b) : b.EndsWith(a));
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Fensatix.Interact.Data;
@@ -22,7 +23,8 @@ namespace Fensatix.Interact.UI
         ParkedCalls,
         OutsideLines,
         Queues,
-        ActiveCalls
+        ActiveCalls,
+        Messages
     }
 
     /// <summary>
@@ -34,9 +36,22 @@ namespace Fensatix.Interact.UI
         private static Main instance;
 
         private readonly Dictionary<ViewMode, BrandedBar> bars = new Dictionary<ViewMode, BrandedBar>();
+        private readonly FlowLayoutPanel barPanel = new FlowLayoutPanel
+        {
+            Dock = DockStyle.Fill,
+            FlowDirection = FlowDirection.TopDown,
+            WrapContents = false,
+            AutoScroll = true
+        };
         private readonly DialpadBar dialpadBar;
+        private readonly CurrentCallsBar currentCallsBar = new CurrentCallsBar();
+        private readonly CallHistoryBar callHistoryBar = new CallHistoryBar();
+        private readonly ParkedCallsBar parkedCallsBar = new ParkedCallsBar();
+        private readonly OutsideLinesBar outsideLinesBar = new OutsideLinesBar();
+        private readonly StatusBar queuesBar = new StatusBar();
         private readonly DialerPopupWindow dialerPopup;
         private ContactsMgr contactsMgr;
+        private MessagesBar messagesBar;
 
         public Main()
             : base(false)
@@ -46,24 +61,25 @@ namespace Fensatix.Interact.UI
             dialpadBar = new DialpadBar();
             dialerPopup = new DialerPopupWindow(this, dialpadBar);
 
-            bars.Add(ViewMode.CurrentCalls, new CurrentCallsBar());
+            bars.Add(ViewMode.CurrentCalls, currentCallsBar);
             bars.Add(ViewMode.Dialpad, dialpadBar);
-            bars.Add(ViewMode.CallHistory, new CallHistoryBar());
-            bars.Add(ViewMode.ParkedCalls, new ParkedCallsBar());
-            bars.Add(ViewMode.OutsideLines, new OutsideLinesBar());
-            bars.Add(ViewMode.Queues, new StatusBar());
+            bars.Add(ViewMode.CallHistory, callHistoryBar);
+            bars.Add(ViewMode.ParkedCalls, parkedCallsBar);
+            bars.Add(ViewMode.OutsideLines, outsideLinesBar);
+            bars.Add(ViewMode.Queues, queuesBar);
             bars.Add(ViewMode.ActiveCalls, new ActiveCallsBar());
 
             SuspendLayout();
             foreach (BrandedBar bar in bars.Values)
             {
-                bar.Dock = DockStyle.Top;
-                Controls.Add(bar);
+                barPanel.Controls.Add(bar);
             }
+            Controls.Add(barPanel);
+            barPanel.BringToFront();
+            barPanel.ClientSizeChanged += (sender, e) => FitBarsToWidth();
             ResumeLayout(true);
 
             ServerManager.Instance.MainWindow = this;
-            Load += OnMainLoad;
         }
 
         /// <summary>The Pro main window once created.</summary>
@@ -128,10 +144,51 @@ namespace Fensatix.Interact.UI
             SoftphoneInstaller.DoInstall(this);
         }
 
-        private void OnMainLoad(object sender, EventArgs e)
+        /// <summary>
+        /// The bars fill the width of the window, one under the other; the column scrolls.
+        /// </summary>
+        private void FitBarsToWidth()
         {
+            foreach (Control bar in barPanel.Controls)
+            {
+                bar.Width = barPanel.ClientSize.Width - bar.Margin.Horizontal;
+            }
+        }
+
+        /// <summary>
+        /// The bars get the phone, the lines and the contacts of this logon.
+        /// </summary>
+        protected override void OnPhoneConnected()
+        {
+            if (Phone == null || contactsMgr != null)
+            {
+                return;
+            }
+
             var factory = new ContactDatasourceFactoryImpl(FensatixServerImpl.Instance) { RpcContext = this };
             contactsMgr = new ContactsMgr(factory, ConfigExpert.ContactsElement, true, true);
+            contactsMgr.NotificationConfig = ConfigExpert.NotificationElement;
+
+            dialpadBar.Phone = Phone;
+            currentCallsBar.Phone = Phone;
+            currentCallsBar.ContactsMgr = contactsMgr;
+            callHistoryBar.Phone = Phone;
+            parkedCallsBar.Phone = Phone;
+            parkedCallsBar.ContactsMgr = contactsMgr;
+            outsideLinesBar.Phone = Phone;
+            outsideLinesBar.DialpadBar = dialpadBar;
+            outsideLinesBar.SetLines(
+                Phone.Configuration?.GetAppearancesOfType(Fensatix.Interact.Phone.AppearanceType.Line) ?? new List<Fensatix.Interact.Phone.Appearance>(),
+                FensatixServerImpl.Instance.Config.GetObjects(ServerConfigEnums.OutsideLines)?.OfType<OutsideLineData>().ToList()
+                    ?? new List<OutsideLineData>());
+            queuesBar.Initialize();
+
+            messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };
+            bars.Add(ViewMode.Messages, messagesBar);
+            barPanel.Controls.Add(messagesBar);
+            FitBarsToWidth();
+            messagesBar.Initialize(this, contactsMgr);
+
             ThreadPool.QueueUserWorkItem(state => LoadContacts());
         }
 

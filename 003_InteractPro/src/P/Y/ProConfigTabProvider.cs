@@ -53,6 +53,8 @@ namespace Fensatix.Interact.UI {
             thirdpartySettings.PhoneConfig = configExpert.PhoneConfig;
             thirdpartySettings.ConfigElement = configExpert.ThirdpartyElement;
             supportSettings.ConfigElement = configExpert.SupportElement;
+            contactSettings.ConfigElement = configExpert.ContactsElement;
+            keyboardAndMouseSettings.ConfigElement = configExpert.KeyboardAndMouseElement;
         }
         public IEnumerable<ConfigurationTabInfo> GetTabs() {
             List<ConfigurationTabInfo> a = new List<ConfigurationTabInfo>();

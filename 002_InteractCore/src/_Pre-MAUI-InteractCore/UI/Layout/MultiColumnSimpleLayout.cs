@@ -250,6 +250,7 @@ namespace App
       switch(Client.FlowDirection)
       {
         case FlowDirection.LeftToRight:
+        case FlowDirection.RightToLeft:
           return DistributeItemsLeftToRight(items, columns);
 
         case FlowDirection.TopDown:

@@ -297,6 +297,45 @@ namespace Fensatix.Interact.UI
             c.SetNotifyOnPark(this.NotifyOnPark == false);
         }
 
+        /// <summary>
+        /// A contact was picked to join the conference: the call (the phone's active call when null)
+        /// goes on hold and the contact is called, the call marked to be conferenced with it.
+        /// A system user is called at its extension, any other contact at its default number.
+        /// </summary>
+        internal void UserContactSelected(ContactGroup group, ReadonlyContactData contact, Phone.Call call)
+        {
+            if (contact == null)
+                return;
+
+            Phone.Phone phone = call != null ? call.Phone : PhoneOfDisplay();
+            Phone.Call target = call ?? (phone == null ? null : phone.ActiveCall);
+            if (phone == null || target == null || phone.MaxAdditionalConferenceParticipants <= 0)
+                return;
+
+            string number = (group == ContactGroup.System || group == ContactGroup.User)
+                ? GetLiveUser(contact).ExtensionID
+                : (contact.DefaultNumber == null ? null : contact.DefaultNumber.PhoneNumber);
+            if (String.IsNullOrEmpty(number))
+                return;
+
+            if (!target.OnHold)
+                phone.Hold(target);
+            phone.Dial(number);
+            target.SetXferState(Phone.CallCmdIndex.ConferenceCmd);
+        }
+
+        //the phone of the contacts panel this contact is shown in
+        private Phone.Phone PhoneOfDisplay()
+        {
+            for (System.Windows.Forms.Control control = BoundControl; control != null; control = control.Parent)
+            {
+                ContactsDisplayMgr display = control as ContactsDisplayMgr;
+                if (display != null)
+                    return display.Phone;
+            }
+            return null;
+        }
+
         private bool liveUserFilter(User u)
         {
             return u.ExtensionID == this.User.ExtensionID;

@@ -759,7 +759,8 @@ namespace Fensatix.Interact.UI
 
 		private void AddLink(LinkLabel linkLabel, string linkText, string linkData)
 		{
-			int start = linkLabel.Text.IndexOf(linkText);
+			// a link text the label does not show links from its start, as Windows does (Mono refuses a negative start)
+			int start = Math.Max(0, linkLabel.Text.IndexOf(linkText));
 			linkLabel.Links.Add(start, linkText.Length, linkData);
 			linkLabel.LinkClicked -= OnLinkClicked;
 			linkLabel.LinkClicked += OnLinkClicked;
