@@ -34,6 +34,7 @@ namespace Fensatix.Interact.UI
     public class Main : BaseFramework
     {
         private static Main instance;
+        private const int ContactsHeight = 400;
 
         private readonly Dictionary<ViewMode, BrandedBar> bars = new Dictionary<ViewMode, BrandedBar>();
         private readonly FlowLayoutPanel barPanel = new FlowLayoutPanel
@@ -52,6 +53,9 @@ namespace Fensatix.Interact.UI
         private readonly DialerPopupWindow dialerPopup;
         private ContactsMgr contactsMgr;
         private MessagesBar messagesBar;
+        private ConferenceBar conferenceBar;
+        private ContactsDisplayMgr contactsDisplay;
+        private Singletons.KeyboardShortcutController keyboardShortcuts;
 
         public Main()
             : base(false)
@@ -186,8 +190,22 @@ namespace Fensatix.Interact.UI
             messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };
             bars.Add(ViewMode.Messages, messagesBar);
             barPanel.Controls.Add(messagesBar);
+            conferenceBar = new ConferenceBar(ProConfigExpert) { Phone = Phone };
+            barPanel.Controls.Add(conferenceBar);
+
+            // the contacts, under the bars
+            contactsDisplay = new ContactsDisplayMgr(new ContactDisplaySettingsElement()) { Height = ContactsHeight };
+            contactsDisplay.ContactMgr = contactsMgr;
+            contactsDisplay.Phone = Phone;
+            contactsDisplay.KeyboardAndMouseConfigurationElement = ProConfigExpert.KeyboardAndMouseElement;
+            barPanel.Controls.Add(contactsDisplay);
             FitBarsToWidth();
+            contactsDisplay.SetupComplete();
             messagesBar.Initialize(this, contactsMgr);
+
+            // third-party rules run on each new call; the keyboard shortcuts drive this phone
+            Phone.NewCall += ConfigExpert.NewCall;
+            keyboardShortcuts = new Singletons.KeyboardShortcutController(ProConfigExpert.KeyboardAndMouseElement, Phone);
 
             ThreadPool.QueueUserWorkItem(state => LoadContacts());
         }

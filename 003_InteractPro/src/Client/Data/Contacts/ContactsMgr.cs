@@ -273,7 +273,8 @@ namespace Fensatix.Interact.Data.Contacts
 
         protected virtual void RunOnThread(Action action)
         {
-            if (isReloading)
+            // inline only on the reloading thread: a datasource's own thread would wait for the lock the reload holds
+            if (isReloading && System.Threading.Monitor.IsEntered(syncLock))
             {
                 action();
                 return;

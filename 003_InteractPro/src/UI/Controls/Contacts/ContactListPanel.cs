@@ -104,7 +104,7 @@ namespace Singletons
 
 		private IEnumerable<ContactControlProxy> SortOrderFunc(IEnumerable<ContactControlProxy> list)
 		{
-			IEnumerable<ContactControlProxy> sortedList = null;
+			IEnumerable<ContactControlProxy> sortedList = list;
 			switch (DisplayOrder)
 			{
 				case DisplayOrder.FirstLast:
