@@ -31,7 +31,7 @@ namespace Fensatix.Interact.UI
     /// The Pro main window: the framework with the Pro configuration, the contacts manager and
     /// the bars (current calls, dialpad, call history, parked calls, outside lines, queues, active calls).
     /// </summary>
-    public class Main : BaseFramework
+    public partial class Main : BaseFramework
     {
         private static Main instance;
         private const int ContactsHeight = 400;
@@ -208,6 +208,7 @@ namespace Fensatix.Interact.UI
             keyboardShortcuts = new Singletons.KeyboardShortcutController(ProConfigExpert.KeyboardAndMouseElement, Phone);
 
             ThreadPool.QueueUserWorkItem(state => LoadContacts());
+            StartPresenceSync();
         }
 
         private void LoadContacts()
