@@ -7,7 +7,7 @@ namespace Fensatix.Interact.Data
     /// Identifier of a BLF node.  The server names nodes either as a number or as "number:suffix";
     /// the number is the base ID that BLF packets carry.
     /// </summary>
-    public class BLFID
+    public class BLFID : IComparable
     {
         private const char SuffixSeparator = ':';
 
@@ -61,6 +61,15 @@ namespace Fensatix.Interact.Data
         public override int GetHashCode()
         {
             return (int)ID;
+        }
+
+        /// <summary>
+        /// Orders IDs by their node number (queues are kept sorted by it).
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            var other = obj as BLFID;
+            return other == null ? 1 : ID.CompareTo(other.ID);
         }
 
         public override string ToString()

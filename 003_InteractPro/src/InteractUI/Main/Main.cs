@@ -159,6 +159,12 @@ namespace Fensatix.Interact.UI
             }
         }
 
+        private List<Fensatix.Interact.Phone.RingAppearance> RingAppearances(Fensatix.Interact.Phone.AppearanceType type)
+        {
+            return (Phone.Configuration?.GetAppearancesOfType(type) ?? new List<Fensatix.Interact.Phone.Appearance>())
+                .OfType<Fensatix.Interact.Phone.RingAppearance>().ToList();
+        }
+
         /// <summary>
         /// The bars get the phone, the lines and the contacts of this logon.
         /// </summary>
@@ -185,6 +191,11 @@ namespace Fensatix.Interact.UI
                 Phone.Configuration?.GetAppearancesOfType(Fensatix.Interact.Phone.AppearanceType.Line) ?? new List<Fensatix.Interact.Phone.Appearance>(),
                 FensatixServerImpl.Instance.Config.GetObjects(ServerConfigEnums.OutsideLines)?.OfType<OutsideLineData>().ToList()
                     ?? new List<OutsideLineData>());
+            var queueManager = QueueManager.Instance;
+            queueManager.Phone = Phone;
+            queueManager.CurrentUser = FensatixServerImpl.Instance.CurrentUser;
+            queueManager.Initialize(RingAppearances(Fensatix.Interact.Phone.AppearanceType.Queue),
+                RingAppearances(Fensatix.Interact.Phone.AppearanceType.Acd));
             queuesBar.Initialize();
 
             messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };
