@@ -174,12 +174,12 @@ namespace Singletons
         }
     }
 
-    /// <summary>datasource.UpdateFromServer(name)</summary>
+    /// <summary>datasource.UpdateFromServer(): name is the reason of the reload, not a change set id</summary>
     internal static class ProxyHolder03
     {
         public static bool Invoke(ServerContactDatasource datasource, string name)
         {
-            return datasource.UpdateFromServer(name);
+            return datasource.UpdateFromServer();
         }
     }
 

@@ -23,7 +23,7 @@ namespace PbxServer
 
         public ContactStore()
         {
-            accounts[Personal] = new JObject { ["id"] = Personal, ["source"] = "Server", ["group"] = "Personal", ["storageClass"] = 2 | 4,
+            accounts[Personal] = new JObject { ["id"] = Personal, ["source"] = "Server", ["group"] = "Personal", ["storageClass"] = 1 | 2 | 4,
                 ["sourceDevice"] = "PBX", ["sourceDeviceDesc"] = "Phone system" };
         }
 
@@ -38,6 +38,7 @@ namespace PbxServer
             if (string.IsNullOrEmpty(uid) || uid == "NEW" || !contacts.ContainsKey(uid)) uid = "C" + nextUid++;
             var copy = (JObject)c.DeepClone();
             copy["UID"] = uid;
+            if (string.IsNullOrEmpty((string)copy["sourceGUID"])) copy["sourceGUID"] = "G" + uid;
             copy["changesetId"] = (++changeset).ToString();
             if (copy["sourceAccountId"] == null || !accounts.ContainsKey((int)copy["sourceAccountId"])) copy["sourceAccountId"] = defaultAccount;
             if (copy["image"] is JObject img && img["contentBase64"] != null)

@@ -55,9 +55,10 @@ namespace Fensatix.Interact.Data.Contacts
         {
             public ReadonlySourceAccountData SourceAccount => contact.Source;
 
+            /// <summary>The legacy contacts carry their own level (users are read-only); every other contact is written through its datasource.</summary>
             public SourceAccessLevel AccessLevel =>
                 (contact as LegacyContactDatasourceImpl.LegacyContactData)?.AccessLevel
-                ?? (contact.CanEdit || contact.Source is SourceAccountData ? SourceAccessLevel.Write : SourceAccessLevel.ReadOnly);
+                ?? SourceAccessLevel.Write;
 
             public string MangoId => contact.SourceGuid;
 
@@ -105,7 +106,8 @@ namespace Fensatix.Interact.Data.Contacts
             /// <summary>The account new contacts of this client go to.</summary>
             public SourceAccountData DefaultAccount => datasource.FensatixBasedSourceAccount;
 
-            public SourceAccountData Account => datasource.FensatixBasedSourceAccount;
+            /// <summary>The server's own account (its users and extensions), which the legacy contacts already show.</summary>
+            public SourceAccountData Account => datasource.SourceAccounts.FirstOrDefault(a => a.Group == ContactGroup.System);
 
             public IEnumerable<SourceAccountData> RemoteAccounts => datasource.SourceAccounts.Where(a => !a.IsAContactSourceFromThisDevice).ToList();
 

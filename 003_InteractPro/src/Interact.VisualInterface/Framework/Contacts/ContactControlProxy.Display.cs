@@ -204,7 +204,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		{
 			get
 			{
-				return ContactLabelText;
+				return ContactLabelText ?? Contact?.FullName;
 			}
 			set
 			{

@@ -38,7 +38,7 @@ namespace Fensatix.Interact.Server.RPC.Contacts {
         /// <summary>
         /// The time to wait for a response before timing out.
         /// </summary>
-        protected override int Timeout { get { return 60; } }
+        protected override int Timeout { get { return 60 * 1000; } }
 
         protected void LogRequest(byte[] bytes) {
             try {
