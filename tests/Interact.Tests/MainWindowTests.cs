@@ -73,6 +73,7 @@ namespace Interact.Tests
             Assert.Contains(parts, p => p is CurrentCallsBar && ((CurrentCallsBar)p).Phone == main.Phone);
             Assert.Contains(parts, p => p is MessagesBar);
             Assert.Contains(parts, p => p is ContactsDisplayMgr && ((ContactsDisplayMgr)p).ContactMgr == main.ContactsManager);
+            Assert.Contains(QueueManager.Instance.VisibleQueues, q => q.DisplayName.StartsWith("Sales"));
         }
     }
 }
