@@ -154,32 +154,33 @@ namespace DevComponents.DotNetBar
 
         private static bool HasBackground(Office2007ButtonItemStateColorTable s) { return s?.Background != null && !s.Background.IsEmpty; }
 
-        /// <summary>Paints the button in its own BackColor and ForeColor when no colour table gives it colours.</summary>
+        /// <summary>Paints the button's face in its own BackColor when no colour table gives it colours.</summary>
         private void PaintPlain(Graphics g)
         {
             Color back = pressed || isChecked ? ControlPaint.Dark(BackColor) : mouseOver ? ControlPaint.Light(BackColor) : BackColor;
             var bounds = new Rectangle(0, 0, Width - 1, Height - 1);
             using (var b = new SolidBrush(back)) g.FillRectangle(b, bounds);
             using (var pen = new Pen(ControlPaint.Dark(BackColor))) g.DrawRectangle(pen, bounds);
-            Color fore = !TextColor.IsEmpty ? TextColor : ForeColor;
-            TextRenderer.DrawText(g, Text, Font, bounds, Enabled ? fore : SystemColors.GrayText, Align.Flags(TextAlign, true));
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             var colors = StateColors();
-            if (colors == null) { PaintPlain(e.Graphics); return; }
             Graphics g = e.Graphics;
             g.SmoothingMode = AntiAlias ? SmoothingMode.AntiAlias : SmoothingMode.Default;
             var bounds = new Rectangle(0, 0, Width, Height);
-            using (var back = new SolidBrush(Parent?.BackColor ?? BackColor)) g.FillRectangle(back, bounds);
-            using (GraphicsPath path = (Shape ?? new RoundRectangleShapeDescriptor(0)).GetShape(new Rectangle(0, 0, Width - 1, Height - 1)))
+            if (colors == null) PaintPlain(g);
+            else
             {
-                var bg = colors.Background;
-                using (Brush b = bg.End.IsEmpty ? (Brush)new SolidBrush(bg.Start) : new LinearGradientBrush(bounds, bg.Start, bg.End, bg.GradientAngle))
-                    g.FillPath(b, path);
-                if (colors.OuterBorder != null && !colors.OuterBorder.IsEmpty && colors.OuterBorderWidth > 0)
-                    using (var pen = new Pen(colors.OuterBorder.Start, colors.OuterBorderWidth)) g.DrawPath(pen, path);
+                using (var back = new SolidBrush(Parent?.BackColor ?? BackColor)) g.FillRectangle(back, bounds);
+                using (GraphicsPath path = (Shape ?? new RoundRectangleShapeDescriptor(0)).GetShape(new Rectangle(0, 0, Width - 1, Height - 1)))
+                {
+                    var bg = colors.Background;
+                    using (Brush b = bg.End.IsEmpty ? (Brush)new SolidBrush(bg.Start) : new LinearGradientBrush(bounds, bg.Start, bg.End, bg.GradientAngle))
+                        g.FillPath(b, path);
+                    if (colors.OuterBorder != null && !colors.OuterBorder.IsEmpty && colors.OuterBorderWidth > 0)
+                        using (var pen = new Pen(colors.OuterBorder.Start, colors.OuterBorderWidth)) g.DrawPath(pen, path);
+                }
             }
             Image img = !Enabled && DisabledImage != null ? DisabledImage : pressed && PressedImage != null ? PressedImage : Image;
             Rectangle text = new Rectangle(Padding.Left + 2, Padding.Top, Width - Padding.Horizontal - 4, Height - Padding.Vertical);
@@ -198,7 +199,7 @@ namespace DevComponents.DotNetBar
                 }
                 g.DrawImage(img, ir);
             }
-            Color fore = !TextColor.IsEmpty ? TextColor : colors.Text.IsEmpty ? ForeColor : colors.Text;
+            Color fore = !TextColor.IsEmpty ? TextColor : colors == null || colors.Text.IsEmpty ? ForeColor : colors.Text;
             TextRenderer.DrawText(g, Text, Font, text, Enabled ? fore : SystemColors.GrayText, Align.Flags(TextAlign, true));
             if (SubItems.Count > 0)
             {

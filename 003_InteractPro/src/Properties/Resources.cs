@@ -6,7 +6,7 @@ using Fensatix.Interact.UI;
 namespace Fensatix.Interact.Properties
 {
     /// <summary>
-    /// The main program's texts and pictures (texts in Resources.resx; pictures are blank placeholders).
+    /// The main program's texts and pictures (texts in Resources.resx; pictures are blank placeholders, the keypad's labelled with their key).
     /// </summary>
     public class Resources
     {
@@ -82,39 +82,39 @@ namespace Fensatix.Interact.Properties
         public static string ForceVoicemailVisibleJob => GetString("ForceVoicemailVisibleJob");
         public static string ForgetAccountLinkText => GetString("ForgetAccountLinkText");
         public static string General_Contacts => GetString("General_Contacts");
-        public static readonly PictureResource Highlighted_Keypad_0 = new PictureResource("Highlighted_Keypad_0", 32);
-        public static readonly PictureResource Highlighted_Keypad_1 = new PictureResource("Highlighted_Keypad_1", 32);
-        public static readonly PictureResource Highlighted_Keypad_2 = new PictureResource("Highlighted_Keypad_2", 32);
-        public static readonly PictureResource Highlighted_Keypad_3 = new PictureResource("Highlighted_Keypad_3", 32);
-        public static readonly PictureResource Highlighted_Keypad_4 = new PictureResource("Highlighted_Keypad_4", 32);
-        public static readonly PictureResource Highlighted_Keypad_5 = new PictureResource("Highlighted_Keypad_5", 32);
-        public static readonly PictureResource Highlighted_Keypad_6 = new PictureResource("Highlighted_Keypad_6", 32);
-        public static readonly PictureResource Highlighted_Keypad_7 = new PictureResource("Highlighted_Keypad_7", 32);
-        public static readonly PictureResource Highlighted_Keypad_8 = new PictureResource("Highlighted_Keypad_8", 32);
-        public static readonly PictureResource Highlighted_Keypad_9 = new PictureResource("Highlighted_Keypad_9", 32);
+        public static readonly PictureResource Highlighted_Keypad_0 = new PictureResource("Highlighted_Keypad_0", 32, "0\n+");
+        public static readonly PictureResource Highlighted_Keypad_1 = new PictureResource("Highlighted_Keypad_1", 32, "1");
+        public static readonly PictureResource Highlighted_Keypad_2 = new PictureResource("Highlighted_Keypad_2", 32, "2\nABC");
+        public static readonly PictureResource Highlighted_Keypad_3 = new PictureResource("Highlighted_Keypad_3", 32, "3\nDEF");
+        public static readonly PictureResource Highlighted_Keypad_4 = new PictureResource("Highlighted_Keypad_4", 32, "4\nGHI");
+        public static readonly PictureResource Highlighted_Keypad_5 = new PictureResource("Highlighted_Keypad_5", 32, "5\nJKL");
+        public static readonly PictureResource Highlighted_Keypad_6 = new PictureResource("Highlighted_Keypad_6", 32, "6\nMNO");
+        public static readonly PictureResource Highlighted_Keypad_7 = new PictureResource("Highlighted_Keypad_7", 32, "7\nPQRS");
+        public static readonly PictureResource Highlighted_Keypad_8 = new PictureResource("Highlighted_Keypad_8", 32, "8\nTUV");
+        public static readonly PictureResource Highlighted_Keypad_9 = new PictureResource("Highlighted_Keypad_9", 32, "9\nWXYZ");
         public static readonly PictureResource Highlighted_Keypad_Call = new PictureResource("Highlighted_Keypad_Call", 32);
         public static readonly PictureResource Highlighted_Keypad_Hangup = new PictureResource("Highlighted_Keypad_Hangup", 32);
-        public static readonly PictureResource Highlighted_Keypad_PoundSign = new PictureResource("Highlighted_Keypad_PoundSign", 32);
-        public static readonly PictureResource Highlighted_Keypad_Star = new PictureResource("Highlighted_Keypad_Star", 32);
+        public static readonly PictureResource Highlighted_Keypad_PoundSign = new PictureResource("Highlighted_Keypad_PoundSign", 32, "#");
+        public static readonly PictureResource Highlighted_Keypad_Star = new PictureResource("Highlighted_Keypad_Star", 32, "*");
         public static string IfLonger => GetString("IfLonger");
         public static string IfNoLonger => GetString("IfNoLonger");
         public static string InClass => GetString("InClass");
         public static string IncludeInCrossCheckBoxText => GetString("IncludeInCrossCheckBoxText");
         public static string InvalidSenderType => GetString("InvalidSenderType");
-        public static readonly PictureResource Keypad_0 = new PictureResource("Keypad_0", 32);
-        public static readonly PictureResource Keypad_1 = new PictureResource("Keypad_1", 32);
-        public static readonly PictureResource Keypad_2 = new PictureResource("Keypad_2", 32);
-        public static readonly PictureResource Keypad_3 = new PictureResource("Keypad_3", 32);
-        public static readonly PictureResource Keypad_4 = new PictureResource("Keypad_4", 32);
-        public static readonly PictureResource Keypad_5 = new PictureResource("Keypad_5", 32);
-        public static readonly PictureResource Keypad_6 = new PictureResource("Keypad_6", 32);
-        public static readonly PictureResource Keypad_7 = new PictureResource("Keypad_7", 32);
-        public static readonly PictureResource Keypad_8 = new PictureResource("Keypad_8", 32);
-        public static readonly PictureResource Keypad_9 = new PictureResource("Keypad_9", 32);
+        public static readonly PictureResource Keypad_0 = new PictureResource("Keypad_0", 32, "0\n+");
+        public static readonly PictureResource Keypad_1 = new PictureResource("Keypad_1", 32, "1");
+        public static readonly PictureResource Keypad_2 = new PictureResource("Keypad_2", 32, "2\nABC");
+        public static readonly PictureResource Keypad_3 = new PictureResource("Keypad_3", 32, "3\nDEF");
+        public static readonly PictureResource Keypad_4 = new PictureResource("Keypad_4", 32, "4\nGHI");
+        public static readonly PictureResource Keypad_5 = new PictureResource("Keypad_5", 32, "5\nJKL");
+        public static readonly PictureResource Keypad_6 = new PictureResource("Keypad_6", 32, "6\nMNO");
+        public static readonly PictureResource Keypad_7 = new PictureResource("Keypad_7", 32, "7\nPQRS");
+        public static readonly PictureResource Keypad_8 = new PictureResource("Keypad_8", 32, "8\nTUV");
+        public static readonly PictureResource Keypad_9 = new PictureResource("Keypad_9", 32, "9\nWXYZ");
         public static readonly PictureResource Keypad_Call = new PictureResource("Keypad_Call", 32);
         public static readonly PictureResource Keypad_Hangup = new PictureResource("Keypad_Hangup", 32);
-        public static readonly PictureResource Keypad_PoundSign = new PictureResource("Keypad_PoundSign", 32);
-        public static readonly PictureResource Keypad_Star = new PictureResource("Keypad_Star", 32);
+        public static readonly PictureResource Keypad_PoundSign = new PictureResource("Keypad_PoundSign", 32, "#");
+        public static readonly PictureResource Keypad_Star = new PictureResource("Keypad_Star", 32, "*");
         public static string LDAPDirSection_Name => GetString("LDAPDirSection_Name");
         public static string LokiActive => GetString("LokiActive");
         public static string Lync_Cell => GetString("Lync_Cell");

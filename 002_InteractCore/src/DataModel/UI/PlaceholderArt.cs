@@ -63,22 +63,46 @@ namespace Fensatix.Interact.UI
     }
 
     /// <summary>
-    /// A picture resource fetched on demand (GetImage), blank like the others.
+    /// A picture resource fetched on demand (GetImage), blank like the others unless it is given a caption
+    /// (a key's label, e.g. "2\nABC"): then its first line is drawn large and the rest small below it.
     /// </summary>
     public sealed class PictureResource
     {
         private readonly string name;
         private readonly int size;
+        private readonly string caption;
+        private bool captionDrawn;
 
-        public PictureResource(string name, int size)
+        public PictureResource(string name, int size, string caption = null)
         {
             this.name = name;
             this.size = size;
+            this.caption = caption;
         }
 
         public Bitmap GetImage()
         {
-            return PlaceholderArt.GetImage(name, size);
+            Bitmap image = PlaceholderArt.GetImage(name, size);
+            lock (image)
+            {
+                if (caption != null && !captionDrawn)
+                {
+                    captionDrawn = true;
+                    string[] lines = caption.Split('\n');
+                    using (Graphics g = Graphics.FromImage(image))
+                    using (var big = new Font(FontFamily.GenericSansSerif, size * 0.45f, FontStyle.Bold, GraphicsUnit.Pixel))
+                    using (var small = new Font(FontFamily.GenericSansSerif, size * 0.25f, GraphicsUnit.Pixel))
+                    using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+                    {
+                        g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
+                        float split = lines.Length > 1 ? size * 0.62f : size;
+                        g.DrawString(lines[0], big, Brushes.DimGray, new RectangleF(0, 0, size, split), format);
+                        if (lines.Length > 1)
+                            g.DrawString(lines[1], small, Brushes.DimGray, new RectangleF(0, split, size, size - split), format);
+                    }
+                }
+            }
+            return image;
         }
     }
 
