@@ -134,6 +134,8 @@ namespace Fensatix.Interact.Phone
                 connection.DisconnectHandler += OnConnectionShutdown;
                 if (configuration != null && parameters != null)
                     configureAppearances();
+                // the connection holds the phone's events back until a phone listens to them
+                connection.StartProcessingEvents();
             }
         }
         #endregion

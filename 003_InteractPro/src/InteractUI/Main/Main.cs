@@ -178,6 +178,7 @@ namespace Fensatix.Interact.UI
             var factory = new ContactDatasourceFactoryImpl(FensatixServerImpl.Instance) { RpcContext = this };
             contactsMgr = new ContactsMgr(factory, ConfigExpert.ContactsElement, true, true);
             contactsMgr.NotificationConfig = ConfigExpert.NotificationElement;
+            Phone.ContactInfoSource = contactsMgr;
 
             dialpadBar.Phone = Phone;
             currentCallsBar.Phone = Phone;
@@ -220,6 +221,17 @@ namespace Fensatix.Interact.UI
 
             ThreadPool.QueueUserWorkItem(state => LoadContacts());
             StartPresenceSync();
+
+            // the BLF status of queues, agents, park orbits and lines, forwarded over the phone's connection
+            var blfMonitor = new Fensatix.Interact.BLF.BlfStatusMonitor(Phone.CreateBlfOverPcpConnection());
+            blfMonitor.QueueStatusUpdate += queueManager.QueueBLFUpdate;
+            blfMonitor.AgentStatusUpdate += queueManager.AgentBlfUpdate;
+            blfMonitor.ParkStatusUpdate += Phone.monitorParkUpdate;
+            blfMonitor.ParkStatusUpdate += (sender, e) => parkedCallsBar.ParkUpdate(e);
+            blfMonitor.ParkStatusUpdate += (sender, e) => currentCallsBar.ParkUpdate(e);
+            blfMonitor.LineStatusUpdate += Program.LineStateData.StatusUpdate;
+            FormClosed += (sender, e) => blfMonitor.Stop();
+            blfMonitor.Start(Phone.Connection.IPAddress, Phone.Connection.Port, (int)Phone.HandsetId);
         }
 
         private void LoadContacts()

@@ -52,7 +52,15 @@ namespace App
 
             if (requestedState != executionState)
             {
-                EXECUTION_STATE oldState = SetThreadExecutionState(requestedState);
+                EXECUTION_STATE oldState = executionState;
+                try
+                {
+                    oldState = SetThreadExecutionState(requestedState);
+                }
+                catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+                {
+                    // off Windows (Mono) there is no kernel32 to keep the machine awake; the caller (the ping) goes on
+                }
 
                 if (requestedState != executionState)
                 {
