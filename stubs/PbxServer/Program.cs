@@ -50,15 +50,17 @@ namespace PbxServer
         /// <summary>Starts both listeners in this process (port 0: any free port); disposing stops them.</summary>
         public sealed class Host : IDisposable
         {
-            private HttpServer http; private PcpServer pcp;
+            private HttpServer http; private PcpServer pcp; private Pbx pbx;
             public int HttpPort => http.Port;
             public int PcpPort => pcp.Port;
             public static Host Start(string usersFile, int httpPort = 0, int pcpPort = 0)
             {
-                var h = new Host();
-                (h.http, h.pcp) = Program.Start(Pbx.Load(usersFile), httpPort, pcpPort);
+                var h = new Host { pbx = Pbx.Load(usersFile) };
+                (h.http, h.pcp) = Program.Start(h.pbx, httpPort, pcpPort);
                 return h;
             }
+            /// <summary>The console's "ring": a call from a number to a user or queue.</summary>
+            public string Ring(string from, string to) { lock (pbx.Lock) return pbx.Ring(from, to); }
             public void Dispose() { http.Stop(); pcp.Stop(); }
         }
 

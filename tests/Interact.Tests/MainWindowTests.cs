@@ -19,11 +19,15 @@ namespace Interact.Tests
     {
         static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
 
+        static int CallEntries(Control bar) =>
+            bar.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).OfType<FrameworkCallDisplayMgr>().Single().Controls.Count;
+
         [Fact]
         public void ThePhoneConnectsAndTheMainWindowShowsItsBarsWithIt()
         {
             Main main = null;
             Control[] parts = null;
+            int shown = 0;
             Exception failure = null;
             var started = new ManualResetEvent(false);
             int before = RPCServerRequest.RpcPort;
@@ -64,6 +68,14 @@ namespace Interact.Tests
                 ui.SetApartmentState(ApartmentState.STA);
                 ui.Start();
                 Assert.True(started.WaitOne(TimeSpan.FromSeconds(60)));
+
+                // a call from outside rings the user's phone: the phone announces it and the current calls bar shows it
+                var rang = new ManualResetEvent(false);
+                main.Phone.NewCall += (sender, call) => rang.Set();
+                server.Ring("5551000", "alice");
+                Assert.True(rang.WaitOne(TimeSpan.FromSeconds(10)));
+                Thread.Sleep(500);
+                shown = (int)main.Invoke(new Func<int>(() => CallEntries(parts.OfType<CurrentCallsBar>().Single())));
                 RPCServerRequest.RpcPort = before;
             }
 
@@ -74,6 +86,7 @@ namespace Interact.Tests
             Assert.Contains(parts, p => p is MessagesBar);
             Assert.Contains(parts, p => p is ContactsDisplayMgr && ((ContactsDisplayMgr)p).ContactMgr == main.ContactsManager);
             Assert.Contains(QueueManager.Instance.VisibleQueues, q => q.DisplayName.StartsWith("Sales"));
+            Assert.Equal(1, shown);
         }
     }
 }

@@ -372,6 +372,10 @@ namespace Fensatix.Interact.UI
             InvokeExtensions.InvokeIfRequired(this, () =>
             {
                 LiteWindow = new LiteCallDisplayMgr(this, ConfigExpert.NotificationElement, PhoneType.Interact);
+                if (Phone != null)
+                {
+                    Phone.NewCall += LiteWindow.NewCall;
+                }
                 systemIcon.SetNotify(CATSNotifyTypes.Lite, false);
                 updateStateEnabled(newestVersion != null);
 

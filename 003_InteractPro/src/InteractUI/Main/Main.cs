@@ -183,6 +183,7 @@ namespace Fensatix.Interact.UI
             dialpadBar.Phone = Phone;
             currentCallsBar.Phone = Phone;
             currentCallsBar.ContactsMgr = contactsMgr;
+            Phone.NewCall += currentCallsBar.NewCall;
             callHistoryBar.Phone = Phone;
             parkedCallsBar.Phone = Phone;
             parkedCallsBar.ContactsMgr = contactsMgr;
