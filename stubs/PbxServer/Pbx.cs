@@ -113,7 +113,8 @@ namespace PbxServer
 
         public void Dial(User u, uint? id, string number)
         {
-            var c = CallOf(u, id);
+            if (id == 0) id = null;   // the blank call id: the digits go to the line the user seized
+            var c = CallOf(u, id) ?? (id == null ? Calls.FirstOrDefault(x => x.Owner == u && x.State == CallSt.Dialing && string.IsNullOrEmpty(x.Dialed)) : null);
             if (c != null && c.State == CallSt.Connected && number.StartsWith(ParkPrefix) && Orbits.Contains(number.Substring(ParkPrefix.Length)))
             {
                 CallContact(u, id, number.Substring(ParkPrefix.Length));

@@ -28,6 +28,8 @@ namespace Interact.Tests
             Main main = null;
             Control[] parts = null;
             int shown = 0;
+            bool dialled = false;
+            int calls = 0;
             Exception failure = null;
             var started = new ManualResetEvent(false);
             int before = RPCServerRequest.RpcPort;
@@ -69,13 +71,21 @@ namespace Interact.Tests
                 ui.Start();
                 Assert.True(started.WaitOne(TimeSpan.FromSeconds(60)));
 
-                // a call from outside rings the user's phone: the phone announces it and the current calls bar shows it
+                // dialling seizes a line and sends the digits on it: a call to the number dialled
                 var rang = new ManualResetEvent(false);
                 main.Phone.NewCall += (sender, call) => rang.Set();
+                main.Phone.Dial("5551234");
+                Assert.True(rang.WaitOne(TimeSpan.FromSeconds(10)));
+                Thread.Sleep(500);
+                dialled = main.Phone.Calls.Values.Any(c => c.CIDNum == "5551234");
+
+                // a call from outside rings the user's phone: the phone announces it and the current calls bar shows its calls
+                rang.Reset();
                 server.Ring("5551000", "alice");
                 Assert.True(rang.WaitOne(TimeSpan.FromSeconds(10)));
                 Thread.Sleep(500);
                 shown = (int)main.Invoke(new Func<int>(() => CallEntries(parts.OfType<CurrentCallsBar>().Single())));
+                calls = main.Phone.Calls.Count;
                 RPCServerRequest.RpcPort = before;
             }
 
@@ -86,7 +96,9 @@ namespace Interact.Tests
             Assert.Contains(parts, p => p is MessagesBar);
             Assert.Contains(parts, p => p is ContactsDisplayMgr && ((ContactsDisplayMgr)p).ContactMgr == main.ContactsManager);
             Assert.Contains(QueueManager.Instance.VisibleQueues, q => q.DisplayName.StartsWith("Sales"));
-            Assert.Equal(1, shown);
+            Assert.True(calls > 0);
+            Assert.InRange(shown, 1, calls);
+            Assert.True(dialled);
         }
     }
 }

@@ -34,10 +34,13 @@ namespace Fensatix.Interact.Phone
                         break;
                     case Command.MAKE_CALL_CMD:
                         App.DialCommand makeCall = nextCommand as App.DialCommand;
-                        bool intercom = false;
-                        Appearance sa = ResolveAppearance(ref intercom);
-                        makeCall.SAID = sa.ID;
-                        makeCall.Intercom = intercom;
+                        if (makeCall != null) // a seize's digits (DialCommand2) already name their appearance
+                        {
+                            bool intercom = false;
+                            Appearance sa = ResolveAppearance(ref intercom);
+                            makeCall.SAID = sa.ID;
+                            makeCall.Intercom = intercom;
+                        }
                         break;
                     case Command.SET_TRANSFER_CALL_CMD:
                         TransferSetupCmd cmdSetup = nextCommand as TransferSetupCmd;
