@@ -71,6 +71,11 @@ namespace Interact.Tests
                 ui.Start();
                 Assert.True(started.WaitOne(TimeSpan.FromSeconds(60)));
 
+                // a presence set through the server comes back as the phone's state
+                Assert.True(main.Phone.SetPresenceState(1));
+                for (int i = 0; i < 50 && main.Phone.CurrentPresence != 1; i++) Thread.Sleep(100);
+                Assert.Equal(1, main.Phone.CurrentPresence);
+
                 // dialling seizes a line and sends the digits on it: a call to the number dialled
                 var rang = new ManualResetEvent(false);
                 main.Phone.NewCall += (sender, call) => rang.Set();
