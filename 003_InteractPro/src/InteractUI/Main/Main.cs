@@ -184,6 +184,11 @@ namespace Fensatix.Interact.UI
             currentCallsBar.Phone = Phone;
             currentCallsBar.ContactsMgr = contactsMgr;
             Phone.NewCall += currentCallsBar.NewCall;
+            foreach (Fensatix.Interact.Phone.Call call in Phone.Calls.Values.ToList())
+            {
+                // calls that came while the phone connected, before the bar listened
+                currentCallsBar.NewCall(Phone, call);
+            }
             callHistoryBar.Phone = Phone;
             parkedCallsBar.Phone = Phone;
             parkedCallsBar.ContactsMgr = contactsMgr;

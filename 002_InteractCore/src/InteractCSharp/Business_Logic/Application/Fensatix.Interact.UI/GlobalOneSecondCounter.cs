@@ -21,7 +21,7 @@ namespace Fensatix.Interact.UI
         private GlobalOneSecondCounter()
         {
             // first get it synchronized to the exact second.
-            m_Timer1 = new ThreadingTimerWrapper(timer1_Tick, null, (1500 - DateTime.UtcNow.Millisecond) % 1000, 1, Constants.GlobalTimers);
+            m_Timer1 = new ThreadingTimerWrapper(timer1_Tick, null, 1500 - DateTime.UtcNow.Millisecond, System.Threading.Timeout.Infinite, Constants.GlobalTimers);
         }
 
         void timer1_Tick(object state)
