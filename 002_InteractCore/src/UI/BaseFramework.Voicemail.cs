@@ -5,12 +5,10 @@ namespace Fensatix.Interact.UI
 {
     public partial class BaseFramework
     {
-        private readonly FrameworkSettings settings = new FrameworkSettings();
-
         /// <summary>
         /// Where the framework's parts keep the user's files.
         /// </summary>
-        public FrameworkSettings Settings => settings;
+        public FrameworkSettings Settings { get; } = new FrameworkSettings();
 
         /// <summary>
         /// True while voicemail could not be started for this logon.

@@ -52,9 +52,6 @@ namespace Fensatix.Interact.UI
         private readonly StatusBar queuesBar = new StatusBar();
         private readonly DialerPopupWindow dialerPopup;
         private ContactsMgr contactsMgr;
-        private MessagesBar messagesBar;
-        private ConferenceBar conferenceBar;
-        private ContactsDisplayMgr contactsDisplay;
         private Singletons.KeyboardShortcutController keyboardShortcuts;
 
         public Main()
@@ -159,10 +156,14 @@ namespace Fensatix.Interact.UI
             }
         }
 
+        private List<Fensatix.Interact.Phone.Appearance> Appearances(Fensatix.Interact.Phone.AppearanceType type)
+        {
+            return Phone.Configuration?.GetAppearancesOfType(type) ?? new List<Fensatix.Interact.Phone.Appearance>();
+        }
+
         private List<Fensatix.Interact.Phone.RingAppearance> RingAppearances(Fensatix.Interact.Phone.AppearanceType type)
         {
-            return (Phone.Configuration?.GetAppearancesOfType(type) ?? new List<Fensatix.Interact.Phone.Appearance>())
-                .OfType<Fensatix.Interact.Phone.RingAppearance>().ToList();
+            return Appearances(type).OfType<Fensatix.Interact.Phone.RingAppearance>().ToList();
         }
 
         /// <summary>
@@ -195,7 +196,7 @@ namespace Fensatix.Interact.UI
             outsideLinesBar.Phone = Phone;
             outsideLinesBar.DialpadBar = dialpadBar;
             outsideLinesBar.SetLines(
-                Phone.Configuration?.GetAppearancesOfType(Fensatix.Interact.Phone.AppearanceType.Line) ?? new List<Fensatix.Interact.Phone.Appearance>(),
+                Appearances(Fensatix.Interact.Phone.AppearanceType.Line),
                 FensatixServerImpl.Instance.Config.GetObjects(ServerConfigEnums.OutsideLines)?.OfType<OutsideLineData>().ToList()
                     ?? new List<OutsideLineData>());
             var queueManager = QueueManager.Instance;
@@ -205,14 +206,13 @@ namespace Fensatix.Interact.UI
                 RingAppearances(Fensatix.Interact.Phone.AppearanceType.Acd));
             queuesBar.Initialize();
 
-            messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };
+            var messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };
             bars.Add(ViewMode.Messages, messagesBar);
             barPanel.Controls.Add(messagesBar);
-            conferenceBar = new ConferenceBar(ProConfigExpert) { Phone = Phone };
-            barPanel.Controls.Add(conferenceBar);
+            barPanel.Controls.Add(new ConferenceBar(ProConfigExpert) { Phone = Phone });
 
             // the contacts, under the bars
-            contactsDisplay = new ContactsDisplayMgr(new ContactDisplaySettingsElement()) { Height = ContactsHeight };
+            var contactsDisplay = new ContactsDisplayMgr(new ContactDisplaySettingsElement()) { Height = ContactsHeight };
             contactsDisplay.ContactMgr = contactsMgr;
             contactsDisplay.Phone = Phone;
             contactsDisplay.KeyboardAndMouseConfigurationElement = ProConfigExpert.KeyboardAndMouseElement;
