@@ -11,17 +11,11 @@ namespace Fensatix.Interact.UI
         public FrameworkSettings Settings { get; } = new FrameworkSettings();
 
         /// <summary>
-        /// True while voicemail could not be started for this logon.
-        /// </summary>
-        public bool VoicemailError { get; private set; }
-
-        /// <summary>
-        /// The messages bar reports whether voicemail could be started.
+        /// The messages bar reports whether voicemail could be started; a failure goes to the log.
         /// </summary>
         /// <param name="error">true when voicemail is not available</param>
         public void SetVoicemailError(bool error)
         {
-            VoicemailError = error;
             if (error)
             {
                 Trace.Instance.TraceWarning("Voicemail is not available for this logon.");
