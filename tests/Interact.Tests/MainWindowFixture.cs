@@ -1,0 +1,98 @@
+extern alias pbx;
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Fensatix.Interact.Server;
+using Fensatix.Interact.UI;
+using Xunit;
+using PbxHost = pbx::PbxServer.Program.Host;
+
+namespace Interact.Tests
+{
+    /// <summary>
+    /// The Pro main window after a logon as alice against the phone-system stand-in, begun behind the licence check (the
+    /// stand-in refuses every licence): the worker's phases after it run as the framework's background worker runs them.
+    /// Started once for the tests of the "RpcPort" collection, which run one at a time.
+    /// </summary>
+    public sealed class MainWindowFixture : IDisposable
+    {
+        static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly int before = RPCServerRequest.RpcPort;
+        public readonly PbxHost Server = PbxHost.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.json"));
+        public Main Main { get; private set; }
+        /// <summary>The main window's bars, panels and parts, top to bottom.</summary>
+        public Control[] Parts { get; private set; }
+
+        public MainWindowFixture()
+        {
+            Exception failure = null;
+            var started = new ManualResetEvent(false);
+            RPCServerRequest.RpcPort = Server.HttpPort;
+            var ui = new Thread(() =>
+            {
+                try
+                {
+                    BaseFramework.ReadArguments(new string[0]);
+                    Main = new Main();
+                    Main.Initialize();
+                    Main.LoginInfo.Host = "127.0.0.1";
+                    Main.LoginInfo.User = "alice";
+                    Main.LoginInfo.Password = "alice-pw";
+                    ThreadPool.QueueUserWorkItem(state =>
+                    {
+                        try
+                        {
+                            FensatixServerImpl.Instance.Initialize(Main.LoginInfo);
+                            typeof(BaseFramework).GetMethod("BackgroundWorkerDoWork", Private).Invoke(Main,
+                                new object[] { new BackgroundWorker { WorkerSupportsCancellation = true }, new DoWorkEventArgs(null) });
+                            Main.BeginInvoke(new Action(() =>
+                            {
+                                try
+                                {
+                                    typeof(BaseFramework).GetMethod("RunPostLogonStartup", Private).Invoke(Main, null);
+                                    Parts = Main.Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<Control>().ToArray();
+                                }
+                                catch (Exception e) { failure = e; }
+                                started.Set();
+                            }));
+                        }
+                        catch (Exception e) { failure = e; started.Set(); }
+                    });
+                    Application.Run(Main);
+                }
+                catch (Exception e) { failure = e; started.Set(); }
+            }) { IsBackground = true };
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.Start();
+            if (!started.WaitOne(TimeSpan.FromSeconds(90))) throw new TimeoutException("The main window did not start.");
+            if (failure != null) throw new Exception("The main window did not start.", failure);
+        }
+
+        /// <summary>The part of the main window of type T.</summary>
+        public T Part<T>() where T : Control => Parts.OfType<T>().Single();
+
+        /// <summary>Runs f on the main window's thread, as a user's click runs.</summary>
+        public T UI<T>(Func<T> f) => (T)Main.Invoke(f);
+        public void UI(Action a) => Main.Invoke(a);
+
+        /// <summary>Waits up to the given seconds for a state the phone or the server reaches on its own thread.</summary>
+        public static bool WaitFor(Func<bool> condition, int seconds = 10)
+        {
+            for (int i = 0; i < seconds * 10 && !condition(); i++) Thread.Sleep(100);
+            return condition();
+        }
+
+        public void Dispose()
+        {
+            RPCServerRequest.RpcPort = before;
+            Server.Dispose();
+        }
+    }
+
+    [CollectionDefinition("RpcPort")]
+    public class RpcPortCollection : ICollectionFixture<MainWindowFixture> { }
+}
