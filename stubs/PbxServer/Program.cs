@@ -70,6 +70,7 @@ namespace PbxServer
             pbx.PcpPort = pcp.Port;
             var http = new HttpServer(pbx, httpPort);
             pbx.HttpPort = http.Port;
+            ServerFinder.Start(pbx);
             return (http, pcp);
         }
 

@@ -124,6 +124,7 @@ namespace Fensatix.Interact.UI
             }
 
             DontAskAgain = config.LastUsersDontAsk;
+            Initialized = loaded;
             return loaded;
         }
 

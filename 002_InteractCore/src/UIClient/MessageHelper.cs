@@ -557,11 +557,17 @@ namespace Fensatix.Interact.UI
                     break;
 
                 case ErrorCode.QueryLicenseFailed:
+                case ErrorCode.XSMiscError:
+                case ErrorCode.XSServerTerminalError:
                     line = UIStrings.Error_LicenseRetrievalFailure;
                     break;
 
                 case ErrorCode.NetworkFailure:
                     line = UIStrings.Error_NetworkFailure;
+                    break;
+
+                case ErrorCode.NoServerFound:
+                    line = UIStrings.Error_NoServerConnection;
                     break;
 
                 case ErrorCode.SoftphoneNoLicenseMatch:

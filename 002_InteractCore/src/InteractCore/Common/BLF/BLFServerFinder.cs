@@ -39,10 +39,10 @@ namespace Fensatix.Interact.BLF
 
             if (udpClient != null)
             {
-                IPEndPoint localEp = new IPEndPoint(IPAddress.Any, 0);
+                IPEndPoint localEp = new IPEndPoint(IPAddress.Any, BLF_PORT);
 
                 //bind the client to any local address 
-                //and port 0 to tell the framework to give us a random port 
+                //and the BLF port, where the servers send their BLF status 
 
                 udpClient.ExclusiveAddressUse = false;
                 udpClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);

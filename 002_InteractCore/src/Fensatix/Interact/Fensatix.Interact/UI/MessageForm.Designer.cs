@@ -94,7 +94,7 @@ namespace Fensatix.Interact.UI
             this.message_RichTextBox.CausesValidation = false;
             this.message_RichTextBox.ForeColor = Fensatix.Interact.UI.ThemeSupport.Text;
             this.message_RichTextBox.Location = new System.Drawing.Point(62, 36);
-            this.message_RichTextBox.MaximumSize = new System.Drawing.Size(350, 22);
+            this.message_RichTextBox.MaximumSize = new System.Drawing.Size(350, 0);
             this.message_RichTextBox.Name = "message_RichTextBox";
             this.message_RichTextBox.ReadOnly = true;
             this.message_RichTextBox.ScrollBars = System.Windows.Forms.RichTextBoxScrollBars.None;

@@ -420,10 +420,11 @@ namespace Fensatix.Interact.UI.Framework
 
                 DestroyAddedDropTargets();
                 commandToPerformOnDrop = CallCmdIndex.CallCmdUnassigned;
-                listManager.UpdateList();
 
                 featureTargetsPending = true;
             }
+
+            listManager.UpdateList();
 
             RemoveTargets?.Invoke(this, EventArgs.Empty);
 
