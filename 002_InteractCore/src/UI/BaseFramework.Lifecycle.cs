@@ -124,7 +124,7 @@ namespace Fensatix.Interact.UI
             }
 
             DontAskAgain = config.LastUsersDontAsk;
-            Initialized = loaded;
+            Initialized = config.Initialized;
             return loaded;
         }
 

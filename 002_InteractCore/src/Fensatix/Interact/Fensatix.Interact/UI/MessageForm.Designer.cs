@@ -88,7 +88,7 @@ namespace Fensatix.Interact.UI
             // 
             this.message_RichTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this.message_RichTextBox.AutoSize = true;
+            this.message_RichTextBox.AutoSize = false;
             this.message_RichTextBox.BackColor = Fensatix.Interact.UI.ThemeSupport.WindowBackground;
             this.message_RichTextBox.BorderStyle = System.Windows.Forms.BorderStyle.None;
             this.message_RichTextBox.CausesValidation = false;
