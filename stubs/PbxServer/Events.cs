@@ -28,6 +28,7 @@ namespace PbxServer
                 pfs.Add(new JObject { ["type"] = "QUEUE_APPEARANCE", ["port"] = q.Said, ["displayName"] = q.Name, ["description"] = q.Name,
                     ["blfId"] = q.BlfId.ToString(), ["index"] = pbx.Queues.IndexOf(q) + 1, ["extension"] = q.Extension, ["uid"] = "pf" + (pbx.Queues.IndexOf(q) + 1),
                     ["loggedIn"] = q.LoggedIn.Contains(u.Name), ["numAgents"] = q.LoggedIn.Count, ["queueDepth"] = q.Waiting.Count });
+            foreach (var l in pbx.LineAppearances()) pfs.Add(l);
             var pfk = new JObject { ["pfDefaultIndex"] = 0, ["pfs"] = pfs };
             var legacy = "ConfigFileVersion 1\nActiveCallsLimit 4\nSoftwareVersion " + pbx.Version + "\nCurrentPhoneDescription " +
                 string.Join(",", u.Said, u.Extension, u.Name, u.FullName, u.BlfId, u.HandsetDescription, 4) + "\n";
@@ -143,7 +144,7 @@ namespace PbxServer
                         Pcp.TagBytes((Tag)8, BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)(DateTime.UtcNow - p.Since).TotalSeconds))) });
                 Node(nodes, pbx.OrbitBlfId(o), p != null ? (byte)3 : (byte)0, tags);
             }
-            foreach (var q in pbx.Queues) Node(nodes, q.BlfId, q.Waiting.Count > 0 ? (byte)5 : (byte)0, new List<byte[]>());
+            pbx.DirectoryNodes(nodes, Node);
             var body = nodes.ToArray();
             var packet = new byte[16 + body.Length];
             packet[2] = 0x0B; packet[3] = 0x1F; packet[4] = 16; packet[5] = 1;

@@ -167,13 +167,11 @@ namespace PbxServer
                 "Proto|" + u.Secret, "AdminKeySecret|" + u.Secret,
                 "LoggedOnUser|" + u.Name + "|" + u.Extension,
                 "LoggedOnUserHandsets|" + string.Join("|", u.BlfId, u.HandsetDescription, u.Mac, "127.0.0.1", pbx.PcpPort),
-                "Handsets|" + string.Join("|", u.BlfId, u.HandsetDescription, u.Name, 1, u.Extension),
-                "Extensions|" + string.Join("|", u.Extension, u.FullName, u.Name),
                 "AutomaticCallDistribution|" + (queue != null ? 1 : 0),
                 "ParkExtensionPrefix|" + pbx.ParkPrefix,
                 "Features|" + string.Join(";", Pbx.Features),
             };
-            if (queue != null) lines.Add("CallQueues|" + string.Join("|", queue.BlfId, queue.Extension, queue.Name, queue.Algorithm));
+            lines.AddRange(pbx.DirectoryConfig(u));
             if (pbx.Orbits.Count > 0)
             {
                 lines.Add("ParkingOrbits|" + string.Join("|", pbx.Orbits.Select(pbx.OrbitBlfId)));

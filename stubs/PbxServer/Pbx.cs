@@ -81,6 +81,7 @@ namespace PbxServer
             pbx.Orbits.AddRange((j["parkingOrbits"] ?? new JArray()).Select(o => (string)o));
             pbx.Presences = (j["presences"] ?? new JArray()).Select(o => (string)o).ToList();
             pbx.BusyReasons = (j["busyReasons"] ?? new JArray()).Select(o => (string)o).ToList();
+            pbx.LoadDirectory(j);
             foreach (var p in (JObject)j["contacts"] ?? new JObject())
                 pbx.FindUser(p.Key)?.Contacts.Seed((JArray)p.Value);
             return pbx;
@@ -161,6 +162,7 @@ namespace PbxServer
             }
             else
             {
+                TakeLine(c);
                 c.State = CallSt.Ringing; Status(c);
                 After(1500, () => { if (Calls.Contains(c) && c.State == CallSt.Ringing && c.Peer == null) Connect(c); });
             }
@@ -192,6 +194,7 @@ namespace PbxServer
             {
                 var outside = new Call { Id = NewId(), RemoteNumber = from, RemoteName = caller?.FullName ?? "Outside caller", State = CallSt.Ringing };
                 Calls.Add(outside);
+                if (caller == null) TakeLine(outside);
                 var agent = FreeAgent(queue);
                 if (agent == null) { queue.Waiting.Add(outside); return "queued in " + queue.Name; }
                 return "call " + Offer(outside, agent, queue).Id + " rings " + agent.Name;
@@ -200,6 +203,7 @@ namespace PbxServer
             if (target.Dnd) return target.Name + " is on do-not-disturb";
             var remote = new Call { Id = NewId(), RemoteNumber = from, RemoteName = caller?.FullName ?? "Outside caller", State = CallSt.Ringing };
             Calls.Add(remote);
+            if (caller == null) TakeLine(remote);
             return "call " + Offer(remote, target, null).Id + " rings " + target.Name;
         }
 

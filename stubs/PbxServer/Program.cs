@@ -61,6 +61,8 @@ namespace PbxServer
             }
             /// <summary>The console's "ring": a call from a number to a user or queue.</summary>
             public string Ring(string from, string to) { lock (pbx.Lock) return pbx.Ring(from, to); }
+            /// <summary>Runs a console command line (e.g. "phone bob busy").</summary>
+            public string Command(string line) { lock (pbx.Lock) return Program.Command(pbx, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
             public void Dispose() { http.Stop(); pcp.Stop(); }
         }
 
@@ -97,6 +99,11 @@ namespace PbxServer
                     return string.Join("\n", pbx.Orbits.Select(o => o + (pbx.Parked.TryGetValue(o, out var p) ? $" {p.Number} {p.Name} by {p.ParkedBy}" : " free")));
                 case "queues":
                     return string.Join("\n", pbx.Queues.Select(q => $"{q.Extension} {q.Name}: agents {string.Join(",", q.Agents)}, logged in {string.Join(",", q.LoggedIn)}, waiting {q.Waiting.Count}"));
+                case "phone":
+                    return w.Length < 3 ? "phone <user> ring|busy|idle [from-number]" : pbx.PhoneState(w[1], w[2], w.Length > 3 ? w[3] : null);
+                case "lines":
+                    return string.Join("\n", pbx.Lines.Select(l => $"{l.Id} {l.Number} {l.Name}: " +
+                        (l.Call != null && pbx.Calls.Contains(l.Call) ? $"call {l.Call.Id} {l.Call.State} {l.Call.RemoteNumber}" : "free")));
                 case "message":
                     var u = w.Length > 1 ? pbx.FindUser(w[1]) : null;
                     if (u == null) return "message <user>";
@@ -104,7 +111,7 @@ namespace PbxServer
                     u.Session?.Send(Events.Messages(u));
                     return $"{u.Name} has {u.NewMessages} new of {u.TotalMessages} messages";
                 default:
-                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | quit";
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | phone <user> ring|busy|idle [from] | lines | quit";
             }
         }
     }
