@@ -278,7 +278,7 @@ namespace Fensatix.Interact.Server
             bool isAgent = info.Agents != null && info.Agents.Any(agent => agent.Extension == extension);
             QueueManagementInfo queueInfo = new QueueManagementInfo(info, Phone != null && Phone.IsSoftphone);
             queueInfo.IsAgent = isAgent;
-            queueInfo.LoggedIn = isAgent;
+            queueInfo.LoggedIn = isAgent && info.Agents.Any(agent => agent.Extension == extension && agent.State != null && agent.State.RawState != AgentStateEnum.LoggedOut);
             return queueInfo;
         }
         private void RemoveAgentsFromQueue(InitialQueueInfo queueToRemove)
@@ -311,6 +311,7 @@ namespace Fensatix.Interact.Server
                             if (qAgent != null)
                                 qAgent.Update(node);
                             AgentBLFToExtMap[node.ID] = node.Extension;
+                            UpdateAgentQueues(node);
                             continue;
                         }
                     }
@@ -323,6 +324,25 @@ namespace Fensatix.Interact.Server
                                 qAgent.Update(node);
                         }
                     }
+                }
+            }
+        }
+        /// <summary>
+        /// The queues of an agent's node: their logged in agents, and whether the current user is logged in to them.
+        /// </summary>
+        private void UpdateAgentQueues(AgentStatusNode node)
+        {
+            foreach (QueueManagementInfo queue in queueManagementDictionaryMap.Values)
+            {
+                if (queue.Agents.Exists(agent => agent.Extension == node.Extension))
+                {
+                    if (CurrentUser != null && node.Extension == CurrentUser.Extension)
+                    {
+                        queue.LoggedIn = (node.LoggedOnQueueMask & (1 << (queue.Id & 0x0F))) != 0;
+                        CurrentBusyReason = node.AgentState == null ? 0 : (int)node.AgentState.BusyReason;
+                    }
+                    queue.RecountAgentsLoggedIn();
+                    OnCallQueueStatusChange(queue);
                 }
             }
         }
@@ -421,6 +441,22 @@ namespace Fensatix.Interact.Server
             }
         }
         #endregion
+        /// <summary>
+        /// The busy reason of the current user's agent, as the server last sent it (0: none).
+        /// </summary>
+        public int CurrentBusyReason
+        {
+            get; private set;
+        }
+        /// <summary>
+        /// Log the user in to or out of a queue, on the queue's appearance.
+        /// </summary>
+        public void QueueLogin(QueueManagementInfo queueInfo, bool login)
+        {
+            RingAppearance appearance = QueueAppearances?.Find(a => new BLFID(a.BLFID).Equals(queueInfo.BLFID));
+            if (appearance != null && Phone != null)
+                Phone.QueueLogin(appearance.ID, login);
+        }
         public void AnswerQueue(QueueManagementInfo queueInfo)
         {
             Language.BeginResolveMessageBox(ServerManager.Instance.MainWindow, Language.LocalizedStringMessageBox("QueueManager", MessageBoxEnums.AnswerQueue));

@@ -76,8 +76,8 @@ namespace PbxServer
                 uint logged = 0, serving = 0;
                 for (int i = 0; i < Queues.Count; i++)
                 {
-                    if (Queues[i].Agents.Contains(a.Name)) serving |= 1u << i;
-                    if (Queues[i].LoggedIn.Contains(a.Name)) logged |= 1u << i;
+                    if (Queues[i].Agents.Contains(a.Name)) serving |= 1u << (Queues[i].Id & 0x0F);
+                    if (Queues[i].LoggedIn.Contains(a.Name)) logged |= 1u << (Queues[i].Id & 0x0F);
                 }
                 var state = logged == 0 ? 3 : Calls.Any(c => c.Owner == a) ? 255 : a.BusyReason > 0 ? 1 : 2;
                 node(nodes, AgentBlfId(a), (byte)state, new List<byte[]> { Pcp.Str((Fensatix.Interact.Phone.Tag)12, a.Extension),

@@ -408,14 +408,16 @@ namespace PbxServer
                 }
             u.AcdLoggedIn = login;
             Send(u, Events.AcdLogin(u.Mac, u.Extension, login ? 1u : 0u, login ? allMask : 0));
+            Blf.Changed(this);
             DeliverWaiting();
         }
 
         public void SetBusyReason(User u, uint reason)
         {
-            uint result = !u.AcdLoggedIn ? 1u : reason > BusyReasons.Count ? 3u : 0u;
+            uint result = !u.AcdLoggedIn && !Queues.Any(q => q.LoggedIn.Contains(u.Name)) ? 1u : reason > BusyReasons.Count ? 3u : 0u;
             if (result == 0) u.BusyReason = (int)reason;
             Send(u, Events.AcdBusy(u.BusyReason > 0 ? 1u : 0u, (uint)u.BusyReason, result));
+            Blf.Changed(this);
             if (result == 0) DeliverWaiting();
         }
 

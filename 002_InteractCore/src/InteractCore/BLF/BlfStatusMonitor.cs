@@ -141,6 +141,8 @@ namespace Fensatix.Interact.BLF
                     return new ReceivedAgentNode(nodeData);
                 case BLFNodeType.ParkOrbit:
                     return new ParkStatusNode(nodeData);
+                case BLFNodeType.Handset:
+                    return new ReceivedHandsetNode(nodeData);
                 default:
                     return new StatusNode(nodeData);
             }
@@ -227,6 +229,17 @@ namespace Fensatix.Interact.BLF
         private class ReceivedQueueNode : QueueStatusNode
         {
             public ReceivedQueueNode(byte[] data) : base(new StatusNode(data))
+            {
+                parseTags(data);
+            }
+        }
+
+        /// <summary>
+        /// A handset node read from a status packet.
+        /// </summary>
+        private class ReceivedHandsetNode : HandsetStatusNode
+        {
+            public ReceivedHandsetNode(byte[] data) : base(new StatusNode(data))
             {
                 parseTags(data);
             }

@@ -190,9 +190,9 @@ namespace Fensatix.Interact.Server
 		private readonly char[] trimBuff = { '|', '\r', '\n', '\t' };
 
 		/// <summary>
-		/// A token array to split the config lines from the network with
+		/// A token array to split the config lines from the network with (a list's later entries come on "\r\n-" lines)
 		/// </summary>
-		private readonly string[] crlfsplit = new string[] { "\r\n" };
+		private readonly string[] crlfsplit = new string[] { "\r\n-", "\r\n" };
 
 		/// <summary>
 		/// The value these config entries must be less than to be valid

@@ -117,6 +117,20 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// The tray's "View" item shows the queues bar.
+        /// </summary>
+        protected override void processMenuClick(CATSOperation operation)
+        {
+            if (operation == CATSOperation.View)
+            {
+                showView(ViewMode.Queues);
+                return;
+            }
+
+            base.processMenuClick(operation);
+        }
+
+        /// <summary>
         /// The Pro configuration; third-party commands look callers up among the phone system users
         /// (the personal index is empty until an Outlook datasource is given to it).
         /// </summary>
@@ -204,7 +218,15 @@ namespace Fensatix.Interact.UI
             queueManager.CurrentUser = FensatixServerImpl.Instance.CurrentUser;
             queueManager.Initialize(RingAppearances(Fensatix.Interact.Phone.AppearanceType.Queue),
                 RingAppearances(Fensatix.Interact.Phone.AppearanceType.Acd));
+            queuesBar.Phone = Phone;
             queuesBar.Initialize();
+            queuesBar.LaunchView = () => showView(ViewMode.Queues);
+            Phone.QueueStatusUpdate += queueManager.QueuePfkUpdate;
+            if (queueManager.VisibleQueues.Count > 0)
+            {
+                showView(ViewMode.Queues);
+            }
+            UserManager.Instance.InitializeUsers();
 
             var messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };
             bars.Add(ViewMode.Messages, messagesBar);
@@ -236,6 +258,8 @@ namespace Fensatix.Interact.UI
             blfMonitor.ParkStatusUpdate += (sender, e) => parkedCallsBar.ParkUpdate(e);
             blfMonitor.ParkStatusUpdate += (sender, e) => currentCallsBar.ParkUpdate(e);
             blfMonitor.LineStatusUpdate += Program.LineStateData.StatusUpdate;
+            blfMonitor.LineStatusUpdate += (sender, e) => UserManager.Instance.HandsetStatusUpdates(sender,
+                new BLFStatusEventArgs(e.Nodes.OfType<HandsetStatusNode>().Cast<StatusNode>().ToList(), e.PacketType));
             FormClosed += (sender, e) => blfMonitor.Stop();
             blfMonitor.Start(Phone.Connection.IPAddress, Phone.Connection.Port, (int)Phone.HandsetId);
         }

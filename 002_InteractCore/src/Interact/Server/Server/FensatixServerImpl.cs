@@ -87,6 +87,15 @@ namespace Fensatix.Interact.Server
                 User current = CurrentUser;
                 if (current != null && !users.Any(u => u.Name != null && current.Name != null && u.Name.Uid == current.Name.Uid))
                     users.Add(current);
+                // the other users of the phone system, from the Extensions lines: extension|full name|user name
+                foreach (Extension ext in ConfigObjects(ServerConfigEnums.Extensions).OfType<Extension>())
+                {
+                    if (!string.IsNullOrEmpty(ext.Owner) && !users.Any(u => u.Name != null && u.Name.Uid == ext.Owner))
+                    {
+                        string[] names = (ext.Description ?? string.Empty).Trim().Split(new[] { ' ' }, 2);
+                        users.Add(new User { Name = new UserName(ext.Owner, names[0], null, names.Length > 1 ? names[1] : null), Extension = ext.Extension });
+                    }
+                }
                 return users;
             }
         }

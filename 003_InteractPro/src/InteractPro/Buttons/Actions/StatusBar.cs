@@ -9,7 +9,7 @@ using System.Windows.Forms;
 
 namespace Fensatix.Interact.UI
 {
-  public class StatusBar : BrandedBar
+  public partial class StatusBar : BrandedBar
     {
         public event EventHandler ActiveMouseWheel;
         private SimpleScrollPanel mContainerPanel;
@@ -81,6 +81,8 @@ namespace Fensatix.Interact.UI
         {
             // Initial state
             _MainView.Initialize();
+            SetSubitems();
+            QueueManager.Instance.QueueUpdate += (sender, queue) => this.UI(SetSubitems);
         }
 
         private void InitializeComponent()
@@ -205,6 +207,7 @@ namespace Fensatix.Interact.UI
             mContainerPanel.Controls.AddRange(new Control[] { _MainView, _MenuPanel });
             this.panelDockContainer.Controls.Add(this.mContainerPanel);
             this.panelDockContainer.Controls.Add(this._ButtonPanel);
+            InitializeUserState();
             this.SetOnControlandDescendents(this.panelDockContainer);
             ResumeLayout(false);
 
@@ -286,6 +289,14 @@ namespace Fensatix.Interact.UI
             item = new ButtonItem();
             item.Text = StatusBarResources.Options;
             _QueueButton.SubItems.Add(item);
+            if (QueueManager.Instance.AgentQueues.Count > 0)
+            {
+                // the ACD login: to or from all the user's queues at once
+                item = new ButtonItem();
+                item.Text = QueueManager.Instance.AgentQueues.Exists(q => q.LoggedIn) ? StatusBarResources.AcdLogout : StatusBarResources.AcdLogin;
+                item.Click += (sender, e) => Phone?.ACDLogin();
+                _QueueButton.SubItems.Add(item);
+            }
 
             foreach (QueueManagementInfo qmi in QueueManager.Instance.VisibleQueues)
             {
@@ -303,6 +314,13 @@ namespace Fensatix.Interact.UI
                 ButtonItem myQ = new ButtonItem();
                 myQ.Text = StatusBarResources.PopoutMyQueue;
                 my.SubItems.Add(myQ);
+            }
+            if (qmi.IsAgent)
+            {
+                ButtonItem login = new ButtonItem();
+                login.Text = qmi.LoggedIn ? StatusBarResources.QueueLogout : StatusBarResources.QueueLogin;
+                login.Click += (sender, e) => QueueManager.Instance.QueueLogin(qmi, !qmi.LoggedIn);
+                my.SubItems.Add(login);
             }
             retValue = new ButtonItem();
             retValue.Text = StatusBarResources.OpenQueueChat;

@@ -37,6 +37,13 @@ namespace Fensatix.Interact.UI
         public static string TransferToAgent => GetString("TransferToAgent");
         public static string TransferToNone => GetString("TransferToNone");
         public static string ViewCallQueue => GetString("ViewCallQueue");
+        public static string QueueLogin => GetString("QueueLogin");
+        public static string QueueLogout => GetString("QueueLogout");
+        public static string AcdLogin => GetString("AcdLogin");
+        public static string AcdLogout => GetString("AcdLogout");
+        public static string DoNotDisturb => GetString("DoNotDisturb");
+        public static string Mute => GetString("Mute");
+        public static string Available => GetString("Available");
 
         /// <summary>A queue button's text: the queue's name</summary>
         public static string QueueButtonTextFormat2_0(string queueName)
