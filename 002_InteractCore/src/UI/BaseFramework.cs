@@ -433,7 +433,7 @@ namespace Fensatix.Interact.UI
                     RestoreHiddenApplication();
                     break;
                 case CATSOperation.HelpAbout:
-                    showAboutBox(false);
+                    showAboutBox();
                     break;
                 case CATSOperation.CheckForUpdates:
                     StartUpdate();

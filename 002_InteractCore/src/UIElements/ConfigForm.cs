@@ -277,7 +277,7 @@ namespace Fensatix.Interact.UI
 
 			foreach (var configPanel in this.configurationPanels)
 			{
-				enableApply &= configPanel.ApplyEnabled;
+				enableApply |= configPanel.ApplyEnabled;
 			}
 
 			EnableApplyButton(enableApply);
@@ -296,7 +296,7 @@ namespace Fensatix.Interact.UI
 			var enableOk = true;
 			foreach (var configPanel in this.configurationPanels)
 			{
-				enableOk &= configPanel.OkEnabled;
+				enableOk |= configPanel.OkEnabled;
 			}
 
 			this.btnOK.Enabled = enableOk;

@@ -50,6 +50,7 @@ namespace Fensatix.Interact.UI
         {
             notifyIcon = notify;
             setMenuOptions();
+            FixMenu();
             setMenuIcons();
             SetTooltip();
 
@@ -529,7 +530,18 @@ namespace Fensatix.Interact.UI
                 return;
 
             MethodInfo mi = typeof(NotifyIcon).GetMethod("ShowContextMenu", BindingFlags.Instance | BindingFlags.NonPublic);
-            object o = mi.Invoke(notifyIcon, null);
+            if (mi != null)
+            {
+                object o = mi.Invoke(notifyIcon, null);
+                return;
+            }
+
+            // Mono's NotifyIcon has no ShowContextMenu: open the menu at the pointer over the icon's own window
+            Control iconWindow = typeof(NotifyIcon).GetField("window", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(notifyIcon) as Control;
+            if (iconWindow != null && ContextMenu != null)
+            {
+                ContextMenu.Show(iconWindow, iconWindow.PointToClient(Cursor.Position));
+            }
         }
 
         public void SetNotify(CATSNotifyTypes type, bool alertsEnabled)

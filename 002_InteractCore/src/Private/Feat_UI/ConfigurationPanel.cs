@@ -202,7 +202,7 @@ namespace Fensatix.Interact.UI
 
 			CopyCloneChangesToMainObject();
 
-			_configElement.ApplyChanges();
+			_configElement?.ApplyChanges();
 		}
 
 		void CopyCloneChangesToMainObject()
@@ -223,14 +223,14 @@ namespace Fensatix.Interact.UI
 
 			Console.WriteLine("Saving changes for panel");
 
-			_configElement.SaveChanges();
+			_configElement?.SaveChanges();
 		}
 
 		public void CancelChanges()
 		{
 			if (_clonedConfigElement != null)
 				_clonedConfigElement.DropPendingChanges();
-			_configElement.DropPendingChanges();
+			_configElement?.DropPendingChanges();
 		}
 
 		public virtual void LoadDefaults()

@@ -38,6 +38,7 @@ namespace Fensatix.Interact.UI
 				if (mConfigElement != value)
 				{
 					mConfigElement = value;
+					base.ConfigElement = value;
 					KeyboardShortcuts.ConfigElement = value;
 					DragAndDrop.ConfigElement = value;
 					SetControlsFromConfigurationElement();

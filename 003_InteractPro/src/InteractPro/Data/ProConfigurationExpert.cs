@@ -21,6 +21,7 @@ namespace Fensatix.Interact.Data
 
 		private readonly ThirdpartyConfigurationElement thirdpartyConfigurationElement;
 		private readonly KeyboardAndMouseConfigurationElement keyboardAndMouseConfigurationElement;
+		private readonly RecordingConfigurationElement recordingConfigurationElement;
 		private readonly ThirdpartyExecutor thirdpartyExecutor;
 		private readonly KeyboardShortcutController keyboardShortcutController;
 		private bool isLyncSync;
@@ -41,6 +42,9 @@ namespace Fensatix.Interact.Data
 
 			keyboardAndMouseConfigurationElement = new KeyboardAndMouseConfigurationElement();
 			config.RegisterConfigurationElement(keyboardAndMouseConfigurationElement);
+
+			recordingConfigurationElement = new RecordingConfigurationElement();
+			config.RegisterConfigurationElement(recordingConfigurationElement);
 
 			thirdpartyExecutor = new ThirdpartyExecutor(thirdpartyConfigurationElement, personalContactIndex, sysUserContactIndex);
 			keyboardShortcutController = phone == null ? null : new KeyboardShortcutController(keyboardAndMouseConfigurationElement, phone);
@@ -84,6 +88,11 @@ namespace Fensatix.Interact.Data
 		public ThirdpartyConfigurationElement ThirdpartyElement => thirdpartyConfigurationElement;
 
 		public KeyboardAndMouseConfigurationElement KeyboardAndMouseElement => keyboardAndMouseConfigurationElement;
+
+		/// <summary>
+		/// Whether every call is recorded, and the folder the recordings go to.
+		/// </summary>
+		public RecordingConfigurationElement RecordingElement => recordingConfigurationElement;
 
 		/// <summary>
 		/// Whether the user chose Sync to connect to Lync/Skype for Business (rather than Outlook only).
@@ -146,6 +155,7 @@ namespace Fensatix.Interact.Data
 			Configuration configuration = Configuration.Instance;
 			configuration.UnRegisterConfigurationElement(thirdpartyConfigurationElement);
 			configuration.UnRegisterConfigurationElement(keyboardAndMouseConfigurationElement);
+			configuration.UnRegisterConfigurationElement(recordingConfigurationElement);
 			base.Dispose();
 		}
 		#endregion // Public Methods

@@ -56,7 +56,17 @@ namespace Fensatix.Interact.Utility
 		public void RegisterHotKey(ModifierKeys modifier, Keys key)
 		{
 			currentId++;
-			if (!RegisterHotKey(window.Handle, currentId, (uint)modifier, (uint)key))
+			bool registered;
+			try
+			{
+				registered = RegisterHotKey(window.Handle, currentId, (uint)modifier, (uint)key);
+			}
+			catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+			{
+				// off Windows (Mono) there is no user32 to register system-wide hot keys with; the client goes on without them
+				return;
+			}
+			if (!registered)
 			{
 				throw new InvalidOperationException("Could not register the hot key " + modifier + "+" + key + " (error " + Marshal.GetLastWin32Error() + ").");
 			}
@@ -64,9 +74,16 @@ namespace Fensatix.Interact.Utility
 
 		public void Dispose()
 		{
-			for (int i = currentId; i > 0; i--)
+			try
 			{
-				UnregisterHotKey(window.Handle, i);
+				for (int i = currentId; i > 0; i--)
+				{
+					UnregisterHotKey(window.Handle, i);
+				}
+			}
+			catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+			{
+				// off Windows (Mono) no hot key was registered
 			}
 
 			window.Dispose();

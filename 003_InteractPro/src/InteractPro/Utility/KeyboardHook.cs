@@ -113,10 +113,10 @@ namespace Singletons
 			answerHook = null;
 			Emblem.Invoke(redialHook, RedialHookAction);
 			Marker046.Invoke(redialHook);
-			answerHook = null;
+			redialHook = null;
 			Emblem.Invoke(disconnectHook, DisconnectHookAction);
 			Marker046.Invoke(disconnectHook);
-			answerHook = null;
+			disconnectHook = null;
 		}
 
 		private void AnswerHookAction(object sender, Fensatix.Interact.Utility.KeyPressedEventArgs e)

@@ -224,6 +224,9 @@ namespace Fensatix.Interact.UI
             // third-party rules run on each new call; the keyboard shortcuts drive this phone
             Phone.NewCall += ConfigExpert.NewCall;
             keyboardShortcuts = new Singletons.KeyboardShortcutController(ProConfigExpert.KeyboardAndMouseElement, Phone);
+            keyboardShortcuts.InstallHooks();
+            Phone.IsRecordAll = ProConfigExpert.RecordingElement.RecordAll;
+            ProConfigExpert.RecordingElement.ChangesApplied += (sender, e) => Phone.IsRecordAll = ProConfigExpert.RecordingElement.RecordAll;
 
             ThreadPool.QueueUserWorkItem(state => LoadContacts());
             StartPresenceSync();

@@ -55,6 +55,7 @@ namespace Fensatix.Interact.UI {
             supportSettings.ConfigElement = configExpert.SupportElement;
             contactSettings.ConfigElement = configExpert.ContactsElement;
             keyboardAndMouseSettings.ConfigElement = configExpert.KeyboardAndMouseElement;
+            recordingSettings.ConfigElement = configExpert.RecordingElement;
         }
         public IEnumerable<ConfigurationTabInfo> GetTabs() {
             List<ConfigurationTabInfo> a = new List<ConfigurationTabInfo>();

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using Fensatix.Interact.Data;
 
 namespace Fensatix.Interact.UI
 {
@@ -53,9 +54,33 @@ namespace Fensatix.Interact.UI
             set { pathTextBox.Text = value ?? string.Empty; }
         }
 
+        /// <summary>
+        /// The recording settings the tab shows and saves.
+        /// </summary>
+        public new RecordingConfigurationElement ConfigElement
+        {
+            get { return base.ConfigElement as RecordingConfigurationElement; }
+            set { base.ConfigElement = value; }
+        }
+
+        protected override void SetControlsFromConfigurationElement()
+        {
+            if (ConfigElement == null)
+            {
+                return;
+            }
+            RecordAll = ConfigElement.RecordAll;
+            RecordingPath = ConfigElement.PathToRecordings;
+        }
+
         private void OnSettingChanged(object sender, EventArgs e)
         {
-            ApplyEnabled = enable;
+            if (ConfigElement != null)
+            {
+                ConfigElement.RecordAll = RecordAll;
+                ConfigElement.PathToRecordings = RecordingPath;
+            }
+            ApplyEnabled = enable && IsDataChanged;
         }
 
         private void OnBrowseClick(object sender, EventArgs e)

@@ -14,13 +14,14 @@ namespace Fensatix.Interact.Data
 		public class Recordings : ConfigurationElement<RecordingConfigurationElement, RecordingConfigurationElement.Recordings>.ICopyableData
 		{
 			public string PathToRecordings;
+			public bool RecordAll;
 
 			public Recordings() {
 				this.PathToRecordings = string.Empty;
 			}
 
 			public RecordingConfigurationElement.Recordings Copy() {
-				return new Recordings { PathToRecordings = this.PathToRecordings };
+				return new Recordings { PathToRecordings = this.PathToRecordings, RecordAll = this.RecordAll };
 			}
 		}
 
@@ -39,6 +40,20 @@ namespace Fensatix.Interact.Data
 					return;
 				}
 				ElementData.PathToRecordings = path;
+				MarkDirty();
+			}
+		}
+
+		/// <summary>
+		/// Whether every call is recorded.
+		/// </summary>
+		public bool RecordAll {
+			get => ElementData.RecordAll;
+			set {
+				if (ElementData.RecordAll == value) {
+					return;
+				}
+				ElementData.RecordAll = value;
 				MarkDirty();
 			}
 		}

@@ -79,6 +79,13 @@ namespace Fensatix.Interact.UI
             }
             updatePending = false;
 
+            // the content fills the viewport's width, less the vertical scrollbar when one is needed
+            int width = viewport.Width - (WouldVerticalScrollbarBeVisible(viewport.Size) ? scrollbars.Size : 0);
+            if (width > 0 && content.Width != width)
+            {
+                content.Width = width;
+            }
+
             bool vertical = WouldVerticalScrollbarBeVisible(viewport.Size);
             bool horizontal = WouldHorizontalScrollbarBeVisible(viewport.Size);
             bool changed = vertical != scrollbars.VerticalVisible || horizontal != scrollbars.HorizontalVisible;
