@@ -24,6 +24,10 @@ namespace PbxServer
             var pfs = new JArray(new JObject { ["type"] = "CALL_APPEARANCE", ["port"] = u.Said, ["lineNum"] = 1, ["primaryNumber"] = u.Extension,
                 ["userName"] = u.Name, ["displayName"] = u.FullName, ["ringType"] = "0", ["description"] = u.HandsetDescription,
                 ["blfId"] = u.BlfId.ToString(), ["canBeChanged"] = false, ["index"] = 0, ["extension"] = u.Extension, ["uid"] = "pf0" });
+            for (int line = 2; line <= u.Lines; line++)   // each further key of the same port is one more call on the appearance
+                pfs.Add(new JObject { ["type"] = "CALL_APPEARANCE", ["port"] = u.Said, ["lineNum"] = line, ["primaryNumber"] = u.Extension,
+                    ["userName"] = u.Name, ["displayName"] = u.FullName, ["ringType"] = "0", ["description"] = u.HandsetDescription,
+                    ["blfId"] = u.BlfId.ToString(), ["canBeChanged"] = false, ["index"] = pbx.Queues.Count + line - 1, ["extension"] = u.Extension, ["uid"] = "pf" + (pbx.Queues.Count + line - 1) });
             foreach (var q in pbx.Queues.Where(q => q.Agents.Contains(u.Name)))
                 pfs.Add(new JObject { ["type"] = "QUEUE_APPEARANCE", ["port"] = q.Said, ["displayName"] = q.Name, ["description"] = q.Name,
                     ["blfId"] = q.BlfId.ToString(), ["index"] = pbx.Queues.IndexOf(q) + 1, ["extension"] = q.Extension, ["uid"] = "pf" + (pbx.Queues.IndexOf(q) + 1),

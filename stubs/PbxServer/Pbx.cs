@@ -13,7 +13,7 @@ namespace PbxServer
     internal class User
     {
         public string Name, Password, FullName, Extension, Pin, HandsetDescription, Mac;
-        public int HandsetId;
+        public int HandsetId, Lines = 1;   // Lines: the calls the user's call appearance holds at once
         public string Secret;                 // hex AdminKeySecret handed out at config login, proves the PCP login
         public PcpSession Session;
         public bool Dnd, AcdLoggedIn;
@@ -74,7 +74,7 @@ namespace PbxServer
             foreach (var u in j["users"])
                 pbx.Users.Add(new User { Name = (string)u["name"], Password = (string)u["password"], FullName = (string)u["fullName"],
                     Extension = (string)u["extension"], Pin = (string)u["pin"], HandsetId = (int)u["handset"]["id"],
-                    HandsetDescription = (string)u["handset"]["description"], Mac = (string)u["handset"]["mac"] });
+                    HandsetDescription = (string)u["handset"]["description"], Mac = (string)u["handset"]["mac"], Lines = (int?)u["lines"] ?? 1 });
             foreach (var q in j["queues"] ?? new JArray())
                 pbx.Queues.Add(new Queue { Id = (int)q["id"], Extension = (string)q["extension"], Name = (string)q["name"],
                     Algorithm = (string)q["algorithm"], Agents = q["agents"].Select(a => (string)a).ToList() });
@@ -289,7 +289,14 @@ namespace PbxServer
             c.Peer = null; if (party != null) party.Peer = null;
             End(c, "Transferred");
             if (party == null) return;
-            if (party.Owner == null) { party.State = CallSt.Ringing; var t = UserByExt(number); if (t?.Session != null) Offer(party, t, null); else End(party, null); return; }
+            if (party.Owner == null)
+            {
+                party.State = CallSt.Ringing; var t = UserByExt(number);
+                if (t?.Session != null) Offer(party, t, null);
+                else if (t == null && !Queues.Any(q => q.Extension == number)) { party.State = CallSt.Connected; party.Dialed = number; }   // now talks to an outside number
+                else End(party, null);
+                return;
+            }
             party.Outbound = true; Route(party, number);
         }
 

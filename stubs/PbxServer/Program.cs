@@ -61,6 +61,8 @@ namespace PbxServer
             }
             /// <summary>The console's "ring": a call from a number to a user or queue.</summary>
             public string Ring(string from, string to) { lock (pbx.Lock) return pbx.Ring(from, to); }
+            /// <summary>A console command ("calls", "parked", "recordings"...): what the console would answer.</summary>
+            public string Console(string line) { lock (pbx.Lock) return Command(pbx, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
             public void Dispose() { http.Stop(); pcp.Stop(); }
         }
 
@@ -89,7 +91,7 @@ namespace PbxServer
                 case "calls":
                     return pbx.Calls.Count == 0 ? "no calls" : string.Join("\n", pbx.Calls.Select(x =>
                         $"{x.Id} {x.Owner?.Name ?? "(outside)"} {x.State} {(x.Outbound ? "to" : "from")} {x.RemoteNumber} {x.RemoteName}" +
-                        (x.Peer != null ? $" <-> {x.Peer.Id}" : "") + (x.ConfId != 0 ? $" conf {x.ConfId}" : "")));
+                        (x.Peer != null ? $" <-> {x.Peer.Id}" : x.Owner == null && x.Dialed != "" ? $" talking to {x.Dialed}" : "") + (x.ConfId != 0 ? $" conf {x.ConfId}" : "")));
                 case "users":
                     return string.Join("\n", pbx.Users.Select(u => $"{u.Name} ext {u.Extension} {(u.Session != null ? "connected" : "offline")}" +
                         $"{(u.Dnd ? " DND" : "")} presence {u.Presence} acd {(u.AcdLoggedIn ? "on" : "off")} history {u.History.Count}"));

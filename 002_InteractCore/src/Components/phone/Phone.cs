@@ -528,6 +528,9 @@ namespace Fensatix.Interact.Phone
                 case CallCmdIndex.CalleeAssignIntercall:
                 case CallCmdIndex.CalleeAssignWait:
                 case CallCmdIndex.CalleeAssignReject:
+                case CallCmdIndex.CallerTransfer:
+                case CallCmdIndex.SuperviseCallerTransfer:
+                case CallCmdIndex.BlindTransferCmdIndex:
                     CommandIndex = cmd;
                     SetCurrentCall(call, "Phone.SetState");
                     StateChanged?.Invoke(this, EventArgs.Empty);
@@ -536,6 +539,9 @@ namespace Fensatix.Interact.Phone
                     CommandIndex = CallCmdIndex.CallerTransfer;
                     call.SetXferState(CallCmdIndex.CallerTransfer);
                     TransferStateChanged?.Invoke(this, EventArgs.Empty);
+                    break;
+                case CallCmdIndex.WarmTransferCmdIndex:
+                    SetState(CallCmdIndex.SuperviseCallerTransfer, call);
                     break;
                 default:
                     ResetCallState();
@@ -603,6 +609,10 @@ namespace Fensatix.Interact.Phone
                 case CallCmdIndex.SuperviseCallerTransfer:
                 case CallCmdIndex.SuperviseCalleeTransfer:
                     AttendedTransfer(CurrentCall, number);
+                    break;
+
+                case CallCmdIndex.BlindTransferCmdIndex:
+                    processCommand(new global::Fensatix.Interact.Phone.Transfer(CurrentCall, number));
                     break;
 
                 case CallCmdIndex.VMailCmd:

@@ -65,10 +65,14 @@ namespace Fensatix.Interact.Phone
                     break;
                 case CallCmdIndex.Park:
                 case CallCmdIndex.ParkCall:
+                case CallCmdIndex.ParkCmdIndex:
                     Phone.Park(this);
                     break;
                 case CallCmdIndex.Transfer:
                     Phone.Transfer(this);
+                    break;
+                case CallCmdIndex.RecordCmdIndex:
+                    PhoneCmd(IsRecording ? CallCmdIndex.CCI_STOPRECORD : CallCmdIndex.CCI_RECORD);
                     break;
                 default:
                     Phone.SetState(command, this);
