@@ -319,6 +319,10 @@ namespace PbxServer
                     if (x.Owner != null) { SendCallerId(x); Connect(x); } else x.State = CallSt.Connected;
                 }
             }
+            else if ((pa ?? pb)?.Owner == null && (pa ?? pb) != null)   // an outside caller now talks to the outside number of the other call
+            {
+                var party = pa ?? pb; party.State = CallSt.Connected; party.Dialed = pa != null ? b.RemoteNumber : a.RemoteNumber;
+            }
             else { End(pa, null); End(pb, null); }
         }
 

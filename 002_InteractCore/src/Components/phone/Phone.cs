@@ -414,11 +414,12 @@ namespace Fensatix.Interact.Phone
         /// <param name="destNumber">Destination extension for xfer</param>
         public void AttendedTransfer(Call call, string destNumber)
         {
-            PCPCommand cmd = new TransferSetupCmd(call);
+            TransferSetupCmd cmd = new TransferSetupCmd(call);
 
             PCPNestedCommand result = BuildDialCommand(destNumber, true, null);
             if (result != null)
             {
+                cmd.DialCommand = result.NextCommand;
                 result.NextCommand = cmd;
                 if (!call.OnPrivateHold)
                 {

@@ -43,8 +43,13 @@ namespace Fensatix.Interact.Phone
                         }
                         break;
                     case Command.SET_TRANSFER_CALL_CMD:
+                    case Command.cmdXferSetup:
                         TransferSetupCmd cmdSetup = nextCommand as TransferSetupCmd;
                         CurrentCall.SetTransferCall(cmdSetup.CallToTransfer);
+                        processCommand(cmdSetup.DialCommand);
+                        break;
+                    case Command.NewOutCall:        // the seize of a consult call, after the held call
+                    case Command.cmdCallTransfer:   // a transfer, after its calls are held
                         break;
                     default:
                         handled = false;

@@ -107,6 +107,11 @@ namespace Fensatix.Interact.Phone
             get {return callToTransfer;}
             set {callToTransfer = value;}
         }
+
+        /// <summary>
+        /// The digits of the consult call, sent once its line is seized
+        /// </summary>
+        internal PCPCommand DialCommand { get; set; }
     }
     #endregion
 }
