@@ -414,11 +414,12 @@ namespace Fensatix.Interact.Phone
         /// <param name="destNumber">Destination extension for xfer</param>
         public void AttendedTransfer(Call call, string destNumber)
         {
-            PCPCommand cmd = new TransferSetupCmd(call);
+            TransferSetupCmd cmd = new TransferSetupCmd(call);
 
             PCPNestedCommand result = BuildDialCommand(destNumber, true, null);
             if (result != null)
             {
+                cmd.DialCommand = result.NextCommand;
                 result.NextCommand = cmd;
                 if (!call.OnPrivateHold)
                 {
@@ -528,6 +529,9 @@ namespace Fensatix.Interact.Phone
                 case CallCmdIndex.CalleeAssignIntercall:
                 case CallCmdIndex.CalleeAssignWait:
                 case CallCmdIndex.CalleeAssignReject:
+                case CallCmdIndex.CallerTransfer:
+                case CallCmdIndex.SuperviseCallerTransfer:
+                case CallCmdIndex.BlindTransferCmdIndex:
                     CommandIndex = cmd;
                     SetCurrentCall(call, "Phone.SetState");
                     StateChanged?.Invoke(this, EventArgs.Empty);
@@ -536,6 +540,9 @@ namespace Fensatix.Interact.Phone
                     CommandIndex = CallCmdIndex.CallerTransfer;
                     call.SetXferState(CallCmdIndex.CallerTransfer);
                     TransferStateChanged?.Invoke(this, EventArgs.Empty);
+                    break;
+                case CallCmdIndex.WarmTransferCmdIndex:
+                    SetState(CallCmdIndex.SuperviseCallerTransfer, call);
                     break;
                 default:
                     ResetCallState();
@@ -603,6 +610,10 @@ namespace Fensatix.Interact.Phone
                 case CallCmdIndex.SuperviseCallerTransfer:
                 case CallCmdIndex.SuperviseCalleeTransfer:
                     AttendedTransfer(CurrentCall, number);
+                    break;
+
+                case CallCmdIndex.BlindTransferCmdIndex:
+                    processCommand(new global::Fensatix.Interact.Phone.Transfer(CurrentCall, number));
                     break;
 
                 case CallCmdIndex.VMailCmd:
