@@ -11,7 +11,7 @@ namespace Fensatix.Interact.Startup
         private const string Upgrade = @"/doUpgradeTasks";
         private const string Relogin = @"/relogin";
         private const string RestartAfterUpgrade = @"/restartAfterUpgrade";
-        private const string Append = "";
+        private const string Append = " ";
         private const string ExeName = "InteractRestart.exe";
         private const string VersionFile = "Upgrade.done";
 

@@ -22,7 +22,7 @@ namespace InteractRestart
         private const string DontRunUpgradeUtilityArg = "/noUpgradeUtility";
 
         private const string Interactstartup = "InteractStartup";
-        private const string InteractLogDir = "Fensatix\\Interact\\Logs";
+        private static readonly string InteractLogDir = Path.Combine("Fensatix", "Interact", "Logs");
         private const string UpgradeDoneFilename = "Upgrade.done";
         private const string RestartFailedLogFile = "RestartFailed.log";
         private const string UpgradeFailedLogFile = "UpgradeFailed.log";
@@ -208,11 +208,26 @@ namespace InteractRestart
             var curProcess = Process.GetCurrentProcess();
             var sessId = curProcess.SessionId;
 
-            var processes = Process.GetProcessesByName(Interactstartup);
+            var processes = Process.GetProcessesByName(Interactstartup)
+                .Concat(Process.GetProcesses().Where(IsInteractStartupUnderRuntime));
 
             return processes
                 .Where(process => process.SessionId == sessId)
                 .ToList();
+        }
+
+        // Under Mono the program's process is named after the runtime; its command line names the program.
+        private static bool IsInteractStartupUnderRuntime(Process process)
+        {
+            try
+            {
+                return File.ReadAllText($"/proc/{process.Id}/cmdline").Split('\0')
+                    .Any(arg => string.Equals(Path.GetFileName(arg), InteractstartupExe, StringComparison.OrdinalIgnoreCase));
+            }
+            catch (Exception)
+            {
+                return false;
+            }
         }
 
         private static void KillInteractStartup()
@@ -355,7 +370,7 @@ namespace InteractRestart
                 if(uninstallKey == null) return;
 
                 var interactVersionSubKeyNames = uninstallKey.GetSubKeyNames()
-                    .Where(k => k.StartsWith("Interact"));
+                    .Where(k => k.StartsWith("Interact", StringComparison.OrdinalIgnoreCase));
 
 
                 foreach(var subKeyName in interactVersionSubKeyNames)
