@@ -129,7 +129,7 @@ namespace Fensatix.Interact.Startup
         private static void JustRestart(string args, string restartFolder)
         {
             var proc = new Process();
-            proc.StartInfo.FileName = ExeName;
+            proc.StartInfo.FileName = Path.Combine(restartFolder, ExeName);
             proc.StartInfo.Arguments = args;
             proc.StartInfo.WorkingDirectory = restartFolder;
             proc.StartInfo.UseShellExecute = true;
