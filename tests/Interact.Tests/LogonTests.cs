@@ -2,9 +2,11 @@ extern alias pbx;
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
 using App;
+using Fensatix.Interact.BLF;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
@@ -42,6 +44,25 @@ namespace Interact.Tests
 
             Assert.Equal(CurrentPhase.LicenseActivation, progress.Phase);
             Assert.Equal(ErrorCode.XSMiscError, progress.Code);
+        }
+
+        [Fact]
+        public void TheRefusedLicenceIsShownWithItsMessage()
+        {
+            var progress = Validate("alice-pw");
+
+            MessageHelper.GetProgressStatus(progress, progress.Phase, out string line, out _);
+
+            Assert.Equal(UIStrings.Error_LicenseRetrievalFailure, line);
+        }
+
+        [Fact]
+        public void FindServerFindsTheServerSendingItsBlfStatus()
+        {
+            using (PbxHost.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.json")))
+            {
+                Assert.Equal(IPAddress.Loopback, BLFServerFinder.FindServer());
+            }
         }
 
         [Fact]

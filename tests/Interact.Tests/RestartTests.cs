@@ -3,6 +3,7 @@ using System.CodeDom.Compiler;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
+using Fensatix.Interact.Startup;
 using Microsoft.CSharp;
 using Microsoft.Win32;
 using Xunit;
@@ -14,6 +15,7 @@ namespace Interact.Tests
     public class RestartTests : IDisposable
     {
         const string SyncKey = @"Software\Fensatix\Interact Sync";
+        const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\InteractPro";
 
         readonly string root = Path.Combine(Path.GetTempPath(), "InteractRestart" + Guid.NewGuid().ToString("N"));
         readonly string versionDir;
@@ -30,13 +32,16 @@ namespace Interact.Tests
             var results = new CSharpCodeProvider().CompileAssemblyFromSource(
                 new CompilerParameters { GenerateExecutable = true, OutputAssembly = placeholder },
                 "class P { static void Main(string[] a) { System.IO.File.AppendAllText(\"" + Path.Combine(root, "started.txt").Replace("\\", "\\\\") +
-                "\", System.IO.Path.GetFileName(System.Environment.GetCommandLineArgs()[0]) + \"|\" + string.Join(\" \", a) + \"\\n\"); } }");
+                "\", System.IO.Path.GetFileName(System.Environment.GetCommandLineArgs()[0]) + \"|\" + string.Join(\" \", a) + \"\\n\");" +
+                " if (a.Length > 0 && a[0] == \"/stay\") System.Threading.Thread.Sleep(60000); } }");
             Assert.False(results.Errors.HasErrors);
         }
 
         public void Dispose()
         {
             Registry.CurrentUser.DeleteSubKeyTree(SyncKey, false);
+            Registry.CurrentUser.DeleteSubKeyTree(UninstallKey, false);
+            File.Delete(AppStartConfig.GetDefaultPath());
             Directory.Delete(root, true);
         }
 
@@ -51,6 +56,55 @@ namespace Interact.Tests
             for (var i = 0; i < 100 && !File.Exists(started); i++) Thread.Sleep(100);
             Thread.Sleep(300);
             return File.ReadAllText(started).Trim().Split('\n');
+        }
+
+        string[] StartedWhenThereAre(int count)
+        {
+            var started = Path.Combine(root, "started.txt");
+            for (var i = 0; i < 100 && (!File.Exists(started) || File.ReadAllLines(started).Length < count); i++) Thread.Sleep(100);
+            return File.ReadAllText(started).Trim().Split('\n');
+        }
+
+        [Fact]
+        public void TheProgramsOwnReloginStartsItAgainThroughTheRestartProgramBelowIt()
+        {
+            File.Copy(Path.Combine(versionDir, "InteractStartup.exe"), Path.Combine(root, "InteractStartup.exe"));
+            File.WriteAllText(AppStartConfig.GetDefaultPath(), "<AppStart><AppPath>" + versionDir + "</AppPath></AppStart>");
+
+            Assert.True(InteractRestartExe.TryRelogin());
+
+            Assert.Equal(new[] { "InteractStartup.exe|/noSplash /noUpgradeUtility /forceLogin" }, StartedWhenThereAre(1));
+        }
+
+        [Fact]
+        public void TheRunningProgramIsEndedBeforeItIsStartedAgain()
+        {
+            var program = Path.Combine(root, "InteractStartup.exe");
+            File.Copy(Path.Combine(versionDir, "InteractStartup.exe"), program);
+            using (var running = Process.Start(new ProcessStartInfo("mono", "\"" + program + "\" /stay") { UseShellExecute = false }))
+            {
+                StartedWhenThereAre(1);
+
+                Restart("/relogin");
+
+                Assert.True(running.HasExited);
+                Assert.Equal(new[] { "InteractStartup.exe|/stay", "InteractStartup.exe|/noSplash /noUpgradeUtility /forceLogin" }, StartedWhenThereAre(2));
+            }
+        }
+
+        [Fact]
+        public void UpgradeTasksPutTheNewVersionInTheProgramsAndFeaturesEntry()
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey(UninstallKey))
+            {
+                key.SetValue("DisplayName", "Fensatix Interact");
+                key.SetValue("DisplayVersion", "5.1.0.0");
+            }
+
+            Restart("/doUpgradeTasks /newVersion 5.1.0.1");
+
+            using (var key = Registry.CurrentUser.OpenSubKey(UninstallKey))
+                Assert.Equal("5.1.0.1", key.GetValue("DisplayVersion"));
         }
 
         [Theory]

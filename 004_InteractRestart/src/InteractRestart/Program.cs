@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using Microsoft.Win32;
 
@@ -221,13 +223,26 @@ namespace InteractRestart
         {
             try
             {
-                return File.ReadAllText($"/proc/{process.Id}/cmdline").Split('\0')
-                    .Any(arg => string.Equals(Path.GetFileName(arg), InteractstartupExe, StringComparison.OrdinalIgnoreCase));
+                var procDir = $"/proc/{process.Id}";
+                var commandLine = File.ReadAllText(Path.Combine(procDir, "cmdline")).Split('\0');
+                var workingDir = ReadLink(Path.Combine(procDir, "cwd"));
+                return commandLine
+                    .Any(arg => Path.GetFileName(arg) == InteractstartupExe && Path.GetFullPath(Path.Combine(workingDir, arg)) == ParentInteractStartupPath());
             }
             catch (Exception)
             {
                 return false;
             }
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int readlink(string path, byte[] buffer, int size);
+
+        private static string ReadLink(string path)
+        {
+            var buffer = new byte[4096];
+            var length = readlink(path, buffer, buffer.Length);
+            return Encoding.UTF8.GetString(buffer, 0, Math.Max(length, 0));
         }
 
         private static void KillInteractStartup()
