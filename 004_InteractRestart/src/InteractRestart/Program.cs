@@ -4,6 +4,8 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
 using System.Threading;
 using Microsoft.Win32;
 
@@ -22,7 +24,7 @@ namespace InteractRestart
         private const string DontRunUpgradeUtilityArg = "/noUpgradeUtility";
 
         private const string Interactstartup = "InteractStartup";
-        private const string InteractLogDir = "Fensatix\\Interact\\Logs";
+        private static readonly string InteractLogDir = Path.Combine("Fensatix", "Interact", "Logs");
         private const string UpgradeDoneFilename = "Upgrade.done";
         private const string RestartFailedLogFile = "RestartFailed.log";
         private const string UpgradeFailedLogFile = "UpgradeFailed.log";
@@ -208,11 +210,39 @@ namespace InteractRestart
             var curProcess = Process.GetCurrentProcess();
             var sessId = curProcess.SessionId;
 
-            var processes = Process.GetProcessesByName(Interactstartup);
+            var processes = Process.GetProcessesByName(Interactstartup)
+                .Concat(Process.GetProcesses().Where(IsInteractStartupUnderRuntime));
 
             return processes
                 .Where(process => process.SessionId == sessId)
                 .ToList();
+        }
+
+        // Under Mono the program's process is named after the runtime; its command line names the program.
+        private static bool IsInteractStartupUnderRuntime(Process process)
+        {
+            try
+            {
+                var procDir = $"/proc/{process.Id}";
+                var commandLine = File.ReadAllText(Path.Combine(procDir, "cmdline")).Split('\0');
+                var workingDir = ReadLink(Path.Combine(procDir, "cwd"));
+                return commandLine
+                    .Any(arg => Path.GetFileName(arg) == InteractstartupExe && Path.GetFullPath(Path.Combine(workingDir, arg)) == ParentInteractStartupPath());
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+        }
+
+        [DllImport("libc", SetLastError = true)]
+        private static extern int readlink(string path, byte[] buffer, int size);
+
+        private static string ReadLink(string path)
+        {
+            var buffer = new byte[4096];
+            var length = readlink(path, buffer, buffer.Length);
+            return Encoding.UTF8.GetString(buffer, 0, Math.Max(length, 0));
         }
 
         private static void KillInteractStartup()
@@ -355,7 +385,7 @@ namespace InteractRestart
                 if(uninstallKey == null) return;
 
                 var interactVersionSubKeyNames = uninstallKey.GetSubKeyNames()
-                    .Where(k => k.StartsWith("Interact"));
+                    .Where(k => k.StartsWith("Interact", StringComparison.OrdinalIgnoreCase));
 
 
                 foreach(var subKeyName in interactVersionSubKeyNames)
