@@ -50,7 +50,7 @@ namespace PbxServer
             yield return "Handsets|" + Entries(Users.Select(x => string.Join("|", x.BlfId, x.HandsetDescription, x.Name, 1, x.Extension)));
             yield return "Extensions|" + Entries(Users.Select(x => string.Join("|", x.Extension, x.FullName, x.Name)));
             var queues = Queues.Where(q => q.Agents.Contains(u.Name)).ToList();
-            if (queues.Count > 0) yield return "CallQueues|" + Entries(queues.Select(q => string.Join("|", q.BlfId, q.Extension, q.Name, q.Algorithm)));
+            if (queues.Count > 0) yield return "CallQueues|" + Entries(queues.Select(q => string.Join("|", q.Extension, q.Name, q.BlfId, q.Algorithm)));
             if (Lines.Count > 0) yield return "OutsideLines|" + Entries(Lines.Select(l => string.Join("|", l.BlfId, l.Name, l.Said)));
         }
 

@@ -196,7 +196,7 @@ namespace PbxServer
                 Calls.Add(outside);
                 if (caller == null) TakeLine(outside);
                 var agent = FreeAgent(queue);
-                if (agent == null) { queue.Waiting.Add(outside); return "queued in " + queue.Name; }
+                if (agent == null) { queue.Waiting.Add(outside); Blf.Changed(this); return "queued in " + queue.Name; }
                 return "call " + Offer(outside, agent, queue).Id + " rings " + agent.Name;
             }
             if (target?.Session == null) return "no connected phone to ring";

@@ -126,7 +126,7 @@ namespace Fensatix.Interact.UI
 
                 this._QueueButton.TabIndex = 11;
                 this._ButtonPanel.Controls.Add(this._QueueButton);
-                this._ButtonPanel.Height = BUTTON_PANEL_HEIGHT;
+                this._ButtonPanel.Height = ThemeSupport.BUTTON_PANEL_HEIGHT;
             }
             
             this._StartViewButton.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using Fensatix.Interact.Data;
 
@@ -106,7 +107,10 @@ namespace Fensatix.Interact.Server {
                     else {
                         queueAgents = new InitialQueueAgent[0];
                     }
-                    CallQueue queue = new CallQueue(Extension.Parse(recordValues[Constants.QUEUE_EXTENSION]), recordValues[Constants.QUEUE_NAME], "", "");
+                    // the queue's BLF node, from the call queues of the server configuration
+                    CallQueue configured = FensatixServerImpl.Instance.Config?.GetObjects(ServerConfigEnums.CallQueues)?.OfType<CallQueue>()
+                        .FirstOrDefault(q => q.Extension == recordValues[Constants.QUEUE_EXTENSION].Trim());
+                    CallQueue queue = new CallQueue(Extension.Parse(recordValues[Constants.QUEUE_EXTENSION]), recordValues[Constants.QUEUE_NAME], configured?.BLF.ToString() ?? "", "");
                     QueueDistAlgo algorithm = QueueDistAlgo.createQueueDistAlgo(recordValues[Constants.QUEUE_ALGORITHM], recordValues[Constants.QUEUE_ALGORITHM_PARAMS], recordValues[Constants.QUEUE_EXTENSION]);
                     
                     queueinfo = InitialQueueInfo.createInitialQueueInfo(int.Parse(recordValues[Constants.QUEUE_ID]), algorithm, queue, queueAgents);
