@@ -41,7 +41,8 @@ namespace DevComponents.DotNetBar
         }
     }
 
-    /// <summary>Dock bar: hosts its dock-container items' panels, optionally under a caption.</summary>
+    /// <summary>Dock bar: hosts its dock-container items' panels, under a caption showing its Text when it has a caption grab
+    /// handle or always displays its dock tab.</summary>
     [ToolboxItem(false)]
     public class Bar : Control, ISupportInitialize
     {
@@ -123,12 +124,15 @@ namespace DevComponents.DotNetBar
         /// <summary>Called before an auto-hidden bar pops out; a subclass may cancel it.</summary>
         protected virtual void OnBeforeAutoHideDisplayed(CancelEventArgs e) { }
 
+        private bool HasCaption { get { return grabHandleStyle == eGrabHandleStyle.Caption || (LayoutType == eLayoutType.DockContainer && AlwaysDisplayDockTab); } }
+        private int CaptionSize { get { return Math.Max(CaptionHeight, Font.Height + 4); } }
+
         public override Rectangle DisplayRectangle
         {
             get
             {
                 Rectangle r = ClientRectangle;
-                if (grabHandleStyle == eGrabHandleStyle.Caption) { r.Y += CaptionHeight; r.Height -= CaptionHeight; }
+                if (HasCaption) { r.Y += CaptionSize; r.Height -= CaptionSize; }
                 if (DockedBorderStyle != eBorderType.None) r.Inflate(-1, -1);
                 return r;
             }
@@ -150,9 +154,9 @@ namespace DevComponents.DotNetBar
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            if (grabHandleStyle == eGrabHandleStyle.Caption)
+            if (HasCaption)
             {
-                var caption = new Rectangle(0, 0, Width, CaptionHeight);
+                var caption = new Rectangle(0, 0, Width, CaptionSize);
                 using (var b = new SolidBrush(SystemColors.ActiveCaption)) e.Graphics.FillRectangle(b, caption);
                 TextRenderer.DrawText(e.Graphics, Text, Font, Rectangle.Inflate(caption, -4, 0), SystemColors.ActiveCaptionText,
                     TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
@@ -162,6 +166,7 @@ namespace DevComponents.DotNetBar
         }
 
         protected override void OnTextChanged(EventArgs e) { Invalidate(); base.OnTextChanged(e); }
+        protected override void OnFontChanged(EventArgs e) { PerformLayout(); Invalidate(); base.OnFontChanged(e); }
         public virtual void BeginInit() { SuspendLayout(); }
         public virtual void EndInit() { ResumeLayout(true); }
     }

@@ -101,7 +101,8 @@ namespace DevComponents.DotNetBar
         }
     }
 
-    /// <summary>Button painted from the Office 2007 colour tables; sub-items open as a drop-down menu.</summary>
+    /// <summary>Button painted from the Office 2007 colour tables; sub-items open as a drop-down menu. A button without text
+    /// shows its tooltip; text wraps only where two lines fit.</summary>
     public class ButtonX : Button, PopupItemControl
     {
         private static readonly System.Windows.Forms.ToolTip tips = new System.Windows.Forms.ToolTip();
@@ -200,7 +201,8 @@ namespace DevComponents.DotNetBar
                 g.DrawImage(img, ir);
             }
             Color fore = !TextColor.IsEmpty ? TextColor : colors == null || colors.Text.IsEmpty ? ForeColor : colors.Text;
-            TextRenderer.DrawText(g, Text, Font, text, Enabled ? fore : SystemColors.GrayText, Align.Flags(TextAlign, true));
+            TextRenderer.DrawText(g, string.IsNullOrEmpty(Text) ? tooltip : Text, Font, text, Enabled ? fore : SystemColors.GrayText,
+                Align.Flags(TextAlign, text.Height >= 2 * Font.Height));
             if (SubItems.Count > 0)
             {
                 int x = Width - 10, y = Height / 2 - 1;

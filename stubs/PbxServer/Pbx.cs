@@ -178,6 +178,7 @@ namespace PbxServer
             inc.Dialed = via?.Extension ?? target.Extension; inc.ViaQueue = via;
             if (from != null) Link(inc, from);
             Send(target, Events.NewInCall(inc, via == null ? 0 : Queues.IndexOf(via) + 1));
+            Status(inc);
             Blf.Changed(this);
             return inc;
         }

@@ -6,7 +6,7 @@ using Fensatix.Interact.UI;
 namespace Fensatix.Interact.Properties
 {
     /// <summary>
-    /// The main program's texts and pictures (texts in Resources.resx; pictures are blank placeholders, the keypad's labelled with their key).
+    /// The main program's texts and pictures (texts in Resources.resx; pictures are blank placeholders, the keypad's and its call button's labelled with their key).
     /// </summary>
     public class Resources
     {
@@ -65,11 +65,11 @@ namespace Fensatix.Interact.Properties
         public static string DeleteContactsFailed => GetString("DeleteContactsFailed");
         public static string DeleteContactsUnexpectRpcResult => GetString("DeleteContactsUnexpectRpcResult");
         public static string DIRECT_PHONE_LABEL => GetString("DIRECT_PHONE_LABEL");
-        public static readonly PictureResource Dial_button = new PictureResource("Dial_button", 32);
+        public static readonly PictureResource Dial_button = new PictureResource("Dial_button", 32, "Dial");
         public static readonly IconResource DialpadDisplayIcon = new IconResource("DialpadDisplayIcon", 16);
-        public static readonly PictureResource Disabled_Dial_button = new PictureResource("Disabled_Dial_button", 32);
-        public static readonly PictureResource Disabled_Keypad_Hangup = new PictureResource("Disabled_Keypad_Hangup", 32);
-        public static readonly PictureResource Discard_PhoneCall = new PictureResource("Discard_PhoneCall", 32);
+        public static readonly PictureResource Disabled_Dial_button = new PictureResource("Disabled_Dial_button", 32, "Dial");
+        public static readonly PictureResource Disabled_Keypad_Hangup = new PictureResource("Disabled_Keypad_Hangup", 32, "End");
+        public static readonly PictureResource Discard_PhoneCall = new PictureResource("Discard_PhoneCall", 32, "Call");
         public static string DisplayImagesBoxText => GetString("DisplayImagesBoxText");
         public static string DoNotDisturb => GetString("DoNotDisturb");
         public static Bitmap EditButton => PlaceholderArt.GetImage("EditButton", 16);
@@ -92,8 +92,8 @@ namespace Fensatix.Interact.Properties
         public static readonly PictureResource Highlighted_Keypad_7 = new PictureResource("Highlighted_Keypad_7", 32, "7\nPQRS");
         public static readonly PictureResource Highlighted_Keypad_8 = new PictureResource("Highlighted_Keypad_8", 32, "8\nTUV");
         public static readonly PictureResource Highlighted_Keypad_9 = new PictureResource("Highlighted_Keypad_9", 32, "9\nWXYZ");
-        public static readonly PictureResource Highlighted_Keypad_Call = new PictureResource("Highlighted_Keypad_Call", 32);
-        public static readonly PictureResource Highlighted_Keypad_Hangup = new PictureResource("Highlighted_Keypad_Hangup", 32);
+        public static readonly PictureResource Highlighted_Keypad_Call = new PictureResource("Highlighted_Keypad_Call", 32, "Call");
+        public static readonly PictureResource Highlighted_Keypad_Hangup = new PictureResource("Highlighted_Keypad_Hangup", 32, "End");
         public static readonly PictureResource Highlighted_Keypad_PoundSign = new PictureResource("Highlighted_Keypad_PoundSign", 32, "#");
         public static readonly PictureResource Highlighted_Keypad_Star = new PictureResource("Highlighted_Keypad_Star", 32, "*");
         public static string IfLonger => GetString("IfLonger");
@@ -111,8 +111,8 @@ namespace Fensatix.Interact.Properties
         public static readonly PictureResource Keypad_7 = new PictureResource("Keypad_7", 32, "7\nPQRS");
         public static readonly PictureResource Keypad_8 = new PictureResource("Keypad_8", 32, "8\nTUV");
         public static readonly PictureResource Keypad_9 = new PictureResource("Keypad_9", 32, "9\nWXYZ");
-        public static readonly PictureResource Keypad_Call = new PictureResource("Keypad_Call", 32);
-        public static readonly PictureResource Keypad_Hangup = new PictureResource("Keypad_Hangup", 32);
+        public static readonly PictureResource Keypad_Call = new PictureResource("Keypad_Call", 32, "Call");
+        public static readonly PictureResource Keypad_Hangup = new PictureResource("Keypad_Hangup", 32, "End");
         public static readonly PictureResource Keypad_PoundSign = new PictureResource("Keypad_PoundSign", 32, "#");
         public static readonly PictureResource Keypad_Star = new PictureResource("Keypad_Star", 32, "*");
         public static string LDAPDirSection_Name => GetString("LDAPDirSection_Name");
@@ -133,7 +133,7 @@ namespace Fensatix.Interact.Properties
         public static string Offline => GetString("Offline");
         public static string Outlook => GetString("Outlook");
         public static Icon OutsideLines => PlaceholderArt.GetIcon("OutsideLines", 16);
-        public static readonly PictureResource Pressed_Dial_button = new PictureResource("Pressed_Dial_button", 32);
+        public static readonly PictureResource Pressed_Dial_button = new PictureResource("Pressed_Dial_button", 32, "Dial");
         public static string ProInteractSettings_IpBxGmailAccountListControl_RefreshButtonClicked_CouldNotGetSelectedAccount => GetString("ProInteractSettings_IpBxGmailAccountListControl_RefreshButtonClicked_CouldNotGetSelectedAccount");
         public static string Quit => GetString("Quit");
         public static string RecentUpdates => GetString("RecentUpdates");

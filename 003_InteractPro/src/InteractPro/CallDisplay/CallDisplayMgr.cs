@@ -162,10 +162,13 @@ namespace Fensatix.Interact.UI
             entryUpdated += handler;
         }
 
-        /// <summary>A displayed call ended: its entry leaves the display.</summary>
+        /// <summary>A displayed call changed: once it has ended, its entry leaves the display.</summary>
         protected void CallEndUpdate(object sender, Call call)
         {
-            RemoveCall(call);
+            if (call.Ended)
+            {
+                RemoveCall(call);
+            }
         }
 
         /// <summary>

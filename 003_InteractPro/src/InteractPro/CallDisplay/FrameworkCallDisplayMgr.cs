@@ -95,7 +95,7 @@ namespace Fensatix.Interact.UI
         {
             if ((call.GetPhoneCallState() == PhoneCallStateName.Connecting) && (call.GetCallDirection() == CallDirectionName.Inbound))
             {
-                CallEntry phantomEntry = DisplayedCalls.Values.FirstOrDefault(entry => ShouldAddPhantombarCall(entry.Call, call));
+                CallEntry phantomEntry = DisplayedCalls.Values.FirstOrDefault(entry => entry.Call.Ended && ShouldAddPhantombarCall(entry.Call, call));
                 if (phantomEntry != null)
                 {
                     RemoveCallInNewThread(phantomEntry.Call);
@@ -140,6 +140,7 @@ namespace Fensatix.Interact.UI
                         if ((call != null) && DisplayedCalls.ContainsKey(call.GetID())) // If the display contains the call
                         {
                             entry = DisplayedCalls[call.GetID()];
+                            DisplayedCalls.Remove(call.GetID());
                             call.RemoveCallUpdateHandler(OnCallUpdate);
                             call.RemoveCallStateUpdateHandler(OnCallUpdate);
                         } // if(DisplayedCalls.ContainsKey(call.GetID()))
@@ -182,7 +183,7 @@ namespace Fensatix.Interact.UI
             {
                 try
                 {
-                    this.localphone = (VergePhone)call.GetPhone();
+                    this.localphone = call.GetPhone() as VergePhone;
                     this.CheckForRingtone();
                 }
                 catch (Exception ex)

@@ -123,9 +123,17 @@ namespace Fensatix.Interact.Phone
 
         public void SetHasPlayedHoldRingtone(bool value) => hasPlayedHoldRingtone = value;
 
-        public void AddCallUpdateHandler(CallUpdateHandler handler) => CallUpdate += handler;
+        public void AddCallUpdateHandler(CallUpdateHandler handler)
+        {
+            CallUpdate += handler;
+            CallEndUpdate += handler;
+        }
 
-        public void RemoveCallUpdateHandler(CallUpdateHandler handler) => CallUpdate -= handler;
+        public void RemoveCallUpdateHandler(CallUpdateHandler handler)
+        {
+            CallUpdate -= handler;
+            CallEndUpdate -= handler;
+        }
 
         public void AddCallStateUpdateHandler(CallUpdateHandler handler) => StateChange += handler;
 

@@ -811,7 +811,7 @@ namespace Fensatix.Interact.UI
                             HandlePhoneCallOrHangupClick();
                             return;
                     }
-                    DialButtonAction(((int)dps).ToString(), dps);
+                    DialButtonAction((dps - DialpadKey.Digit0).ToString(), dps);
                 }
             }
         }
@@ -1085,8 +1085,8 @@ namespace Fensatix.Interact.UI
             Digit4 = 7,
             Digit5 = 8,
             Digit6 = 9,
-            Digit8 = 10,
-            Digit7 = 11,
+            Digit7 = 10,
+            Digit8 = 11,
             Digit9 = 12,
             Backspace = 13,
         }

@@ -684,7 +684,7 @@ namespace Fensatix.Interact.UI
                     }
                     else
                     {
-                        setButtonDisplay(button1, CallCmdIndex.GotoIndex, false);
+                        setButtonDisplay(button1, FrameworkCallEntry.Framework.Control.getControl(FrameworkCallEntry.Call) != null ? CallCmdIndex.DropCmdIndex : CallCmdIndex.GotoIndex, false);
 
                         if (CallState.SingleCall(FrameworkCallEntry.Framework.CallManager.getSrCallCount()))
                         {
@@ -779,6 +779,12 @@ namespace Fensatix.Interact.UI
 
                     setGotoButton(button1);
                     setButtonDisplay(button2, CallCmdIndex.DropCmdIndex, false);
+                    break;
+
+                case CallState.State.RINGING:
+                    setButtonDisplay(button1, Call.IsIncoming ? CallCmdIndex.AnswerCmdIndex : CallCmdIndex.DropCmdIndex, false);
+                    setButtonDisplay(button2, Call.IsIncoming ? CallCmdIndex.DropCmdIndex : CallCmdIndex.UndoneCmdIndex, false);
+                    setButtonDisplay(button3, Call.IsIncoming ? CallCmdIndex.CCI_SENDTOUVMAIL : CallCmdIndex.UndoneCmdIndex, false);
                     break;
 
                 case CallState.State.NEW:
@@ -923,6 +929,9 @@ namespace Fensatix.Interact.UI
                 case CallCmdIndex.AnswerCmdIndex:
                     buttonText = Resources.Strings.Answer;
                     break;
+                case CallCmdIndex.CCI_SENDTOUVMAIL:
+                    buttonText = UIStrings.CallEntry_RedirectToVm;
+                    break;
                 case CallCmdIndex.GotoIndex:
                     buttonText = Resources.Strings.Switch;
                     button.AutoExpandOnClick = Call.IsIncoming;
@@ -941,6 +950,7 @@ namespace Fensatix.Interact.UI
                     break;
                 case CallCmdIndex.HoldCmdIndex:
                     buttonText = Resources.Strings.Hold;
+                    clearSubItems(button);
 
                     if (FrameworkCallEntry.Framework.ConfigurationSettings.UserConfigurationSettings.HoldAvailable)
                     {

@@ -197,6 +197,10 @@ namespace Fensatix.Interact.UI
         protected CallEntryControl(CallEntry entry)
         {
             this.entry = entry;
+            if (entry != null)
+            {
+                Size = new Size(entry.Width, entry.Height);
+            }
 
             SuspendLayout();
             allocateComponents();
@@ -289,6 +293,8 @@ namespace Fensatix.Interact.UI
                 buttons[i].Location = new Point(0, Height - ButtonHeight);
                 buttons[i].Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
                 buttons[i].Tag = CallCmdIndex.NoCmd;
+                buttons[i].Font = callNumLabel.Font;
+                buttons[i].ForeColor = colorTable.LabelTextColor;
                 buttons[i].Visible = false;
                 buttons[i].Click += OnButtonClick;
             }
@@ -377,6 +383,11 @@ namespace Fensatix.Interact.UI
             else if (call.IsRinging || state == CallState.State.STATE_ALERTING)
             {
                 setButtonDisplay(button1, call.IsInbound ? CallCmdIndex.AnswerCmdIndex : CallCmdIndex.DropCmdIndex, false);
+                if (call.IsInbound)
+                {
+                    setButtonDisplay(button2, CallCmdIndex.CCI_IGNORE, false);
+                    setButtonDisplay(button3, CallCmdIndex.CCI_SENDTOUVMAIL, false);
+                }
             }
             else
             {
@@ -455,6 +466,7 @@ namespace Fensatix.Interact.UI
             int xbuttonBase = Width;
             foreach (ButtonX button in new[] { button3, button2 })
             {
+                button.Top = Height - button.Height;
                 if (button.Visible)
                 {
                     xbuttonBase -= buttonWidth;
@@ -462,6 +474,7 @@ namespace Fensatix.Interact.UI
                     button.Width = buttonWidth;
                 }
             }
+            button1.Top = Height - button1.Height;
             if (button1.Visible)
             {
                 button1.Left = 0;
@@ -604,6 +617,10 @@ namespace Fensatix.Interact.UI
                 case CallCmdIndex.CancelOperation:
                     call.CancelTransfer();
                     UpdateState();
+                    return;
+                case CallCmdIndex.CCI_IGNORE:
+                case CallCmdIndex.CCI_SENDTOUVMAIL:
+                    call.PhoneCmd(cmd);
                     return;
                 case CallCmdIndex.RedialCmdIndex:
                     if (call.Phone != null && !string.IsNullOrEmpty(call.CIDNum))
@@ -798,6 +815,10 @@ namespace Fensatix.Interact.UI
                     return UIStrings.CallEntry_Cancel;
                 case CallCmdIndex.AnswerCmdIndex:
                     return UIStrings.CallEntry_Answer;
+                case CallCmdIndex.CCI_IGNORE:
+                    return UIStrings.CallEntry_Ignore;
+                case CallCmdIndex.CCI_SENDTOUVMAIL:
+                    return UIStrings.CallEntry_RedirectToVm;
                 case CallCmdIndex.HoldCmdIndex:
                     return UIStrings.CallEntry_Hold;
                 case CallCmdIndex.ResumeCmdIndex:

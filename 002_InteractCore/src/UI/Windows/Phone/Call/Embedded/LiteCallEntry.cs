@@ -14,7 +14,8 @@ namespace Fensatix.Interact.UI
         public LiteCallEntry(Call call)
             : base(call, CALL_PANEL_WIDTH, CALL_PANEL_HEIGHT)
         {
-
+            call.CallUpdate += new CallUpdateHandler(OnCallEntryUpdated);
+            call.CallStateUpdate += new CallUpdateHandler(OnCallEntryUpdated);
         }
 
         protected override CallEntryControl CreateNewCallEntryControl()
