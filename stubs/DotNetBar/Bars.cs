@@ -85,6 +85,7 @@ namespace DevComponents.DotNetBar
             get { return Visible; }
             set
             {
+                if (!AutoHide) return;   // a bar that is not auto-hidden stays shown
                 if (value && !Visible)
                 {
                     var e = new CancelEventArgs();

@@ -348,7 +348,7 @@ namespace Fensatix.Interact.UI
             Name = "ParkedCallsBar";
             RoundCorners = false;
             SelectedDockTab = 0;
-            Size = ImmediateChildSize();
+            Size = InitialSize;
             ((System.ComponentModel.ISupportInitialize)(this)).EndInit();
             ResumeLayout(false);
             panelDockContainer.ResumeLayout(false);

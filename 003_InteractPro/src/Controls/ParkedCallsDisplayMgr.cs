@@ -89,6 +89,13 @@ namespace Fensatix.Interact.UI
                 Trace.Instance.TraceVerbose(string.Format("ParkedCallsDisplayMgr: orbit {0} state {1} from {2} for {3}", orbit.UniqueId, state, orbit.CidNumber, orbit.ParkedForExtension));
             }
 
+            if (string.IsNullOrEmpty(orbit.Extension))
+            {
+                // the orbit's number is in the server's orbit list, the BLF status names only its node
+                orbit.Extension = Fensatix.Interact.Server.FensatixServerImpl.Instance.Config.GetObjects(Fensatix.Interact.Server.ServerConfigEnums.ParkingOrbits)?
+                    .OfType<ParkingOrbit>().FirstOrDefault(o => o.ID.Equals(orbit.ID))?.Extension;
+            }
+
             bool countChanged = false;
             lock (entriesLock)
             {

@@ -250,8 +250,8 @@ namespace Fensatix.Interact.UI
         protected override System.Windows.Forms.Control CreateNewControl()
         {
             this.parkedCallEntryControl = new ParkedCallEntryControl(this);
-            this.parkedCallEntryControl.RetrieveClick += this.retrieveClick;
-            this.parkedCallEntryControl.DoubleClick += this.doubleClick;
+            this.parkedCallEntryControl.RetrieveClick += this.OnControlRetrieveClick;
+            this.parkedCallEntryControl.DoubleClick += this.OnControlDoubleClick;
 
             if (this.searchMatchEntries != null && this.searchMatchEntries.Count > 0)
             {
@@ -269,12 +269,28 @@ namespace Fensatix.Interact.UI
         /// </remarks>
 		protected override void DisposeControlInternal()
         {
-            this.parkedCallEntryControl.RetrieveClick -= this.retrieveClick;
-			this.parkedCallEntryControl.DoubleClick -= this.doubleClick;
+            this.parkedCallEntryControl.RetrieveClick -= this.OnControlRetrieveClick;
+			this.parkedCallEntryControl.DoubleClick -= this.OnControlDoubleClick;
 
 			this.parkedCallEntryControl.Dispose();
 			this.parkedCallEntryControl = null;
 		}
+
+        /// <summary>
+        /// Forwards a retrieve click of the control as this entry's.
+        /// </summary>
+        private void OnControlRetrieveClick(object sender, System.EventArgs e)
+        {
+            this.retrieveClick?.Invoke(this, e);
+        }
+
+        /// <summary>
+        /// Forwards a double click of the control as this entry's.
+        /// </summary>
+        private void OnControlDoubleClick(object sender, System.EventArgs e)
+        {
+            this.doubleClick?.Invoke(this, e);
+        }
 
         /// <summary>
         /// Disposes any non-Control instances used by this instance.

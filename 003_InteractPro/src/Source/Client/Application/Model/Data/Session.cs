@@ -40,7 +40,7 @@ namespace Fensatix.Interact.Data
         /// </summary>
         public ParkListFilterMode ParkListFilterMode
         {
-            get { return PhoneParameters.Current == null ? ParkListFilterMode.DefaultAllCalls : PhoneParameters.Current.ParkListFilter; }
+            get { return PhoneParameters.Current == null || PhoneParameters.Current.ParkListFilter == ParkListFilterMode.Disabled ? ParkListFilterMode.DefaultAllCalls : PhoneParameters.Current.ParkListFilter; }
         }
 
         public bool IsFeatureEnabled(ServerFeature feature)
