@@ -30,7 +30,7 @@ namespace Fensatix.Interact.UI
   {
     private void ConfirmAndExit()
     {
-      if (ShowMessageForm(MessageForm.DisplayType.RESTART, new StatusState()) == DialogResult.Cancel)
+      if (ShowMessageForm(MessageForm.DisplayType.RESTART, new StatusState(State.PasswordChange_RequestChangeTheme)) == DialogResult.Cancel)
       {
         return;
       }
@@ -48,7 +48,7 @@ namespace Fensatix.Interact.UI
     
     private void ConfirmSleepMode()
     {
-      if (ShowMessageForm(MessageForm.DisplayType.LOW_POWER, new StatusState()) == DialogResult.Cancel)
+      if (ShowMessageForm(MessageForm.DisplayType.LOW_POWER, new StatusState(State.PasswordChange_RequestChangeSleepMode)) == DialogResult.Cancel)
       {
         return;
       }

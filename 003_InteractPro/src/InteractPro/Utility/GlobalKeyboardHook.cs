@@ -92,11 +92,11 @@ namespace Fensatix.Interact.Utility
 		/// <summary>
 		/// The window that receives the WM_HOTKEY messages.
 		/// </summary>
-		private sealed class HotKeyWindow : NativeWindow, IDisposable
+		private sealed class HotKeyWindow : Control
 		{
 			public HotKeyWindow()
 			{
-				CreateHandle(new CreateParams());
+				CreateHandle();
 			}
 
 			public event EventHandler<KeyPressedEventArgs> KeyPressed;
@@ -113,10 +113,6 @@ namespace Fensatix.Interact.Utility
 				}
 			}
 
-			public void Dispose()
-			{
-				DestroyHandle();
-			}
 		}
 	}
 }
