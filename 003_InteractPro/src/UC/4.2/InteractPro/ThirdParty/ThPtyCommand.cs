@@ -133,9 +133,9 @@ namespace Fensatix.Interact.UI
 
     private void onCommandBox_TextChanged(object sender, EventArgs e) {
       var enteredCommand = txtMacroText.Text;
-      if(Regex.IsMatch(enteredCommand, @"[^0-9,a-z,A-Z, ,\-,/,\\,_,:,.,\"",{},\(,\)]")) {
+      if(Regex.IsMatch(enteredCommand, @"[^0-9,a-z,A-Z, ,\-,/,\\,_,:,.,\"",{},\(,\),$]")) {
         SystemSounds.Beep.Play();
-        enteredCommand = enteredCommand.Replace(Regex.Match(enteredCommand, @"[^0-9,a-z,A-Z, ,\-,/,\\,_,:,.,\"",{},\(,\)]").Value, "").Replace("\"", "");
+        enteredCommand = enteredCommand.Replace(Regex.Match(enteredCommand, @"[^0-9,a-z,A-Z, ,\-,/,\\,_,:,.,\"",{},\(,\),$]").Value, "").Replace("\"", "");
         txtMacroText.Text = enteredCommand;
       }
       _thirdpartyCommand.CommandToExecute = enteredCommand;
