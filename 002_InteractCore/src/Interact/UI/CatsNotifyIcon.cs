@@ -454,6 +454,14 @@ namespace Fensatix.Interact.UI
             item.Tag = CATSOperation.View;
             menuOptions.Add(CATSOperation.View, item);
 
+            item = new MenuItem(UIStrings.Framework_InstallSync);
+            item.Tag = CATSOperation.InstallSync;
+            menuOptions.Add(CATSOperation.InstallSync, item);
+
+            item = new MenuItem(UIStrings.Framework_InstallSoftphone);
+            item.Tag = CATSOperation.InstallSoftphone;
+            menuOptions.Add(CATSOperation.InstallSoftphone, item);
+
             item = new MenuItem(UIStrings.Context_Exit);
             item.Tag = CATSOperation.Exit;
             menuOptions.Add(CATSOperation.Exit, item);
@@ -477,6 +485,8 @@ namespace Fensatix.Interact.UI
                                                   menuOptions[CATSOperation.ChangePin],
                                                   menuOptions[CATSOperation.Reset],
                                                   menuOptions[CATSOperation.View],
+                                                  menuOptions[CATSOperation.InstallSync],
+                                                  menuOptions[CATSOperation.InstallSoftphone],
                                                   new MenuItem("-"),
                                                   menuOptions[CATSOperation.UpdateVersion],
                                                   menuOptions[CATSOperation.About],
