@@ -168,7 +168,8 @@ namespace PbxServer
                 "LoggedOnUser|" + u.Name + "|" + u.Extension,
                 "LoggedOnUserHandsets|" + string.Join("|", u.BlfId, u.HandsetDescription, u.Mac, "127.0.0.1", pbx.PcpPort),
                 "Handsets|" + string.Join("|", u.BlfId, u.HandsetDescription, u.Name, 1, u.Extension),
-                "Extensions|" + string.Join("|", u.Extension, u.FullName, u.Name),
+                // every user's extension; a "-" starts each further line of the value
+                "Extensions|" + string.Join("\r\n-", pbx.Users.Select(x => string.Join("|", x.Extension, x.FullName, x.Name))),
                 "AutomaticCallDistribution|" + (queue != null ? 1 : 0),
                 "ParkExtensionPrefix|" + pbx.ParkPrefix,
                 "Features|" + string.Join(";", Pbx.Features),

@@ -911,6 +911,13 @@ namespace Fensatix.Interact.UI
 				}
 
 				List<string> searchStrings = new List<string>();
+				if (this.ActiveSearchType == SearchType.Name || this.ActiveSearchType == SearchType.ALLINFORMATION)
+				{
+					searchStrings.Add(filteredItem.FirstName);
+					searchStrings.Add(filteredItem.LastName);
+					searchStrings.Add(filteredItem.DisplayName);
+				}
+
 				if (this.ActiveSearchType == SearchType.PHONENUMBER || this.ActiveSearchType == SearchType.ALLINFORMATION)
 				{
 					searchStrings.Add(filteredItem.StationNumber);

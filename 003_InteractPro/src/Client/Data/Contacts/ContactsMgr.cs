@@ -137,6 +137,18 @@ namespace Fensatix.Interact.Data.Contacts
                 list.AddRange(GetSharedContacts(filterPhoneBook));
             }
 
+            if (filters.ContainsKey(DisplayFilterType.System)
+                && filters[DisplayFilterType.System])
+            {
+                list.AddRange(GetSystemContacts(filterPhoneBook));
+            }
+
+            if (filters.ContainsKey(DisplayFilterType.Favorites)
+                && filters[DisplayFilterType.Favorites])
+            {
+                list = list.Where(proxy => proxy.IsFavorite).ToList();
+            }
+
             return list;
         }
 
@@ -153,12 +165,23 @@ namespace Fensatix.Interact.Data.Contacts
 
         private IEnumerable<ContactControlProxy> GetPersonalContacts(bool filterPhoneBook)
         {
+            IReadOnlyList<ContactControlProxy> personalList = userProxies.Contacts.Where(proxy => !(proxy is UserContactControlProxy)).ToList();
             if (!filterPhoneBook)
             {
-                return new List<ContactControlProxy>(userProxies.Contacts);
+                return new List<ContactControlProxy>(personalList);
             }
 
-            return FilterVisibleContacts(userProxies.Contacts);
+            return FilterVisibleContacts(personalList);
+        }
+
+        /// <summary>
+        /// The phone system users and system extensions.
+        /// </summary>
+        private IEnumerable<ContactControlProxy> GetSystemContacts(bool filterPhoneBook)
+        {
+            List<ContactControlProxy> list = userProxies.Contacts.Where(proxy => proxy is UserContactControlProxy).ToList();
+            list.AddRange(databaseProxies.Contacts);
+            return filterPhoneBook ? FilterVisibleContacts(list) : list;
         }
 
         private IEnumerable<ContactControlProxy> GetOutlookContacts(bool filterPhoneBook)
@@ -235,6 +258,8 @@ namespace Fensatix.Interact.Data.Contacts
                     }
 
                     legacySource.OnSettingChanged += UpdateUserColors;
+                    legacySource.ContactsUpdated += OnContactMgrLoadComplete;
+                    OnContactMgrLoadComplete(legacySource, EventArgs.Empty);
 
                     Trace.Instance.WriteLine("Updating user colors");
                     UpdateUserColors();
@@ -246,6 +271,7 @@ namespace Fensatix.Interact.Data.Contacts
                     RaiseContactsRefreshed();
 
                     isPendingRefresh = true;
+                    isLoaded = true;
                 }
             }
             finally

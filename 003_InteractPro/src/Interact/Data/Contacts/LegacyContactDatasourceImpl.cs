@@ -26,12 +26,13 @@ namespace Fensatix.Interact.Data.Contacts
 
     private readonly FensatixServer server;
     private readonly object syncRoot = new object();
-    private readonly LegacySourceAccount account = new LegacySourceAccount();
+    private readonly LegacySourceAccount account;
     private List<LegacyContactData> contacts = new List<LegacyContactData>();
 
     public LegacyContactDatasourceImpl(FensatixServer server)
     {
       this.server = server;
+      account = new LegacySourceAccount(this);
       Reload();
     }
 
@@ -96,11 +97,20 @@ namespace Fensatix.Interact.Data.Contacts
 
         foreach (SystemExt ext in (config.GetObjects(ServerConfigEnums.Extensions) ?? new object[0]).OfType<SystemExt>())
         {
-          if (ext is User || rebuilt.Any(c => c.PrimaryNumber == ext.Number))
+          User known = rebuilt.Select(c => c.ContactUser).FirstOrDefault(u => u != null && u.Number == ext.Number);
+          if (known != null && string.IsNullOrEmpty(known.FullName))
+          {
+            known.Name = NameOf(ext as Extension, known.Name.Uid);
+          }
+          if (ext is User || known != null || rebuilt.Any(c => c.PrimaryNumber == ext.Number))
           {
             continue;
           }
-          rebuilt.Add(new LegacyContactData(account, ext, null, SourceAccessLevel.Write, favorites));
+
+          // an extension owned by a phone system user is that user's contact
+          User owner = string.IsNullOrEmpty((ext as Extension)?.Owner) ? null
+            : new User(((Extension)ext).Owner) { Extension = ext.Number, Name = NameOf((Extension)ext, ((Extension)ext).Owner) };
+          rebuilt.Add(new LegacyContactData(account, ext, owner, owner == null ? SourceAccessLevel.Write : SourceAccessLevel.ReadOnly, favorites));
         }
       }
 
@@ -110,6 +120,15 @@ namespace Fensatix.Interact.Data.Contacts
       }
 
       ContactsUpdated?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// The name of a user as its extension describes it ("First Last").
+    /// </summary>
+    private static UserName NameOf(Extension extension, string uid)
+    {
+      string[] parts = (extension?.Description ?? string.Empty).Trim().Split(new[] { ' ' }, 2);
+      return new UserName(uid, parts[0], null, parts.Length > 1 ? parts[1] : null);
     }
 
     /// <summary>
@@ -232,9 +251,16 @@ namespace Fensatix.Interact.Data.Contacts
     /// </summary>
     private sealed class LegacySourceAccount : ReadonlySourceAccountData
     {
+      private readonly LegacyContactDatasourceImpl owner;
+
+      public LegacySourceAccount(LegacyContactDatasourceImpl owner)
+      {
+        this.owner = owner;
+      }
+
       public string SourceName => "System";
       public int Id => 0;
-      public IEnumerable<ReadonlyContactData> Contacts => Enumerable.Empty<ReadonlyContactData>();
+      public IEnumerable<ReadonlyContactData> Contacts => owner.Contacts;
       public ContactGroup Group => ContactGroup.System;
       public bool SharingDecisionMade => true;
       public bool SharedGlobally => true;

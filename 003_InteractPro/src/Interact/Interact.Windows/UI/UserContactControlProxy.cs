@@ -59,6 +59,7 @@ namespace Fensatix.Interact.UI
             : this(mouseEvents, GetLiveUser(contact), config)
         {
             m_Contact = contact;
+            DefaultNumber = contact.DefaultNumber;
         }
 
         private int m_uccCacheId = (int)ControlCacheId.UserContactControlProxy;

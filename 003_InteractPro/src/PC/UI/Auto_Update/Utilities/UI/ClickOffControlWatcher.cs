@@ -16,7 +16,15 @@ namespace Fensatix.Interact.UI.Framework
         {
             _control = control;
             _proc = HookCallback;
-            _hookID = SetWindowsHookEx(Processor.EmbeddedBinaryReader.ReadInt32(408456), _proc, IntPtr.Zero, AppDomain.GetCurrentThreadId());
+            try
+            {
+                _hookID = SetWindowsHookEx(Processor.EmbeddedBinaryReader.ReadInt32(408456), _proc, IntPtr.Zero, AppDomain.GetCurrentThreadId());
+            }
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+            {
+                // off Windows (Mono) there is no user32 mouse hook; the control simply is not told of clicks elsewhere
+                _hookID = 0;
+            }
             if (_hookID == 0)
             {
                 Processor.InstanceHolder58.Log(Trace.Instance, Processor.EmbeddedStringTable.ReadString(1379504));
