@@ -96,9 +96,9 @@ namespace Singletons
 
             this.m_isRunning = true;
 
-            this.m_cameWithCookiesESU = this.IsPresenceSyncSetEnabled();
-
             this.PresenceSyncEnabled = SharedConfiguration.IsPresenceSyncEnabled(this.m_syncConfiguration);
+
+            this.m_cameWithCookiesESU = this.IsPresenceSyncSetEnabled();
 
             this.m_tripSignedOut = SharedConfiguration.StartSignedIn(this.m_syncConfiguration);
 

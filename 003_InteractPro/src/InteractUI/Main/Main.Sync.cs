@@ -1,6 +1,7 @@
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Logic.Sync;
 using Fensatix.Interact.Logic.Sync.Adapters;
+using Fensatix.Interact.Logic.Sync.DataClasses;
 using Fensatix.Interact.Logic.Sync.StatusMappers;
 using Singletons;
 
@@ -49,8 +50,10 @@ namespace Fensatix.Interact.UI
                 var toFensatix = new LyncToFensatixStatusMapper();
                 var selectionToLync = new UserSelectableAvailabilityToLyncAvailabilityMapper();
 
+                // a DND change comes without a presence: Lync shows the phone presence with the DND now set
                 presenceSync.PresenceInfoChanged += (sender, e) =>
-                    lyncSync.UpdateLyncServerWithAvailabilityInfo(toLync.GetLyncAvailabilityFor(e.PresenceInfo));
+                    lyncSync.UpdateLyncServerWithAvailabilityInfo(toLync.GetLyncAvailabilityFor(new PresenceDNDPair(
+                        e.PresenceInfo.Presence ?? presenceSync.GetPresenceInfo().Presence, e.PresenceInfo.DoNotDisturb)));
                 lyncSync.AvailabilityInfoChanged += (sender, e) =>
                     presenceSync.UpdateFensatixSystemWithPresenceInfo(
                         toFensatix.GetFensatixPresenceFor(e.AvailabilityInfo, e.CustomActivity), "Lync availability changed");

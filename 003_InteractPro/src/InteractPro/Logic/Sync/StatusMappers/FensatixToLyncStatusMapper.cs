@@ -57,6 +57,36 @@ namespace Fensatix.Interact.Logic.Sync.StatusMappers
                     new LyncAvailabilityInfo(
                         ContactAvailability.DoNotDisturb, 
                         "Voicemail")
+                    },
+                {
+                    Presence.AtAMeeting,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Busy,
+                        "In a meeting")
+                    },
+                {
+                    Presence.OnVacation,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Away,
+                        "On Vacation")
+                    },
+                {
+                    Presence.OnBusinessTrip,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Away,
+                        "On Business Trip")
+                    },
+                {
+                    Presence.AtHome,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Away,
+                        "Off work")
+                    },
+                {
+                    Presence.Busy,
+                    new LyncAvailabilityInfo(
+                        ContactAvailability.Busy,
+                        "Busy")
                     }
     };
 
@@ -82,6 +112,21 @@ namespace Fensatix.Interact.Logic.Sync.StatusMappers
                                             },
                                             {
                                                 Presence.VOICEMAIL, "Voicemail"
+                                            },
+                                            {
+                                                Presence.AtAMeeting, "At A Meeting"
+                                            },
+                                            {
+                                                Presence.OnVacation, "On Vacation"
+                                            },
+                                            {
+                                                Presence.OnBusinessTrip, "On Business Trip"
+                                            },
+                                            {
+                                                Presence.AtHome, "At Home"
+                                            },
+                                            {
+                                                Presence.Busy, "Busy"
                                             }
                                         };
 

@@ -340,6 +340,8 @@ namespace Fensatix.Interact.Logic.Sync
             LyncInactiveTimer.Instance.CreateTimer(info);
 
             // send the update to Lync, and once it has finished, update our local info
+            // raised before Lync is asked: Lync may answer (and run the callback) before the call returns
+            updatingAvailabilityInfo = true;
             updatingAvailabilityInfo = clientAdapter.SetAvailabilityTo(info, () =>
             {
                 CustomActivity = clientAdapter.CustomActivity;
@@ -351,7 +353,7 @@ namespace Fensatix.Interact.Logic.Sync
                 }
                 pendingAvailabilityChange = null;
                 c.Apply(this);
-            });
+            }) && updatingAvailabilityInfo;
             return true;
         }
 
@@ -386,6 +388,8 @@ namespace Fensatix.Interact.Logic.Sync
 
             LyncInactiveTimer.Instance.CreateTimer(customActivityId);
 
+            // raised before Lync is asked: Lync may answer (and run the callback) before the call returns
+            updatingAvailabilityInfo = true;
             updatingAvailabilityInfo = clientAdapter.SetCustomActivityTo(customActivityId, () =>
             {
                 CustomActivity = clientAdapter.CustomActivity;
@@ -397,7 +401,7 @@ namespace Fensatix.Interact.Logic.Sync
                 }
                 pendingAvailabilityChange = null;
                 c.Apply(this);
-            });
+            }) && updatingAvailabilityInfo;
             return true;
         }
 
@@ -423,7 +427,15 @@ namespace Fensatix.Interact.Logic.Sync
         {
             LastInputInfo info = new LastInputInfo(0);
             info.Size = (uint)Marshal.SizeOf(info);
-            GetLastInputInfo(ref info);
+            try
+            {
+                GetLastInputInfo(ref info);
+            }
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+            {
+                // off Windows (Mono) there is no user32 to ask: the user is taken as active
+                return 0;
+            }
 
             uint elapsedTime = (uint)Environment.TickCount - info.Time;
             Trace.Instance.trace(string.Format("GetLastInputTime: elapsedTime in Milliseconds : {0} ", elapsedTime));
