@@ -2,11 +2,14 @@
 // drives it through the IDTExtensibility2-like calls OnConnection, OnStartupComplete, OnBeginShutdown and
 // OnDisconnection, which set the host application object and raise the module's startup and shutdown events.
 // ADXRegister/ADXUnregister write and remove the Outlook add-in registry key that makes Outlook load the module.
+// A new Outlook inspector loads its ribbon: the module's inspector galleries are asked again for every value they show.
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using Microsoft.Win32;
+using Outlook = Microsoft.Office.Interop.Outlook;
 
 namespace AddinExpress.MSO
 {
@@ -64,7 +67,22 @@ namespace AddinExpress.MSO
         {
             HostApplication = application ?? throw new ArgumentNullException(nameof(application));
             CurrentInstance = this;
+            if (application is Outlook.Application outlook)
+            {
+                ((Outlook.InspectorsEvents_Event)outlook.Inspectors).NewInspector += OnNewInspector;
+            }
             HostConnected?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>The new inspector's window shows and loads its ribbon, which asks for every value its controls show.</summary>
+        void OnNewInspector(Outlook.Inspector inspector)
+        {
+            inspector.Activate();
+            foreach (ADXRibbonGallery gallery in GetContainer().Components.OfType<ADXRibbonGallery>()
+                         .Where(g => (g.Ribbons & ADXRibbons.msrOutlookAppointment) != 0))
+            {
+                gallery.Invalidate();
+            }
         }
 
         /// <summary>Host call: the host has finished starting up.</summary>
@@ -87,6 +105,10 @@ namespace AddinExpress.MSO
         public void OnDisconnection()
         {
             HostDisconnected?.Invoke(this, EventArgs.Empty);
+            if (HostApplication is Outlook.Application outlook)
+            {
+                ((Outlook.InspectorsEvents_Event)outlook.Inspectors).NewInspector -= OnNewInspector;
+            }
             HostApplication = null;
         }
 

@@ -63,7 +63,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public object ActiveWindow()
         {
-            return _session.ActiveWindow<object>();
+            return OleWindow.For(_session.ActiveWindow<object>());
         }
 
         public object CreateItem(OlItemType ItemType)

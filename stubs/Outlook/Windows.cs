@@ -1,9 +1,14 @@
 // Stand-in for Microsoft.Office.Interop.Outlook: explorer and inspector windows (without any screen). A folder's Display()
 // opens an explorer (NewExplorer), an item's Display() an inspector (NewInspector); AddToSelection/ClearSelection change an
 // explorer's selection (SelectionChange), Close() closes a window (an explorer raises Close). The last opened or activated
-// window is the active one.
+// window is the active one. ActiveWindow() hands a window out as COM does, answering IOleWindow too.
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Messaging;
+using System.Runtime.Remoting.Proxies;
 
 namespace Microsoft.Office.Interop.Outlook
 {
@@ -249,6 +254,57 @@ namespace Microsoft.Office.Interop.Outlook
         public object this[object Index]
         {
             get { return _items[ItemsClass.ToPosition(Index, _items.Count)]; }
+        }
+    }
+
+    /// <summary>
+    /// A window as Outlook hands it out through COM: besides its own interfaces it is an IOleWindow (any interface of
+    /// IID 00000114-0000-0000-C000-000000000046), whose GetWindow gives the window's handle. These windows are shown on
+    /// no screen, so the handle is none (zero).
+    /// </summary>
+    internal sealed class OleWindow : RealProxy, IRemotingTypeInfo
+    {
+        private static readonly Guid IidOleWindow = new Guid("00000114-0000-0000-C000-000000000046");
+        private readonly object _window;
+
+        private OleWindow(object window)
+            : base(typeof(MarshalByRefObject))
+        {
+            _window = window;
+        }
+
+        internal static object For(object window)
+        {
+            return window == null ? null : new OleWindow(window).GetTransparentProxy();
+        }
+
+        public string TypeName
+        {
+            get { return _window.GetType().FullName; }
+            set { }
+        }
+
+        public bool CanCastTo(Type fromType, object o)
+        {
+            return fromType.IsInstanceOfType(_window) || (fromType.IsInterface && fromType.GUID == IidOleWindow);
+        }
+
+        public override IMessage Invoke(IMessage msg)
+        {
+            var call = (IMethodCallMessage)msg;
+            var method = (MethodInfo)call.MethodBase;
+            if (method.DeclaringType.GUID == IidOleWindow)
+                return new ReturnMessage(null, method.Name == "GetWindow" ? new object[] { IntPtr.Zero } : call.Args, call.ArgCount, call.LogicalCallContext, call);
+            try
+            {
+                var args = call.Args;
+                var result = method.Invoke(_window, args);
+                return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
+            }
+            catch (TargetInvocationException e)
+            {
+                return new ReturnMessage(e.InnerException, call);
+            }
         }
     }
 }

@@ -16,6 +16,7 @@ namespace OutlookPresenceSyncAddIn
     {
         private Label lblCaption;
         private Label lblPresence;
+        private Outlook.ItemEvents_10_Event watchedItem;
 
         public PresenceFormRegion()
         {
@@ -25,7 +26,31 @@ namespace OutlookPresenceSyncAddIn
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            // a presence picked in the inspector's gallery changes the item's property: the region shows it at once
+            watchedItem = (InspectorObj as Outlook.Inspector)?.CurrentItem as Outlook.ItemEvents_10_Event;
+            if (watchedItem != null)
+            {
+                watchedItem.CustomPropertyChange += OnCustomPropertyChange;
+            }
             UpdatePresence();
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            if (watchedItem != null)
+            {
+                watchedItem.CustomPropertyChange -= OnCustomPropertyChange;
+                watchedItem = null;
+            }
+            base.OnFormClosed(e);
+        }
+
+        private void OnCustomPropertyChange(string name)
+        {
+            if (name == PresencePropertyHelper.PresencePropertyName)
+            {
+                UpdatePresence();
+            }
         }
 
         protected override void OnActivated(EventArgs e)
