@@ -2,8 +2,12 @@
 // Outlook of the process (as COM activation attaches to the running Outlook): one store "Personal Folders" holding the
 // default Calendar and Contacts folders, a main explorer on the calendar, and the windows opened since. Items live in
 // memory only; quitting closes the windows but keeps the store, so a new ApplicationClass finds the same items.
+// While it runs there is a process named OUTLOOK, as there is for a real Outlook (programs look for it by that name);
+// it ends when Outlook quits or this process ends.
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 
@@ -140,8 +144,35 @@ namespace Microsoft.Office.Interop.Outlook
                 if (Running)
                     return;
                 Running = true;
+                _process = StartProcess();
             }
             Explorers.Open(Calendar);
+        }
+
+        private Process _process;
+
+        /// <summary>The OUTLOOK process: a waiter named so that ends with this process (none where there is no tail to wait).</summary>
+        private static Process StartProcess()
+        {
+            const string waiter = "/usr/bin/tail";
+            if (!File.Exists(waiter))
+                return null;
+            string folder = Path.Combine(Path.GetTempPath(), "outlook-" + NewId());
+            string file = Path.Combine(folder, "OUTLOOK");
+            try
+            {
+                Directory.CreateDirectory(folder);
+                File.Copy(waiter, file);
+                return Process.Start(new ProcessStartInfo(file, "--pid=" + Process.GetCurrentProcess().Id + " -f /dev/null") { UseShellExecute = false });
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+            finally
+            {
+                try { Directory.Delete(folder, true); } catch (Exception) { }
+            }
         }
 
         internal void Shutdown()
@@ -155,6 +186,13 @@ namespace Microsoft.Office.Interop.Outlook
             {
                 Running = false;
                 LoggedOn = false;
+                if (_process != null)
+                {
+                    try { _process.Kill(); } catch (Exception) { }
+                    _process.WaitForExit(5000);
+                    _process.Dispose();
+                    _process = null;
+                }
             }
         }
 

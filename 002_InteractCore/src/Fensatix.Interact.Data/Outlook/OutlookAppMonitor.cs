@@ -541,6 +541,12 @@ namespace Fensatix.Interact.Data.Outlook
       {
         return _shouldPersistForAppointments;
       }
+
+      set
+      {
+        _shouldPersistForAppointments = value;
+        ShouldPersist = _shouldPersistForAppointments || _shouldPersistForContacts;
+      }
     }
 
     /// <summary>
@@ -551,6 +557,12 @@ namespace Fensatix.Interact.Data.Outlook
       get
       {
         return _shouldPersistForContacts;
+      }
+
+      set
+      {
+        _shouldPersistForContacts = value;
+        ShouldPersist = _shouldPersistForAppointments || _shouldPersistForContacts;
       }
     }
 
@@ -1099,7 +1111,15 @@ namespace Fensatix.Interact.Data.Outlook
     {
       get
       {
-        return Convert.ToInt32(GetSystemMetrics(SystemMetric.RemoteSession)) != 0;
+        try
+        {
+          return Convert.ToInt32(GetSystemMetrics(SystemMetric.RemoteSession)) != 0;
+        }
+        catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+        {
+          // off Windows (Mono) there is no user32 to ask: not a remote session
+          return false;
+        }
       }
     }
 

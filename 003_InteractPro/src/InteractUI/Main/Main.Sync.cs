@@ -1,8 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
 using Fensatix.Interact.Data;
+using Fensatix.Interact.Data.Outlook;
 using Fensatix.Interact.Logic.Sync;
 using Fensatix.Interact.Logic.Sync.Adapters;
 using Fensatix.Interact.Logic.Sync.DataClasses;
 using Fensatix.Interact.Logic.Sync.StatusMappers;
+using OutlookAccess;
 using Singletons;
 
 namespace Fensatix.Interact.UI
@@ -19,6 +25,11 @@ namespace Fensatix.Interact.UI
         private LyncClientAdapter lyncClient;
         private LyncAvailabilitySynchronizer lyncSync;
         private CallStateToLyncAvailabilitySynchronizer callStateSync;
+        private OutlookHelper outlookHelper;
+        private OutlookPresenceHelper appointmentPresence;
+        private System.Threading.Timer appointmentTimer;
+        private readonly object appointmentLock = new object();
+        private Presence? presenceBeforeAppointment;
 
         /// <summary>
         /// Creates and starts the synchronizers over the phone of this logon; they stop when the window closes.
@@ -74,6 +85,70 @@ namespace Fensatix.Interact.UI
             presenceSync.Start();
             lyncSync?.Start();
             callStateSync?.Start();
+            if (presenceSync.AppointmentSyncEnabled)
+            {
+                StartAppointmentSync();
+            }
+        }
+
+        /// <summary>
+        /// The Outlook appointments set the presence: each one's presence from its start to its end, then the presence
+        /// before it again. Outlook is kept open for them; when it quits the user is asked to restart it.
+        /// </summary>
+        private void StartAppointmentSync()
+        {
+            OutlookAppMonitor.Instance.PromptForOutlookRestart = (checkForOutlook, sendResult) =>
+                BeginInvoke(new Action(() => new OutlookRestartPromptForm(checkForOutlook, sendResult).Show(this)));
+            OutlookAppMonitor.Instance.ShouldPersistForAppointments = true;
+
+            outlookHelper = new OutlookHelper();
+            appointmentPresence = new OutlookPresenceHelper(presenceSync);
+            appointmentTimer = new System.Threading.Timer(state => UpdatePresenceFromAppointments());
+            outlookHelper.AppointmentsChanged += (sender, e) => ThreadPool.QueueUserWorkItem(state => UpdatePresenceFromAppointments());
+            outlookHelper.OutlookAppRestarted += (sender, e) => ThreadPool.QueueUserWorkItem(state => UpdatePresenceFromAppointments());
+            ThreadPool.QueueUserWorkItem(state => UpdatePresenceFromAppointments());
+        }
+
+        /// <summary>
+        /// Reads the next appointments, sets the presence of the one running now (or restores the presence from before
+        /// the appointments once none runs) and wakes again at the next start or end.
+        /// </summary>
+        private void UpdatePresenceFromAppointments()
+        {
+            lock (appointmentLock)
+            {
+                if (presenceSync == null || outlookHelper == null)
+                {
+                    return;
+                }
+
+                List<OutlookAppt> appointments = outlookHelper.GetNextAppointmentsList() ?? new List<OutlookAppt>();
+                DateTime now = DateTime.UtcNow;
+                OutlookAppt running = appointments.FirstOrDefault(a => a.Start <= now && now < a.End && !IsIgnored(a)
+                                                                       && appointmentPresence.GetPresence(a) != null);
+                if (running != null)
+                {
+                    if (presenceBeforeAppointment == null)
+                    {
+                        presenceBeforeAppointment = systemFacade.Presence;
+                    }
+                    presenceSync.UpdateFensatixSystemWithPresence(appointmentPresence.GetPresence(running), "Appointment " + running.Subject + " started");
+                }
+                else if (presenceBeforeAppointment != null)
+                {
+                    presenceSync.UpdateFensatixSystemWithPresence(presenceBeforeAppointment, "Appointments ended");
+                    presenceBeforeAppointment = null;
+                }
+
+                DateTime next = appointments.SelectMany(a => new[] { a.Start, a.End }).Where(t => t > now).DefaultIfEmpty(now.AddHours(1)).Min();
+                appointmentTimer.Change(next - now + TimeSpan.FromSeconds(1), Timeout.InfiniteTimeSpan);
+            }
+        }
+
+        private bool IsIgnored(OutlookAppt appointment)
+        {
+            return (appointment.BusyStatus == BelletorOutlookBusyStatus.Free && presenceSync.ShouldIgnoreFree)
+                || (appointment.BusyStatus == BelletorOutlookBusyStatus.Tentative && presenceSync.ShouldIgnoreTentative);
         }
 
         private void StopPresenceSync()
@@ -88,6 +163,13 @@ namespace Fensatix.Interact.UI
             if (lyncClient != null)
             {
                 LyncClientProvider.Stop();
+            }
+            if (outlookHelper != null)
+            {
+                appointmentTimer.Dispose();
+                OutlookAppMonitor.Instance.ShouldPersistForAppointments = false;
+                outlookHelper.Dispose();
+                outlookHelper = null;
             }
             presenceSync.Stop();
             Configuration.Instance.UnRegisterConfigurationElement(syncElement);
