@@ -265,6 +265,7 @@ namespace PbxServer
             c.Peer = null;
             c.State = CallSt.Ended;
             if (c.Owner != null) Send(c.Owner, Events.CallEnded(c.Id, AddHistory(c, status).Id.ToString()));
+            if (c.Owner != null) Send(c.Owner, Events.History(c.Owner, false));   // the phone's log changed: sent as a refresh
             if (peer != null && peer.Peer == c) { peer.Peer = null; End(peer, null); }
             Blf.Changed(this);
         }

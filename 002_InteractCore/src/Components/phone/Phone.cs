@@ -592,6 +592,7 @@ namespace Fensatix.Interact.Phone
 
                 case CallCmdIndex.Idle:
                 case CallCmdIndex.NoUse:
+                case CallCmdIndex.Initiate:
                     DialWithLiteralRestore(number, DialLiteral, appearance);
                     break;
 

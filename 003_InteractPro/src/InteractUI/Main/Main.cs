@@ -191,6 +191,11 @@ namespace Fensatix.Interact.UI
                 currentCallsBar.NewCall(Phone, call);
             }
             callHistoryBar.Phone = Phone;
+            Phone.CallHistoryAdd += callHistoryBar.CallHistoryAdd;
+            Phone.CallHistoryUpdate += callHistoryBar.CallHistoryUpdate;
+            Phone.CallHistoryDeleted += callHistoryBar.CallHistoryDelete;
+            Phone.CallHistoryCleared += callHistoryBar.CallHistoryClear;
+            Phone.requestCallHistory();
             parkedCallsBar.Phone = Phone;
             parkedCallsBar.ContactsMgr = contactsMgr;
             outsideLinesBar.Phone = Phone;

@@ -374,7 +374,7 @@ namespace Fensatix.Interact.UI
 							UsageTracker.Instance.TrackEvent(EmbeddedStringTable.ReadString(1370651));
 						}
 					}
-					else if (action == EmbeddedStringTable.ReadString(1370599))
+					else if (action == CallHistoryMenu.DetailsCommand)
 					{
 						this.ShowCallHistoryDetails(this.HistoryEntry.Call);
 						UsageTracker.Instance.TrackEvent(EmbeddedStringTable.ReadString(1370684));

@@ -124,13 +124,16 @@ namespace Fensatix.Interact.UI
 			RefreshDisplay();
 		}
 
+		/// <summary>
+		/// Updates the entries of the calls; calls the list lacks (the phone's log, sent as a refresh) are added.
+		/// </summary>
 		public void UpdateCallHistory(List<HistoriedCall> calls)
 		{
 			foreach (HistoriedCall call in calls)
 			{
 				FindEntry(call)?.UpdateCall(call);
 			}
-			RefreshDisplay();
+			AddHistoryEntries(calls);
 		}
 
 		public void DeleteHistoryEntries(List<HistoriedCall> calls)
