@@ -122,6 +122,7 @@ namespace PbxServer
                 if (path.StartsWith("/rpc/amds/user")) return (200, "text/plain", Config(who), "");
                 if (path.StartsWith("/rpc/contacts") || method.Contains("contact") || method.Contains("sourceaccounts")) return Ok(Contacts(who, method, json));
                 if (path.StartsWith("/rpc/acd/acdstatus")) return Ok(AcdStatus());
+                if (path.StartsWith("/rpc/amds/voicemail")) return Ok(pbx.VoicemailRpc(who, method, json));
                 if (path.StartsWith("/rpc/auth/")) return Ok(Auth(who, method, json));
             }
             return (404, "text/plain", "no such RPC", "");

@@ -431,8 +431,7 @@ namespace PbxServer
             var c = CallOf(u, id);
             if (c == null || c.Outbound || c.Answered != null) { Send(u, Events.CallError(id ?? 0, 1)); return; }
             End(c, "Missed");
-            u.NewMessages++; u.TotalMessages++;
-            Send(u, Events.Messages(u));
+            LeaveMessage(u, c.RemoteNumber, c.RemoteName);
         }
 
         private void After(int ms, Action a)

@@ -61,6 +61,8 @@ namespace PbxServer
             }
             /// <summary>The console's "ring": a call from a number to a user or queue.</summary>
             public string Ring(string from, string to) { lock (pbx.Lock) return pbx.Ring(from, to); }
+            /// <summary>A console command, as typed at the console (message, alert, remind, hangup ...).</summary>
+            public string Command(string line) { lock (pbx.Lock) return Program.Command(pbx, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
             public void Dispose() { http.Stop(); pcp.Stop(); }
         }
 
@@ -99,12 +101,16 @@ namespace PbxServer
                     return string.Join("\n", pbx.Queues.Select(q => $"{q.Extension} {q.Name}: agents {string.Join(",", q.Agents)}, logged in {string.Join(",", q.LoggedIn)}, waiting {q.Waiting.Count}"));
                 case "message":
                     var u = w.Length > 1 ? pbx.FindUser(w[1]) : null;
-                    if (u == null) return "message <user>";
-                    u.NewMessages++; u.TotalMessages++;
-                    u.Session?.Send(Events.Messages(u));
+                    if (u == null) return "message <user> [from-number]";
+                    pbx.LeaveMessage(u, w.Length > 2 ? w[2] : "5550199", w.Length > 2 ? pbx.UserByExt(w[2])?.FullName : "Outside caller");
                     return $"{u.Name} has {u.NewMessages} new of {u.TotalMessages} messages";
+                case "alert":
+                case "remind":
+                    var to = w.Length > 1 ? pbx.FindUser(w[1]) : null;
+                    if (to == null) return w[0] + " <user>" + (w[0] == "alert" ? " [from-extension]" : "");
+                    return w[0] == "alert" ? pbx.EmergencyAlert(to, w.Length > 2 ? pbx.UserByExt(w[2]) : null) : pbx.ParkReminder(to);
                 default:
-                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | quit";
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> [from] | alert <user> | remind <user> | quit";
             }
         }
     }

@@ -371,12 +371,12 @@ namespace Fensatix.Interact.UI
 
             InvokeExtensions.InvokeIfRequired(this, () =>
             {
-                LiteWindow = new LiteCallDisplayMgr(this, ConfigExpert.NotificationElement, PhoneType.Interact);
+                LiteWindow = new LiteCallDisplayMgr(this, ConfigExpert.NotificationElement, PhoneType.Primary);
                 if (Phone != null)
                 {
                     Phone.NewCall += LiteWindow.NewCall;
                 }
-                systemIcon.SetNotify(CATSNotifyTypes.Lite, false);
+                systemIcon.SetNotify(CATSNotifyTypes.Lite, Phone != null);
                 updateStateEnabled(newestVersion != null);
 
                 OnPhoneConnected();

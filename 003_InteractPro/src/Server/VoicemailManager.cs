@@ -13,9 +13,10 @@ using NAudio.Wave;
 namespace Fensatix.Interact.Server
 {
 	/// <summary>
-	/// Keeps the user's voicemail messages: the recordings delivered to the user's voicemail folder
-	/// (one .wav file a message, named by message id, optionally "id-callbacknumber.wav"), with what the
-	/// client remembers of each (read, handset or speakerphone) in an index file beside them.
+	/// Keeps the user's voicemail messages: downloads them from the server's voicemail service into the user's
+	/// voicemail folder (one .wav file a message, named by message id, optionally "id-callbacknumber.wav"), with what the
+	/// client remembers of each (read, handset or speakerphone) in an index file beside them. Marking and deleting
+	/// a message is done on the server.
 	/// Raises <see cref="VoicemailUpdate"/> when the list changed and <see cref="VoicemailCountUpdate"/> with the counts.
 	/// </summary>
 	public class VoicemailManager
@@ -35,6 +36,7 @@ namespace Fensatix.Interact.Server
 		private readonly object messagesLock = new object();
 		private readonly Dictionary<long, InboundVoicemail> messages = new Dictionary<long, InboundVoicemail>();
 		private int downloading;
+		private int downloadAgain;
 		private bool started;
 
 		public event VoicemailCountUpdateHandler VoicemailCountUpdate;
@@ -65,11 +67,17 @@ namespace Fensatix.Interact.Server
 		}
 
 		/// <summary>
-		/// Reads the voicemail folder again in the background (the server reported a change of messages).
+		/// Downloads the messages again in the background (the server reported a change of messages); asked while
+		/// a download runs, it runs once more after it.
 		/// </summary>
 		public void DownloadVoicemail()
 		{
-			if (!started || Interlocked.Exchange(ref downloading, 1) == 1)
+			if (!started)
+			{
+				return;
+			}
+			Interlocked.Exchange(ref downloadAgain, 1);
+			if (Interlocked.Exchange(ref downloading, 1) == 1)
 			{
 				return;
 			}
@@ -78,7 +86,10 @@ namespace Fensatix.Interact.Server
 			{
 				try
 				{
-					ReadMessages();
+					while (Interlocked.Exchange(ref downloadAgain, 0) == 1)
+					{
+						ReadMessages();
+					}
 				}
 				catch (Exception ex)
 				{
@@ -115,6 +126,7 @@ namespace Fensatix.Interact.Server
 			voicemail.IsRead = true;
 			SaveIndex();
 			RaiseCounts();
+			MarkVoicemail(voicemail, true);
 			ThreadPool.QueueUserWorkItem(delegate
 			{
 				try
@@ -145,8 +157,82 @@ namespace Fensatix.Interact.Server
 			SaveIndex();
 		}
 
+		/// <summary>
+		/// Marks a message read or new on the server; the messages are downloaded again once it is done.
+		/// </summary>
+		public void MarkVoicemail(InboundVoicemail voicemail, bool read)
+		{
+			SendChange(new VoicemailRequest(VoicemailRequest.MarkMethod) { Ids = new[] { voicemail.Id }, Read = read });
+		}
+
+		/// <summary>
+		/// Deletes a message on the server; the messages are downloaded again once it is done.
+		/// </summary>
+		public void DeleteVoicemail(InboundVoicemail voicemail)
+		{
+			SendChange(new VoicemailRequest(VoicemailRequest.DeleteMethod) { Ids = new[] { voicemail.Id } });
+		}
+
+		private void SendChange(VoicemailRequest request)
+		{
+			ThreadPool.QueueUserWorkItem(delegate
+			{
+				if (request.Send(logonInfo) == InvokeResult.Success)
+				{
+					DownloadVoicemail();
+				}
+			});
+		}
+
+		/// <summary>
+		/// Lists the messages on the server and brings the folder in line with them: the recording of a message
+		/// not yet here is downloaded, the recording of a message the server no longer holds is removed.
+		/// Null when the server could not be asked.
+		/// </summary>
+		private Dictionary<long, VoicemailRequest.Message> DownloadMessages()
+		{
+			var list = new VoicemailRequest(VoicemailRequest.ListMethod);
+			if (list.Send(logonInfo) != InvokeResult.Success)
+			{
+				return null;
+			}
+
+			var listed = (list.Results.Voicemails ?? new List<VoicemailRequest.Message>()).ToDictionary(vm => vm.Id);
+			var present = new HashSet<long>();
+			foreach (FileInfo file in new DirectoryInfo(folder).GetFiles(AudioFilePattern))
+			{
+				long id;
+				if (!long.TryParse(Path.GetFileNameWithoutExtension(file.Name).Split('-')[0], NumberStyles.Integer, CultureInfo.InvariantCulture, out id))
+				{
+					continue;
+				}
+				if (listed.ContainsKey(id))
+				{
+					present.Add(id);
+				}
+				else
+				{
+					file.Delete();
+				}
+			}
+
+			foreach (VoicemailRequest.Message message in listed.Values.Where(vm => !present.Contains(vm.Id)))
+			{
+				var audio = new VoicemailRequest(VoicemailRequest.AudioMethod) { Id = message.Id };
+				if (audio.Send(logonInfo) != InvokeResult.Success || audio.Results.Audio == null)
+				{
+					continue;
+				}
+				string name = string.IsNullOrEmpty(message.CallerNumber) ? message.Id.ToString(CultureInfo.InvariantCulture)
+					: message.Id.ToString(CultureInfo.InvariantCulture) + "-" + SafeName(message.CallerNumber);
+				File.WriteAllBytes(Path.Combine(folder, name + ".wav"), Convert.FromBase64String(audio.Results.Audio));
+			}
+			return listed;
+		}
+
 		private void ReadMessages()
 		{
+			Dictionary<long, VoicemailRequest.Message> listed = DownloadMessages();
 			Dictionary<long, string[]> index = ReadIndex();
 			var found = new Dictionary<long, InboundVoicemail>();
 			foreach (FileInfo file in new DirectoryInfo(folder).GetFiles(AudioFilePattern))
@@ -170,6 +256,14 @@ namespace Fensatix.Interact.Server
 						vm.IsRead = known.IsRead;
 						vm.UseHandset = known.UseHandset;
 						vm.CallerName = vm.CallerName ?? known.CallerName;
+					}
+					VoicemailRequest.Message message;
+					if (listed != null && listed.TryGetValue(vm.Id, out message))
+					{
+						changed |= known == null || known.IsRead != message.Read;
+						vm.IsRead = message.Read;
+						vm.CallerName = string.IsNullOrEmpty(message.CallerName) ? vm.CallerName : message.CallerName;
+						vm.DurationSeconds = message.Received;
 					}
 				}
 				messages.Clear();

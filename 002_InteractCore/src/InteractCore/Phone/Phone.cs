@@ -452,8 +452,22 @@ namespace Fensatix.Interact.Phone
                 { typeof(ConferenceSetupEvent), this.conferenceHandler },
                 { typeof(QueueAgentLoginChangedEvent), this.OnQueueAgentLoginChangedEventReceived },
                 { typeof(BlfPfUpdate), this.OnBlfPfUpdateEvent },
-                { typeof(QueueAlarmUpdate ), this.OnQueueAlarmUpdateEvent}
+                { typeof(QueueAlarmUpdate ), this.OnQueueAlarmUpdateEvent},
+                { typeof(EmergencyAlertEvent), this.HandleEmergencyAlert },
+                { typeof(ReminderEvent), this.HandleReminder }
             };
+        }
+
+        private bool HandleEmergencyAlert(PCPEvent pcpEvent)
+        {
+            AlertControl.SetAlertInfo(((EmergencyAlertEvent)pcpEvent).AlertInfo);
+            return true;
+        }
+
+        private bool HandleReminder(PCPEvent pcpEvent)
+        {
+            OnReminderEventReceived((ReminderEvent)pcpEvent);
+            return true;
         }
         private bool DispatchEvent(object sender, PCPEvent pcpEvent)
         {

@@ -53,6 +53,7 @@ namespace Fensatix.Interact.UI
         private readonly DialerPopupWindow dialerPopup;
         private ContactsMgr contactsMgr;
         private Singletons.KeyboardShortcutController keyboardShortcuts;
+        private AlertForm alertForm;
 
         public Main()
             : base(false)
@@ -128,6 +129,14 @@ namespace Fensatix.Interact.UI
         protected override void RefreshContacts()
         {
             contactsMgr?.Update();
+        }
+
+        /// <summary>
+        /// Shows the emergency alert the phone last sent.
+        /// </summary>
+        protected override void ShowAlertsForm()
+        {
+            alertForm?.ShowForm();
         }
 
         protected override void InstallSync()
@@ -211,6 +220,7 @@ namespace Fensatix.Interact.UI
                 RingAppearances(Fensatix.Interact.Phone.AppearanceType.Acd));
             queuesBar.Initialize();
 
+            alertForm = new AlertForm(Phone.AlertControl, this);
             var messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };
             bars.Add(ViewMode.Messages, messagesBar);
             barPanel.Controls.Add(messagesBar);
@@ -240,6 +250,7 @@ namespace Fensatix.Interact.UI
             blfMonitor.ParkStatusUpdate += Phone.monitorParkUpdate;
             blfMonitor.ParkStatusUpdate += (sender, e) => parkedCallsBar.ParkUpdate(e);
             blfMonitor.ParkStatusUpdate += (sender, e) => currentCallsBar.ParkUpdate(e);
+            Phone.ParkReminderUpdate += (sender, e) => currentCallsBar.OnParkReminderUpdate(e);
             blfMonitor.LineStatusUpdate += Program.LineStateData.StatusUpdate;
             FormClosed += (sender, e) => blfMonitor.Stop();
             blfMonitor.Start(Phone.Connection.IPAddress, Phone.Connection.Port, (int)Phone.HandsetId);

@@ -209,6 +209,7 @@ namespace Fensatix.Interact.Phone
 
                 case Tag.PCP_PFUNC_JSON_DATA:
                     this._json = tag.String;
+                    this.isValidData = true;
                     break;
                 default:
                     break;

@@ -911,6 +911,16 @@ namespace Fensatix.Interact.UI
 				SetAudioRoute(proxy, isSpeakerphone);
 				return;
 			}
+			if (name == VoicemailMenuItem.MARK_READ_BUTTON_NAME || name == VoicemailMenuItem.MARK_NEW_BUTTON_NAME)
+			{
+				voicemailManager.MarkVoicemail(proxy.Voicemail, name == VoicemailMenuItem.MARK_READ_BUTTON_NAME);
+				return;
+			}
+			if (name == VoicemailMenuItem.DELETE_BUTTON_NAME)
+			{
+				voicemailManager.DeleteVoicemail(proxy.Voicemail);
+				return;
+			}
 			if (name == "miPlay")
 			{
 				StopPlayback();
