@@ -270,6 +270,7 @@ namespace PbxServer
             c.Peer = null;
             c.State = CallSt.Ended;
             if (c.Owner != null) Send(c.Owner, Events.CallEnded(c.Id, AddHistory(c, status).Id.ToString()));
+            if (c.Owner != null) Send(c.Owner, Events.History(c.Owner, false));   // the phone's log changed: sent as a refresh
             if (peer != null && peer.Peer == c) { peer.Peer = null; End(peer, null); }
             Blf.Changed(this);
         }
@@ -448,8 +449,7 @@ namespace PbxServer
             var c = CallOf(u, id);
             if (c == null || c.Outbound || c.Answered != null) { Send(u, Events.CallError(id ?? 0, 1)); return; }
             End(c, "Missed");
-            u.NewMessages++; u.TotalMessages++;
-            Send(u, Events.Messages(u));
+            LeaveMessage(u, c.RemoteNumber, c.RemoteName);
         }
 
         private void After(int ms, Action a)

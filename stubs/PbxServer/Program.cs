@@ -107,12 +107,16 @@ namespace PbxServer
                         (l.Call != null && pbx.Calls.Contains(l.Call) ? $"call {l.Call.Id} {l.Call.State} {l.Call.RemoteNumber}" : "free")));
                 case "message":
                     var u = w.Length > 1 ? pbx.FindUser(w[1]) : null;
-                    if (u == null) return "message <user>";
-                    u.NewMessages++; u.TotalMessages++;
-                    u.Session?.Send(Events.Messages(u));
+                    if (u == null) return "message <user> [from-number]";
+                    pbx.LeaveMessage(u, w.Length > 2 ? w[2] : "5550199", w.Length > 2 ? pbx.UserByExt(w[2])?.FullName : "Outside caller");
                     return $"{u.Name} has {u.NewMessages} new of {u.TotalMessages} messages";
+                case "alert":
+                case "remind":
+                    var to = w.Length > 1 ? pbx.FindUser(w[1]) : null;
+                    if (to == null) return w[0] + " <user>" + (w[0] == "alert" ? " [from-extension]" : "");
+                    return w[0] == "alert" ? pbx.EmergencyAlert(to, w.Length > 2 ? pbx.UserByExt(w[2]) : null) : pbx.ParkReminder(to);
                 default:
-                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | phone <user> ring|busy|idle [from] | lines | quit";
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> [from] | alert <user> [from] | remind <user> | phone <user> ring|busy|idle [from] | lines | quit";
             }
         }
     }

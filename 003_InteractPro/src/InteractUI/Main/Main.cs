@@ -53,6 +53,7 @@ namespace Fensatix.Interact.UI
         private readonly DialerPopupWindow dialerPopup;
         private ContactsMgr contactsMgr;
         private Singletons.KeyboardShortcutController keyboardShortcuts;
+        private AlertForm alertForm;
 
         public Main()
             : base(false)
@@ -144,6 +145,14 @@ namespace Fensatix.Interact.UI
             contactsMgr?.Update();
         }
 
+        /// <summary>
+        /// Shows the emergency alert the phone last sent.
+        /// </summary>
+        protected override void ShowAlertsForm()
+        {
+            alertForm?.ShowForm();
+        }
+
         protected override void InstallSync()
         {
             SyncInstaller.PromptToInstall(ProConfigExpert, this);
@@ -205,6 +214,11 @@ namespace Fensatix.Interact.UI
                 currentCallsBar.NewCall(Phone, call);
             }
             callHistoryBar.Phone = Phone;
+            Phone.CallHistoryAdd += callHistoryBar.CallHistoryAdd;
+            Phone.CallHistoryUpdate += callHistoryBar.CallHistoryUpdate;
+            Phone.CallHistoryDeleted += callHistoryBar.CallHistoryDelete;
+            Phone.CallHistoryCleared += callHistoryBar.CallHistoryClear;
+            Phone.requestCallHistory();
             parkedCallsBar.Phone = Phone;
             parkedCallsBar.ContactsMgr = contactsMgr;
             outsideLinesBar.Phone = Phone;
@@ -228,6 +242,7 @@ namespace Fensatix.Interact.UI
             }
             UserManager.Instance.InitializeUsers();
 
+            alertForm = new AlertForm(Phone.AlertControl, this);
             var messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };
             bars.Add(ViewMode.Messages, messagesBar);
             barPanel.Controls.Add(messagesBar);
@@ -260,6 +275,7 @@ namespace Fensatix.Interact.UI
             blfMonitor.ParkStatusUpdate += Phone.monitorParkUpdate;
             blfMonitor.ParkStatusUpdate += (sender, e) => parkedCallsBar.ParkUpdate(e);
             blfMonitor.ParkStatusUpdate += (sender, e) => currentCallsBar.ParkUpdate(e);
+            Phone.ParkReminderUpdate += (sender, e) => currentCallsBar.OnParkReminderUpdate(e);
             blfMonitor.LineStatusUpdate += Program.LineStateData.StatusUpdate;
             blfMonitor.LineStatusUpdate += (sender, e) => UserManager.Instance.HandsetStatusUpdates(sender,
                 new BLFStatusEventArgs(e.Nodes.OfType<HandsetStatusNode>().Cast<StatusNode>().ToList(), e.PacketType));
