@@ -231,16 +231,6 @@ namespace Fensatix.Interact.UI.Framework
 
             lock (cancelShowSyncObject)
             {
-                if (showTargetsTimer != null)
-                {
-                    showTargetsTimer.Dispose();
-                }
-
-                if (hideTargetsTimer != null)
-                {
-                    hideTargetsTimer.Dispose();
-                }
-
                 endPending = manualResetEvent.WaitOne(250) == false;
             }
 
@@ -248,6 +238,16 @@ namespace Fensatix.Interact.UI.Framework
             {
                 // Dispose() was called while a drag and drop was still in progress. Remove drop targets.
                 EndDragDrop();
+            }
+
+            if (showTargetsTimer != null)
+            {
+                showTargetsTimer.Dispose();
+            }
+
+            if (hideTargetsTimer != null)
+            {
+                hideTargetsTimer.Dispose();
             }
 
             Phones.CallAdded -= CnKCal_CalAdded;
@@ -414,17 +414,24 @@ namespace Fensatix.Interact.UI.Framework
         // Remove all drag drop targets, regardless of what was created.
         public void EndDragDrop()
         {
+            bool targetsShown;
+
             lock (cancelShowSyncObject)
             {
                 showTargetsTimer.Change(Timeout.Infinite, Timeout.Infinite);
 
+                targetsShown = addedDropTargetContainers.Any();
                 DestroyAddedDropTargets();
                 commandToPerformOnDrop = CallCmdIndex.CallCmdUnassigned;
 
                 featureTargetsPending = true;
             }
 
-            listManager.UpdateList();
+            // The list shows the targets' removal; with none shown it stays as it is.
+            if (targetsShown)
+            {
+                listManager.UpdateList();
+            }
 
             RemoveTargets?.Invoke(this, EventArgs.Empty);
 
