@@ -40,6 +40,7 @@ namespace PbxServer
         public string RemoteNumber = "", RemoteName = "", Dialed = "";
         public CallSt State; public uint Flags; public Call Peer; public uint ConfId;
         public DateTime Start = DateTime.UtcNow; public DateTime? Answered; public Queue ViaQueue;
+        public string RecordingTo;   // the recorder's address while the call is recorded
     }
 
     internal class HistoryEntry { public int Id; public string Name, Number, Status; public bool Out; public long Start; public int Duration; }
@@ -361,6 +362,16 @@ namespace PbxServer
             c.Peer = null;
             if (party != null) { party.Peer = null; party.Flags |= Pcp.RemoteHold; Status(party); }
             End(c, "Parked");
+        }
+
+        /// <summary>Starts (recorder address) or stops (null) the recording of the user's connected or conferenced call.</summary>
+        public void Record(User u, string recorder)
+        {
+            var c = Calls.FirstOrDefault(x => x.Owner == u && (recorder == null ? x.RecordingTo != null : x.State == CallSt.Connected || x.State == CallSt.Conferenced));
+            if (c == null) return;
+            c.RecordingTo = recorder;
+            if (recorder != null) c.Flags |= Pcp.Recording; else c.Flags &= ~Pcp.Recording;
+            Status(c);
         }
 
         // ---- phone state, queues, ACD ---------------------------------------------------------------

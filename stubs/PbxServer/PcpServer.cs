@@ -177,8 +177,11 @@ namespace PbxServer
                     if (BlfEnabled) Send(Events.RawData(Blf.StatusPacket(pbx)));
                     break;
                 case Command.Ping: Send(Events.TimeSync()); break;
-                case Command.CallControl: case Command.RecordStart: case Command.RecordStop: case Command.AudioControl: case Command.RebootPhone:
-                case Command.Mute: case Command.SetHostIP: case Command.SetAudioPath: case Command.COMMAND_PF_INDEX: break;
+                // AddressCommand (SetHostIP: where the recorder listens) starts a recording of the user's call, CallIdCommand2 (RecordStop) stops it
+                case Command.SetHostIP: pbx.Record(user, t.GetStr(Tag.EventPort)); break;
+                case Command.RecordStop: pbx.Record(user, null); break;
+                case Command.CallControl: case Command.RecordStart: case Command.AudioControl: case Command.RebootPhone:
+                case Command.Mute: case Command.SetAudioPath: case Command.COMMAND_PF_INDEX: break;
                 case Command.CmdNoOp: break;
                 default:
                     Log($"PCP command {(byte)cmd} from {user.Name} not handled");

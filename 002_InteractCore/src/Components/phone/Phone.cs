@@ -680,7 +680,7 @@ namespace Fensatix.Interact.Phone
                     }
                     break;
                 case CallCmdIndex.RecordStop:
-                    if (giveCall != null && giveCall.IsRecording)
+                    if (giveCall != null && (giveCall.IsRecording || giveCall.RecordingFlag))
                     {
                         var paused = giveCall.IsPaused;
                         Recorder.Stop(giveCall);

@@ -452,7 +452,7 @@ namespace Fensatix.Interact.Phone
                 return;
             }
             bool wasHeld = call.State != null && call.State.IsOnHold;
-            if (call.updateState(statusEvent.State, statusEvent.RecordPort))
+            if (call.updateState(statusEvent))
             {
                 CallStateChange(this, call);
                 if (call.State != null && wasHeld != call.State.IsOnHold)

@@ -72,7 +72,7 @@ namespace Fensatix.Interact.Phone
                     Phone.Transfer(this);
                     break;
                 case CallCmdIndex.RecordCmdIndex:
-                    PhoneCmd(IsRecording ? CallCmdIndex.CCI_STOPRECORD : CallCmdIndex.CCI_RECORD);
+                    PhoneCmd(IsRecording || RecordingFlag ? CallCmdIndex.CCI_STOPRECORD : CallCmdIndex.CCI_RECORD);
                     break;
                 default:
                     Phone.SetState(command, this);
