@@ -151,27 +151,28 @@ namespace Microsoft.Office.Interop.Outlook
 
         private Process _process;
 
-        /// <summary>The OUTLOOK process: a waiter named so that ends with this process (none where there is no tail to wait).</summary>
+        /// <summary>The OUTLOOK process: a waiter so named that ends with this process (none where there is no tail to wait).</summary>
         private static Process StartProcess()
         {
             const string waiter = "/usr/bin/tail";
             if (!File.Exists(waiter))
                 return null;
-            string folder = Path.Combine(Path.GetTempPath(), "outlook-" + NewId());
+            string folder = Path.Combine(Path.GetTempPath(), "outlook-stand-in");
             string file = Path.Combine(folder, "OUTLOOK");
             try
             {
-                Directory.CreateDirectory(folder);
-                File.Copy(waiter, file);
+                if (!File.Exists(file))
+                {
+                    string copy = Path.Combine(folder, NewId());
+                    Directory.CreateDirectory(folder);
+                    File.Copy(waiter, copy);
+                    try { File.Move(copy, file); } catch (IOException) { File.Delete(copy); }
+                }
                 return Process.Start(new ProcessStartInfo(file, "--pid=" + Process.GetCurrentProcess().Id + " -f /dev/null") { UseShellExecute = false });
             }
             catch (Exception)
             {
                 return null;
-            }
-            finally
-            {
-                try { Directory.Delete(folder, true); } catch (Exception) { }
             }
         }
 

@@ -1033,10 +1033,12 @@ namespace Fensatix.Interact.Data.Outlook
 			{
 				foreach (BelletorOutlookItem item in upcoming)
 				{
-					var appointment = item as BelletorOutlookAppointmentItem;
-					if (appointment != null)
+					if (item.IsAppointmentItem)
 					{
-						appointments.Add(new OutlookAppt(appointment));
+						using (var appointment = item.ToAppointmentItem())
+						{
+							appointments.Add(new OutlookAppt(appointment));
+						}
 					}
 				}
 			}
