@@ -55,6 +55,14 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void EveryPresenceOfTheLegendHasALyncAvailability()
+        {
+            foreach (var mapper in new[] { Mapper(false), Mapper(true) })
+                for (var presence = Presence.InOffice; presence <= Presence.Busy; presence++)
+                    Assert.NotNull(mapper.GetLyncAvailabilityFor(new PresenceDNDPair(presence)));
+        }
+
+        [Fact]
         public void ALyncCustomStateOfTheSameNameWinsWhileLyncIsConnected()
         {
             var custom = new CustomLyncActivity(7, ContactAvailability.Busy, "Voicemail");
