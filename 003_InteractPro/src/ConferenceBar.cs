@@ -145,7 +145,50 @@ namespace Fensatix.Interact.UI
 		public Phone.Phone Phone
 		{
 			get { return this._phone; }
-			set { _phone = value; }
+			set
+			{
+				_phone = value;
+				if (_phone != null)
+					_phone.NewCall += OnNewCall;
+			}
+		}
+
+		private void OnNewCall(object sender, Call call)
+		{
+			call.OnCallUpdate += OnCallChanged;
+			call.OnCallEnded += OnCallChanged;
+		}
+
+		private void OnCallChanged(object sender, Call call)
+		{
+			if (IsHandleCreated)
+				BeginInvoke(new Action(ShowMembers));
+		}
+
+		/// <summary>
+		/// Shows a line for each call in the conference; its menu acts on that call.
+		/// </summary>
+		private void ShowMembers()
+		{
+			foreach (var display in new List<ConferenceCallDisplay>(FindDisplays()))
+			{
+				_dockContainer.Controls.Remove(display);
+				display.Dispose();
+			}
+			foreach (Call call in _phone.Calls.Values)
+			{
+				if (!call.Ended && call.State != null && call.State.InConferenceState)
+					_dockContainer.Controls.Add(new ConferenceCallDisplay(call) { ContextMenu = ContextMenu });
+			}
+		}
+
+		private IEnumerable<ConferenceCallDisplay> FindDisplays()
+		{
+			foreach (Control control in _dockContainer.Controls)
+			{
+				if (control is ConferenceCallDisplay)
+					yield return (ConferenceCallDisplay)control;
+			}
 		}
 
 		internal CallHistoryContextMenu ContextMenu
@@ -171,6 +214,14 @@ namespace Fensatix.Interact.UI
 		
 		private void ProcessCommand(Phone.CallCmdIndex command)
 		{
+			var member = ContextMenu.SourceControl as ConferenceCallDisplay;
+			if (member != null)
+			{
+				// a call of the conference: Delete drops it out of the conference
+				if (command == CallCmdIndex.Delete)
+					((Call)member.Tag).SendCommand(CallCmdIndex.Drop);
+				return;
+			}
 			var cp = ContactControlProxy as UserContactControlProxy;
 			cp.UserContactSelected(ContactGroup(cp), GetSelectedContactFromContactsControl(), null);
 		}

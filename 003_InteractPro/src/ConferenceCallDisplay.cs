@@ -21,8 +21,23 @@ namespace Fensatix.Interact.UI
 		private string _dialNumber;
 		private string _name;
 
-		public ConferenceCallDisplay(ConferenceCall call)
-		{}
+		public ConferenceCallDisplay(Call call)
+		{
+			this._statePictureBox = new PictureBox { Dock = DockStyle.Left, Width = 20, SizeMode = PictureBoxSizeMode.CenterImage };
+			this.contactLabel = new Label { Dock = DockStyle.Top, Height = 16, AutoEllipsis = true, Font = FontHelper.Instance.CreateFont(FontStyle.Bold, FontHelper.FONT_8_25_POINTS) };
+			this.numberLabel = new Label { Dock = DockStyle.Top, Height = 16, AutoEllipsis = true };
+			this.Controls.Add(this.numberLabel);
+			this.Controls.Add(this.contactLabel);
+			this.Controls.Add(this._statePictureBox);
+			this.Dock = DockStyle.Top;
+			this.Height = 36;
+			this.Tag = call;
+			this.Name = call.CIDName;
+			this.DialNumber = call.CIDNum;
+			this.contactLabel.Text = string.IsNullOrEmpty(call.CIDName) ? call.CIDNum : call.CIDName;
+			this.numberLabel.Text = string.IsNullOrEmpty(call.CIDName) ? string.Empty : call.CIDNum;
+			this.StateImage = Resources.UserStateOnThePhone;
+		}
 
 		private PictureBox statePictureBox { get { return this._statePictureBox; } set { this._statePictureBox = value; } }
 		internal UserState State { get { return this._state; }  set { this._state = value; } }

@@ -93,13 +93,13 @@ namespace PbxServer
             return E(PhoneEvent.PCPN_CALL_HISTORY, Bool(Tag.StationClearedCallHistory, cleared), Str(Tag.CallHistory, string.Join("\0", parts)));
         }
 
-        public static byte[] Conference(uint confId, List<Call> legs)
+        public static byte[] Conference(uint confId, List<Call> legs, uint result = 0)
         {
             var info = new MemoryStream();
             foreach (var c in legs)
                 foreach (var v in new[] { c.Id, Wire(c.State) }) info.Write(   // big endian pairs: call id, state
                     new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }, 0, 4);
-            return E(PhoneEvent.PCPN_CONF, U32(Tag.ConferenceCallID, confId), U32(Tag.Result, 0), TagBytes(Tag.ConferenceLegInfo, info.ToArray()));
+            return E(PhoneEvent.PCPN_CONF, U32(Tag.ConferenceCallID, confId), U32(Tag.Result, result), TagBytes(Tag.ConferenceLegInfo, info.ToArray()));
         }
 
         public static byte[] AcdLogin(string mac, string ext, uint status, uint mask) =>

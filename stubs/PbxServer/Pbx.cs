@@ -268,6 +268,7 @@ namespace PbxServer
             c.State = CallSt.Ended;
             if (c.Owner != null) Send(c.Owner, Events.CallEnded(c.Id, AddHistory(c, status).Id.ToString()));
             if (peer != null && peer.Peer == c) { peer.Peer = null; End(peer, null); }
+            if (c.ConfId != 0 && c.Owner != null) LeaveConference(c.Owner, c.ConfId);
             Blf.Changed(this);
         }
 
@@ -340,6 +341,14 @@ namespace PbxServer
             }
             Send(u, Events.Conference(confId, Calls.Where(c => c.ConfId == confId).ToList()));
             Blf.Changed(this);
+        }
+
+        /// <summary>A leg left conference <paramref name="confId"/>: the others are told; a last leg is an ordinary call again (Result 1: no conference).</summary>
+        private void LeaveConference(User u, uint confId)
+        {
+            var legs = Calls.Where(x => x.Owner == u && x.ConfId == confId).ToList();
+            if (legs.Count == 1) { legs[0].ConfId = 0; legs[0].State = CallSt.Connected; Status(legs[0]); }
+            Send(u, Events.Conference(confId, legs.Count == 1 ? new List<Call>() : legs, legs.Count == 1 ? 1u : 0u));
         }
 
         public void EndConference(User u, uint? confId)

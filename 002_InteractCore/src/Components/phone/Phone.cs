@@ -254,6 +254,21 @@ namespace Fensatix.Interact.Phone
         }
 
         /// <summary>
+        /// Joins the call and the call held beside it in a conference on the phone system; the conference
+        /// the phone system then reports becomes the phone's conference.
+        /// </summary>
+        /// <param name="call">The connected call the held call joins.</param>
+        internal void ConferenceCalls(Call call)
+        {
+            ConferenceCall conf = new ConferenceCall(this, SoftwareVersion, null);
+            conf.FormCallConference(call);
+            if (conf.HeldCalls.Count > 0)
+            {
+                processCommand(new ConferenceCallCmd(conf));
+            }
+        }
+
+        /// <summary>
         /// Places the specified call in park.
         /// </summary>
         /// <param name="call">Call to be parked</param>

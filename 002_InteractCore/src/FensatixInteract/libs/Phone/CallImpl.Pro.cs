@@ -71,6 +71,9 @@ namespace Fensatix.Interact.Phone
                 case CallCmdIndex.Transfer:
                     Phone.Transfer(this);
                     break;
+                case CallCmdIndex.ConferenceCmdIndex:
+                    Phone.ConferenceCalls(this);
+                    break;
                 case CallCmdIndex.RecordCmdIndex:
                     PhoneCmd(IsRecording || RecordingFlag ? CallCmdIndex.CCI_STOPRECORD : CallCmdIndex.CCI_RECORD);
                     break;

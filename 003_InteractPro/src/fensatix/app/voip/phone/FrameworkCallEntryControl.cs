@@ -35,6 +35,7 @@ namespace Fensatix.Interact.UI
         private ButtonItem _publicHoldButtonItem;
         private ButtonItem _setFocusButtonItem;
         private ButtonItem _thirdPartyParkButtonItem;
+        private ButtonItem _conferenceButtonItem;
 
         private Cursor _currentCursor;
         private CallEntryPopup _dragForm;
@@ -171,6 +172,7 @@ namespace Fensatix.Interact.UI
             _publicHoldButtonItem.Text = Resources.Strings.PublicHoldItem;
             _setFocusButtonItem.Text = Resources.Strings.Focus;
             _thirdPartyParkButtonItem.Text = Resources.Strings.Park;
+            _conferenceButtonItem.Text = Resources.Strings.Conference;
             _callNumLabel.Font = FontHelper.Instance.GetFont(FontStyle.Bold, 8.25F);
 
             this.Cursor = DefaultCursor;
@@ -210,6 +212,7 @@ namespace Fensatix.Interact.UI
             _publicHoldButtonItem = new ButtonItem();
             _setFocusButtonItem = new ButtonItem();
             _thirdPartyParkButtonItem = new ButtonItem();
+            _conferenceButtonItem = new ButtonItem();
 
             _dragPanel = new DragHandle();
         }
@@ -252,9 +255,10 @@ namespace Fensatix.Interact.UI
                     _publicHoldButtonItem,
                     _setFocusButtonItem,
                     _thirdPartyParkButtonItem,
+                    _conferenceButtonItem,
                 });
             _moreButton.TabIndex = 7;
-            _moreButton.Tag = CallCmdIndex.RegularIndex;
+            _moreButton.Tag = CallCmdIndex.UndoneCmdIndex;
             _moreButton.Visible = false;
 
             #region Menu items
@@ -374,6 +378,13 @@ namespace Fensatix.Interact.UI
             _thirdPartyParkButtonItem.Text = "_thirdPartyParkButtonItem";
             _thirdPartyParkButtonItem.Tag = CallCmdIndex.ParkCmdIndex;
             _thirdPartyParkButtonItem.Click += new EventHandler(buttonItemCmdClick);
+            //
+            // _conferenceButtonItem
+            //
+            _conferenceButtonItem.GlobalItem = false;
+            _conferenceButtonItem.Name = "_conferenceButtonItem";
+            _conferenceButtonItem.Tag = CallCmdIndex.ConferenceCmdIndex;
+            _conferenceButtonItem.Click += new EventHandler(buttonItemCmdClick);
             #endregion Menu items
 
             //
@@ -488,6 +499,7 @@ namespace Fensatix.Interact.UI
                     _publicHoldButtonItem,
                     _setFocusButtonItem,
                     _thirdPartyParkButtonItem,
+                    _conferenceButtonItem,
                 });
         }
 
@@ -670,6 +682,8 @@ namespace Fensatix.Interact.UI
             var showNonTransferState = false;
 
             setButtonDisplay(button3, CallCmdIndex.UndoneCmdIndex, false);
+            // the further commands (record, warm transfer, conference...) are offered on a connected call
+            setButtonDisplay(_moreButton, CallState.GetState(call.State) == CallState.State.CONNECTED || Call.InOperation ? CallCmdIndex.RegularIndex : CallCmdIndex.UndoneCmdIndex, false);
 
             switch (CallState.GetState(call.State))
             {
