@@ -12,6 +12,7 @@ namespace PbxServer
     internal partial class Pbx
     {
         private const uint EmergencyAlertFunction = 10, ParkReminderFunction = 1;   // the client's FuncEventType numbers
+        private const uint NoKey = 0xFFFF;   // a reminder on no call's key: the client shows the parked calls it lists
 
         /// <summary>An emergency alert raised at a handset (another user's, by default the first one) reaches the user's phone.</summary>
         public string EmergencyAlert(User to, User at)
@@ -31,7 +32,7 @@ namespace PbxServer
             var parked = Parked.Values.ToList();
             var info = new JObject { ["blfState"] = parked.Count > 0 ? "Parked" : "Idle", ["parkedCalls"] = new JArray(parked.Select(p => new JObject {
                 ["Reminding"] = true, ["Number"] = p.Number, ["Orbit"] = p.Orbit, ["MsmID"] = OrbitBlfId(p.Orbit).ToString() })) };
-            Send(to, Function(ParkReminderFunction, 0, info));
+            Send(to, Function(ParkReminderFunction, NoKey, info));
             return "reminder of " + parked.Count + " parked call(s) sent to " + to.Name;
         }
 

@@ -42,7 +42,7 @@ namespace PbxServer
 
         private void MessagesChanged(User u)
         {
-            var box = Mailbox(u);
+            var box = mailboxes[u];
             u.TotalMessages = box.Count; u.NewMessages = box.Count(m => !m.Read);
             Send(u, Events.Messages(u));
         }

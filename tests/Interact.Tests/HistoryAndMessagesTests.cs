@@ -1,0 +1,105 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevComponents.DotNetBar;
+using Fensatix.Interact.Phone;
+using Fensatix.Interact.Server;
+using Fensatix.Interact.UI;
+using Fensatix.Interact.UI.Framework.CallHistory;
+using Xunit;
+
+namespace Interact.Tests
+{
+    /// <summary>Call history, voicemail, emergency alerts and park reminders of the logged-on main window.</summary>
+    [Collection("RpcPort")]
+    public class HistoryAndMessagesTests
+    {
+        static readonly BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+        readonly MainWindowFixture window;
+        public HistoryAndMessagesTests(MainWindowFixture window) { this.window = window; }
+
+        static object Get(object o, string name) =>
+            (object)o.GetType().GetField(name, Any)?.GetValue(o) ?? o.GetType().GetProperty(name, Any).GetValue(o);
+
+        static BaseItem Item(object menu, string name) => ((ButtonItem)menu).SubItems.Cast<BaseItem>().First(i => i.Name == name);
+
+        uint RingAndHangUp(string from)
+        {
+            Func<int> calls = () => window.Main.Phone.Calls.Values.Count(c => c.CIDNum == from);
+            int before = calls();
+            var id = window.Server.Ring(from, "alice").Split(' ')[1];
+            Assert.True(MainWindowFixture.WaitFor(() => calls() == before + 1));
+            window.Server.Command("hangup " + id);
+            Assert.True(MainWindowFixture.WaitFor(() => calls() == before));
+            return uint.Parse(id);
+        }
+
+        [Fact]
+        public void MissedCallsShowInTheCallHistoryAndItsMenuShowsDetailsAndCallsBack()
+        {
+            RingAndHangUp("5551000");
+            RingAndHangUp("5552000");
+            var bar = window.Part<CallHistoryBar>();
+            var list = (HistoryDisplayMgr)Get(bar, "CallHistoryCtrl");
+            Func<string, object> entry = number => window.UI(() => list.Entries.FirstOrDefault(e => ((HistoriedCall)Get(e, "Call")).CIDNum == number));
+            Assert.True(MainWindowFixture.WaitFor(() => entry("5551000") != null && entry("5552000") != null));
+            Assert.Equal(CallStatus.Missed, ((HistoriedCall)Get(entry("5552000"), "Call")).CallStatus);
+
+            // the entry's menu: Details opens the call's details, Callback dials its number
+            var menu = Get(bar, "contextMenu");
+            window.UI(() => bar.GetType().GetField("currentHistoryEntry", Any).SetValue(bar, entry("5551000")));
+            window.UI(() => Item(menu, "details").RaiseClick());
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Application.OpenForms.OfType<CallHistoryDetailsForm>().Any(f => f.Visible))));
+            window.UI(() => Application.OpenForms.OfType<CallHistoryDetailsForm>().ToList().ForEach(f => f.Close()));
+            window.UI(() => window.Main.Phone.Calls.Values.ToList().ForEach(c => window.Main.Phone.Release(c)));   // no other call up
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Count == 0));
+            window.UI(() => Item(menu, "cmdCall").RaiseClick());
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.Any(c => c.Outbound && c.CIDNum == "5551000")));
+            window.UI(() => window.Main.Phone.Calls.Values.Where(c => c.CIDNum == "5551000").ToList().ForEach(c => window.Main.Phone.Release(c)));
+        }
+
+        [Fact]
+        public void VoicemailIsDownloadedAndMarkReadAndDeleteReachTheServer()
+        {
+            var bar = window.Part<MessagesBar>();
+            var manager = (VoicemailManager)Get(bar, "voicemailManager");
+            int before = manager.GetInboundVoiceMessages().Count;
+            window.Server.Command("message alice 102");
+            Assert.True(MainWindowFixture.WaitFor(() => manager.GetInboundVoiceMessages().Any(m => m.CallbackNumber == "102" && !m.IsRead)));
+            var left = manager.GetInboundVoiceMessages().First(m => m.CallbackNumber == "102");
+            Assert.Equal("Bob Baker", left.CallerName);
+            Assert.True(left.AudioFile.Exists && left.LengthMs > 0);
+            Assert.True(MainWindowFixture.WaitFor(() => bar.NumMessagesTotal == manager.GetInboundVoiceMessages().Count));
+
+            // Mark read and Delete in the message's menu are done on the server, which reports the new counts
+            int unread = window.Main.Phone.NewMessagesCount;
+            var menu = Get(bar, "contextMenu");
+            var proxy = window.UI(() => Get(bar, "voicemailList").GetType().GetMethod("FindById", Any).Invoke(Get(bar, "voicemailList"), new object[] { left.Id }));
+            window.UI(() => { menu.GetType().GetMethod("SetVoicemail", Any).Invoke(menu, new[] { manager, proxy }); Item(menu, "MarkRead").RaiseClick(); });
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.NewMessagesCount == unread - 1));
+            window.UI(() => { menu.GetType().GetMethod("SetVoicemail", Any).Invoke(menu, new[] { manager, proxy }); Item(menu, "Delete").RaiseClick(); });
+            Assert.True(MainWindowFixture.WaitFor(() => manager.GetInboundVoiceMessages().All(m => m.Id != left.Id)));
+            Assert.False(System.IO.File.Exists(left.AudioFile.FullName));
+            Assert.Equal(before, manager.GetInboundVoiceMessages().Count);
+        }
+
+        [Fact]
+        public void AnEmergencyAlertShowsTheAlertFormAndAReminderReachesThePhone()
+        {
+            window.Server.Command("alert alice 102");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Application.OpenForms.OfType<AlertForm>().Any(f => f.Visible))));
+            var form = window.UI(() => Application.OpenForms.OfType<AlertForm>().First());
+            Assert.Contains("Desk 102", window.UI(() => ((Label)Get(form, "_labelLocation")).Text));
+            window.UI(() => form.Hide());
+
+            var reminded = new ManualResetEvent(false);
+            ReminderEvent.ParkReminderEventHandler handler = (sender, e) => reminded.Set();
+            window.Main.Phone.ParkReminderUpdate += handler;
+            window.Server.Command("remind alice");
+            Assert.True(reminded.WaitOne(TimeSpan.FromSeconds(10)));
+            window.Main.Phone.ParkReminderUpdate -= handler;
+        }
+    }
+}
