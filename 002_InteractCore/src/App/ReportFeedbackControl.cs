@@ -183,7 +183,15 @@ namespace Fensatix.Interact.UI
             }
 
                 string explorerArguments = @"/select, " + path + @"";
-                Process.Start("explorer.exe", explorerArguments);
+                try
+                {
+                    Process.Start("explorer.exe", explorerArguments);
+                }
+                catch (System.ComponentModel.Win32Exception ex)
+                {
+                    // off Windows there is no explorer to show the folder; the report is written
+                    Trace.Instance.TraceInformation("Report Feedback could not show the report folder: " + ex.Message);
+                }
             }
             catch (Exception ex)
             {

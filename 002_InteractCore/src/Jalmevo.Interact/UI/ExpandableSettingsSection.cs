@@ -126,7 +126,7 @@ namespace Fensatix.Interact.UI
             _onLoadedCalled = true;
 
             _designMode = InDesignMode;
-            _fullHeight = Height;
+            _fullHeight = FullHeight;
             InitHeader();
             SetPanelHeaderSize();
             UpdateTrianglePictureBox(false, false);
@@ -235,6 +235,8 @@ namespace Fensatix.Interact.UI
 
         private void SetHeight()
         {
+            // the expanded height is kept before the section collapses
+            _fullHeight = FullHeight;
             int h = ShowExpanded ? FullHeight : CollapsedHeight();
             Height = h;
         }
