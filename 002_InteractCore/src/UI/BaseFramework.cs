@@ -423,6 +423,14 @@ namespace Fensatix.Interact.UI
                     ChangePinForm pinForm = new ChangePinForm(LoginInfo, null, false);
                     pinForm.ShowDialog(this);
                     break;
+                case CATSOperation.ChangePassword:
+                    ChangePasswordForm passwordForm = new ChangePasswordForm(LoginInfo);
+                    if (passwordForm.ShowDialog(this) == DialogResult.OK)
+                    {
+                        LoginInfo.Password = passwordForm.NewPassword;
+                        config.Save(LoginInfo);
+                    }
+                    break;
                 case CATSOperation.UpgradeOptions:
                     advertise();
                     break;
