@@ -1,0 +1,204 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevComponents.DotNetBar;
+using DevComponents.DotNetBar.Controls;
+using Fensatix.Interact.Data;
+using Fensatix.Interact.UI;
+using Xunit;
+
+namespace Interact.Tests
+{
+    /// <summary>The tray icon's menu and the options window of the logged-on Pro main window.</summary>
+    [Collection("RpcPort")]
+    public class TrayAndOptionsTests
+    {
+        static readonly BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+        readonly MainWindowFixture window;
+        public TrayAndOptionsTests(MainWindowFixture window) { this.window = window; }
+
+        static object Get(object o, string name)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, Any); if (f != null) return f.GetValue(o);
+                var p = t.GetProperty(name, Any); if (p != null) return p.GetValue(o);
+            }
+            throw new MissingMemberException(name);
+        }
+
+        static void Call(object o, string name, params object[] args)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var m = t.GetMethods(Any).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == args.Length);
+                if (m != null) { m.Invoke(o, args); return; }
+            }
+            throw new MissingMethodException(name);
+        }
+
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+
+        static T Open<T>() where T : Form => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+
+        void Menu(CATSOperation operation) => window.Main.BeginInvoke(new Action(() => Call(window.Main, "processMenuClick", operation)));
+
+        /// <summary>Opens the options window from the tray menu (the customer-experience notice is answered with OK first).</summary>
+        ConfigForm OpenOptions()
+        {
+            window.UI(() => { foreach (var notice in Application.OpenForms.OfType<MessageForm>().Where(f => f.Visible).ToList()) ((Button)Get(notice, "cancelbtn")).PerformClick(); });
+            var options = window.UI(() => (ConfigForm)Get(window.Main, "ConfigForm"));
+            if (!window.UI(() => options.Visible)) Menu(CATSOperation.Options);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => options.Visible), 10));
+            return options;
+        }
+
+        static void ShowTab(ConfigForm options, string type)
+        {
+            var tabs = (SuperTabControl)Get(options, "superTabControl1");
+            var panels = (Dictionary<SuperTabItem, IConfigurationPanel>)Get(options, "panelTabItems");
+            tabs.SelectedTab = panels.First(p => p.Value.GetType().Name == type).Key;
+        }
+
+        static Control Find(Control root, string name) => All(root).First(c => c.Name == name);
+
+        [Fact]
+        public void TheTrayMenuHasItsItemsAndAboutShows()
+        {
+            var icon = window.UI(() => Get(window.Main, "systemIcon"));
+            var items = window.UI(() => ((ContextMenu)Get(icon, "ContextMenu")).MenuItems.Cast<MenuItem>().Select(m => m.Text).ToList());
+            Assert.Contains(UIStrings.Context_About, items);
+            Assert.Contains(UIStrings.Context_ChangePassword, items);
+            Assert.Contains(UIStrings.Framework_InstallSync, items);
+            Assert.Contains(UIStrings.Framework_InstallSoftphone, items);
+
+            Menu(CATSOperation.About);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<CatsAboutBox>() != null), 10));
+            window.UI(() => Open<CatsAboutBox>().Close());
+        }
+
+        [Fact]
+        public void ChangePasswordRefusesAWrongOldPasswordAndNewPasswordsThatDiffer()
+        {
+            Menu(CATSOperation.ChangePassword);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<ChangePasswordForm>() != null), 10));
+            Func<string, string, string, string> submit = (old, first, again) => window.UI(() =>
+            {
+                var form = Open<ChangePasswordForm>();
+                ((TextBox)Get(form, "oldPasswordBox")).Text = old;
+                ((TextBox)Get(form, "newPasswordBox")).Text = first;
+                ((TextBox)Get(form, "newPasswordAgainBox")).Text = again;
+                Call(form, "acceptButton_Click", form, EventArgs.Empty);
+                return ((Label)Get(form, "errorLabel")).Text;
+            });
+
+            string wrongOld = submit("not-alice-pw", "new-secret", "new-secret");
+            string differ = submit("alice-pw", "new-secret", "other-secret");
+            window.UI(() => Open<ChangePasswordForm>().Close());
+
+            Assert.Equal(UIStrings.Passwd_IncorrectOldPass, wrongOld);
+            Assert.Equal(UIStrings.Passwd_DontMatch, differ);
+            Assert.Equal("alice-pw", window.Main.LoginInfo.Password);
+        }
+
+        [Fact]
+        public void OptionsOkSavesTheTabsAndTheyShowAgainAndTakeEffect()
+        {
+            var options = OpenOptions();
+            var expert = (ProConfigurationExpert)window.UI(() => Get(window.Main, "ConfigExpert"));
+            string folder = Path.Combine(Path.GetTempPath(), "interact-recordings");
+
+            bool applyAfterEdit = window.UI(() =>
+            {
+                ShowTab(options, "RecordingSettings");
+                ((CheckBox)Find(options, "recordAllCheckBox")).Checked = true;
+                Find(options, "pathTextBox").Text = folder;
+                ((NumericUpDown)Find(options, "nudTimeoutValue")).Value = 42;
+                ShowTab(options, "KeyboardAndMouseSettings");
+                ((CheckBoxX)Find(options, "entireShortcutFlashingCheckboxX")).Checked = true;
+                return ((Control)Get(options, "btnApply")).Enabled && ((Control)Get(options, "btnOK")).Enabled;
+            });
+            // the pages shown fill the view (less a vertical scrollbar)
+            var widths = window.UI(() => All(options).OfType<ConfigurationPanel>().Where(p => p is RecordingSettings || p is KeyboardAndMouseSettings).Select(p => p.Parent.Width - p.Width).ToList());
+            window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => options.Visible), 5));
+
+            Assert.True(applyAfterEdit);
+            Assert.Equal(2, widths.Count);
+            Assert.All(widths, w => Assert.InRange(w, 0, 16));
+            Assert.True(expert.RecordingElement.RecordAll);
+            Assert.Equal(folder, expert.RecordingElement.PathToRecordings);
+            Assert.True(window.Main.Phone.IsRecordAll);
+            Assert.Equal(42, expert.NotificationElement.GetPeriod(expert.PhoneType));
+            Assert.True(expert.KeyboardAndMouseElement.KeyboardShortcuts.EntireShortcutFlashing.Enabled);
+            Assert.Contains("<RecordAll>true</RecordAll>", File.ReadAllText(Directory.GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "InteractConfig.xml", SearchOption.AllDirectories).First()));
+
+            OpenOptions();
+            string shown = window.UI(() => Find(options, "pathTextBox").Text + "|" + ((CheckBox)Find(options, "recordAllCheckBox")).Checked);
+            window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
+            Assert.Equal(folder + "|True", shown);
+        }
+
+        [Fact]
+        public void ASavedThirdPartyRuleRunsItsCommandWithTheCallersNumber()
+        {
+            string output = Path.Combine(Path.GetTempPath(), "interact-rule-" + Guid.NewGuid().ToString("N") + ".txt");
+            string script = Path.Combine(Path.GetTempPath(), "interact-rule.sh");
+            File.WriteAllText(script, "#!/bin/sh\necho \"$1\" > \"$2\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
+
+            var options = OpenOptions();
+            string command = window.UI(() =>
+            {
+                ShowTab(options, "ThirdpartySettings");
+                ((Button)Find(options, "_buttonNewPtyRule")).PerformClick();
+                var text = All(options).Last(c => c.Name == "txtMacroText");
+                var rule = text.Parent; while (!(rule is ThPtyCommand)) rule = rule.Parent;
+                ((CheckBoxX)Get(rule, "optCommand")).Checked = true;
+                text.Text = script + " ";
+                ((TextBoxBase)text).Select(text.Text.Length, 0);
+                ((ComboBoxEx)Get(rule, "cboParameter")).SelectedItem = "$CALLID";
+                ((Button)Get(rule, "btnInsertParm")).PerformClick();
+                text.Text += " " + output;
+                return text.Text;
+            });
+            // the third-party page is as tall as its sections
+            int height = window.UI(() => All(options).OfType<ThirdpartySettings>().Single().Height);
+            window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
+
+            window.Server.Ring("5557000", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => File.Exists(output), 10));
+            Assert.True(height > 100);
+            Assert.Equal(script + " \"$CALLID\" " + output, command);
+            Assert.Equal("5557000", File.ReadAllText(output).Trim());
+        }
+
+        [Fact]
+        public void KeyboardShortcutsAreHookedAtStartUpAndEachHookIsReleased()
+        {
+            var shortcuts = window.UI(() => Get(window.Main, "keyboardShortcuts"));
+            bool installed = (bool)Get(shortcuts, "hooksInstalled");
+            window.UI(() => Call(shortcuts, "UninstallHooks"));
+            var released = new[] { "answerHook", "redialHook", "disconnectHook" }.Select(h => Get(shortcuts, h)).ToList();
+            window.UI(() => Call(shortcuts, "InstallHooks"));
+
+            Assert.True(installed);
+            Assert.All(released, Assert.Null);
+        }
+
+        [Fact]
+        public void TheSleepModeRestartPromptSaysWhatItAsks()
+        {
+            window.Main.BeginInvoke(new Action(BaseFramework.SwitchSleepMode));
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<MessageForm>() != null), 10));
+            string title = window.UI(() => Open<MessageForm>().Text);
+            window.UI(() => ((Button)Get(Open<MessageForm>(), "okBtn")).PerformClick());
+
+            Assert.Equal(UIStrings.ChangeSleepModePrompt_Title, title);
+        }
+    }
+}
