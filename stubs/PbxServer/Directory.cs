@@ -95,6 +95,18 @@ namespace PbxServer
         /// <summary>A BLF tag of a 4 byte number, most significant byte first.</summary>
         private static byte[] BlfU32(byte id, uint v) => Pcp.TagBytes((Fensatix.Interact.Phone.Tag)id, new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v });
 
+        /// <summary>Console "agent": logs a user in to or out of a queue (all the user's queues without one), client or not.</summary>
+        public string AgentLogin(string name, string inOut, string queueExt)
+        {
+            var u = FindUser(name) ?? UserByExt(name);
+            var queues = Queues.Where(q => u != null && q.Agents.Contains(u.Name) && (queueExt == null || q.Extension == queueExt)).ToList();
+            if (queues.Count == 0 || (inOut != "in" && inOut != "out")) return "agent <user> in|out [queue-extension]";
+            foreach (var q in queues) { if (inOut == "in") q.LoggedIn.Add(u.Name); else q.LoggedIn.Remove(u.Name); }
+            Blf.Changed(this);
+            DeliverWaiting();
+            return $"{u.Name} logged {inOut} {string.Join(",", queues.Select(q => q.Name))}";
+        }
+
         /// <summary>Console "phone": makes a user's extension ring (an outside caller), be busy (a connected call), or idle again,
         /// whether or not a client of the user is connected.</summary>
         public string PhoneState(string name, string state, string from)

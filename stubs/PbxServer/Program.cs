@@ -101,6 +101,8 @@ namespace PbxServer
                     return string.Join("\n", pbx.Queues.Select(q => $"{q.Extension} {q.Name}: agents {string.Join(",", q.Agents)}, logged in {string.Join(",", q.LoggedIn)}, waiting {q.Waiting.Count}"));
                 case "phone":
                     return w.Length < 3 ? "phone <user> ring|busy|idle [from-number]" : pbx.PhoneState(w[1], w[2], w.Length > 3 ? w[3] : null);
+                case "agent":
+                    return w.Length < 3 ? "agent <user> in|out [queue-extension]" : pbx.AgentLogin(w[1], w[2], w.Length > 3 ? w[3] : null);
                 case "lines":
                     return string.Join("\n", pbx.Lines.Select(l => $"{l.Id} {l.Number} {l.Name}: " +
                         (l.Call != null && pbx.Calls.Contains(l.Call) ? $"call {l.Call.Id} {l.Call.State} {l.Call.RemoteNumber}" : "free")));
@@ -111,7 +113,7 @@ namespace PbxServer
                     u.Session?.Send(Events.Messages(u));
                     return $"{u.Name} has {u.NewMessages} new of {u.TotalMessages} messages";
                 default:
-                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | phone <user> ring|busy|idle [from] | lines | quit";
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | phone <user> ring|busy|idle [from] | agent <user> in|out [queue] | lines | quit";
             }
         }
     }

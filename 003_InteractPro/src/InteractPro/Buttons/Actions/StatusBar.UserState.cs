@@ -59,7 +59,7 @@ namespace Fensatix.Interact.UI
             _BusyReasonList.SelectedIndexChanged += BusyReasonList_SelectedIndexChanged;
             FillBusyReasons();
             _MenuPanel.Controls.AddRange(new Control[] { _DndButton, _MuteButton, _PresenceList, _BusyReasonList });
-            QueueManager.Instance.QueueUpdate += (sender, queue) => this.UI(() => ShowState(_BusyReasonList, BusyReasonItem(QueueManager.Instance.CurrentBusyReason)));
+            QueueManager.Instance.QueueUpdate += (sender, queue) => this.BeginInvokeIfRequired(() => ShowState(_BusyReasonList, BusyReasonItem(QueueManager.Instance.CurrentBusyReason)));
         }
 
         /// <summary>The presences of the user, named by the server's BLF user legend.</summary>

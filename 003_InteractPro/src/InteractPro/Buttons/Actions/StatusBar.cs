@@ -82,7 +82,7 @@ namespace Fensatix.Interact.UI
             // Initial state
             _MainView.Initialize();
             SetSubitems();
-            QueueManager.Instance.QueueUpdate += (sender, queue) => this.UI(SetSubitems);
+            QueueManager.Instance.QueueUpdate += (sender, queue) => this.BeginInvokeIfRequired(SetSubitems);
         }
 
         private void InitializeComponent()

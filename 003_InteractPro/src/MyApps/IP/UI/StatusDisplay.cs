@@ -8,6 +8,7 @@ using Fensatix.Interact.Data;
 using Fensatix.Interact.Server;
 using Fensatix.Utility;
 using Singletons;
+using Fensatix.Interact.UI.Invoke;
 
 namespace Fensatix.Interact.UI
 {
@@ -85,10 +86,10 @@ namespace Fensatix.Interact.UI
 
                 ResumeLayout(false);
 
-                Height = queueData.Count * (QueueEntry.ITEM_HEIGHT + 1);
+                Height = GetPreferredSize(new Size(Width, 0)).Height;
             }
 
-            mgr.QueueUpdate += (sender, data) => { OnQueueUpdated(sender, data); };
+            mgr.QueueUpdate += (sender, data) => { this.BeginInvokeIfRequired(() => OnQueueUpdated(sender, data)); };
 
             mgr.NotifyAllQueues();
 
