@@ -168,6 +168,40 @@ namespace Fensatix.Interact.UI
             return entry;
         }
 
+        private bool _replacingEntry;
+
+        /// <summary>
+        /// A queue whose calls now wait for logged in agents gets the entry that lists the agents; back to idle when they are taken.
+        /// (A new entry's agent list raises queue updates of its own while it is made: those keep the entry being replaced.)
+        /// </summary>
+        private void ReplaceEntryIfKindChanged(QueueManagementInfo mgmt_info)
+        {
+            QueueEntry old = _queues[mgmt_info.Id];
+            bool waiting = mgmt_info.DistAlgo.DistAlgoType != DistAlgoEnum.CYCLIC && mgmt_info.NumAgentsLoggedIn > 0 && mgmt_info.HasPendingCall;
+            if (_replacingEntry || waiting == old is ACDQueueEntry)
+            {
+                return;
+            }
+
+            _replacingEntry = true;
+            try
+            {
+                QueueEntry entry = CreateEntry(mgmt_info);
+                TableLayoutPanelCellPosition cell = GetCellPosition(old);
+                SuspendLayout();
+                Controls.Remove(old);
+                Controls.Add(entry, cell.Column, cell.Row);
+                _queues[mgmt_info.Id] = entry;
+                old.Dispose();
+                ResumeLayout(true);
+                Height = GetPreferredSize(new Size(Width, 0)).Height;
+            }
+            finally
+            {
+                _replacingEntry = false;
+            }
+        }
+
         private void menuItem_MouseDown(object sender, MouseEventArgs e)
         {
             if (e.Button != MouseButtons.Right)
@@ -197,6 +231,7 @@ namespace Fensatix.Interact.UI
         {
             if (mgmt_info != null && _queues.ContainsKey(mgmt_info.Id))
             {
+                ReplaceEntryIfKindChanged(mgmt_info);
                 _queues[mgmt_info.Id].UpdateRenderer(mgmt_info);
             }
 

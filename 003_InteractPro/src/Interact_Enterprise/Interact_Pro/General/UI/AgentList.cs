@@ -145,7 +145,7 @@ namespace Fensatix.Interact.UI
                     return;
                 }
 
-                this.Invoke((Action)(() => agentItems[qAgent.GetFensatixId()].UpdateDisplay()));
+                this.BeginInvoke((Action)(() => agentItems[qAgent.GetFensatixId()].UpdateDisplay()));
             }
             catch ( Exception ex )
             {
