@@ -102,6 +102,8 @@ namespace PbxServer
                     return string.Join("\n", pbx.Queues.Select(q => $"{q.Extension} {q.Name}: agents {string.Join(",", q.Agents)}, logged in {string.Join(",", q.LoggedIn)}, waiting {q.Waiting.Count}"));
                 case "phone":
                     return w.Length < 3 ? "phone <user> ring|busy|idle [from-number]" : pbx.PhoneState(w[1], w[2], w.Length > 3 ? w[3] : null);
+                case "agent":
+                    return w.Length < 3 ? "agent <user> in|out [queue-extension]" : pbx.AgentLogin(w[1], w[2], w.Length > 3 ? w[3] : null);
                 case "lines":
                     return string.Join("\n", pbx.Lines.Select(l => $"{l.Id} {l.Number} {l.Name}: " +
                         (l.Call != null && pbx.Calls.Contains(l.Call) ? $"call {l.Call.Id} {l.Call.State} {l.Call.RemoteNumber}" : "free")));
@@ -116,7 +118,7 @@ namespace PbxServer
                     if (to == null) return w[0] + " <user>" + (w[0] == "alert" ? " [from-extension]" : "");
                     return w[0] == "alert" ? pbx.EmergencyAlert(to, w.Length > 2 ? pbx.UserByExt(w[2]) : null) : pbx.ParkReminder(to);
                 default:
-                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> [from] | alert <user> [from] | remind <user> | phone <user> ring|busy|idle [from] | lines | quit";
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> [from] | alert <user> [from] | remind <user> | phone <user> ring|busy|idle [from] | lines | agent <user> in|out [queue] | quit";
             }
         }
     }
