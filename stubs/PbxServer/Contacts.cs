@@ -168,6 +168,12 @@ namespace PbxServer
             return new JObject { ["status"] = Ok, ["changesetId"] = changeset.ToString(), ["accounts"] = results, ["reasonCode"] = "", ["reason"] = "" };
         }
 
+        /// <summary>One line per contact (uid, name, company, numbers, image size) and per source account.</summary>
+        public string Describe() => string.Join("\n", contacts.Values.Select(c => $"{c["UID"]} {c["firstName"]} {c["lastName"]}" +
+                $" | {c["organizationName"]} | {string.Join(",", (c["phoneNumbers"] as JArray ?? new JArray()).Select(n => (string)n["number"]))}" +
+                $" | image {((string)c["image"]?["contentBase64"])?.Length ?? 0}")
+            .Concat(accounts.Values.Select(a => $"account {a["id"]} {a["source"]} {a["group"]} shared={a["sharedGlobally"]} visible={a["visibleLocally"]} images={a["imagesShared"]}")));
+
         private static IEnumerable<string> Uids(JToken t) => (t as JArray ?? new JArray()).Select(x => (string)x);
     }
 }

@@ -61,6 +61,8 @@ namespace PbxServer
             }
             /// <summary>The console's "ring": a call from a number to a user or queue.</summary>
             public string Ring(string from, string to) { lock (pbx.Lock) return pbx.Ring(from, to); }
+            /// <summary>The console's "contacts": a user's server contacts and source accounts.</summary>
+            public string Contacts(string user) { lock (pbx.Lock) return pbx.FindUser(user)?.Contacts.Describe(); }
             public void Dispose() { http.Stop(); pcp.Stop(); }
         }
 
@@ -97,6 +99,8 @@ namespace PbxServer
                     return string.Join("\n", pbx.Orbits.Select(o => o + (pbx.Parked.TryGetValue(o, out var p) ? $" {p.Number} {p.Name} by {p.ParkedBy}" : " free")));
                 case "queues":
                     return string.Join("\n", pbx.Queues.Select(q => $"{q.Extension} {q.Name}: agents {string.Join(",", q.Agents)}, logged in {string.Join(",", q.LoggedIn)}, waiting {q.Waiting.Count}"));
+                case "contacts":
+                    return (w.Length > 1 ? pbx.FindUser(w[1]) : null)?.Contacts.Describe() ?? "contacts <user>";
                 case "message":
                     var u = w.Length > 1 ? pbx.FindUser(w[1]) : null;
                     if (u == null) return "message <user>";
@@ -104,7 +108,7 @@ namespace PbxServer
                     u.Session?.Send(Events.Messages(u));
                     return $"{u.Name} has {u.NewMessages} new of {u.TotalMessages} messages";
                 default:
-                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | quit";
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> | contacts <user> | quit";
             }
         }
     }

@@ -684,6 +684,7 @@ namespace Fensatix.Interact.UI
 					return;
 				}
 				FeatureUsageTracker.Instance.EnqueueFeatureUsage($"{nameof(ContactsDisplayMgr)}.{System.Reflection.MethodBase.GetCurrentMethod().Name}");
+				this.contactMgr.AddAlworxBasedContact(frm.GetContactData());
 				this.contactMgr.DoFilter(frm.ResultingFilterString);
 			}
 		}
@@ -880,6 +881,8 @@ namespace Fensatix.Interact.UI
 
 		private void searchControl_SearchChanged(object sender, string searchText)
 		{
+			// a typed search replaces the filter left by a new contact
+			ContactMgr.DoFilter(string.Empty);
 			UpdateSearchString(searchText);
 
 			FeatureUsageTracker.Instance.EnqueueFeatureUsage("ContactsAreaSearchString", () => true, 1);

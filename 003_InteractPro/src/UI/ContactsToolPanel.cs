@@ -133,7 +133,9 @@ namespace Fensatix.Interact.UI
 			foreach (var pair in filterButtons)
 			{
 				bool loaded;
-				pair.Value.Enabled = loadedFilters.TryGetValue(pair.Key, out loaded) && loaded;
+				// the favorites are picked among the loaded sources
+				pair.Value.Enabled = loadedFilters.TryGetValue(pair.Key, out loaded) ? loaded
+					: pair.Key == DisplayFilterType.Favorites && loadedFilters.Values.Any(value => value);
 			}
 		}
 

@@ -427,6 +427,7 @@ namespace Fensatix.Interact.Data.Contacts
             }
 
             return (proxy.SortKey ?? string.Empty).IndexOf(FilterText, StringComparison.OrdinalIgnoreCase) >= 0
+                   || (proxy.DisplayName ?? string.Empty).IndexOf(FilterText, StringComparison.OrdinalIgnoreCase) >= 0
                    || proxy.Numbers.Any(n => (n ?? string.Empty).Contains(FilterText));
         }
 

@@ -39,8 +39,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
             cancelButton.Text = Strings.ContactProperties.Cancel;
             saveButton.Text = Strings.ContactProperties.Save;
-            removePhotoLink.Text = Strings.ContactProperties.RemovePhoto;
-            changePhotoLink.Text = Strings.ContactProperties.ChangePhoto;
+            removePhotoLink.Text = Strings.ContactProperties.ChangePhoto;
+            changePhotoLink.Text = Strings.ContactProperties.RemovePhoto;
             titleLabel.Text = Strings.ContactProperties.Title;
             countryLabel.Text = Strings.ContactProperties.Country;
             emailLabel.Text = Strings.ContactProperties.Email;
@@ -153,11 +153,11 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             if (!phoneEntries.Any(entry => entry.IsValid))
             {
                 photoLabel.Text = Strings.OptionalResult.Optional;
-                cancelButton.Enabled = false;
+                saveButton.Enabled = false;
                 return;
             }
             photoLabel.Text = string.Empty;
-            cancelButton.Enabled = true;
+            saveButton.Enabled = true;
         }
 
         private void OnAddButtonClick(object sender, EventArgs e)

@@ -36,7 +36,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public static string NumberLabel(CommonPhoneNumberFormat number)
         {
-            if (number.Type != PhoneNumberType.OtherLabel)
+            if (number.Type != PhoneNumberType.OtherLabel && PhoneNumTypeTextMap.ContainsKey(number.Type))
             {
                 return PhoneNumTypeTextMap[number.Type];
             }

@@ -120,6 +120,20 @@ namespace Singletons
 					sortedList = list.OrderBy(n => n.PrimaryPhoneNumber == null).ThenBy(n => (n.PrimaryPhoneNumber == null ? null : n.PrimaryPhoneNumber.PhoneNumber) ?? "")
 						.ThenBy(CppNameJoiner.GetSortStringForLastFirst, UnicodeSorter);
 					break;
+				case DisplayOrder.SortedAlpha:
+					sortedList = list.OrderBy(n => n.DisplayName.ToUpperInvariant(), UnicodeSorter);
+					break;
+				case DisplayOrder.GroupsSortedAlphaPersonsSortedAlpha:
+					sortedList = list.OrderBy(n => (n.Contact?.Group).ToString()).ThenBy(n => n.DisplayName.ToUpperInvariant(), UnicodeSorter);
+					break;
+				case DisplayOrder.GroupsSortedAlphaPersonsPersonal:
+					sortedList = list.OrderBy(n => (n.Contact?.Group).ToString());
+					break;
+				case DisplayOrder.CompanySortedAlphaCompanySortedAlpha:
+				case DisplayOrder.CompanySortedAlphaPersonsSortedAlpha:
+					sortedList = list.OrderBy(n => string.IsNullOrEmpty(n.Contact?.Organization)).ThenBy(n => (n.Contact?.Organization ?? string.Empty).ToUpperInvariant(), UnicodeSorter)
+						.ThenBy(n => n.DisplayName.ToUpperInvariant(), UnicodeSorter);
+					break;
 			}
 			return sortedList;
 		}

@@ -368,8 +368,8 @@ namespace Singletons
         {
             DisplayOrderMenu.Text = "Sort Contacts By";
             displayOrderItem0.Text = "Most Recently Modified";
-            displayOrderItem1.Text = "Groups and Then Contacts, Both Sorted Alphabetically";
-            displayOrderItem2.Text = "Contacts Sorted Alphabetically";
+            displayOrderItem1.Text = "Contacts Sorted Alphabetically";
+            displayOrderItem2.Text = "Groups and Then Contacts, Both Sorted Alphabetically";
             displayOrderItem3.Text = "Companies (and Their Contacts) Sorted Alphabetically";
             displayOrderItem4.Text = "Contacts by Company";
             displayOrderItem5.Text = "Groups Sorted Alphabetically, Contacts Most Recently Modified";

@@ -517,10 +517,10 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 			SingletonHolder0164.Apply(removePhotoLink, (StringAlignment)EmbeddedBinaryReader.ReadInt32(416408));
 
 			// form
-			AcceptButton = cancelButton;
+			AcceptButton = saveButton;
 			AutoScaleDimensions = new SizeF(EmbeddedBinaryReader.ReadSingle(416412), EmbeddedBinaryReader.ReadSingle(416416));
 			AutoScaleMode = (AutoScaleMode)EmbeddedBinaryReader.ReadInt32(416420);
-			CancelButton = saveButton;
+			CancelButton = cancelButton;
 			ClientSize = new Size(EmbeddedBinaryReader.ReadInt32(416424), EmbeddedBinaryReader.ReadInt32(416428));
 			ControlBox = EmbeddedBinaryReader.ReadInt32(416432) != 0;
 			Controls.Add(addressLayout);
