@@ -63,6 +63,8 @@ namespace PbxServer
             public string Ring(string from, string to) { lock (pbx.Lock) return pbx.Ring(from, to); }
             /// <summary>Runs a console command line (e.g. "phone bob busy").</summary>
             public string Command(string line) { lock (pbx.Lock) return Program.Command(pbx, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
+            /// <summary>The console's "contacts": a user's server contacts and source accounts.</summary>
+            public string Contacts(string user) { lock (pbx.Lock) return pbx.FindUser(user)?.Contacts.Describe(); }
             public void Dispose() { http.Stop(); pcp.Stop(); }
         }
 
@@ -107,6 +109,8 @@ namespace PbxServer
                 case "lines":
                     return string.Join("\n", pbx.Lines.Select(l => $"{l.Id} {l.Number} {l.Name}: " +
                         (l.Call != null && pbx.Calls.Contains(l.Call) ? $"call {l.Call.Id} {l.Call.State} {l.Call.RemoteNumber}" : "free")));
+                case "contacts":
+                    return (w.Length > 1 ? pbx.FindUser(w[1]) : null)?.Contacts.Describe() ?? "contacts <user>";
                 case "message":
                     var u = w.Length > 1 ? pbx.FindUser(w[1]) : null;
                     if (u == null) return "message <user> [from-number]";
@@ -118,7 +122,7 @@ namespace PbxServer
                     if (to == null) return w[0] + " <user>" + (w[0] == "alert" ? " [from-extension]" : "");
                     return w[0] == "alert" ? pbx.EmergencyAlert(to, w.Length > 2 ? pbx.UserByExt(w[2]) : null) : pbx.ParkReminder(to);
                 default:
-                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> [from] | alert <user> [from] | remind <user> | phone <user> ring|busy|idle [from] | lines | agent <user> in|out [queue] | quit";
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> [from] | alert <user> [from] | remind <user> | phone <user> ring|busy|idle [from] | lines | agent <user> in|out [queue] | contacts <user> | quit";
             }
         }
     }
