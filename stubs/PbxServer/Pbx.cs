@@ -37,7 +37,7 @@ namespace PbxServer
     internal class Call
     {
         public uint Id; public User Owner; public bool Outbound;
-        public string RemoteNumber = "", RemoteName = "", Dialed = "";
+        public string RemoteNumber = "", RemoteName = "", Dialed = "", Tones = "";
         public CallSt State; public uint Flags; public Call Peer; public uint ConfId;
         public DateTime Start = DateTime.UtcNow; public DateTime? Answered; public Queue ViaQueue;
     }
@@ -120,6 +120,7 @@ namespace PbxServer
                 CallContact(u, id, number.Substring(ParkPrefix.Length));
                 return;
             }
+            if (c != null && c.State == CallSt.Connected) { c.Tones += number; return; }   // digits on a call that is up: tones
             if (c == null)
             {
                 c = NewCall(u, id ?? NewId(), true, CallSt.Dialing);

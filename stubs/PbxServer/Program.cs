@@ -89,7 +89,7 @@ namespace PbxServer
                 case "calls":
                     return pbx.Calls.Count == 0 ? "no calls" : string.Join("\n", pbx.Calls.Select(x =>
                         $"{x.Id} {x.Owner?.Name ?? "(outside)"} {x.State} {(x.Outbound ? "to" : "from")} {x.RemoteNumber} {x.RemoteName}" +
-                        (x.Peer != null ? $" <-> {x.Peer.Id}" : "") + (x.ConfId != 0 ? $" conf {x.ConfId}" : "")));
+                        (x.Peer != null ? $" <-> {x.Peer.Id}" : "") + (x.ConfId != 0 ? $" conf {x.ConfId}" : "") + (x.Tones != "" ? $" tones {x.Tones}" : "")));
                 case "users":
                     return string.Join("\n", pbx.Users.Select(u => $"{u.Name} ext {u.Extension} {(u.Session != null ? "connected" : "offline")}" +
                         $"{(u.Dnd ? " DND" : "")} presence {u.Presence} acd {(u.AcdLoggedIn ? "on" : "off")} history {u.History.Count}"));

@@ -400,7 +400,7 @@ namespace Fensatix.Interact.UI
             if (!numberEntryBox.Focused) { return base.ProcessCmdKey(ref msg, keyData); }
 
             //Handle copy and paste first
-            if (keyData != (Keys.Control | Keys.C))
+            if (keyData != (Keys.Control | Keys.C) && keyData != Keys.Enter)
             {
                 if (!IsDialingMode || keyData != (Keys.V | Keys.Control))
                 {

@@ -590,6 +590,7 @@ namespace Fensatix.Interact.Phone
                     Intercom(number);
                     break;
 
+                case CallCmdIndex.RespEndCallCmd:
                 case CallCmdIndex.Idle:
                 case CallCmdIndex.NoUse:
                     DialWithLiteralRestore(number, DialLiteral, appearance);

@@ -505,6 +505,8 @@ namespace Fensatix.Interact.Phone
         private void CurrentCallChanged()
         {
             CurrentCallUpdated?.Invoke(this, currentCallValue);
+            if (currentCallValue != null)
+                callChangeHandler?.Invoke(this, currentCallValue);
             UpdateRecorder();
         }
 

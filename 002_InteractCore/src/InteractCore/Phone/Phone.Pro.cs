@@ -147,12 +147,20 @@ namespace Fensatix.Interact.Phone
             if (mode == DtmfMode.Feedback)
             {
                 foreach (char digit in digits)
-                    SpeedDial(digit.ToString(), call.Appearance);
+                    DialDigits(call, digit.ToString());
             }
             else
             {
-                SpeedDial(digits, call.Appearance);
+                DialDigits(call, digits);
             }
+        }
+
+        /// <summary>
+        /// Digits dialled on a call that is up: the phone plays them on the call as tones
+        /// </summary>
+        private void DialDigits(Call call, string digits)
+        {
+            processCommand(new App.DialCommand2(call.ID.Value.GetValueOrDefault()) { Number = digits, SAID = call.Appearance });
         }
 
         /// <summary>

@@ -1007,7 +1007,7 @@ namespace Fensatix.Interact.Phone
                 case CallState.State.STATE_CONNECTED:
                     if (WasAnswered == false)
                     {
-                        if (state.EffectiveState == CallState.State.STATE_ACTIVE)
+                        if (state.IsActive)
                         {
                             WasAnswered = true;
                             this.StartTime = Time.UtcNow;

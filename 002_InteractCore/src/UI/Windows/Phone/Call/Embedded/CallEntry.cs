@@ -19,6 +19,10 @@ namespace Fensatix.Interact.UI
             : base(width, height)
         {
             this.call = call;
+            if (call != null && call.Phone != null)
+            {
+                call.Phone.CurrentCallUpdated += OnCallEntryUpdated;
+            }
         }
 
         /// <summary>
@@ -87,6 +91,10 @@ namespace Fensatix.Interact.UI
             if (HasControl())
             {
                 display.Controls.Remove(GetControl());
+            }
+            if (call != null && call.Phone != null)
+            {
+                call.Phone.CurrentCallUpdated -= OnCallEntryUpdated;
             }
             Dispose();
         }
@@ -383,15 +391,15 @@ namespace Fensatix.Interact.UI
             else if (call.IsRinging || state == CallState.State.STATE_ALERTING)
             {
                 setButtonDisplay(button1, call.IsInbound ? CallCmdIndex.AnswerCmdIndex : CallCmdIndex.DropCmdIndex, false);
-                if (call.IsInbound)
-                {
-                    setButtonDisplay(button2, CallCmdIndex.CCI_IGNORE, false);
-                    setButtonDisplay(button3, CallCmdIndex.CCI_SENDTOUVMAIL, false);
-                }
+                setButtonDisplay(button3, call.IsInbound ? CallCmdIndex.CCI_SENDTOUVMAIL : CallCmdIndex.UndoneCmdIndex, false);
             }
             else
             {
                 setButtonDisplay(button1, call.OnHold ? CallCmdIndex.ResumeCmdIndex : CallCmdIndex.HoldCmdIndex, false);
+            }
+            if ((CallCmdIndex)button3.Tag == CallCmdIndex.CCI_SENDTOUVMAIL && !entry.Ringing)
+            {
+                setButtonDisplay(button3, CallCmdIndex.UndoneCmdIndex, false);
             }
             RestoreTransferState();
         }
@@ -563,7 +571,11 @@ namespace Fensatix.Interact.UI
             CallCmdIndex cmd = (CallCmdIndex)button.Tag;
             if (cmd == CallCmdIndex.NoCmd)
             {
-                if (button == button2)
+                if (button == button2 && entry.Ringing && Call.IsInbound)
+                {
+                    runCommand(CallCmdIndex.CCI_IGNORE);
+                }
+                else if (button == button2)
                 {
                     removeCall();
                 }
@@ -815,8 +827,6 @@ namespace Fensatix.Interact.UI
                     return UIStrings.CallEntry_Cancel;
                 case CallCmdIndex.AnswerCmdIndex:
                     return UIStrings.CallEntry_Answer;
-                case CallCmdIndex.CCI_IGNORE:
-                    return UIStrings.CallEntry_Ignore;
                 case CallCmdIndex.CCI_SENDTOUVMAIL:
                     return UIStrings.CallEntry_RedirectToVm;
                 case CallCmdIndex.HoldCmdIndex:
