@@ -612,6 +612,7 @@ namespace Fensatix.Interact.Phone
                     Intercom(number);
                     break;
 
+                case CallCmdIndex.RespEndCallCmd:
                 case CallCmdIndex.Idle:
                 case CallCmdIndex.NoUse:
                 case CallCmdIndex.Initiate:
