@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using DevComponents.DotNetBar;
+using Fensatix.Interact.Data;
+using Fensatix.Interact.Server;
+using Fensatix.Interact.UI;
+using Xunit;
+using StatusBar = Fensatix.Interact.UI.StatusBar;
+
+namespace Interact.Tests
+{
+    /// <summary>The user's own state, the queues, the other users' BLF and the outside lines, from the main window.</summary>
+    [Collection("RpcPort")]
+    public class StatusQueuesAndLinesTests
+    {
+        readonly MainWindowFixture window;
+        public StatusQueuesAndLinesTests(MainWindowFixture window) { this.window = window; }
+
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+        T Find<T>(string name) where T : Control => window.UI(() => All(window.Part<StatusBar>()).OfType<T>().Single(c => c.Name == name));
+        void Click(Control c) => window.UI(() => c.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty }));
+        string ServerUser() => window.Server.Command("users").Split('\n').First(l => l.StartsWith("alice"));
+
+        /// <summary>Clicks an item of a queue's entry in the queues bar's drop-down.</summary>
+        void QueueMenu(string queue, string item) => window.UI(() =>
+            Find<ButtonX>("_QueueButton").SubItems.Cast<BaseItem>().First(q => q.Text.Contains(queue))
+                .SubItems.Cast<BaseItem>().First(i => i.Text == item).RaiseClick());
+
+        [Fact]
+        public void TheDoNotDisturbButtonSetsItOnTheServerAndShowsWhatComesBack()
+        {
+            var dnd = Find<CheckedDNDButtonX>("_DndButton");
+            Click(dnd);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => dnd.Checked), 5));
+            Assert.Contains(" DND ", ServerUser());
+
+            Click(dnd);
+            Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => dnd.Checked), 5));
+            Assert.DoesNotContain(" DND ", ServerUser());
+        }
+
+        [Fact]
+        public void LoggingInToAQueueFromItsMenuTakesTheCallWaitingThere()
+        {
+            var support = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Support");
+            window.Server.Ring("5553000", "601");
+            Assert.True(MainWindowFixture.WaitFor(() => support.HasPendingCall, 5));
+
+            QueueMenu("Support", "Log in");
+            Assert.True(MainWindowFixture.WaitFor(() => support.LoggedIn && support.NumAgentsLoggedIn == 1, 5));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.Any(c => c.CIDNum == "5553000"), 5));
+            Assert.True(MainWindowFixture.WaitFor(() => !support.HasPendingCall, 5));
+
+            window.Main.Phone.Release(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5553000"));
+            QueueMenu("Support", "Log out");
+            Assert.True(MainWindowFixture.WaitFor(() => !support.LoggedIn, 5));
+            Assert.Contains("Support: agents alice,bob,carol, logged in , waiting 0", window.Server.Command("queues"));
+        }
+
+        [Fact]
+        public void ABusyReasonTheServerRefusesLeavesTheListAtTheServersReason()
+        {
+            // not logged in to any queue: the server refuses the reason and its agent node keeps none
+            var reasons = Find<ComboBox>("_BusyReasonList");
+            window.UI(() => reasons.SelectedIndex = 1);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => reasons.SelectedIndex) == 0, 5));
+            Assert.Equal(0, QueueManager.Instance.CurrentBusyReason);
+        }
+
+        [Fact]
+        public void OtherUsersShowRingingAndBusyAsTheServerChangesTheirPhones()
+        {
+            User User(string name) => UserManager.Instance.Users.Single(u => u.Name.Uid == name);
+            window.Server.Command("phone bob ring");
+            window.Server.Command("phone carol busy");
+            Assert.True(MainWindowFixture.WaitFor(() => User("bob").State == UserState.Ringing && User("carol").State == UserState.Talking, 5));
+
+            window.Server.Command("phone bob idle");
+            window.Server.Command("phone carol idle");
+            Assert.True(MainWindowFixture.WaitFor(() => User("bob").State == UserState.IdleUser && User("carol").State == UserState.IdleUser, 5));
+        }
+
+        [Fact]
+        public void ACallOutOnAnOutsideLineShowsTheLineInUse()
+        {
+            var buttons = window.UI(() => All(window.Part<OutsideLinesBar>()).OfType<LineButton>().ToList());
+            Assert.Equal(2, buttons.Count);
+            int InUse() => window.UI(() => buttons.Count(b => b.IsInUse));
+            int before = InUse();
+
+            window.Main.Phone.Dial("5554000");
+            Assert.True(MainWindowFixture.WaitFor(() => InUse() == before + 1, 10));
+
+            window.Main.Phone.Release(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5554000"));
+            Assert.True(MainWindowFixture.WaitFor(() => InUse() == before, 10));
+        }
+    }
+}
