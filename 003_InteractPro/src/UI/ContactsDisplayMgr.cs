@@ -141,6 +141,8 @@ namespace Fensatix.Interact.UI
 
                 contactMgr.ContactControlChanged += new System.EventHandler<ContactControlProxy>(OnContactsChanged);
                 contactMgr.ContactsUpdated += new System.EventHandler(contactMgr_ContactsUpdated);
+                contactMgr.MouseEvents.MouseClick += OnContactMouseClick;
+                contactMgr.MouseEvents.SpecialMouseDoubleClickHandler = OnContactDoubleClick;
                 filterControl.ContactMgr = contactMgr;
             }
 		}
@@ -688,6 +690,117 @@ namespace Fensatix.Interact.UI
 				this.contactMgr.DoFilter(frm.ResultingFilterString);
 			}
 		}
+
+		#region Contact menu
+
+		private readonly ContactCallMenu contactMenu = new ContactCallMenu();
+		private readonly ContextMenuBar contactMenuBar = new ContextMenuBar();
+
+		/// <summary>
+		/// A right click on a tile makes the contact's call menu the tile's context menu.
+		/// </summary>
+		private void OnContactMouseClick(object sender, MouseEventArgs e)
+		{
+			ContactControl control = sender as ContactControl;
+			if (e.Button != MouseButtons.Right || control?.ContactControlProxy == null)
+			{
+				return;
+			}
+
+			contactMenu.ItemClick -= OnContactMenuItemClick;
+			contactMenu.BindContact(new ContactCallAvailability(control.ContactControlProxy, Phone, null));
+			contactMenu.ItemClick += OnContactMenuItemClick;
+			contactMenuBar.SetContextMenuEx(control, contactMenu);
+		}
+
+		/// <summary>
+		/// A double click on a tile dials the contact.
+		/// </summary>
+		private void OnContactDoubleClick(object sender, MouseEventArgs e)
+		{
+			DialContact(sender as ContactControlProxy, null);
+		}
+
+		private void DialContact(ContactControlProxy proxy, string number)
+		{
+			number = number ?? proxy?.DefaultNumber?.PhoneNumber ?? proxy?.Numbers.FirstOrDefault();
+			if (Phone != null && !string.IsNullOrEmpty(number))
+			{
+				Phone.Dial(number);
+			}
+		}
+
+		/// <summary>
+		/// Runs the contact menu's item: dial, favorite, details, edit, delete or a new image.
+		/// </summary>
+		internal void OnContactMenuItemClick(object sender, EventArgs e)
+		{
+			BaseItem item = sender as BaseItem;
+			ContactControlProxy proxy = contactMenu.ContactControlProxy;
+			if (item == null || proxy == null)
+			{
+				return;
+			}
+
+			switch (item.Name)
+			{
+				case ContactCallMenu.DialKey:
+					DialContact(proxy, null);
+					break;
+				case ContactCallMenu.DialFromSelectionKey:
+					DialContact(proxy, contactMenu.GetPhoneNumber(item.Text)?.PhoneNumber);
+					break;
+				case ContactCallMenu.FavoriteKey:
+					proxy.ToggleFavorite();
+					FilterChanged();
+					break;
+				case ContactCallMenu.DetailsKey:
+					using (var details = new ContactDetailsForm(proxy, Fensatix.Interact.Server.FensatixServer.Instance?.ExternalPrefix))
+					{
+						details.ShowDialog(FindForm());
+						if (details.EditClicked)
+						{
+							EditContact(proxy, false);
+						}
+					}
+					break;
+				case ContactCallMenu.EditKey:
+					EditContact(proxy, false);
+					break;
+				case ContactCallMenu.UpdateImageKey:
+					EditContact(proxy, true);
+					break;
+				case ContactCallMenu.DeleteKey:
+					contactMgr.RemoveFensatixBasedContact(proxy.Contact);
+					break;
+			}
+		}
+
+		/// <summary>
+		/// Opens the contact in the contact form (at its picture for a new image) and saves the changes.
+		/// </summary>
+		private void EditContact(ContactControlProxy proxy, bool chooseImage)
+		{
+			using (var frm = new ContactEditForm())
+			{
+				frm.PopulateFrom(proxy.Contact);
+				if (chooseImage)
+				{
+					frm.Shown += (sender, e) => frm.ChoosePicture();
+				}
+
+				if (frm.ShowDialog(FindForm()) != DialogResult.OK)
+				{
+					return;
+				}
+
+				ContactParameters parameters = frm.GetContactData();
+				parameters.SourceGuid = proxy.Contact.SourceGuid;
+				contactMgr.ModifyContact(parameters, proxy);
+			}
+		}
+
+		#endregion
 
 		private void filterControl_ZoomLevelChanged(object sender, DensityLevel level)
 		{

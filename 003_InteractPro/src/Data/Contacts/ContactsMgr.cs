@@ -200,11 +200,14 @@ namespace Fensatix.Interact.Data.Contacts
 
         private void RemoveContactFromSources(ReadonlyContactData contact)
         {
+            // the group whose tile shows the contact
+            var group = new[] { fensatixProxies, userProxies, databaseProxies }.FirstOrDefault(g => g.Proxies.Any(c => c.ContactGuid == contact.SourceGuid)) ?? fensatixProxies;
+
             RemoveContactFromSource(serverSource, contact);
 
             RemoveContactFromSource(databaseSource, contact);
 
-            var proxy = fensatixProxies.Proxies.FirstOrDefault(c => c.ContactGuid == contact.SourceGuid);
+            var proxy = group.Proxies.FirstOrDefault(c => c.ContactGuid == contact.SourceGuid);
 
             if (proxy == null)
             {
@@ -212,7 +215,7 @@ namespace Fensatix.Interact.Data.Contacts
                 return;
             }
 
-            fensatixProxies.Remove(proxy);
+            group.Remove(proxy);
 
             TriggerRefresh();
         }

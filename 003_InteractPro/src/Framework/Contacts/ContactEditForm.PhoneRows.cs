@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Fensatix.Interact.Data.Contacts;
 
@@ -21,6 +22,14 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             string[] parts = { firstNameBox.Text, lastNameBox.Text };
             return string.Join(separator, System.Array.FindAll(parts, part => !string.IsNullOrWhiteSpace(part))).Trim();
+        }
+
+        /// <summary>
+        /// Asks for a picture of the contact, as its "change photo" link does.
+        /// </summary>
+        internal void ChoosePicture()
+        {
+            OnBrowseFileClick(removePhotoLink, EventArgs.Empty);
         }
 
         /// <summary>

@@ -335,7 +335,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             ControlId = (nextControlId += 1);
             LoadControl(contactControlProxy);
-            MouseClick += ContactControl_MouseClick;
+            MouseDoubleClick += ContactControl_MouseClick;
             DoubleBuffered = true;
         }
 
