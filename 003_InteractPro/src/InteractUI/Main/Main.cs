@@ -216,6 +216,7 @@ namespace Fensatix.Interact.UI
             contactsDisplay.ContactMgr = contactsMgr;
             contactsDisplay.Phone = Phone;
             contactsDisplay.KeyboardAndMouseConfigurationElement = ProConfigExpert.KeyboardAndMouseElement;
+            contactsDisplay.DroppedOnDropTarget += OnCallDroppedOnContact;
             barPanel.Controls.Add(contactsDisplay);
             FitBarsToWidth();
             contactsDisplay.SetupComplete();
@@ -238,6 +239,23 @@ namespace Fensatix.Interact.UI
             blfMonitor.LineStatusUpdate += Program.LineStateData.StatusUpdate;
             FormClosed += (sender, e) => blfMonitor.Stop();
             blfMonitor.Start(Phone.Connection.IPAddress, Phone.Connection.Port, (int)Phone.HandsetId);
+        }
+
+        /// <summary>
+        /// A call was dropped on a contact: a call set up for a transfer goes there so, any other is transferred there straight away.
+        /// </summary>
+        private void OnCallDroppedOnContact(object sender, ContactsDisplayMgr.ContactDragDropEventArgs e)
+        {
+            string number = e.Proxy?.DefaultNumber?.PhoneNumber;
+            if (e.Call == null || string.IsNullOrEmpty(number) || e.CallCommand != Fensatix.Interact.Phone.CallCmdIndex.CallCmdUnassigned)
+            {
+                return;
+            }
+            if (!e.Call.InOperation)
+            {
+                e.Call.setOperation(Fensatix.Interact.Phone.CallCmdIndex.BlindTransferCmdIndex);
+            }
+            Phone.Dial(number);
         }
 
         private void LoadContacts()

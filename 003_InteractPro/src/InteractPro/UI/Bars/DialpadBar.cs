@@ -871,6 +871,14 @@ namespace Fensatix.Interact.UI
         private void HandlePhoneCallOrHangupClick()
         {
             Call call = currentCall;
+            if (Phone.ActiveCall != null && Phone.ActiveCall.InOperation && dialNumberBox1.HasNumber)
+            {
+                // the transfer set up on the call goes to the number entered
+                string number = dialNumberBox1.EnteredNumber;
+                dialNumberBox1.ClearNumber();
+                Phone.Dial(number);
+                return;
+            }
             bool onPhone = IsCallActive(call);
             bool transfer = IsCallOnHold(call);
             if ((!onPhone) || transfer)

@@ -711,6 +711,9 @@ namespace Fensatix.Interact.UI
                         }
                     }
 
+                    if (call.TransferCall != null)
+                        setButtonDisplay(button3, CallCmdIndex.Transfer, false);   // the consult call completes its transfer
+
                     if (FrameworkCallEntry.Framework.Speaker.FullDuplex(call))
                         this.Cursor = DefaultCursor;
 
@@ -977,6 +980,9 @@ namespace Fensatix.Interact.UI
                     break;
                 case CallCmdIndex.BlindTransferCmdIndex:
                     buttonText = Resources.Strings.BlindTransfer;
+                    break;
+                case CallCmdIndex.Transfer:
+                    buttonText = Resources.Strings.Transfer;
                     break;
                 case CallCmdIndex.ChangeCallerIDCmdIndex:
                     buttonText = Resources.Strings.ChangeCallerID;
