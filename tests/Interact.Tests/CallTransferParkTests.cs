@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevComponents.DotNetBar;
+using Fensatix.Interact.Phone;
+using Fensatix.Interact.UI;
+using Xunit;
+
+namespace Interact.Tests
+{
+    /// <summary>Transfers, conference, park and record from the call entries of the logged-on main window.</summary>
+    [Collection("RpcPort")]
+    public class CallTransferParkTests
+    {
+        readonly MainWindowFixture window;
+        public CallTransferParkTests(MainWindowFixture window) { this.window = window; }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
+            c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+
+        string Calls => window.Server.Console("calls");
+
+        /// <summary>An outside caller rings alice and the call is answered: the call as the phone has it.</summary>
+        Call Answered(string from)
+        {
+            if (window.Main.Phone.Calls.Values.All(c => c.CIDNum != from) && window.Main.Phone.Calls.Values.Count(c => !c.Ended) > 1)
+                HangUpAll();   // calls other tests left take the lines a transfer or a conference needs
+            window.Server.Ring(from, "alice");
+            Call call = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (call = window.Main.Phone.Calls.Values.FirstOrDefault(c => c.CIDNum == from)) != null));
+            window.UI(() => window.Main.Phone.Answer(call));
+            Assert.True(MainWindowFixture.WaitFor(() => call.State.EffectiveState == CallState.State.STATE_CONNECTED, 5));
+            Thread.Sleep(300);
+            return call;
+        }
+
+        CallEntryControl Entry(Call call) => window.UI(() => All(window.Main).OfType<CallEntryControl>().First(k => k.Call == call));
+
+        /// <summary>Clicks the entry's button showing text, as the user does.</summary>
+        void Click(Call call, string text) => window.UI(() =>
+        {
+            var button = Entry(call).Controls.OfType<ButtonX>().First(b => b.Visible && b.Text == text);
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+        });
+
+        /// <summary>Picks an item of one of the entry's button menus (More..., Switch).</summary>
+        void Pick(Call call, string text) => window.UI(() =>
+            Entry(call).Controls.OfType<ButtonX>().SelectMany(b => b.SubItems.Cast<BaseItem>()).First(i => i.Text == text).RaiseClick());
+
+        /// <summary>Ends the calls a test left: alice's and the outside callers'.</summary>
+        void HangUpAll()
+        {
+            foreach (var line in Calls.Split('\n').Where(l => l.Length > 0 && char.IsDigit(l[0])))
+                window.Server.Console("hangup " + line.Split(' ')[0]);
+            MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Count == 0, 5);
+        }
+
+        [Fact]
+        public void BlindTransferFromTheEntryMovesTheCallerToTheNumberDialled()
+        {
+            var held = Answered("5557011");
+            var call = Answered("5557001");
+            Pick(call, "Blind Transfer");
+            Assert.True(call.InOperation);
+            window.UI(() => window.Main.Phone.Dial("5558001"));
+
+            Assert.True(MainWindowFixture.WaitFor(() => call.Ended, 5));
+            Assert.Contains("talking to 5558001", Calls);
+            Assert.False(held.Ended);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void WarmTransferConsultsOnASecondLineAndCompletesOntoIt()
+        {
+            var call = Answered("5557002");
+            Pick(call, "Warm Transfer");
+            window.UI(() => window.Main.Phone.Dial("5558002"));
+            Call consult = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (consult = window.Main.Phone.Calls.Values.FirstOrDefault(c => c.CIDNum == "5558002" && c.State.EffectiveState == CallState.State.STATE_CONNECTED)) != null));
+            Assert.Same(call, consult.TransferCall);
+            Assert.True(call.OnHold);
+
+            Click(consult, "Transfer");
+            Assert.True(MainWindowFixture.WaitFor(() => call.Ended && consult.Ended, 5));
+            Assert.Contains("talking to 5558002", Calls);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void AParkedCallShowsInTheParkedCallsBarAndIsRetrievedFromIt()
+        {
+            var call = Answered("5557003");
+            Click(call, "Park");
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Console("parked").Contains("701 5557003")));
+            Control retrieve = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (retrieve = window.UI(() => All(window.Part<ParkedCallsBar>()).OfType<ButtonX>().FirstOrDefault(b => b.Name == "retrieveButton"))) != null));
+            Assert.True(window.UI(() => window.Part<ParkedCallsBar>().Visible));
+
+            window.UI(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(retrieve, new object[] { EventArgs.Empty }));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Console("parked").Contains("701 free")));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.Any(c => c.CIDNum == "5557003" && !c.Ended && c != call)));
+            HangUpAll();
+        }
+
+        [Fact]
+        public void RecordFromTheMoreMenuStartsAndStopsTheServersRecording()
+        {
+            var call = Answered("5557004");
+            Pick(call, "Record");
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("recording") && call.RecordingFlag));
+            Pick(call, "Record");
+            Assert.True(MainWindowFixture.WaitFor(() => !Calls.Contains("recording") && !call.RecordingFlag));
+            HangUpAll();
+        }
+
+        [Fact]
+        public void ConferenceJoinsTheHeldCallAndTheBarsMenuDropsOne()
+        {
+            var first = Answered("5557005");
+            var second = Answered("5557006");
+            Pick(second, "Conference");
+            Assert.True(MainWindowFixture.WaitFor(() => first.State.InConferenceState && second.State.InConferenceState));
+            var bar = window.Part<ConferenceBar>();
+            ConferenceCallDisplay[] members = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (members = window.UI(() => All(bar).OfType<ConferenceCallDisplay>().ToArray())).Length == 2));
+
+            window.UI(() =>
+            {
+                var member = members.First(m => m.Tag == first);
+                // the menu was opened on the member, as a right click opens it
+                typeof(ContextMenu).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).First(f => f.FieldType == typeof(Control)).SetValue(member.ContextMenu, member);
+                member.ContextMenu.MenuItems.Cast<MenuItem>().First(m => (CallCmdIndex)m.Tag == CallCmdIndex.Delete).PerformClick();
+            });
+            Assert.True(MainWindowFixture.WaitFor(() => first.Ended && second.State.EffectiveState == CallState.State.STATE_CONNECTED));
+            Assert.DoesNotContain("conf", Calls);
+            HangUpAll();
+        }
+    }
+}
