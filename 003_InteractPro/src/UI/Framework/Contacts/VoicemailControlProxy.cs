@@ -377,6 +377,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         protected override Control CreateNewControl()
         {
             voicemailControl = GetVoicemailControl();
+            voicemailControl.ContactLabelText = contactLabelText;
+            voicemailControl.NumberLabelText = numberLabelText;
             voicemailControl.SizeChanged += OnSizeChanged;
             return voicemailControl;
         }
