@@ -103,7 +103,7 @@ namespace App
                         {
                             this.Calls = new List<HistoriedCall>();
                             string[] s = array[2].Split(new char[] { ';' });
-                            if (num2 > 1 && s.Length >= num2)
+                            if (num2 > 0 && s.Length >= num2)
                             {
                                 foreach (string entry in s)
                                 {
