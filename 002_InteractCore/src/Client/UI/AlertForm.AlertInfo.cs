@@ -36,6 +36,15 @@ namespace Fensatix.Interact.UI
    SetFlashState(hasAlert && !ContainsFocus);
   }
 
+  /// <summary>
+  /// The alert's lines sit on the brand strip in the theme's text color: the strip takes the window's background.
+  /// </summary>
+  public override void SetColorTheme()
+  {
+   base.SetColorTheme();
+   brandingPanel.BackColor = ThemeSupport.WindowBackground;
+  }
+
   private static string ActivationTime(long timeOfActivation)
   {
    if (timeOfActivation <= 0)
