@@ -20,8 +20,17 @@ namespace Interact.Tests
         readonly MainWindowFixture window;
         public HistoryAndMessagesTests(MainWindowFixture window) { this.window = window; }
 
-        static object Get(object o, string name) =>
-            (object)o.GetType().GetField(name, Any)?.GetValue(o) ?? o.GetType().GetProperty(name, Any).GetValue(o);
+        static object Get(object o, string name)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, Any);
+                if (f != null) return f.GetValue(o);
+                var p = t.GetProperty(name, Any);
+                if (p != null) return p.GetValue(o);
+            }
+            throw new MissingMemberException(name);
+        }
 
         static BaseItem Item(object menu, string name) => ((ButtonItem)menu).SubItems.Cast<BaseItem>().First(i => i.Name == name);
 
@@ -92,6 +101,13 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Application.OpenForms.OfType<AlertForm>().Any(f => f.Visible))));
             var form = window.UI(() => Application.OpenForms.OfType<AlertForm>().First());
             Assert.Contains("Desk 102", window.UI(() => ((Label)Get(form, "_labelLocation")).Text));
+            window.UI(() => form.Hide());
+
+            // the notification area's Alerts item shows it again
+            var alerts = (MenuItem)((System.Collections.IDictionary)Get(Get(window.Main, "systemIcon"), "menuOptions"))[CATSOperation.Alerts];
+            Assert.True(alerts.Visible);
+            window.UI(() => alerts.PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => form.Visible)));
             window.UI(() => form.Hide());
 
             var reminded = new ManualResetEvent(false);
