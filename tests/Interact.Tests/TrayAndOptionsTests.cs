@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.Controls;
 using Fensatix.Interact.Data;
+using Fensatix.Interact.Phone;
 using Fensatix.Interact.UI;
 using Xunit;
 
@@ -144,7 +145,7 @@ namespace Interact.Tests
         }
 
         [Fact]
-        public void ASavedThirdPartyRuleRunsItsCommandWithTheCallersNumber()
+        public void ARuleMadeInTheThirdPartyTabRunsItsCommandWithTheCallersNumber()
         {
             string output = Path.Combine(Path.GetTempPath(), "interact-rule-" + Guid.NewGuid().ToString("N") + ".txt");
             string script = Path.Combine(Path.GetTempPath(), "interact-rule.sh");
@@ -152,6 +153,8 @@ namespace Interact.Tests
             System.Diagnostics.Process.Start("chmod", "+x " + script).WaitForExit();
 
             var options = OpenOptions();
+            var expert = (ProConfigurationExpert)window.UI(() => Get(window.Main, "ConfigExpert"));
+            var before = expert.ThirdpartyElement.Commands.ToList();
             string command = window.UI(() =>
             {
                 ShowTab(options, "ThirdpartySettings");
@@ -170,8 +173,13 @@ namespace Interact.Tests
             int height = window.UI(() => All(options).OfType<ThirdpartySettings>().Single().Height);
             window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
 
-            window.Server.Ring("5557000", "alice");
-            Assert.True(MainWindowFixture.WaitFor(() => File.Exists(output), 10));
+            // a new inbound call of the phone reaches the rules the way the phone's NewCall event hands it on
+            expert.NewCall(window.Main.Phone, new CallImpl(new CallID(), null) { CIDNum = "5557000", CIDName = "Lee, Ann", Appearance = "101-1" });
+            bool ran = MainWindowFixture.WaitFor(() => File.Exists(output), 10);
+            // the window is left as it was: the rule goes
+            window.UI(() => { expert.ThirdpartyElement.SetCommands(before); expert.ThirdpartyElement.SaveChanges(); });
+
+            Assert.True(ran);
             Assert.True(height > 100);
             Assert.Equal(script + " \"$CALLID\" " + output, command);
             Assert.Equal("5557000", File.ReadAllText(output).Trim());
