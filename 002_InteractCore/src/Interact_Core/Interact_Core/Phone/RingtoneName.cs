@@ -13,7 +13,8 @@ namespace Fensatix.Interact.Phone
         Click,
         Barge,
         Whisper,
-        PhoneRecordTone
+        PhoneRecordTone,
+        DefaultPhoneRing, Horns, NewWave, Pinplop, Starfish, Stinger, Whistle, WorxPop
     }
 
     /// <summary>

@@ -187,6 +187,18 @@ namespace Fensatix.Interact.UI
 			}
 		}
 
+		/// <summary>
+		/// The ringtone the user chose is played once on the default output device (where there is none, nothing plays).
+		/// </summary>
+		void mruRingAnimationFamily_SelectionChangeCommitted(object sender, EventArgs e)
+		{
+			RingtoneName ringtone;
+			if (Enum.TryParse(ringtoneFamilyIndexes[(string)mruShapeHeadset.SelectedItem].ToString(), out ringtone))
+			{
+				new RingtonePlayer(string.Empty, 1, (int)RingVolume.Full, ringtone, null).Play();
+			}
+		}
+
 		private void UpdateRingFamilyCtrls()
 		{
 			nudTimeoutValue.Enabled =
@@ -347,6 +359,7 @@ namespace Fensatix.Interact.UI
 			this.mruShapeHeadset.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2007;
 			this.mruShapeHeadset.TabIndex = 66;
 			this.mruShapeHeadset.SelectedIndexChanged += new System.EventHandler(this.mruRingAnimationFamily_SelectedItemChanged);
+			this.mruShapeHeadset.SelectionChangeCommitted += new System.EventHandler(this.mruRingAnimationFamily_SelectionChangeCommitted);
 			// 
 			// sldTimeoutValue
 			//
