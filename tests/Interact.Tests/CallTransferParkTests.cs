@@ -20,7 +20,7 @@ namespace Interact.Tests
         static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
             c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
 
-        string Calls => window.Server.Console("calls");
+        string Calls => window.Server.Command("calls");
 
         /// <summary>An outside caller rings alice and the call is answered: the call as the phone has it.</summary>
         Call Answered(string from)
@@ -53,7 +53,7 @@ namespace Interact.Tests
         void HangUpAll()
         {
             foreach (var line in Calls.Split('\n').Where(l => l.Length > 0 && char.IsDigit(l[0])))
-                window.Server.Console("hangup " + line.Split(' ')[0]);
+                window.Server.Command("hangup " + line.Split(' ')[0]);
             MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Count == 0, 5);
         }
 
@@ -94,13 +94,13 @@ namespace Interact.Tests
         {
             var call = Answered("5557003");
             Click(call, "Park");
-            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Console("parked").Contains("701 5557003")));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("parked").Contains("701 5557003")));
             Control retrieve = null;
             Assert.True(MainWindowFixture.WaitFor(() => (retrieve = window.UI(() => All(window.Part<ParkedCallsBar>()).OfType<ButtonX>().FirstOrDefault(b => b.Name == "retrieveButton"))) != null));
             Assert.True(window.UI(() => window.Part<ParkedCallsBar>().Visible));
 
             window.UI(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(retrieve, new object[] { EventArgs.Empty }));
-            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Console("parked").Contains("701 free")));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("parked").Contains("701 free")));
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.Any(c => c.CIDNum == "5557003" && !c.Ended && c != call)));
             HangUpAll();
         }
