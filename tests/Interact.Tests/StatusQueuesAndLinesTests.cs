@@ -53,7 +53,7 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.Any(c => c.CIDNum == "5553000"), 5));
             Assert.True(MainWindowFixture.WaitFor(() => !support.HasPendingCall, 5));
 
-            window.Main.Phone.Release(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5553000"));
+            window.Server.Command("hangup " + window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5553000").CallId);
             QueueMenu("Support", "Log out");
             Assert.True(MainWindowFixture.WaitFor(() => !support.LoggedIn, 5));
             Assert.Contains("Support: agents alice,bob,carol, logged in , waiting 0", window.Server.Command("queues"));
@@ -93,7 +93,7 @@ namespace Interact.Tests
             window.Main.Phone.Dial("5554000");
             Assert.True(MainWindowFixture.WaitFor(() => InUse() == before + 1, 10));
 
-            window.Main.Phone.Release(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5554000"));
+            window.Server.Command("hangup " + window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5554000").CallId);
             Assert.True(MainWindowFixture.WaitFor(() => InUse() == before, 10));
         }
     }
