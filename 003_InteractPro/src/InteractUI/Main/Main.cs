@@ -221,6 +221,7 @@ namespace Fensatix.Interact.UI
             queuesBar.Phone = Phone;
             queuesBar.Initialize();
             queuesBar.LaunchView = () => showView(ViewMode.Queues);
+            queuesBar.VisibleChanged += (sender, e) => queueManager.SetStatusBarVisible(queuesBar.Visible);
             Phone.QueueStatusUpdate += queueManager.QueuePfkUpdate;
             if (queueManager.VisibleQueues.Count > 0)
             {
