@@ -181,12 +181,12 @@ namespace Singletons
         }
     }
 
-    /// <summary>control.BeginInvoke(action): queues the action on the control's thread</summary>
+    /// <summary>control.BeginInvokeIfRequired(action): queues the action on the UI thread (also before the control has a window)</summary>
     internal static class UiDispatcher
     {
         public static void Invoke(Control control, Action action)
         {
-            control.BeginInvoke(action);
+            Fensatix.Interact.UI.Invoke.InvokeExtensions.BeginInvokeIfRequired(control, action);
         }
     }
 

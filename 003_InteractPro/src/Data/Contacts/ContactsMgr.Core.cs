@@ -170,6 +170,9 @@ namespace Fensatix.Interact.Data.Contacts
         /// <summary>The source account provider handed to the contact settings.</summary>
         private ContactSourceAccountProvider SourceAccounts2 => accountProvider;
 
+        /// <summary>The source accounts of the contacts, as the contact settings list them.</summary>
+        public ContactSourceAccountProvider SourceAccountProvider => accountProvider;
+
         /// <summary>The mouse event router handed to every contact proxy.</summary>
         private ContactMouseEvents ProxyContext => _mouseEvents;
 

@@ -180,6 +180,22 @@ namespace Fensatix.Interact.UI
             contactsMgr = new ContactsMgr(factory, ConfigExpert.ContactsElement, true, true);
             contactsMgr.NotificationConfig = ConfigExpert.NotificationElement;
             Phone.ContactInfoSource = contactsMgr;
+            // the options window, made before the contacts, lists their source accounts and imports and exports them
+            var pending = new Stack<Control>(ConfigForm == null ? new Control[0] : new Control[] { ConfigForm });
+            while (pending.Count > 0)
+            {
+                Control control = pending.Pop();
+                var contactSettings = control as ProContactSettings;
+                if (contactSettings != null)
+                {
+                    contactSettings.SourceAccountProvider = contactsMgr.SourceAccountProvider;
+                    contactSettings.ImporterExporter = contactsMgr;
+                }
+                foreach (Control child in control.Controls)
+                {
+                    pending.Push(child);
+                }
+            }
 
             dialpadBar.Phone = Phone;
             currentCallsBar.Phone = Phone;

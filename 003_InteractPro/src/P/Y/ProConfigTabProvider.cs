@@ -54,6 +54,13 @@ namespace Fensatix.Interact.UI {
             thirdpartySettings.ConfigElement = configExpert.ThirdpartyElement;
             supportSettings.ConfigElement = configExpert.SupportElement;
             contactSettings.ConfigElement = configExpert.ContactsElement;
+            // the source accounts and the import/export of the logged-on user's contacts
+            Fensatix.Interact.Data.Contacts.ContactsMgr contacts = Main.Instance?.ContactsManager;
+            if (contacts != null)
+            {
+                contactSettings.SourceAccountProvider = contacts.SourceAccountProvider;
+                contactSettings.ImporterExporter = contacts;
+            }
             keyboardAndMouseSettings.ConfigElement = configExpert.KeyboardAndMouseElement;
         }
         public IEnumerable<ConfigurationTabInfo> GetTabs() {
