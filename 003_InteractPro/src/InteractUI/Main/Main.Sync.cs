@@ -122,7 +122,12 @@ namespace Fensatix.Interact.UI
                     return;
                 }
 
-                List<OutlookAppt> appointments = outlookHelper.GetNextAppointmentsList() ?? new List<OutlookAppt>();
+                // none while Outlook is away: its restart reads them again
+                List<OutlookAppt> appointments = outlookHelper.GetNextAppointmentsList();
+                if (appointments == null)
+                {
+                    return;
+                }
                 DateTime now = DateTime.UtcNow;
                 OutlookAppt running = appointments.FirstOrDefault(a => a.Start <= now && now < a.End && !IsIgnored(a)
                                                                        && appointmentPresence.GetPresence(a) != null);
