@@ -916,6 +916,11 @@ namespace Fensatix.Interact.UI
             var visible = true;
             string buttonText = string.Empty;
             if (reset) restoreButton(button);
+            if (cmd != CallCmdIndex.RegularIndex)
+            {
+                clearSubItems(button);
+                button.AutoExpandOnClick = false;
+            }
             button.Tag = cmd;
             switch (cmd)
             {
@@ -950,7 +955,6 @@ namespace Fensatix.Interact.UI
                     break;
                 case CallCmdIndex.HoldCmdIndex:
                     buttonText = Resources.Strings.Hold;
-                    clearSubItems(button);
 
                     if (FrameworkCallEntry.Framework.ConfigurationSettings.UserConfigurationSettings.HoldAvailable)
                     {

@@ -1,0 +1,120 @@
+extern alias pbx;
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Fensatix.Interact.UI;
+using Xunit;
+
+namespace Interact.Tests
+{
+    /// <summary>
+    /// Call control from the main window, begun behind the licence check: the dialpad's keys and call button, the
+    /// current calls bar's entries and the new-call notification, against the phone-system stand-in's calls.
+    /// </summary>
+    [Collection("RpcPort")]
+    public class CallControlTests
+    {
+        readonly MainWindowFixture window;
+        public CallControlTests(MainWindowFixture window)
+        {
+            this.window = window;
+            // each test begins with no call of the user's left by an earlier one
+            foreach (string line in Server("calls").Split('\n').Where(l => l.Contains(" alice ")))
+                Server("hangup " + line.Split(' ')[0]);
+            MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Count == 0 && Entries().Length == 0);
+        }
+
+        /// <summary>The stand-in's console answer to a command ("calls", "hangup id").</summary>
+        string Server(string command)
+        {
+            object state = window.Server.GetType().GetField("pbx", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window.Server);
+            lock (state.GetType().GetField("Lock").GetValue(state))
+                return (string)typeof(pbx::PbxServer.Program).GetMethod("Command", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { state, command.Split(' ') });
+        }
+
+        static Control Named(Control root, string name) =>
+            root.Controls.Cast<Control>().Select(c => c.Name == name ? c : Named(c, name)).FirstOrDefault(c => c != null);
+
+        void Press(string name) => window.UI(() => ((Button)Named(window.Main.DialpadBar, name)).PerformClick());
+
+        Control[] Entries() => window.UI(() => window.Part<CurrentCallsBar>().Controls.Cast<Control>()
+            .SelectMany(c => c.Controls.Cast<Control>()).OfType<FrameworkCallDisplayMgr>().Single().Controls.Cast<Control>().ToArray());
+
+        /// <summary>The shown button with the text on the entry of the call with the number, or null.</summary>
+        Button EntryButton(string number, string text) => window.UI(() => Entries()
+            .Where(e => e.Controls.Cast<Control>().Any(c => c.Text == number))
+            .SelectMany(e => e.Controls.OfType<Button>()).FirstOrDefault(b => b.Visible && b.Text == text));
+
+        void Click(Button button) => window.UI(() => button.PerformClick());
+
+        string Line(string number) => Server("calls").Split('\n').FirstOrDefault(l => l.Contains("alice") && l.Contains(" " + number + " ")) ?? "";
+
+        [Fact]
+        public void TheDialpadDialsItsKeysSendsTonesOnTheCallAndItsCallButtonHangsUp()
+        {
+            foreach (char key in "5551234")
+                Press("buttonItemKeypad_" + key);
+            Press("PhoneCallOrHangup");
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5551234").Contains("Connected")), Server("calls"));
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551234", "Drop") != null));
+
+            Press("buttonItemKeypad_4");
+            Press("buttonItemPoundSign");
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5551234").Contains("tones 4#"), 5), Server("calls"));
+            Assert.Single(Server("calls").Split('\n'), l => l.Contains("alice"));
+
+            Press("PhoneCallOrHangup");
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5551234") == "" && Entries().Length == 0), Server("calls"));
+        }
+
+        [Fact]
+        public void ARingingCallIsAnsweredFromItsEntryAndCallsAreHeldSwitchedAndReleased()
+        {
+            window.UI(() => window.Main.Phone.Dial("5557000"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557000").Contains("Connected")), Server("calls"));
+            window.Server.Ring("5551000", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551000", "Answer") != null));
+
+            Click(EntryButton("5551000", "Answer"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5551000").Contains("Connected") && Line("5557000").Contains("Held")), Server("calls"));
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551000", "Hold") != null && EntryButton("5557000", "Switch") != null));
+
+            Click(EntryButton("5551000", "Hold"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5551000").Contains("Held")), Server("calls"));
+            Click(EntryButton("5557000", "Switch"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557000").Contains("Connected")), Server("calls"));
+
+            foreach (string number in new[] { "5557000", "5551000" })
+            {
+                Assert.True(MainWindowFixture.WaitFor(() => EntryButton(number, "Drop") != null));
+                Click(EntryButton(number, "Drop"));
+                Assert.True(MainWindowFixture.WaitFor(() => Line(number) == ""), Server("calls"));
+            }
+            Assert.True(MainWindowFixture.WaitFor(() => Entries().Length == 0));
+        }
+
+        [Fact]
+        public void ARingingCallGoesToVoicemailFromItsEntryAndIsIgnoredFromItsNotification()
+        {
+            int messages = window.Main.Phone.NewMessagesCount;
+            window.Server.Ring("5553000", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5553000", "Redirect to voicemail") != null));
+            Click(EntryButton("5553000", "Redirect to voicemail"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5553000") == "" && Entries().Length == 0), Server("calls"));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.NewMessagesCount == messages + 1, 5));
+
+            window.Server.Ring("5554000", "alice");
+            Button ignore = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (ignore = window.UI(() => Application.OpenForms.OfType<LiteCallDisplayMgr>()
+                .SelectMany(f => f.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<LiteCallEntryControl>()))
+                .Where(e => e.Controls.Cast<Control>().Any(c => c.Text == "5554000"))
+                .SelectMany(e => e.Controls.OfType<Button>()).FirstOrDefault(b => b.Visible && b.Text == "X"))) != null));
+            Click(ignore);
+            Assert.True(MainWindowFixture.WaitFor(() => Entries().Length == 0 && window.Main.Phone.Calls.Count == 0));
+            // ignored here, the call still rings the user at the server until its caller gives up
+            Assert.Contains("Offered", Line("5554000"));
+        }
+    }
+}
