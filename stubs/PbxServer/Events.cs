@@ -140,7 +140,7 @@ namespace PbxServer
                 var tags = new List<byte[]>();
                 if (pbx.Parked.TryGetValue(o, out var p))
                     tags.AddRange(new[] { BlfStr(1, p.Number), BlfStr(2, p.Name), BlfStr(7, p.ParkedBy),
-                        Pcp.TagBytes((Tag)8, BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)(DateTime.UtcNow - p.Since).TotalSeconds))) });
+                        Pcp.TagBytes((Tag)8, BitConverter.GetBytes(IPAddress.HostToNetworkOrder((int)new DateTimeOffset(p.Since).ToUnixTimeSeconds()))) });
                 Node(nodes, pbx.OrbitBlfId(o), p != null ? (byte)3 : (byte)0, tags);
             }
             foreach (var q in pbx.Queues) Node(nodes, q.BlfId, q.Waiting.Count > 0 ? (byte)5 : (byte)0, new List<byte[]>());

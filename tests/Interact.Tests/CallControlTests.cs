@@ -23,6 +23,12 @@ namespace Interact.Tests
             foreach (string line in Server("calls").Split('\n').Where(l => l.Contains(" alice ")))
                 Server("hangup " + line.Split(' ')[0]);
             MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Count == 0 && Entries().Length == 0);
+            // a dialog left open (the first start's notice, the options it may open) would hold the main window's clicks
+            for (int i = 0; i < 3 && window.UI(() => Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.Modal)); i++)
+            {
+                window.UI(() => Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal).ToList().ForEach(f => f.Close()));
+                System.Threading.Thread.Sleep(500);
+            }
         }
 
         /// <summary>The stand-in's console answer to a command ("calls", "hangup id").</summary>
