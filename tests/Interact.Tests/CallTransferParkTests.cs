@@ -60,15 +60,15 @@ namespace Interact.Tests
         [Fact]
         public void BlindTransferFromTheEntryMovesTheCallerToTheNumberDialled()
         {
-            var held = Answered("5557011");
             var call = Answered("5557001");
-            Pick(call, "Blind Transfer");
+            var other = Answered("5557011");
+            Pick(call, "Blind Transfer");   // from the Switch menu of the call held for the second one
             Assert.True(call.InOperation);
             window.UI(() => window.Main.Phone.Dial("5558001"));
 
             Assert.True(MainWindowFixture.WaitFor(() => call.Ended, 5));
             Assert.Contains("talking to 5558001", Calls);
-            Assert.False(held.Ended);
+            Assert.False(other.Ended);
             HangUpAll();
         }
 
