@@ -6,6 +6,7 @@ using DevComponents.DotNetBar;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
+using Fensatix.Interact.UI.Framework.Contacts;
 using Xunit;
 using StatusBar = Fensatix.Interact.UI.StatusBar;
 
@@ -70,16 +71,19 @@ namespace Interact.Tests
         }
 
         [Fact]
-        public void OtherUsersShowRingingAndBusyAsTheServerChangesTheirPhones()
+        public void OtherUsersTilesShowRingingAndBusyAsTheServerChangesTheirPhones()
         {
-            User User(string name) => UserManager.Instance.Users.Single(u => u.Name.Uid == name);
+            var system = new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.System, true } };
+            ContactControlProxy Proxy(string extension) => window.UI(() => window.Main.ContactsManager?.GetFilteredList(system).SingleOrDefault(p => p.DefaultNumber?.PhoneNumber == extension));
+            Assert.True(MainWindowFixture.WaitFor(() => Proxy("102") != null && Proxy("103") != null, 30));
+            UserState Tile(string extension) => window.UI(() => Proxy(extension).State);
             window.Server.Command("phone bob ring");
             window.Server.Command("phone carol busy");
-            Assert.True(MainWindowFixture.WaitFor(() => User("bob").State == UserState.Ringing && User("carol").State == UserState.Talking, 5));
+            Assert.True(MainWindowFixture.WaitFor(() => Tile("102") == UserState.Ringing && Tile("103") == UserState.Talking, 5));
 
             window.Server.Command("phone bob idle");
             window.Server.Command("phone carol idle");
-            Assert.True(MainWindowFixture.WaitFor(() => User("bob").State == UserState.IdleUser && User("carol").State == UserState.IdleUser, 5));
+            Assert.True(MainWindowFixture.WaitFor(() => Tile("102") == UserState.IdleUser && Tile("103") == UserState.IdleUser, 5));
         }
 
         [Fact]

@@ -199,6 +199,8 @@ namespace Fensatix.Interact.UI
                 return;
             }
 
+            // the phone system's users, whose states their contacts show
+            UserManager.Instance.InitializeUsers();
             var factory = new ContactDatasourceFactoryImpl(FensatixServerImpl.Instance) { RpcContext = this };
             contactsMgr = new ContactsMgr(factory, ConfigExpert.ContactsElement, true, true);
             contactsMgr.NotificationConfig = ConfigExpert.NotificationElement;
@@ -257,7 +259,6 @@ namespace Fensatix.Interact.UI
             {
                 showView(ViewMode.Queues);
             }
-            UserManager.Instance.InitializeUsers();
 
             alertForm = new AlertForm(Phone.AlertControl, this);
             var messagesBar = new MessagesBar(LoginInfo) { Phone = Phone };

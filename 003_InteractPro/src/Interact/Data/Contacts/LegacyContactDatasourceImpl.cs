@@ -92,7 +92,7 @@ namespace Fensatix.Interact.Data.Contacts
         var favorites = new HashSet<string>(LegacyContacts.Where(c => c.IsFavorite).Select(c => c.ContactId));
         foreach (User user in (config.GetObjects(ServerConfigEnums.USERS) ?? new object[0]).OfType<User>())
         {
-          rebuilt.Add(new LegacyContactData(account, user, user, SourceAccessLevel.ReadOnly, favorites));
+          rebuilt.Add(new LegacyContactData(account, user, LiveUser(user.Name?.Uid) ?? user, SourceAccessLevel.ReadOnly, favorites));
         }
 
         foreach (SystemExt ext in (config.GetObjects(ServerConfigEnums.Extensions) ?? new object[0]).OfType<SystemExt>())
@@ -109,7 +109,7 @@ namespace Fensatix.Interact.Data.Contacts
 
           // an extension owned by a phone system user is that user's contact
           User owner = string.IsNullOrEmpty((ext as Extension)?.Owner) ? null
-            : new User(((Extension)ext).Owner) { Extension = ext.Number, Name = NameOf((Extension)ext, ((Extension)ext).Owner) };
+            : LiveUser(((Extension)ext).Owner) ?? new User(((Extension)ext).Owner) { Extension = ext.Number, Name = NameOf((Extension)ext, ((Extension)ext).Owner) };
           rebuilt.Add(new LegacyContactData(account, ext, owner, owner == null ? SourceAccessLevel.Write : SourceAccessLevel.ReadOnly, favorites));
         }
       }
@@ -120,6 +120,14 @@ namespace Fensatix.Interact.Data.Contacts
       }
 
       ContactsUpdated?.Invoke(this, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// The user manager's user of the given user name, whose state follows the user's handsets.
+    /// </summary>
+    private static User LiveUser(string uid)
+    {
+      return UserManager.Instance.Users?.Find(u => u.Name != null && u.Name.Uid == uid);
     }
 
     /// <summary>
