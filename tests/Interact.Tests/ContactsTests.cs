@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -95,6 +96,45 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Contacts("alice").Contains("Erin Evans"), 15));
             Assert.True(MainWindowFixture.WaitFor(() => !contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                 .Contains(tile), 15));
+        }
+
+        [Fact]
+        public void ContactsImportedFromCsvAndVcardFilesReachTheServerAndTheExportedFileHoldsThem()
+        {
+            ContactsMgr contacts = Contacts();
+            string dir = Path.Combine(Path.GetTempPath(), "contacts-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "people.csv"), "FirstName,LastName,MobileNumber\r\nHal,Hughes,5556001\r\nIda,Irwin,5556002\r\n");
+            File.WriteAllText(Path.Combine(dir, "people.vcf"), "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Jones;Jack;;;\r\nFN:Jack Jones\r\nTEL;TYPE=CELL:5556003\r\nEND:VCARD\r\n");
+            var settings = window.UI(() => { var s = new ProContactSettings { ImporterExporter = contacts }; s.CreateControl(); return s; });
+
+            // the buttons say what they do: import, export CSV, export vCard
+            Assert.Equal(new[] { "Import contacts", "Export CSV", "Export vCard" },
+                window.UI(() => new[] { "addAccountButton", "importButton", "exportButton" }.Select(n => All(settings).Single(c => c.Name == n).Text).ToArray()));
+
+            // the chosen files are read, the CSV through its column mapping form; OK closes the form and the count shown
+            using (new System.Threading.Timer(_ => window.UI(() =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f is CsvMappingForm || f is MessageForm).ToList())
+                {
+                    if (f is CsvMappingForm) ((DevComponents.DotNetBar.Controls.CheckBoxX)typeof(CsvMappingForm).GetField("hasHeaderRow", Private).GetValue(f)).Checked = true;
+                    f.DialogResult = DialogResult.OK;
+                }
+            }), null, 500, 500))
+            {
+                foreach (string file in new[] { "people.csv", "people.vcf" })
+                    window.UI(() => typeof(ProContactSettings).GetMethod("LoadContactFile", Private).Invoke(settings, new object[] { Path.Combine(dir, file) }));
+                Assert.True(MainWindowFixture.WaitFor(() => new[] { "Hal Hughes", "Ida Irwin", "Jack Jones" }.All(window.Server.Contacts("alice").Contains), 15), window.Server.Contacts("alice"));
+            }
+            Assert.True(MainWindowFixture.WaitFor(() => contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
+                .Select(p => p.DisplayName.Trim()).Intersect(new[] { "Hal Hughes", "Jack Jones" }).Count() == 2, 40));
+
+            // the exports hold the contacts
+            Assert.True(contacts.ExportContactsToCsvFile(Path.Combine(dir, "out.csv")) >= 3);
+            Assert.Contains("\"Ida\",\"Irwin\"", File.ReadAllText(Path.Combine(dir, "out.csv")));
+            Assert.True(contacts.ExportContactsToVcardFile(Path.Combine(dir, "out.vcf")) >= 3);
+            Assert.Contains("Jones", File.ReadAllText(Path.Combine(dir, "out.vcf")));
+            window.UI(() => settings.Dispose());
         }
 
         [Fact]

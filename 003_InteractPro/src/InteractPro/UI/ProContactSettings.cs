@@ -271,7 +271,7 @@ namespace Fensatix.Interact.UI
 
             internal bool IsMatchingFieldType(KeyValuePair<int, ContactFileFieldType> pair)
             {
-                return ((int)pair.Value == EmbeddedBinaryReader.ReadInt32(425452) ? 1 : 0) == EmbeddedBinaryReader.ReadInt32(425456);
+                return pair.Value != ContactFileFieldType.Unused;
             }
 
             internal ContactFileFieldType GetFieldValue(KeyValuePair<int, ContactFileFieldType> pair)

@@ -45,9 +45,9 @@ namespace Fensatix.Interact.UI
             thirdLabel.Text = Sentinel0432.Invoke();
             middleLabel.Text = SourceTitleText.Invoke();
             statusLabel.Text = string.Empty;
-            addAccountButton.Text = InstanceHolder0752.Invoke();
-            importButton.Text = InstanceHolder134.Invoke();
-            exportButton.Text = SingletonHolder1016.Invoke();
+            addAccountButton.Text = InstanceHolder134.Invoke();
+            importButton.Text = SingletonHolder1016.Invoke();
+            exportButton.Text = UIStrings.Config_ContactsExportVcardButton;
             removeButton.Text = SelfHolder043.Invoke();
             refreshLabel.Text = RefreshCaptionText.Invoke();
             editButton.Text = InstanceHolder0825.Invoke();
