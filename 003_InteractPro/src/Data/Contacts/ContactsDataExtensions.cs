@@ -215,6 +215,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public static ContactData CreateContact(this SourceAccountData account, ContactParameters parameters)
         {
+            parameters.SourceGuid = parameters.SourceGuid ?? Guid.NewGuid().ToString();
             return account.AddContact(parameters);
         }
 
@@ -227,7 +228,7 @@ namespace Fensatix.Interact.Data.Contacts
             ContactData existing = account.Contacts.FirstOrDefault(c =>
                 c.FirstName == parameters.FirstName && c.LastName == parameters.LastName
                 && c.PhoneNumbers.Any(n => n.PhoneNumber == number));
-            return existing ?? account.AddContact(parameters);
+            return existing ?? account.CreateContact(parameters);
         }
 
         /// <summary>
