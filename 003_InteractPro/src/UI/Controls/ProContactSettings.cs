@@ -100,6 +100,9 @@ namespace Fensatix.Interact.UI
 			secondAccountList.AccountSelectionChanged += new EventHandler<int>(GmailAccountSelectionChanged);
 			accountList.AccountSelectionChanged += new EventHandler<int>(GmailAccountSelectionChanged);
 			secondAccountList.RefreshButtonClicked += new EventHandler<int>(OnAccountIdChanged);
+			secondAccountList.EditClicked += new EventHandler<int>(OnAccountEditClicked);
+			accountList.EditClicked += new EventHandler<int>(OnAccountEditClicked);
+			accountList.RefreshButtonClicked += new EventHandler<int>(OnAccountIdChanged);
 		}
 
 		public ContactsConfigElement ConfigElement
@@ -215,6 +218,43 @@ namespace Fensatix.Interact.UI
 			parameters.Add(accountId, p);
 
 			accountProvider.UpdateSourceAccountOptions(parameters);
+		}
+
+		void OnAccountEditClicked(object sender, int accountId)
+		{
+			var selectedAccount = accountProvider.SourceAccounts.FirstOrDefault(sad => sad.Id == accountId);
+
+			if (selectedAccount == null)
+			{
+				return;
+			}
+
+			using (var form = new AccountSettingsForm(selectedAccount))
+			{
+				form.SharedGlobally = selectedAccount.SharedGlobally;
+				form.VisibleLocally = selectedAccount.VisibleLocally;
+				form.DisplayImages = selectedAccount.ImagesShared;
+				form.IsForeignAccount = selectedAccount.IsForeign();
+
+				if (form.ShowDialog(FindForm()) != DialogResult.OK)
+				{
+					return;
+				}
+
+				if (form.ForgetAccount)
+				{
+					accountProvider.RemoveAccounts(new[] { selectedAccount });
+					return;
+				}
+
+				var p = new SourceAccountParameters(selectedAccount);
+				p.SharedGlobally = form.SharedGlobally;
+				p.VisibleLocally = form.VisibleLocally;
+				p.ImagesShared = form.DisplayImages;
+				p.SharingDecisionMade = true;
+
+				accountProvider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { accountId, p } });
+			}
 		}
 
 		void UpdateOwnHeight(object sender, EventArgs e)

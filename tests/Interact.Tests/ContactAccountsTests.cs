@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Fensatix.Interact.Data.Contacts;
+using Fensatix.Interact.UI;
+using Xunit;
+
+namespace Interact.Tests
+{
+    /// <summary>The source accounts of the options window's Contacts tab, on alice's accounts at the stand-in.</summary>
+    [Collection("RpcPort")]
+    public class ContactAccountsTests
+    {
+        static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly MainWindowFixture window;
+        public ContactAccountsTests(MainWindowFixture window) { this.window = window; }
+
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+
+        [Fact]
+        public void AnAccountsSettingsOpenFromItsListAndTheirChangeReachesTheAccount()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            ContactSourceAccountProvider provider = window.Main.ContactsManager.SourceAccountProvider;
+            Assert.True(MainWindowFixture.WaitFor(() => provider.SourceAccounts.Any()));
+            ReadonlySourceAccountData account = provider.SourceAccounts.First();
+            bool visible = account.VisibleLocally;
+
+            string seen = window.UI(() =>
+            {
+                using (var settings = new ProContactSettings())
+                {
+                    settings.SourceAccountProvider = provider;
+                    var list = (AccountListControl)typeof(ProContactSettings).GetField("accountList", Private).GetValue(settings);
+                    var edit = (MulticastDelegate)typeof(AccountListControl).GetField("EditClicked", Private).GetValue(list);
+                    string title = null;
+                    // the settings form opens over the tab; the user turns "visible locally" over and presses OK
+                    EventHandler pick = null;
+                    pick = (s, e) =>
+                    {
+                        var form = Application.OpenForms.OfType<AccountSettingsForm>().FirstOrDefault();
+                        if (form == null || !form.Visible) return;
+                        Application.Idle -= pick;
+                        title = All(form).Single(c => c.Name == "labelSource").Text;
+                        form.VisibleLocally = !visible;
+                        ((IButtonControl)All(form).Single(c => c.Name == "buttonOk")).PerformClick();
+                    };
+                    Application.Idle += pick;
+                    edit.DynamicInvoke(list, account.Id);
+                    return title;
+                }
+            });
+
+            Assert.Equal(account.SourceName, seen);
+            Assert.True(MainWindowFixture.WaitFor(() => provider.SourceAccounts.First(a => a.Id == account.Id).VisibleLocally == !visible));
+            Console.WriteLine(window.Server.Contacts("alice"));
+        }
+    }
+}
