@@ -22,9 +22,8 @@ namespace Interact.Tests
         [Fact]
         public void AnAccountsSettingsOpenFromItsListAndTheirChangeReachesTheAccount()
         {
-            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.SourceAccountProvider?.SourceAccounts.Any() == true, 30), window.Server.Contacts("alice"));
             ContactSourceAccountProvider provider = window.Main.ContactsManager.SourceAccountProvider;
-            Assert.True(MainWindowFixture.WaitFor(() => provider.SourceAccounts.Any()));
             ReadonlySourceAccountData account = provider.SourceAccounts.First();
             bool visible = account.VisibleLocally;
 

@@ -204,6 +204,10 @@ namespace Fensatix.Interact.Data.Contacts
                         saData.Restore_ContactGroup = sp.RestoreContactGroup;
                         saData.Restore_RemoteSynch = sp.RemoteIsAuthoritative;
                         saData.Restore_RemoteDelete = sp.DeleteRemotesNotInLocal;
+                        saData.SharedGlobally = sp.SharedGlobally;
+                        saData.VisibleLocally = sp.VisibleLocally;
+                        saData.ImagesShared = sp.ImagesShared;
+                        saData.SharingDecisionMade = sp.SharingDecisionMade;
                     }
                 }
 
