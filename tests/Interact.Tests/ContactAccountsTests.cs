@@ -25,17 +25,19 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.SourceAccountProvider?.SourceAccounts.Any() == true, 30), window.Server.Contacts("alice"));
             ContactSourceAccountProvider provider = window.Main.ContactsManager.SourceAccountProvider;
             ReadonlySourceAccountData account = provider.SourceAccounts.First();
-            bool visible = account.VisibleLocally;
+            bool images = account.ImagesShared;
 
             string seen = window.UI(() =>
             {
-                using (var settings = new ProContactSettings())
+                // the options window's own Contacts tab, which the main window gave the contacts' accounts
+                var options = (Control)typeof(Main).GetProperty("ConfigForm", Private | BindingFlags.Public)?.GetValue(window.Main)
+                    ?? (Control)typeof(Main).GetField("ConfigForm", Private | BindingFlags.Public).GetValue(window.Main);
+                ProContactSettings settings = All(options).OfType<ProContactSettings>().Single();
                 {
-                    settings.SourceAccountProvider = provider;
                     var list = (AccountListControl)typeof(ProContactSettings).GetField("accountList", Private).GetValue(settings);
                     var edit = (MulticastDelegate)typeof(AccountListControl).GetField("EditClicked", Private).GetValue(list);
                     string title = null;
-                    // the settings form opens over the tab; the user turns "visible locally" over and presses OK
+                    // the settings form opens over the tab; the user turns "display images" over and presses OK
                     EventHandler pick = null;
                     pick = (s, e) =>
                     {
@@ -43,7 +45,7 @@ namespace Interact.Tests
                         if (form == null || !form.Visible) return;
                         Application.Idle -= pick;
                         title = All(form).Single(c => c.Name == "labelSource").Text;
-                        form.VisibleLocally = !visible;
+                        form.DisplayImages = !images;
                         ((IButtonControl)All(form).Single(c => c.Name == "buttonOk")).PerformClick();
                     };
                     Application.Idle += pick;
@@ -53,8 +55,8 @@ namespace Interact.Tests
             });
 
             Assert.Equal(account.SourceName, seen);
-            Assert.True(MainWindowFixture.WaitFor(() => provider.SourceAccounts.First(a => a.Id == account.Id).VisibleLocally == !visible));
-            Console.WriteLine(window.Server.Contacts("alice"));
+            Assert.True(MainWindowFixture.WaitFor(() => provider.SourceAccounts.First(a => a.Id == account.Id).ImagesShared == !images));
+            provider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { account.Id, new SourceAccountParameters(account) { ImagesShared = images } } });
         }
     }
 }
