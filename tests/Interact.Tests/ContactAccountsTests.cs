@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Fensatix.Interact.Data.Contacts;
+using Fensatix.Interact.UI;
+using Xunit;
+
+namespace Interact.Tests
+{
+    /// <summary>The source accounts of the options window's Contacts tab, on alice's accounts at the stand-in.</summary>
+    [Collection("RpcPort")]
+    public class ContactAccountsTests
+    {
+        static readonly BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+        readonly MainWindowFixture window;
+        public ContactAccountsTests(MainWindowFixture window) { this.window = window; }
+
+        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+
+        [Fact]
+        public void AnAccountsSettingsOpenFromItsListAndTheirChangeReachesTheAccount()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.SourceAccountProvider?.SourceAccounts.Any() == true, 30), window.Server.Contacts("alice"));
+            ContactSourceAccountProvider provider = window.Main.ContactsManager.SourceAccountProvider;
+            ReadonlySourceAccountData account = provider.SourceAccounts.First();
+            bool images = account.ImagesShared;
+
+            string seen = window.UI(() =>
+            {
+                // the options window's own Contacts tab, which the main window gave the contacts' accounts
+                var options = (Control)typeof(Main).GetProperty("ConfigForm", Private | BindingFlags.Public)?.GetValue(window.Main)
+                    ?? (Control)typeof(Main).GetField("ConfigForm", Private | BindingFlags.Public).GetValue(window.Main);
+                ProContactSettings settings = All(options).OfType<ProContactSettings>().Single();
+                {
+                    var list = (AccountListControl)typeof(ProContactSettings).GetField("accountList", Private).GetValue(settings);
+                    var edit = (MulticastDelegate)typeof(AccountListControl).GetField("EditClicked", Private).GetValue(list);
+                    string title = null;
+                    // the settings form opens over the tab; the user turns "display images" over and presses OK
+                    EventHandler pick = null;
+                    pick = (s, e) =>
+                    {
+                        var form = Application.OpenForms.OfType<AccountSettingsForm>().FirstOrDefault();
+                        if (form == null || !form.Visible) return;
+                        Application.Idle -= pick;
+                        title = All(form).Single(c => c.Name == "labelSource").Text;
+                        form.DisplayImages = !images;
+                        ((IButtonControl)All(form).Single(c => c.Name == "buttonOk")).PerformClick();
+                    };
+                    Application.Idle += pick;
+                    edit.DynamicInvoke(list, account.Id);
+                    return title;
+                }
+            });
+
+            Assert.Equal(account.SourceName, seen);
+            Assert.True(MainWindowFixture.WaitFor(() => provider.SourceAccounts.First(a => a.Id == account.Id).ImagesShared == !images));
+            provider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { account.Id, new SourceAccountParameters(account) { ImagesShared = images } } });
+        }
+    }
+}
