@@ -65,6 +65,12 @@ namespace Fensatix.Interact.Phone {
                     return;
                 }
 
+                // the call was just answered: record-all starts its recording
+                if(c.IsFirstRecordOpportunity) {
+                    TryStartRecording(c);
+                    return;
+                }
+
                 if(owner.Recorder.IsRecording) {
                     if(c == owner.CurrentCall) {
                         owner.Recorder.Stop(c);

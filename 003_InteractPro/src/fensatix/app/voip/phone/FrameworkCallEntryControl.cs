@@ -229,7 +229,7 @@ namespace Fensatix.Interact.UI
             //
             // callNumLabel
             //
-            callNumLabel.Size = new Size(89, 12);
+            callNumLabel.Size = new Size(89, 16);
 
             //
             // _moreButton
@@ -251,6 +251,7 @@ namespace Fensatix.Interact.UI
                     _privacyButtonItem,
                     _quickRecordButtonItem,
                     _warmTransferButtonItem,
+                    _blindTransferButtonItem,
                     _pickupButtonItem,
                     _publicHoldButtonItem,
                     _setFocusButtonItem,
@@ -495,6 +496,7 @@ namespace Fensatix.Interact.UI
                     _privacyButtonItem,
                     _quickRecordButtonItem,
                     _warmTransferButtonItem,
+                    _blindTransferButtonItem,
                     _pickupButtonItem,
                     _publicHoldButtonItem,
                     _setFocusButtonItem,

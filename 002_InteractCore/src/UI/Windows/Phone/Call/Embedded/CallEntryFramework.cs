@@ -102,10 +102,10 @@ namespace Fensatix.Interact.UI
                 this.framework = framework;
             }
 
-            /// <summary>Number of calls the phone has up.</summary>
+            /// <summary>Number of calls the phone has up (ringing, connected or held: not yet ended).</summary>
             public int getSrCallCount()
             {
-                return framework.Phone == null ? 0 : framework.Phone.ActiveCallCount;
+                return framework.Phone == null ? 0 : framework.Phone.EndableCallCount;
             }
         }
 
