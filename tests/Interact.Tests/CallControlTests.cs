@@ -85,9 +85,10 @@ namespace Interact.Tests
 
             Click(EntryButton("5551000", "Answer"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5551000").Contains("Connected") && Line("5557000").Contains("Held")), Server("calls"));
-            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551000", "Hold") != null && EntryButton("5557000", "Switch") != null));
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551000", "More...") != null && EntryButton("5557000", "Switch") != null));
 
-            Click(EntryButton("5551000", "Hold"));
+            // beside another call, hold is picked from the connected call's More menu
+            window.UI(() => ((DevComponents.DotNetBar.ButtonX)EntryButton("5551000", "More...")).SubItems.Cast<DevComponents.DotNetBar.BaseItem>().First(i => i.Text == "Private Hold").RaiseClick());
             Assert.True(MainWindowFixture.WaitFor(() => Line("5551000").Contains("Held")), Server("calls"));
             Click(EntryButton("5557000", "Switch"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557000").Contains("Connected")), Server("calls"));
@@ -99,6 +100,27 @@ namespace Interact.Tests
                 Assert.True(MainWindowFixture.WaitFor(() => Line(number) == ""), Server("calls"));
             }
             Assert.True(MainWindowFixture.WaitFor(() => Entries().Length == 0));
+        }
+
+        [Fact]
+        public void AHeldCallLeftAloneWhenTheOtherEndsOffersResume()
+        {
+            window.UI(() => window.Main.Phone.Dial("5557100"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557100").Contains("Connected")), Server("calls"));
+            window.Server.Ring("5551100", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551100", "Answer") != null));
+            // the ringing call's number is shown in full under the caller's name
+            Assert.True(window.UI(() => Entries().SelectMany(e => e.Controls.OfType<Label>()).Where(l => l.Text == "5551100").All(l => l.Height >= l.Font.Height)));
+            Click(EntryButton("5551100", "Answer"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557100").Contains("Held") && EntryButton("5557100", "Switch") != null), Server("calls"));
+            Assert.Null(EntryButton("5557100", "Resume"));
+
+            Server("hangup " + Line("5551100").Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557100", "Resume") != null && EntryButton("5557100", "Drop") != null));
+            Click(EntryButton("5557100", "Resume"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557100").Contains("Connected")), Server("calls"));
+            Click(EntryButton("5557100", "Drop"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557100") == "" && Entries().Length == 0), Server("calls"));
         }
 
         [Fact]

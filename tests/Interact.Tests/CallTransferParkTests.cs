@@ -4,6 +4,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
+using Fensatix.Interact.Data;
 using Fensatix.Interact.Phone;
 using Fensatix.Interact.UI;
 using Xunit;
@@ -70,6 +71,37 @@ namespace Interact.Tests
             Assert.Contains("talking to 5558001", Calls);
             Assert.False(other.Ended);
             HangUpAll();
+        }
+
+        [Fact]
+        public void ALoneConnectedCallIsBlindTransferredFromItsMoreMenu()
+        {
+            var call = Answered("5557021");
+            Assert.True(window.UI(() => Entry(call).Controls.OfType<ButtonX>().Any(b => b.Visible && b.Text == "More...")));
+            Pick(call, "Blind Transfer");
+            Assert.True(call.InOperation);
+            window.UI(() => window.Main.Phone.Dial("5558021"));
+
+            Assert.True(MainWindowFixture.WaitFor(() => call.Ended, 5));
+            Assert.Contains("talking to 5558021", Calls);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void RecordAllTickedAndSavedRecordsTheNextCallAnswered()
+        {
+            var recording = ((ProConfigurationExpert)typeof(BaseFramework).GetProperty("ConfigExpert", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window.Main)).RecordingElement;
+            window.UI(() => { recording.RecordAll = true; recording.ApplyChanges(); });
+            try
+            {
+                var call = Answered("5557022");
+                Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("recording") && call.RecordingFlag, 5), Calls);
+            }
+            finally
+            {
+                window.UI(() => { recording.RecordAll = false; recording.ApplyChanges(); });
+                HangUpAll();
+            }
         }
 
         [Fact]
