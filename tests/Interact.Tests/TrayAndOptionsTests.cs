@@ -142,6 +142,8 @@ namespace Interact.Tests
             string shown = window.UI(() => Find(options, "pathTextBox").Text + "|" + ((CheckBox)Find(options, "recordAllCheckBox")).Checked);
             window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
             Assert.Equal(folder + "|True", shown);
+            // record-all off again: the shared window's later calls are recorded only when asked
+            window.UI(() => { expert.RecordingElement.RecordAll = false; expert.RecordingElement.ApplyChanges(); });
         }
 
         [Fact]
