@@ -851,8 +851,8 @@ namespace Fensatix.Interact.UI
                 m_TopBar.Padding = new System.Windows.Forms.Padding(0);
                 m_TopBar.BackColor = ThemeSupport.BaseShade0;
                 m_TopBar.AutoSize = false;
-                m_TopBar.MinimumSize = new System.Drawing.Size(0, closeButton.Size.Height);
-                m_TopBar.Size = new System.Drawing.Size(1, closeButton.Size.Height);
+                m_TopBar.MinimumSize = new System.Drawing.Size(180, closeButton.Size.Height);
+                m_TopBar.Size = new System.Drawing.Size(180, closeButton.Size.Height);
 
                 m_TopBar.Controls.Add(m_NotificationClose);
                 m_TopBar.Controls.Add(closeButton);
@@ -864,6 +864,8 @@ namespace Fensatix.Interact.UI
             m_DisplayContainer.Dock = DockStyle.None;
             m_DisplayContainer.AutoSize = true;
             m_DisplayContainer.AutoSizeMode = AutoSizeMode.GrowAndShrink;
+            m_DisplayContainer.FlowDirection = FlowDirection.TopDown;
+            m_DisplayContainer.WrapContents = false;
 
             // Balloon Layout
             AcceptButton = null;
