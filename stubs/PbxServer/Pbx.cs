@@ -60,8 +60,8 @@ namespace PbxServer
         public int HttpPort, PcpPort;
         /// <summary>Dialled before an orbit on a connected call it parks the call there (config ParkExtensionPrefix).</summary>
         public string ParkPrefix = "*7";
-        /// <summary>The ServerFeature names this stand-in offers (config Features): contacts and parking, nothing licensed.</summary>
-        public static readonly string[] Features = { "Contacts2", "EnhancedContacts", "ContactImage", "Server_ParkingLots" };
+        /// <summary>The ServerFeature names this stand-in offers (config Features): contacts, parking and its reminders, nothing licensed.</summary>
+        public static readonly string[] Features = { "Contacts2", "EnhancedContacts", "ContactImage", "Server_ParkingLots", "AutoPark" };
         public readonly List<(string from, string to)> PendingRings = new List<(string, string)>();
         private uint nextCallId = 0x40000000;
         private int nextHistoryId = 1;

@@ -117,5 +117,64 @@ namespace Interact.Tests
             Assert.True(reminded.WaitOne(TimeSpan.FromSeconds(10)));
             window.Main.Phone.ParkReminderUpdate -= handler;
         }
+
+        [Fact]
+        public void NewVoicemailShowsReadablyInTheNotificationWindowWithAndWithoutACall()
+        {
+            var lite = (LiteCallDisplayMgr)Get(window.Main, "LiteWindow");
+            var bar = (Control)Get(lite, "m_TopBar");
+            var text = (Button)Get(lite, "m_NotificationClose");
+            window.Server.Command("message alice 103");
+            window.Server.Command("message alice 104");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => text.Text.Contains("voicemails") && lite.Visible)));
+            Assert.True(window.UI(() => text.Width) > 100);
+
+            // a ringing call shows above the bar, which keeps the call entry's width
+            window.Server.Ring("5553000", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => ((System.Collections.IDictionary)Get(lite, "DisplayedCalls")).Count > 0)));
+            var entry = window.UI(() => bar.Parent.Controls.Cast<Control>().First(c => c != bar));
+            Assert.True(window.UI(() => bar.Top >= entry.Bottom && bar.Width >= entry.Width && text.Text.Contains("voicemails")));
+            foreach (var line in window.Server.Command("calls").Split('\n').Where(l => l.Contains("5553000")))
+                window.Server.Command("hangup " + line.Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.All(c => c.CIDNum != "5553000")));
+        }
+
+        [Fact]
+        public void AReminderOfAParkedCallShowsInTheCurrentCallsBar()
+        {
+            window.Server.Ring("5558001", "alice");
+            Call call = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (call = window.Main.Phone.Calls.Values.FirstOrDefault(c => c.CIDNum == "5558001")) != null));
+            window.UI(() => window.Main.Phone.Answer(call));
+            Assert.True(MainWindowFixture.WaitFor(() => call.State.EffectiveState == CallState.State.STATE_CONNECTED, 5));
+            Thread.Sleep(300);
+            window.UI(() =>
+            {
+                var entry = window.Main.Controls.Cast<Control>().SelectMany(All).OfType<CallEntryControl>().First(k => k.Call == call);
+                var park = entry.Controls.OfType<ButtonX>().First(b => b.Visible && b.Text == "Park");
+                typeof(Control).GetMethod("OnClick", Any).Invoke(park, new object[] { EventArgs.Empty });
+            });
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("parked").Contains("5558001")));
+
+            var converter = ((CurrentCallsBar)window.Part<CurrentCallsBar>()).ParkToCurrentConverter;
+            var shown = (System.Collections.IDictionary)Get(converter, "notifications");
+            Func<bool> reminding = () => { lock (Get(converter, "notificationsLock")) return shown.Keys.Cast<string>().Any(k => k.StartsWith("reminder:")); };
+            window.Server.Command("remind alice");
+            Assert.True(MainWindowFixture.WaitFor(reminding));
+
+            // retrieved from the parked calls bar and ended, the call reminds no more
+            Control retrieve = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (retrieve = window.UI(() => All(window.Part<ParkedCallsBar>()).OfType<ButtonX>().FirstOrDefault(b => b.Name == "retrieveButton"))) != null));
+            window.UI(() => typeof(Control).GetMethod("OnClick", Any).Invoke(retrieve, new object[] { EventArgs.Empty }));
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("parked").Contains("5558001")));
+            foreach (var line in window.Server.Command("calls").Split('\n').Where(l => l.Length > 0 && char.IsDigit(l[0])))
+                window.Server.Command("hangup " + line.Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.All(c => c.CIDNum != "5558001")));
+            window.Server.Command("remind alice");
+            Assert.True(MainWindowFixture.WaitFor(() => !reminding()));
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
+            new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All));
     }
 }
