@@ -36,7 +36,7 @@ namespace Singletons
         }
     }
 
-    /// <summary>Sync (Outlook and Lync) runs on Windows only</summary>
+    /// <summary>Sync's settings can be changed wherever the Sync tab shows</summary>
     internal static class InstanceHolder0434
     {
         public static bool Invoke(ProConfigurationExpert configExpert)
@@ -126,12 +126,13 @@ namespace Singletons
         }
     }
 
-    /// <summary>Whether the Sync tab shows: Sync works with Outlook and Lync, which run on Windows only</summary>
+    /// <summary>Whether the Sync tab shows: the Pro client offers Sync, and the tab itself shows whether Sync is
+    /// installed, still to be installed or waits for an upgrade</summary>
     internal static class ColorPalette
     {
         public static bool Get()
         {
-            return Environment.OSVersion.Platform == PlatformID.Win32NT;
+            return true;
         }
     }
 }

@@ -14,6 +14,11 @@ using Xunit;
 
 namespace Interact.Tests
 {
+    /// <summary>The tests that write and delete the Sync keys of the registry run apart from the main window,
+    /// whose Sync tab reads them.</summary>
+    [CollectionDefinition("Registry", DisableParallelization = true)]
+    public class RegistryCollection { }
+
     /// <summary>The tray icon's menu and the options window of the logged-on Pro main window.</summary>
     [Collection("RpcPort")]
     public class TrayAndOptionsTests
@@ -183,6 +188,22 @@ namespace Interact.Tests
             Assert.True(height > 100);
             Assert.Equal(script + " \"$CALLID\" " + output, command);
             Assert.Equal("5557000", File.ReadAllText(output).Trim());
+        }
+
+        [Fact]
+        public void TheSyncTabShowsWhetherSyncIsInstalledAndOkKeepsTheOptionsWindowUsable()
+        {
+            var options = OpenOptions();
+            string shown = window.UI(() =>
+            {
+                ShowTab(options, "SyncSettings");
+                var sync = All(options).OfType<SyncSettings>().Single();
+                return string.Join(",", All(sync).Where(c => c is SyncInstalled || c is SyncNeedsInstall || c is SyncNeedsUpgrade).Select(c => c.GetType().Name));
+            });
+            window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => options.Visible), 5));
+
+            Assert.Equal(nameof(SyncNeedsInstall), shown);
         }
 
         [Fact]
