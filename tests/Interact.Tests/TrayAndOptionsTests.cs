@@ -207,6 +207,17 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void InstallSoftphoneWithoutItsInstallerSaysSo()
+        {
+            Menu(CATSOperation.InstallSoftphone);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<MessageForm>() != null), 20));
+            var texts = window.UI(() => All(Open<MessageForm>()).Select(c => c.Text).ToList());
+            window.UI(() => Open<MessageForm>().Close());
+
+            Assert.Contains(texts, t => t.Contains(UIStrings.Error_InstallerNotFound) || t.Contains(UIStrings.Error_SoftphoneInstallFailed));
+        }
+
+        [Fact]
         public void KeyboardShortcutsAreHookedAtStartUpAndEachHookIsReleased()
         {
             var shortcuts = window.UI(() => Get(window.Main, "keyboardShortcuts"));

@@ -655,6 +655,8 @@ namespace Fensatix.Interact.UI
                     break;
 
                 case ErrorCode.InstallerNotFound:
+                case ErrorCode.InstallSoftphone_InstallerNotFound:
+                case ErrorCode.SYNC_INSTALLER_FILE_NOT_FOUND:
                     line = UIStrings.Error_InstallerNotFound;
                     break;
 
@@ -663,6 +665,7 @@ namespace Fensatix.Interact.UI
                     break;
 
                 case ErrorCode.SoftphoneInstallFailed:
+                case ErrorCode.InstallSoftphone_OpenIpcSessionFailed:
                     line = UIStrings.Error_SoftphoneInstallFailed;
                     break;
 
