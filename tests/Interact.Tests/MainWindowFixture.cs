@@ -70,6 +70,14 @@ namespace Interact.Tests
             ui.Start();
             if (!started.WaitOne(TimeSpan.FromSeconds(90))) throw new TimeoutException("The main window did not start.");
             if (failure != null) throw new Exception("The main window did not start.", failure);
+            // a first start asks about the usage statistics: answered with OK, as a user answers it, so that every test
+            // begins at the main window
+            if (WaitFor(() => UI(() => Application.OpenForms.OfType<MessageForm>().Any(f => f.Visible)), 5))
+                UI(() =>
+                {
+                    foreach (var notice in Application.OpenForms.OfType<MessageForm>().Where(f => f.Visible).ToList())
+                        ((Button)typeof(MessageForm).GetField("okBtn", Private).GetValue(notice)).PerformClick();
+                });
         }
 
         /// <summary>The part of the main window of type T.</summary>
