@@ -212,11 +212,12 @@ namespace Interact.Tests
         public void InstallSoftphoneWithoutItsInstallerSaysSo()
         {
             Menu(CATSOperation.InstallSoftphone);
-            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<MessageForm>() != null), 20));
-            var texts = window.UI(() => All(Open<MessageForm>()).Select(c => c.Text).ToList());
-            window.UI(() => Open<MessageForm>().Close());
+            List<string> texts = null;
+            bool said = MainWindowFixture.WaitFor(() => (texts = window.UI(() => Open<MessageForm>() is MessageForm f ? All(f).Select(c => c.Text).ToList() : null)) != null &&
+                texts.Any(t => t.Contains(UIStrings.Error_InstallerNotFound) || t.Contains(UIStrings.Error_SoftphoneInstallFailed)), 20);
+            window.UI(() => Open<MessageForm>()?.Close());
 
-            Assert.Contains(texts, t => t.Contains(UIStrings.Error_InstallerNotFound) || t.Contains(UIStrings.Error_SoftphoneInstallFailed));
+            Assert.True(said);
         }
 
         [Fact]
