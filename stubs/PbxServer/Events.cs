@@ -32,6 +32,9 @@ namespace PbxServer
                 pfs.Add(new JObject { ["type"] = "QUEUE_APPEARANCE", ["port"] = q.Said, ["displayName"] = q.Name, ["description"] = q.Name,
                     ["blfId"] = q.BlfId.ToString(), ["index"] = pbx.Queues.IndexOf(q) + 1, ["extension"] = q.Extension, ["uid"] = "pf" + (pbx.Queues.IndexOf(q) + 1),
                     ["loggedIn"] = q.LoggedIn.Contains(u.Name), ["numAgents"] = q.LoggedIn.Count, ["queueDepth"] = q.Waiting.Count });
+            foreach (var q in pbx.Queues.Where(q => q.Agents.Contains(u.Name)))
+                pfs.Add(new JObject { ["type"] = "ACD_QUEUE_ALARM", ["displayName"] = q.Name, ["blfId"] = q.BlfId.ToString(), ["index"] = Pbx.AlarmIndex(q),
+                    ["queueDepth"] = q.Waiting.Count, ["queueAlarmState"] = q.Alarming ? 1 : 0 });
             foreach (var l in pbx.LineAppearances()) pfs.Add(l);
             var pfk = new JObject { ["pfDefaultIndex"] = 0, ["pfs"] = pfs };
             var legacy = "ConfigFileVersion 1\nActiveCallsLimit 4\nSoftwareVersion " + pbx.Version + "\nCurrentPhoneDescription " +
@@ -126,6 +129,7 @@ namespace PbxServer
         {
             var packet = StatusPacket(pbx);
             foreach (var u in pbx.Users.Where(x => x.Session != null && x.Session.BlfEnabled)) u.Session.Send(Events.RawData(packet));
+            pbx.QueueAlarms();
         }
 
         public static byte[] StatusPacket(Pbx pbx)

@@ -30,6 +30,8 @@ namespace PbxServer
         public List<string> Agents = new List<string>();
         public readonly HashSet<string> LoggedIn = new HashSet<string>();
         public readonly List<Call> Waiting = new List<Call>();
+        public int AlarmDepth = 1;   // the waiting calls at which the queue's alarm goes on
+        public bool Alarming;
         public string Said => "Q" + Id;
         public uint BlfId => (2u << 24) | (uint)Id;
     }

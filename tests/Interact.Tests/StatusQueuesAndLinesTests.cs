@@ -87,6 +87,19 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ACallWaitingInAQueueWithNoAgentRaisesItsAlarmInTheQueuesBarUntilItEnds()
+        {
+            var sales = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");
+            var display = window.UI(() => All(window.Part<StatusBar>()).OfType<StatusDisplay>().Single());
+            window.Server.Ring("5556000", "600");
+            Assert.True(MainWindowFixture.WaitFor(() => sales.ActiveAlarm && window.UI(() => display.Alert) == StatusDisplay.AlertType.Red, 5));
+
+            string waiting = window.Server.Command("calls").Split('\n').First(l => l.Contains(" 5556000 ")).Split(' ')[0];
+            window.Server.Command("hangup " + waiting);
+            Assert.True(MainWindowFixture.WaitFor(() => !sales.ActiveAlarm && window.UI(() => display.Alert) != StatusDisplay.AlertType.Red, 5));
+        }
+
+        [Fact]
         public void ACallOutOnAnOutsideLineShowsTheLineInUse()
         {
             var buttons = window.UI(() => All(window.Part<OutsideLinesBar>()).OfType<LineButton>().ToList());
