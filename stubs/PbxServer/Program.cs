@@ -63,8 +63,6 @@ namespace PbxServer
             public string Ring(string from, string to) { lock (pbx.Lock) return pbx.Ring(from, to); }
             /// <summary>Runs a console command line (e.g. "phone bob busy").</summary>
             public string Command(string line) { lock (pbx.Lock) return Program.Command(pbx, line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)); }
-            /// <summary>The console's "contacts": a user's server contacts and source accounts.</summary>
-            public string Contacts(string user) { lock (pbx.Lock) return pbx.FindUser(user)?.Contacts.Describe(); }
             public void Dispose() { http.Stop(); pcp.Stop(); }
         }
 

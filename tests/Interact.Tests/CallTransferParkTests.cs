@@ -8,6 +8,7 @@ using Fensatix.Interact.Data;
 using Fensatix.Interact.Phone;
 using Fensatix.Interact.UI;
 using Xunit;
+using static Interact.Tests.MainWindowFixture;
 
 namespace Interact.Tests
 {
@@ -18,8 +19,6 @@ namespace Interact.Tests
         readonly MainWindowFixture window;
         public CallTransferParkTests(MainWindowFixture window) { this.window = window; }
 
-        static System.Collections.Generic.IEnumerable<Control> All(Control c) =>
-            c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
 
         string Calls => window.Server.Command("calls");
 

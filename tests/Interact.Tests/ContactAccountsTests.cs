@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.UI;
 using Xunit;
+using static Interact.Tests.MainWindowFixture;
 
 namespace Interact.Tests
 {
@@ -17,12 +18,11 @@ namespace Interact.Tests
         readonly MainWindowFixture window;
         public ContactAccountsTests(MainWindowFixture window) { this.window = window; }
 
-        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
 
         [Fact]
         public void AnAccountsSettingsOpenFromItsListAndTheirChangeReachesTheAccount()
         {
-            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.SourceAccountProvider?.SourceAccounts.Any() == true, 30), window.Server.Contacts("alice"));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.SourceAccountProvider?.SourceAccounts.Any() == true, 30), window.Server.Command("contacts alice"));
             ContactSourceAccountProvider provider = window.Main.ContactsManager.SourceAccountProvider;
             ReadonlySourceAccountData account = provider.SourceAccounts.First();
             bool images = account.ImagesShared;

@@ -11,6 +11,7 @@ using Fensatix.Interact.UI;
 using Fensatix.Interact.UI.Framework;
 using Fensatix.Interact.UI.Framework.Contacts;
 using Xunit;
+using static Interact.Tests.MainWindowFixture;
 
 namespace Interact.Tests
 {
@@ -22,7 +23,6 @@ namespace Interact.Tests
         readonly MainWindowFixture window;
         public ContactsTests(MainWindowFixture window) { this.window = window; }
 
-        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
 
         ContactsMgr Contacts()
         {
@@ -80,7 +80,7 @@ namespace Interact.Tests
                 }
             });
             contacts.AddAlworxBasedContact(typed);
-            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Contacts("alice").Contains("Gina Gray |  | 5554000"), 15), window.Server.Contacts("alice"));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Gina Gray |  | 5554000"), 15), window.Server.Command("contacts alice"));
             ContactControlProxy tile = null;
             Assert.True(MainWindowFixture.WaitFor(() => (tile = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                 .FirstOrDefault(p => p.DisplayName.Trim() == "Gina Gray")) != null, 40));
@@ -93,7 +93,7 @@ namespace Interact.Tests
                 menu.ContactControlProxy = tile;
                 display.OnContactMenuItemClick(new ButtonItem { Name = Singletons.ContactCallMenu.DeleteKey }, EventArgs.Empty);
             });
-            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Contacts("alice").Contains("Erin Evans"), 15));
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Erin Evans"), 15));
             Assert.True(MainWindowFixture.WaitFor(() => !contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                 .Contains(tile), 15));
         }
@@ -124,7 +124,7 @@ namespace Interact.Tests
             {
                 foreach (string file in new[] { "people.csv", "people.vcf" })
                     window.UI(() => typeof(ProContactSettings).GetMethod("LoadContactFile", Private).Invoke(settings, new object[] { Path.Combine(dir, file) }));
-                Assert.True(MainWindowFixture.WaitFor(() => new[] { "Hal Hughes", "Ida Irwin", "Jack Jones" }.All(window.Server.Contacts("alice").Contains), 15), window.Server.Contacts("alice"));
+                Assert.True(MainWindowFixture.WaitFor(() => new[] { "Hal Hughes", "Ida Irwin", "Jack Jones" }.All(window.Server.Command("contacts alice").Contains), 15), window.Server.Command("contacts alice"));
             }
             Assert.True(MainWindowFixture.WaitFor(() => contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                 .Select(p => p.DisplayName.Trim()).Intersect(new[] { "Hal Hughes", "Jack Jones" }).Count() == 2, 40));

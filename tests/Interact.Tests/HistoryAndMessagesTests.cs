@@ -9,6 +9,7 @@ using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
 using Fensatix.Interact.UI.Framework.CallHistory;
 using Xunit;
+using static Interact.Tests.MainWindowFixture;
 
 namespace Interact.Tests
 {
@@ -20,17 +21,6 @@ namespace Interact.Tests
         readonly MainWindowFixture window;
         public HistoryAndMessagesTests(MainWindowFixture window) { this.window = window; }
 
-        static object Get(object o, string name)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, Any);
-                if (f != null) return f.GetValue(o);
-                var p = t.GetProperty(name, Any);
-                if (p != null) return p.GetValue(o);
-            }
-            throw new MissingMemberException(name);
-        }
 
         static BaseItem Item(object menu, string name) => ((ButtonItem)menu).SubItems.Cast<BaseItem>().First(i => i.Name == name);
 

@@ -1,5 +1,6 @@
 extern alias pbx;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
@@ -86,6 +87,20 @@ namespace Interact.Tests
         /// <summary>Runs f on the main window's thread, as a user's click runs.</summary>
         public T UI<T>(Func<T> f) => (T)Main.Invoke(f);
         public void UI(Action a) => Main.Invoke(a);
+
+        /// <summary>Every control under c, depth first.</summary>
+        public static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
+
+        /// <summary>A field or property of o or of its bases, public or not.</summary>
+        public static object Get(object o, string name)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var f = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance); if (f != null) return f.GetValue(o);
+                var p = t.GetProperty(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance); if (p != null) return p.GetValue(o);
+            }
+            throw new MissingMemberException(name);
+        }
 
         /// <summary>Waits up to the given seconds for a state the phone or the server reaches on its own thread.</summary>
         public static bool WaitFor(Func<bool> condition, int seconds = 10)

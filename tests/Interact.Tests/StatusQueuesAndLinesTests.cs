@@ -8,6 +8,7 @@ using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
 using Fensatix.Interact.UI.Framework.Contacts;
 using Xunit;
+using static Interact.Tests.MainWindowFixture;
 using StatusBar = Fensatix.Interact.UI.StatusBar;
 
 namespace Interact.Tests
@@ -19,7 +20,6 @@ namespace Interact.Tests
         readonly MainWindowFixture window;
         public StatusQueuesAndLinesTests(MainWindowFixture window) { this.window = window; }
 
-        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
         T Find<T>(string name) where T : Control => window.UI(() => All(window.Part<StatusBar>()).OfType<T>().Single(c => c.Name == name));
         void Click(Control c) => window.UI(() => c.GetType().GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty }));
         string ServerUser() => window.Server.Command("users").Split('\n').First(l => l.StartsWith("alice"));

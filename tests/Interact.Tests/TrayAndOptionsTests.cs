@@ -11,6 +11,7 @@ using Fensatix.Interact.Data;
 using Fensatix.Interact.Phone;
 using Fensatix.Interact.UI;
 using Xunit;
+using static Interact.Tests.MainWindowFixture;
 
 namespace Interact.Tests
 {
@@ -27,15 +28,6 @@ namespace Interact.Tests
         readonly MainWindowFixture window;
         public TrayAndOptionsTests(MainWindowFixture window) { this.window = window; }
 
-        static object Get(object o, string name)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(name, Any); if (f != null) return f.GetValue(o);
-                var p = t.GetProperty(name, Any); if (p != null) return p.GetValue(o);
-            }
-            throw new MissingMemberException(name);
-        }
 
         static void Call(object o, string name, params object[] args)
         {
@@ -47,7 +39,6 @@ namespace Interact.Tests
             throw new MissingMethodException(name);
         }
 
-        static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k)));
 
         static T Open<T>() where T : Form => Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
 
