@@ -737,7 +737,7 @@ namespace Fensatix.Interact.Server
 			foreach (string s in peSplit)
 			{
 				sub = s.Split(splitBuff1);
-				retV[i++] = new Extension(sub[0].TrimStart('-', ' '), sub[1], sub[2], 0);
+				retV[i++] = new Extension(sub[0].TrimStart(), sub[1], sub[2], 0);
 			}
 
 			return retV;
