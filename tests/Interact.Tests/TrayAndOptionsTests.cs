@@ -230,7 +230,8 @@ namespace Interact.Tests
             window.Main.BeginInvoke(new Action(BaseFramework.SwitchSleepMode));
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<MessageForm>() != null), 10));
             string title = window.UI(() => Open<MessageForm>().Text);
-            window.UI(() => ((Button)Get(Open<MessageForm>(), "okBtn")).PerformClick());
+            // declined: a switch restarts the program, which would end the main window the other tests share
+            window.UI(() => Open<MessageForm>().Close());
 
             Assert.Equal(UIStrings.ChangeSleepModePrompt_Title, title);
         }
