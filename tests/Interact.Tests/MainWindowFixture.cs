@@ -72,13 +72,16 @@ namespace Interact.Tests
             if (!started.WaitOne(TimeSpan.FromSeconds(90))) throw new TimeoutException("The main window did not start.");
             if (failure != null) throw new Exception("The main window did not start.", failure);
             // a first start asks about the usage statistics: answered with OK, as a user answers it, so that every test
-            // begins at the main window
-            if (WaitFor(() => UI(() => Application.OpenForms.OfType<MessageForm>().Any(f => f.Visible)), 5))
+            // begins at the main window (the notice's form is the one the prompts of the tests show)
+            var config = (Fensatix.Interact.Data.Configuration)Get(Main, "config");
+            if (WaitFor(() => UI(() => Application.OpenForms.OfType<MessageForm>().Any(f => f.Visible) || config.CustomerExperienceImprovementNotificationDone), 60))
                 UI(() =>
                 {
                     foreach (var notice in Application.OpenForms.OfType<MessageForm>().Where(f => f.Visible).ToList())
-                        ((Button)typeof(MessageForm).GetField("okBtn", Private).GetValue(notice)).PerformClick();
+                        ((Button)Get(notice, "cancelbtn")).PerformClick();
                 });
+            // the notice's own loop has ended once its answer is recorded: a prompt shown before would find its form taken
+            WaitFor(() => UI(() => config.CustomerExperienceImprovementNotificationDone), 10);
         }
 
         /// <summary>The part of the main window of type T.</summary>

@@ -228,12 +228,13 @@ namespace Interact.Tests
         public void TheSleepModeRestartPromptSaysWhatItAsks()
         {
             window.Main.BeginInvoke(new Action(BaseFramework.SwitchSleepMode));
-            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<MessageForm>() != null), 10));
-            string title = window.UI(() => Open<MessageForm>().Text);
-            // declined: a switch restarts the program, which would end the main window the other tests share
-            window.UI(() => Open<MessageForm>().Close());
+            Func<MessageForm> prompt = () => Application.OpenForms.OfType<MessageForm>().FirstOrDefault(f => f.Visible && f.Text == UIStrings.ChangeSleepModePrompt_Title);
+            bool shown = MainWindowFixture.WaitFor(() => window.UI(() => prompt() != null), 10);
+            // declined with its Cancel button: a switch restarts the program, which would end the main window the other
+            // tests share
+            window.UI(() => ((Button)Get(prompt(), "okBtn")).PerformClick());
 
-            Assert.Equal(UIStrings.ChangeSleepModePrompt_Title, title);
+            Assert.True(shown);
         }
     }
 }
