@@ -851,8 +851,8 @@ namespace Fensatix.Interact.UI
                 m_TopBar.Padding = new System.Windows.Forms.Padding(0);
                 m_TopBar.BackColor = ThemeSupport.BaseShade0;
                 m_TopBar.AutoSize = false;
-                m_TopBar.MinimumSize = new System.Drawing.Size(180, closeButton.Size.Height);
-                m_TopBar.Size = new System.Drawing.Size(180, closeButton.Size.Height);
+                m_TopBar.MinimumSize = new System.Drawing.Size(180, closeButton.Size.Height + closeButton.Padding.Vertical);
+                m_TopBar.Size = new System.Drawing.Size(180, closeButton.Size.Height + closeButton.Padding.Vertical);
 
                 m_TopBar.Controls.Add(m_NotificationClose);
                 m_TopBar.Controls.Add(closeButton);

@@ -145,7 +145,7 @@ namespace Fensatix.Interact.UI
           return;
         }
 
-        call = new CallImpl(phone) { IsParkedCallNotification = true, StartTime = DateTime.Now };
+        call = new CallImpl(phone) { IsParkedCallNotification = true, StartTime = DateTime.Now, State = new CallState(CallState.State.STATE_PARKED) };
         notifications.Add(key, call);
       }
 
