@@ -118,6 +118,14 @@ namespace Interact.Tests
             window.Server.Command("message alice 104");
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => text.Text.Contains("voicemails") && lite.Visible)));
             Assert.True(window.UI(() => text.Width) > 100);
+            Assert.True(window.UI(() =>   // the count is drawn on the bar, dark on its light face
+            {
+                using (var face = new System.Drawing.Bitmap(text.Width, text.Height))
+                {
+                    text.DrawToBitmap(face, new System.Drawing.Rectangle(0, 0, face.Width, face.Height));
+                    return Enumerable.Range(0, face.Width * face.Height).Any(i => face.GetPixel(i % face.Width, i / face.Width).GetBrightness() < 0.5f);
+                }
+            }));
 
             // a ringing call shows above the bar, which keeps the call entry's width
             window.Server.Ring("5553000", "alice");
@@ -151,6 +159,8 @@ namespace Interact.Tests
             Func<bool> reminding = () => { lock (Get(converter, "notificationsLock")) return shown.Keys.Cast<string>().Any(k => k.StartsWith("reminder:")); };
             window.Server.Command("remind alice");
             Assert.True(MainWindowFixture.WaitFor(reminding));
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => All(window.Part<CurrentCallsBar>()).OfType<CallEntryControl>()
+                .Any(k => k.Visible && ((CallImpl)k.Call).IsParkedCallNotification && k.Call.CIDNum == "5558001"))));
 
             // retrieved from the parked calls bar and ended, the call reminds no more
             Control retrieve = null;

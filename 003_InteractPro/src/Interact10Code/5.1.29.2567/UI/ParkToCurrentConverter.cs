@@ -166,7 +166,7 @@ namespace Fensatix.Interact.UI
         notifications.Remove(key);
       }
 
-      call.State = new CallState(CallState.State.Idle);
+      call.State = new CallState(CallState.State.STATE_ENDED);
       call.Update();
     }
 
