@@ -76,9 +76,9 @@ namespace Fensatix.Interact.Data
 				this.OverrideAtHome = true;
 				this.OverrideOnBusinessTrip = true;
 				this.OverrideOnVacation = true;
-				this.OverrideInAMeeting = true;
-				this.OverrideBusy = true;
-				this.OverrideOutOfOffice = true;
+				this.OverrideInAMeeting = false;
+				this.OverrideBusy = false;
+				this.OverrideOutOfOffice = false;
 				this.InCallPresence = Presence.InACall;
 				this.InactiveAwayPresence = Presence.Away;
 				this.LockedPresence = Presence.Away;

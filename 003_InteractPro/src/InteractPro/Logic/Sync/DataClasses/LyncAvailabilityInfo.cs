@@ -41,7 +41,8 @@ namespace Fensatix.Interact.Logic.Sync.DataClasses
 		public bool IsDoNotDisturb { get { return Availability == ContactAvailability.DoNotDisturb || ((Availability == ContactAvailability.Busy) && string.Equals(Activity, "non-fensatix", System.StringComparison.InvariantCultureIgnoreCase)); } }
 		public bool IsInACall { get { return Activity == "ACTIVITY_IN_A_CALL"; } }
 		public bool IsInCall { get { return IsInACall; } }
-		public bool IsInactiveOrAway() { return Availability == ContactAvailability.Away; }
+		/// <summary>Lync's own idle states; an Away the user picks is an availability like the others</summary>
+		public bool IsInactiveOrAway() { return Availability == ContactAvailability.FreeIdle || Availability == ContactAvailability.BusyIdle || Availability == ContactAvailability.TemporarilyAway; }
 		public bool IsBeRightBack { get { return Availability == ContactAvailability.Free && string.Equals(Activity, "be right back", System.StringComparison.InvariantCultureIgnoreCase); } }
 		public bool IsInvalid { get { return Availability == ContactAvailability.Invalid; } }
 
