@@ -9,7 +9,9 @@ using AddinExpress.MSO;
 using AddinExpress.OL;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Logic.Sync;
+using Fensatix.Interact.Logic.Sync.Adapters;
 using Fensatix.Interact.Logic.Sync.DataClasses;
+using Fensatix.Interact.Logic.Sync.StatusMappers;
 using IPCInterface;
 using Microsoft.Lync.Model;
 using Microsoft.Office.Interop.Outlook;
@@ -53,6 +55,37 @@ namespace Interact.Tests
                 sync.Stop();
                 PublishInLync(ContactAvailability.Free);
             }
+        }
+
+        [Fact]
+        public void AnAwayPickedInLyncReachesTheSynchronizerAsOutOfOffice()
+        {
+            var sync = new LyncAvailabilitySynchronizerImpl(new LyncAvailabilityAdapter(new SyncConfigurationElement()));
+            var seen = new ConcurrentQueue<PresenceDNDPair>();
+            sync.AvailabilityInfoChanged += (sender, e) => seen.Enqueue(new LyncToFensatixStatusMapper().GetFensatixPresenceFor(e.AvailabilityInfo, e.CustomActivity));
+            sync.Start();
+            try
+            {
+                PublishInLync(ContactAvailability.Away);
+                Assert.True(MainWindowFixture.WaitFor(() => seen.Any(p => p.Presence == Presence.OutOfOffice), 5));
+            }
+            finally
+            {
+                sync.Stop();
+                PublishInLync(ContactAvailability.Free);
+            }
+        }
+
+        [Fact]
+        public void APresenceTheSyncSetDoesNotBlockTheNextOne()
+        {
+            var phone = window.Main.Phone;
+            var sync = new FensatixPresenceSynchronizerImpl(new FensatixSystemFacadeImpl(phone, new SyncConfigurationElement()));
+            Assert.True(sync.UpdateFensatixSystemWithPresence(Presence.Busy, "Lync availability changed"));
+            Assert.True(MainWindowFixture.WaitFor(() => phone.CurrentPresence == (int)Presence.Busy, 5));
+
+            Assert.True(sync.UpdateFensatixSystemWithPresence(Presence.Free, "Lync availability changed"));
+            Assert.True(MainWindowFixture.WaitFor(() => phone.CurrentPresence == (int)Presence.Free, 5));
         }
 
         [Fact]
