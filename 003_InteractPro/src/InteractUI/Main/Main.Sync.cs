@@ -31,6 +31,10 @@ namespace Fensatix.Interact.UI
         private readonly object appointmentLock = new object();
         private Presence? presenceBeforeAppointment;
 
+        /// <summary>True on the thread that applies a Lync availability to the phone.</summary>
+        [ThreadStatic]
+        private static bool applyingLyncAvailability;
+
         /// <summary>
         /// Creates and starts the synchronizers over the phone of this logon; they stop when the window closes.
         /// </summary>
@@ -63,11 +67,28 @@ namespace Fensatix.Interact.UI
 
                 // a DND change comes without a presence: Lync shows the phone presence with the DND now set
                 presenceSync.PresenceInfoChanged += (sender, e) =>
+                {
+                    if (applyingLyncAvailability)
+                    {
+                        return;
+                    }
                     lyncSync.UpdateLyncServerWithAvailabilityInfo(toLync.GetLyncAvailabilityFor(new PresenceDNDPair(
                         e.PresenceInfo.Presence ?? presenceSync.GetPresenceInfo().Presence, e.PresenceInfo.DoNotDisturb)));
+                };
+                // what Lync shows is not sent back to it: the presence set before the DND would turn Lync's DND into Busy
                 lyncSync.AvailabilityInfoChanged += (sender, e) =>
-                    presenceSync.UpdateFensatixSystemWithPresenceInfo(
-                        toFensatix.GetFensatixPresenceFor(e.AvailabilityInfo, e.CustomActivity), "Lync availability changed");
+                {
+                    applyingLyncAvailability = true;
+                    try
+                    {
+                        presenceSync.UpdateFensatixSystemWithPresenceInfo(
+                            toFensatix.GetFensatixPresenceFor(e.AvailabilityInfo, e.CustomActivity), "Lync availability changed");
+                    }
+                    finally
+                    {
+                        applyingLyncAvailability = false;
+                    }
+                };
                 lyncSync.InACall += (sender, e) => presenceSync.GoInACallInLync();
                 lyncSync.BecomeInactiveAway += (sender, e) => presenceSync.GoInactiveAway(systemFacade.Presence);
                 lyncSync.BecomeActive += (sender, e) => presenceSync.GoActive();
