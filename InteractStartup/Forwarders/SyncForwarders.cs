@@ -270,12 +270,12 @@ namespace Singletons
     using System.Windows.Forms;
     using Fensatix.Interact.Logic.Sync;
 
-    /// <summary>SyncInstaller.DoInstall(parentForm, callback)</summary>
+    /// <summary>configExpert.PromptToInstallSync(parentForm, callback): the user chooses Lync or Outlook sync, then it is installed</summary>
     internal static class InstanceHolder1056
     {
         public static void Invoke(Form parentForm, Action callback)
         {
-            SyncInstaller.DoInstall(parentForm, callback);
+            Fensatix.Interact.UI.Main.Instance.PromptToInstallSync(parentForm, callback);
         }
     }
 }

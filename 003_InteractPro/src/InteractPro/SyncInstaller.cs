@@ -107,6 +107,7 @@ namespace Fensatix.Interact.Logic.Sync {
         public static void PromptToInstall(ProConfigurationExpert configExpert, Form parentForm, Action callback = null) {
             if (LyncSyncHelper.IsLyncDetected) {
                 if (DialogResult.OK == LyncDetectedForm.PromptForInstall(LyncDetectedForm.ResponsePromptType.NORMAL, parentForm)) {
+                    configExpert.SetIsLyncSync(true);
                     DoInstall(parentForm, callback);
                 } else if(callback != null) {
                     callback();

@@ -122,6 +122,11 @@ namespace Fensatix.Interact.Phone
         public Phone(PCPConnection connection, LoggedOnHandset handset) : this()
         {
             this.handset = handset;
+            // the server's handset of this logon: the Windows softphone is Interact's own, a handset with a MAC address of its own is an office phone
+            if (handset != null)
+            {
+                PhoneType = handset.isWindowsHandset() ? Fensatix.Interact.UI.PhoneType.Interact : Fensatix.Interact.UI.PhoneType.OfficePhone;
+            }
             Connection = connection;
             conferenceMgr = new ConferenceMgr(this);
 

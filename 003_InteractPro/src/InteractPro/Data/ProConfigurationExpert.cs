@@ -73,7 +73,7 @@ namespace Fensatix.Interact.Data
 		/// <summary>
 		/// The phone whose settings the options window shows.
 		/// </summary>
-		public PhoneType PhoneType => phoneType;
+		public PhoneType PhoneType => (phone ?? Fensatix.Interact.UI.Main.Instance?.Phone)?.PhoneType ?? phoneType;
 
 		/// <summary>
 		/// The appearances of the user's phone, which the third-party rules can skip.

@@ -158,6 +158,14 @@ namespace Fensatix.Interact.UI
             SyncInstaller.PromptToInstall(ProConfigExpert, this);
         }
 
+        /// <summary>
+        /// Asks which Sync the user wants (Lync or Outlook), keeps the choice and installs it; the callback runs after the install.
+        /// </summary>
+        public void PromptToInstallSync(Form form, Action callback)
+        {
+            ProConfigExpert.PromptToInstallSync(form, callback);
+        }
+
         protected override void InstallSoftphone()
         {
             SoftphoneInstaller.DoInstall(this);
