@@ -200,6 +200,59 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheSyncTabsInstallAsksForLyncOrOutlookSyncAndKeepsTheChoice()
+        {
+            var options = OpenOptions();
+            window.UI(() => ShowTab(options, "SyncSettings"));
+            window.Main.BeginInvoke(new Action(() => ((ButtonX)Find(All(options).OfType<SyncNeedsInstall>().Single(), "button1")).PerformClick()));
+            bool asked = MainWindowFixture.WaitFor(() => window.UI(() => Open<InstallSyncForm>() != null), 10);
+            window.UI(() =>
+            {
+                var prompt = Open<InstallSyncForm>();
+                ((CheckBoxX)Get(prompt, "installCheckBox")).Checked = true;
+                ((ButtonX)Get(prompt, "saveResponseButton")).PerformClick();
+            });
+            List<string> texts = null;
+            bool installing = MainWindowFixture.WaitFor(() => (texts = window.UI(() => Open<MessageForm>() is MessageForm f ? All(f).Select(c => c.Text).ToList() : null)) != null &&
+                texts.Any(t => t.Contains(UIStrings.Error_InstallerNotFound)), 20);
+            window.UI(() => { var said = Open<MessageForm>(); ((Button)(((Control)Get(said, "okBtn")).Visible ? Get(said, "okBtn") : Get(said, "cancelbtn"))).PerformClick(); });
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<MessageForm>() == null), 10));
+            window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => options.Visible), 5));
+            object saved;
+            using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Fensatix\Interact\Sync"))
+                saved = key?.GetValue("LyncSync");
+
+            Assert.True(asked);
+            Assert.True(installing);
+            Assert.Equal(0, saved);
+            Assert.False((bool)Get(Get(window.Main, "ProConfigExpert"), "IsLyncSync"));
+        }
+
+        [Fact]
+        public void AnOfficePhoneShowsTheRingtoneListAndTheChosenRingtoneIsPlayedAndShowsAgain()
+        {
+            var options = OpenOptions();
+            var (listed, chosen) = window.UI(() =>
+            {
+                ShowTab(options, "ProNotificationSettings");
+                var ringtones = (ComboBox)Find(options, "mruShapeHeadset");
+                ringtones.SelectedIndex = 2;
+                Call(All(options).OfType<ProNotificationSettings>().Single(), "mruRingAnimationFamily_SelectionChangeCommitted", ringtones, EventArgs.Empty);
+                return (Find(options, "pnRingtoneSettings").Visible, ringtones.Text);
+            });
+            window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => options.Visible), 5));
+            options = OpenOptions();
+            string shownAgain = window.UI(() => { ShowTab(options, "ProNotificationSettings"); return Find(options, "mruShapeHeadset").Text; });
+            window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
+
+            Assert.Equal(PhoneType.OfficePhone, window.Main.Phone.PhoneType);
+            Assert.True(listed);
+            Assert.Equal(chosen, shownAgain);
+        }
+
+        [Fact]
         public void InstallSoftphoneWithoutItsInstallerSaysSo()
         {
             Menu(CATSOperation.InstallSoftphone);

@@ -118,7 +118,7 @@ namespace Fensatix.Interact.UI
             // true -> "I don't want to treat Lync as primary phone"
             this.response_.AskAgain = ((bool)this.dontShowThisMessageCheckBox_.Checked == false);
 
-            this.Dispose();
+            this.Close();
         }
 
         public LyncDetectedResponse PromptUser(Form parentForm)

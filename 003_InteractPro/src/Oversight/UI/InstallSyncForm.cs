@@ -147,7 +147,7 @@ namespace Fensatix.Interact.UI
         {
             response.InstallNow = installCheckBox.Checked;
             response.AskAgain = showMessageCheckBox.Checked == false;
-            base.Dispose();
+            Close();
         }
         public InstallResponse PromptUser(Form parentForm)
         {

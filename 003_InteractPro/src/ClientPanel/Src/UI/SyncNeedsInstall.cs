@@ -236,7 +236,7 @@ namespace Fensatix.Interact.UI
          // 
          // TopPanel
          // 
-         this.TopPanel.Anchor = System.Windows.Forms.AnchorStyles.Left;
+         this.TopPanel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
          this.TopPanel.Controls.Add(this.panel4);
          this.TopPanel.Controls.Add(this.panel1);
          this.TopPanel.Controls.Add(this.panel41);
