@@ -41,7 +41,7 @@ namespace DevComponents.DotNetBar
         }
     }
 
-    /// <summary>Dock bar: hosts its dock-container items' panels, under a caption showing its Text when it has a caption grab
+    /// <summary>Dock bar: hosts its dock-container items' panels, under a caption showing its Icon and Text when it has a caption grab
     /// handle or always displays its dock tab.</summary>
     [ToolboxItem(false)]
     public class Bar : Control, ISupportInitialize
@@ -159,7 +159,13 @@ namespace DevComponents.DotNetBar
             {
                 var caption = new Rectangle(0, 0, Width, CaptionSize);
                 using (var b = new SolidBrush(SystemColors.ActiveCaption)) e.Graphics.FillRectangle(b, caption);
-                TextRenderer.DrawText(e.Graphics, Text, Font, Rectangle.Inflate(caption, -4, 0), SystemColors.ActiveCaptionText,
+                var title = Rectangle.Inflate(caption, -4, 0);
+                if (Icon != null)   // the dock tab's icon, left of its text
+                {
+                    e.Graphics.DrawIcon(Icon, new Rectangle(title.X, (CaptionSize - 16) / 2, 16, 16));
+                    title = Rectangle.FromLTRB(title.X + 20, title.Y, title.Right, title.Bottom);
+                }
+                TextRenderer.DrawText(e.Graphics, Text, Font, title, SystemColors.ActiveCaptionText,
                     TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
             }
             if (DockedBorderStyle != eBorderType.None)

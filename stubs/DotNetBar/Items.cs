@@ -223,7 +223,9 @@ namespace DevComponents.DotNetBar
         public DockContainerItem(string name, string text) : base(name, text) { }
 
         public Control Control { get { return control; } set { control = value; if (control != null) control.Text = Text; } }
-        public Icon Icon { get; set; }
+        private Icon icon;
+        /// <summary>The dock tab's icon; a new one is drawn at once on the bar that holds the item's panel.</summary>
+        public Icon Icon { get { return icon; } set { icon = value; control?.Parent?.Invalidate(); } }
         public Size DefaultFloatingSize { get; set; } = new Size(256, 196);
         public Size MinimumSize { get; set; } = new Size(32, 32);
         public bool Stretch { get; set; }

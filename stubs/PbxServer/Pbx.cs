@@ -158,6 +158,14 @@ namespace PbxServer
                 c.State = CallSt.Ringing; Status(c);
                 Offer(c, target, null);
             }
+            else if (queue != null && queue.Agents.Contains(c.Owner?.Name) && queue.Waiting.Count > 0)
+            {   // an agent dialling the queue answers its longest waiting call
+                var waiting = queue.Waiting[0];
+                queue.Waiting.Remove(waiting);
+                c.RemoteNumber = waiting.RemoteNumber; c.RemoteName = waiting.RemoteName; c.ViaQueue = queue;
+                Link(c, waiting); Connect(c); SendCallerId(c);
+                waiting.RemoteName = c.Owner.FullName; waiting.RemoteNumber = c.Owner.Extension; Connect(waiting);
+            }
             else if (queue != null)
             {
                 c.State = CallSt.Ringing; Status(c);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text.RegularExpressions;
@@ -10,7 +11,7 @@ namespace Fensatix.Interact.UI
     /// <summary>
     /// Images and icons of the user interface.  The original artwork is not part of the sources; every resource
     /// is a blank (transparent) picture of the size its name gives (..._13, ..._16, ..._18; 16 pixels otherwise),
-    /// created once on first use.
+    /// created once on first use; the warning icon (Validator) is drawn as a red disc with a white '!'.
     /// </summary>
     public static class UIResource
     {
@@ -70,7 +71,7 @@ namespace Fensatix.Interact.UI
         public static Bitmap TriangleRight20 => GetImage(nameof(TriangleRight20));
         public static Bitmap TriangleRightMouseOver20 => GetImage(nameof(TriangleRightMouseOver20));
         public static Bitmap TriangleRightPressed20 => GetImage(nameof(TriangleRightPressed20));
-        public static Icon Validator => GetIcon(nameof(Validator));
+        public static Icon Validator => GetIcon(nameof(Validator), "!");
         public static Bitmap ic_bell => GetImage(nameof(ic_bell));
         public static Bitmap ic_bell_16_darksteelblue => GetImage(nameof(ic_bell_16_darksteelblue));
         public static Bitmap ic_bell_16_lightsteelblue => GetImage(nameof(ic_bell_16_lightsteelblue));
@@ -229,18 +230,35 @@ namespace Fensatix.Interact.UI
             }
         }
 
-        private static Icon GetIcon(string name)
+        private static Icon GetIcon(string name, string mark = null)
         {
             lock (icons)
             {
                 Icon icon;
                 if (!icons.TryGetValue(name, out icon))
                 {
-                    icon = new Icon(new MemoryStream(CreateBlankIconFile(DefaultSize)));
+                    icon = mark == null ? new Icon(new MemoryStream(CreateBlankIconFile(DefaultSize))) : CreateMarkIcon(mark);
                     icons.Add(name, icon);
                 }
                 return icon;
             }
+        }
+
+        /// <summary>
+        /// An icon showing a white mark on a red disc.
+        /// </summary>
+        private static Icon CreateMarkIcon(string mark)
+        {
+            var image = new Bitmap(DefaultSize, DefaultSize, PixelFormat.Format32bppArgb);
+            using (Graphics g = Graphics.FromImage(image))
+            using (var font = new Font(FontFamily.GenericSansSerif, 10F, FontStyle.Bold, GraphicsUnit.Pixel))
+            using (var format = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center })
+            {
+                g.SmoothingMode = SmoothingMode.AntiAlias;
+                g.FillEllipse(Brushes.Red, 0, 0, DefaultSize - 1, DefaultSize - 1);
+                g.DrawString(mark, font, Brushes.White, new RectangleF(0, 0, DefaultSize, DefaultSize), format);
+            }
+            return Icon.FromHandle(image.GetHicon());
         }
 
         /// <summary>

@@ -39,6 +39,13 @@ namespace Fensatix.Interact.UI
             UpdateTooltip();
         }
 
+        /// <summary>A button pressed on the header is pressed on the entry (the right one opens the queue's menu).</summary>
+        protected override void AddHeaderEvents(Control control)
+        {
+            base.AddHeaderEvents(control);
+            control.MouseDown += (sender, e) => OnMouseDown(e);
+        }
+
         /// <summary>Puts the logged-in agents in the header's tooltip.</summary>
         public void UpdateTooltip()
         {

@@ -98,17 +98,17 @@ namespace Fensatix.Interact.UI
                 var menuItem = sender as MenuItem;
                 var cmd = menuItem != null ? menuItem.Tag : null;
 
-                if ("load".Equals(cmd))
+                if (QueueContextMenu.AnswerQueueKey.Equals(cmd))
                 {
                     queue_action_load(targetQueue);
                 }
-                else if ("dequeue".Equals(cmd))
+                else if (QueueContextMenu.SilenceCommandName.Equals(cmd))
                 {
                     Trace.Instance.Command("[QUEUE] Dequeuing call {0}", new object[0]);
                     targetQueue.RefreshAlarmStatus();
                     Server.QueueManager.Instance.Reload();
                 }
-                else if ("info".Equals(cmd))
+                else if (QueueContextMenu.DismissCommandName.Equals(cmd))
                 {
                     Trace.Instance.Command("[QUEUE] Queue Info:\r\n{0}", new object[0]);
                     targetQueue.ResetAlarmUpdate();
