@@ -90,13 +90,38 @@ namespace Interact.Tests
         public void ACallWaitingInAQueueWithNoAgentRaisesItsAlarmInTheQueuesBarUntilItEnds()
         {
             var sales = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");
-            var display = window.UI(() => All(window.Part<StatusBar>()).OfType<StatusDisplay>().Single());
+            var bar = window.Part<StatusBar>();
+            var display = window.UI(() => All(bar).OfType<StatusDisplay>().Single());
             window.Server.Ring("5556000", "600");
             Assert.True(MainWindowFixture.WaitFor(() => sales.ActiveAlarm && window.UI(() => display.Alert) == StatusDisplay.AlertType.Red, 5));
+            Assert.Same(BrandingSupport.WarningIcon, window.UI(() => bar.Icon));
 
             string waiting = window.Server.Command("calls").Split('\n').First(l => l.Contains(" 5556000 ")).Split(' ')[0];
             window.Server.Command("hangup " + waiting);
-            Assert.True(MainWindowFixture.WaitFor(() => !sales.ActiveAlarm && window.UI(() => display.Alert) != StatusDisplay.AlertType.Red, 5));
+            Assert.True(MainWindowFixture.WaitFor(() => !sales.ActiveAlarm && window.UI(() => display.Alert) == StatusDisplay.AlertType.None, 5));
+            Assert.Same(BrandingSupport.MainIcon, window.UI(() => bar.Icon));
+        }
+
+        [Fact]
+        public void AnswerFromQueueInAQueuesMenuTakesItsLongestWaitingCall()
+        {
+            var sales = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");
+            window.Server.Ring("5557000", "600");
+            Assert.True(MainWindowFixture.WaitFor(() => sales.HasPendingCall, 5));
+
+            var display = window.UI(() => All(window.Part<StatusBar>()).OfType<StatusDisplay>().Single());
+            var menu = (ContextMenu)Get(display, "_contextMenuStrip");
+            window.UI(() =>
+            {
+                ((Singletons.QueueContextMenu)menu).SetQueueInfo(sales);
+                menu.MenuItems.Cast<MenuItem>().Single(i => i.Text == UIStrings.Context_AnswerQueue).PerformClick();
+            });
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Application.OpenForms.OfType<Form>().Any(f => f.Visible && f.GetType().Name == "MessageBoxForm")), 5));
+            window.UI(() => Application.OpenForms.OfType<Form>().Single(f => f.Visible && f.GetType().Name == "MessageBoxForm").Close());
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("calls").Contains("(outside) Connected from 101"), 5));
+
+            window.Server.Command("hangup " + window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557000").CallId);
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Main.Phone.Calls.Values.Any(c => c.CIDNum == "5557000"), 5));
         }
 
         [Fact]

@@ -239,7 +239,7 @@ namespace Fensatix.Interact.UI
 
             foreach (var entry in _queues.Values)
             {
-                if (entry.QueueData.QueueAlarmUpdate != null)
+                if (entry.QueueData.QueueAlarmUpdate != null && entry.QueueData.HasPendingCall)
                 {
                     int lt = (int)(entry.QueueData.ActiveAlarm ? Trace.TraceLevels.Error : Trace.TraceLevels.Warning);
 
