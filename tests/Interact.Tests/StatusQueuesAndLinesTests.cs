@@ -129,7 +129,8 @@ namespace Interact.Tests
         {
             var buttons = window.UI(() => All(window.Part<OutsideLinesBar>()).OfType<LineButton>().ToList());
             Assert.Equal(2, buttons.Count);
-            int InUse() => window.UI(() => buttons.Count(b => b.IsInUse));
+            Assert.True(window.UI(() => buttons.All(b => b.Bottom <= b.Parent.Height) && !buttons[0].Bounds.IntersectsWith(buttons[1].Bounds)));
+            int InUse() => window.UI(() => buttons.Count(b => b.IsInUse && b.Checked));
             int before = InUse();
 
             window.Main.Phone.Dial("5554000");

@@ -44,7 +44,7 @@ namespace Fensatix.Interact.UI
                     CreateLine(i, aLine);
                 }
             }
-            this.ResumeLayout(false);
+            this.ResumeLayout();
         }
 
 
