@@ -795,7 +795,7 @@ namespace Fensatix.Interact.UI
 				}
 
 				ContactParameters parameters = frm.GetContactData();
-				parameters.SourceGuid = proxy.Contact.SourceGuid;
+				parameters.SourceGuid = proxy.Contact.OriginalSourceGuid ?? proxy.Contact.SourceGuid;
 				contactMgr.ModifyContact(parameters, proxy);
 			}
 		}

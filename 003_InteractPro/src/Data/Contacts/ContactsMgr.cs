@@ -222,7 +222,8 @@ namespace Fensatix.Interact.Data.Contacts
 
         private void RemoveContactFromSource(ContactDatasource source, ReadonlyContactData contact)
         {
-            var contactToRemove = source.Contacts.FirstOrDefault(c => c.SourceGuid == contact.SourceGuid);
+            // a tile's contact keeps a long source id hashed and the id as given in its original
+            var contactToRemove = source.Contacts.FirstOrDefault(c => c.SourceGuid == (contact.OriginalSourceGuid ?? contact.SourceGuid));
 
             if (contactToRemove == null)
             {

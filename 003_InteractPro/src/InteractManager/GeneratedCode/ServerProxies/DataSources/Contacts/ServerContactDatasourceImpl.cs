@@ -89,12 +89,12 @@ namespace Fensatix.Interact.Data.Contacts
             List<ServerSourceAccountData> accountsToAdd;
             lock (syncLock)
             {
-                accountsToAdd = sourceAccounts.Where(x => x.Id == SetSourceAccountsRequest.CreateAccountId).ToList();
+                accountsToAdd = sourceAccounts.Where(x => x.Id == SetSourceAccountsRequest.CreateAccountId || x.IsDirty).ToList();
             }
             if (!accountsToAdd.Any())
                 return true;
 
-            // Set new source accounts
+            // Set new and changed source accounts
             var request = requestFactory.CreateSetSourceAccounts();
             request.Accounts = accountsToAdd;
             while (true)
