@@ -100,7 +100,7 @@ namespace Fensatix.Interact.Data
 
         CommonContactImageFormat CommonContactFormat.Image => Image;
 
-        public ContactGroup Group => ContactGroup.ANY;
+        public ContactGroup Group => Source?.Group ?? ContactGroup.ANY;
 
         public bool CanEdit { get; private set; }
 

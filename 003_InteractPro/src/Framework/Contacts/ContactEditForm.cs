@@ -230,9 +230,10 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             }
 
             isInitialized = true;
+            // the numbers' rows follow the layout's heading rows
             for (int i = 0; i < phoneEntries.Count; i++)
             {
-                if (i != newMode - 1)
+                if (i != newMode - (phoneNumbersLayout.RowCount - phoneEntries.Count))
                 {
                     phoneEntries[i].IsChecked = false;
                 }
