@@ -173,7 +173,7 @@ namespace PbxServer
         public string Describe() => string.Join("\n", contacts.Values.Select(c => $"{c["UID"]} {c["firstName"]} {c["lastName"]}" +
                 $" | {c["organizationName"]} | {string.Join(",", (c["phoneNumbers"] as JArray ?? new JArray()).Select(n => (string)n["number"]))}" +
                 $" | image {((string)c["image"]?["contentBase64"])?.Length ?? 0}")
-            .Concat(accounts.Values.Select(a => $"account {a["id"]} {a["source"]} {a["group"]} shared={a["sharedGlobally"]} visible={a["visibleLocally"]} images={a["imagesShared"]}")));
+            .Concat(accounts.Values.Select(a => $"account {a["id"]} {a["source"]} {a["group"]} shared={a["sharedGlobally"]} visible={a["visibleLocally"]} images={a["imagesShared"]} storage={a["storageClass"]}")));
 
         private static IEnumerable<string> Uids(JToken t) => (t as JArray ?? new JArray()).Select(x => (string)x);
     }

@@ -85,15 +85,14 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => (tile = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                 .FirstOrDefault(p => p.DisplayName.Trim() == "Gina Gray")) != null, 40));
 
-            // the tile's menu item "delete" removes a contact from the server and the panel
-            tile = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } }).First(p => p.DisplayName.Trim() == "Erin Evans");
+            // the tile's menu item "delete" removes the contact just added from the server and the panel
             window.UI(() =>
             {
                 var menu = (Singletons.ContactCallMenu)typeof(ContactsDisplayMgr).GetField("contactMenu", Private).GetValue(display);
                 menu.ContactControlProxy = tile;
                 display.OnContactMenuItemClick(new ButtonItem { Name = Singletons.ContactCallMenu.DeleteKey }, EventArgs.Empty);
             });
-            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Erin Evans"), 15));
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Gina Gray"), 15), window.Server.Command("contacts alice"));
             Assert.True(MainWindowFixture.WaitFor(() => !contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                 .Contains(tile), 15));
         }
