@@ -56,6 +56,10 @@ namespace Interact.Tests
 
             Assert.Equal(account.SourceName, seen);
             Assert.True(MainWindowFixture.WaitFor(() => provider.SourceAccounts.First(a => a.Id == account.Id).ImagesShared == !images));
+            // the changed account is sent to the server: its storage class holds visible (1), shared (2) and images (4)
+            int storage = (account.VisibleLocally ? 1 : 0) | (account.SharedGlobally ? 2 : 0) | (images ? 0 : 4);
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("account " + account.Id + " ") &&
+                window.Server.Command("contacts alice").Contains(" storage=" + storage), 15), window.Server.Command("contacts alice"));
             provider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { account.Id, new SourceAccountParameters(account) { ImagesShared = images } } });
         }
     }
