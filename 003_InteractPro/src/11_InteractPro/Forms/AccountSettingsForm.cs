@@ -179,8 +179,8 @@ namespace Fensatix.Interact.UI
         private void LinkDisconnectClick(object sender, EventArgs e)
         {
             var state = IsForeignAccount
-                ? State.InvalidRedHighlight
-                : State.Valid;
+                ? State.Question_ForgetForeignAccount
+                : State.Question_ForgetLocalAccount;
 
             var status = new StatusState(state, new StateDetails(StatusDetailType.ForgetConfiguration, _account.SourceName));
 
