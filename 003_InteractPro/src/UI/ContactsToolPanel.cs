@@ -70,21 +70,21 @@ namespace Fensatix.Interact.UI
 		}
 		private ContactsMgr contactMgr;
 
-		/// <summary>The tile density: dense, row or full information.</summary>
+		/// <summary>The tile density: normal, large or extra large tiles.</summary>
 		public DensityLevel ZoomLevel
 		{
 			get
 			{
 				switch (densityCombo.SelectedIndex)
 				{
-					case 0: return DensityLevel.Dense;
-					case 2: return DensityLevel.FullInfo;
-					default: return DensityLevel.DenseRow;
+					case 0: return DensityLevel.Normal;
+					case 2: return DensityLevel.ExtraLarge;
+					default: return DensityLevel.Large;
 				}
 			}
 			set
 			{
-				int index = value <= DensityLevel.Dense ? 0 : value >= DensityLevel.FullInfo ? 2 : 1;
+				int index = value == DensityLevel.Normal ? 0 : value == DensityLevel.ExtraLarge ? 2 : 1;
 				if (densityCombo.SelectedIndex != index)
 				{
 					densityCombo.SelectedIndex = index;
