@@ -90,7 +90,7 @@ namespace Fensatix.Interact.UI
 
 			public void Run()
 			{
-				ShowImportResult(count);
+				ShowImportResult(count, true);
 			}
 		}
 

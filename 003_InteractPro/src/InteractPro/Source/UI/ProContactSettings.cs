@@ -201,7 +201,7 @@ namespace Fensatix.Interact.UI
                 exportFileDialog.FileName));
         }
 
-        private static void ShowImportResult(int count)
+        private static void ShowImportResult(int count, bool imported = false)
         {
             MessageForm mf = StaticHolder098.Invoke();
 
@@ -218,7 +218,7 @@ namespace Fensatix.Interact.UI
                 }
                 else
                 {
-                    var state = (Validation.State)EmbeddedBinaryReader.ReadInt32(379192);
+                    var state = imported ? Validation.State.ContactsImported : (Validation.State)EmbeddedBinaryReader.ReadInt32(379192);
                     StateDetails details = SingletonHolder0133.Invoke();
                     Vessel2.Call(details, count);
                     status = Sentinel1003.Invoke(state, details);
