@@ -137,6 +137,20 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void EachDensityOfThePanelsListSizesTheTilesFromTheDisplaySettings()
+        {
+            var display = window.Part<ContactsDisplayMgr>();
+            var combo = window.UI(() => All(display).OfType<ComboBox>().Single(c => c.Name == "densityCombo"));
+            int chosen = window.UI(() => combo.SelectedIndex);
+            for (int i = 0; i < window.UI(() => combo.Items.Count); i++)
+            {
+                window.UI(() => combo.SelectedIndex = i);
+                Assert.Contains(window.UI(() => display.ZoomLevel), ContactDisplaySettingsElement.ContactDisplaySettings.DefaultParametersList.Keys);
+            }
+            window.UI(() => combo.SelectedIndex = chosen);
+        }
+
+        [Fact]
         public void TheSearchBoxWatchesForClicksElsewhereWithoutAMouseHookOnMono()
         {
             using (var box = new Control())
