@@ -105,11 +105,17 @@ namespace Interact.Tests
             throw new MissingMemberException(name);
         }
 
-        /// <summary>Waits up to the given seconds for a state the phone or the server reaches on its own thread.</summary>
+        /// <summary>Waits up to the given seconds for a state the phone or the server reaches on its own thread (a list
+        /// that thread changes while the condition reads it is read again).</summary>
         public static bool WaitFor(Func<bool> condition, int seconds = 10)
         {
-            for (int i = 0; i < seconds * 10 && !condition(); i++) Thread.Sleep(100);
-            return condition();
+            Func<bool> reached = () =>
+            {
+                try { return condition(); }
+                catch (InvalidOperationException e) when (e.Message.StartsWith("Collection was modified")) { return false; }
+            };
+            for (int i = 0; i < seconds * 10 && !reached(); i++) Thread.Sleep(100);
+            return reached();
         }
 
         public void Dispose()
