@@ -113,11 +113,7 @@ namespace Fensatix.Interact.Data.Contacts
             set { SourceName = value; }
         }
 
-        public ContactGroup ContactGroup
-        {
-            get { return Group; }
-            set { Group = value; }
-        }
+        public ContactGroup ContactGroup { get; set; }
 
         public bool ImportSucceeded { get; set; }
         public bool ReadOnlyData { get; set; }

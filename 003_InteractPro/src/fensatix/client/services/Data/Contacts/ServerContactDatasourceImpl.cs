@@ -110,7 +110,16 @@ namespace Fensatix.Interact.Data.Contacts
             }
         }
 
-        public IEnumerable<SourceAccountData> SourceAccounts => sourceAccounts;
+        public IEnumerable<SourceAccountData> SourceAccounts
+        {
+            get
+            {
+                lock (syncLock)
+                {
+                    return sourceAccounts.ToList();
+                }
+            }
+        }
 
         public bool ShouldInitializeLoggedInUserParkNotification
         {
