@@ -7,6 +7,7 @@ using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Logic.Sync;
 using Fensatix.Interact.Server;
+using Fensatix.Interact.Validation;
 using Fensatix.Utility;
 using StatusBar = Fensatix.Interact.UI.StatusBar;
 
@@ -324,11 +325,29 @@ namespace Fensatix.Interact.UI
             try
             {
                 contactsMgr.Load();
+                // Outlook is there with contacts and the user has not chosen yet: asked whether they are shown
+                if (contactsMgr.NeedOutlookDecision && System.Diagnostics.Process.GetProcessesByName("OUTLOOK").Length > 0
+                    && OutlookHasContacts())
+                {
+                    DialogResult answer = UI.Invoke.InvokeExtensions.InvokeIfRequired(this, () => new MessageForm().ShowDialog(MessageForm.DisplayType.YesNo,
+                        new StatusState(State.Prompt_PromptOutlookUserImportChoice), this));
+                    if (answer == DialogResult.Yes || answer == DialogResult.No)
+                    {
+                        contactsMgr.SourceAccountProvider.ShouldSyncFromOutlook = answer == DialogResult.Yes;
+                    }
+                }
             }
             catch (Exception ex)
             {
                 Trace.Instance.WriteLine("Loading contacts failed: " + ex);
             }
+        }
+
+        private static bool OutlookHasContacts()
+        {
+            var outlook = Fensatix.Interact.Data.Outlook.OutlookContactDatasourceImpl.Instance;
+            outlook.Refresh();
+            return outlook.PersonalContacts.Any();
         }
 
         /// <summary>

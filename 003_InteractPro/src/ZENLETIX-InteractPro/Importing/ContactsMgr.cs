@@ -197,7 +197,7 @@ namespace Fensatix.Interact.Data.Contacts
 		ReadonlySourceAccountData BuildSourceAccount(ReadonlySourceAccountData outlookAccount)
 		{
 			var outlookSourceAccount = this.OutlookSource
-				.SourceAccounts
+				?.SourceAccounts
 				.FirstOrDefault(account => account.SourceName == outlookAccount.SourceName);
 			if (outlookSourceAccount == null)
 				return outlookAccount;
