@@ -62,5 +62,18 @@ namespace Interact.Tests
                 window.Server.Command("contacts alice").Contains(" storage=" + storage), 15), window.Server.Command("contacts alice"));
             provider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { account.Id, new SourceAccountParameters(account) { ImagesShared = images } } });
         }
+
+        [Fact]
+        public void AnOutlookContactsFolderIsAddedToTheServerAsASharedAccountKeepingItsContactGroup()
+        {
+            // the account Outlook's contacts folder gives, as the contacts manager builds it for the server
+            var folder = new SimpleSourceAccountData(new SourceAccountParameters(ContactGroup.Personal) { SourceName = "Personal Folders - Contacts" });
+            var parameters = (SourceAccountParameters)typeof(ContactsMgr).GetMethod("BuildAccountParameters", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { folder });
+            // the server datasource refuses any account that is not shared
+            Assert.False((bool)typeof(ServerContactDatasourceImpl).GetMethod("IsSourceAccountLimitReached", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { parameters }));
+            Assert.Equal(ContactGroup.Personal, parameters.ContactGroup);
+        }
     }
 }
