@@ -454,6 +454,29 @@ namespace Fensatix.Interact.UI
 		{
 			ContactControlProxy.SetDensityLevel(level);
 			this.contactListPanel.ItemHeight = contactDisplaySettings.GetItemHeight(level);
+			ApplyTileParameters();
+		}
+
+		/// <summary>
+		/// Whether the tiles were last given the compact view, or null before they were given any zoom level.
+		/// </summary>
+		private bool? tilesCompactView;
+
+		/// <summary>
+		/// Hands the tiles the sizes of the zoom level; in the compact view they show on one line, with their pictures.
+		/// </summary>
+		private void ApplyTileParameters()
+		{
+			bool compactView = ContactMgr?.CompactView == true;
+			SimulatedFlowLayoutPanel.ZoomLevelParameters parameters = contactDisplaySettings.GetParameters(CurrentZoomLevel());
+			if (compactView)
+			{
+				parameters.DensityLevel = DensityLevel.Compact;
+				parameters.ContactLines = 1;
+			}
+
+			tilesCompactView = compactView;
+			this.InvokeIfRequired(() => this.contactListPanel.SetZoomLevelParameters(parameters));
 		}
 
 		public event ChangedZoomLevelEventHandler ZoomLevelChanged;
@@ -833,6 +856,11 @@ namespace Fensatix.Interact.UI
 
 		private void contactMgr_ContactsUpdated(object sender, EventArgs e)
 		{
+			if (tilesCompactView != ContactMgr?.CompactView)
+			{
+				ApplyTileParameters();
+			}
+
 			FilterChanged();
 		}
 

@@ -38,7 +38,7 @@ namespace Fensatix.Interact.UI
 
 			densityCombo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 90, Name = "densityCombo" };
 			densityCombo.Items.AddRange(new object[] { UIStrings.Toolbar_HighDensity, UIStrings.Toolbar_MediumDensity, UIStrings.Toolbar_LowDensity });
-			densityCombo.SelectedIndex = 1;
+			densityCombo.SelectedIndex = 0;
 			densityCombo.SelectedIndexChanged += OnDensityChanged;
 			flow.Controls.Add(densityCombo);
 

@@ -178,7 +178,7 @@ namespace Fensatix.Interact.Data
 		
 		public PersonalContactData(ReadonlyContactData contactData) : this(contactData.SourceGuid, contactData.PhoneNumbers, true)
 		{
-			ModifyFrom(contactData, false);
+			ModifyFrom(contactData, true);
 		}
 
 		private void OnPrimaryNumberChanged()

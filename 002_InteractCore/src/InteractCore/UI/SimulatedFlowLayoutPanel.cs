@@ -264,7 +264,7 @@ namespace Fensatix.Interact.UI
 			inUpdate = true;
 			try
 			{
-				List<ILayoutItem> layoutItems = SortedItems();
+				List<ILayoutItem> layoutItems = ItemsInOrder();
 				LayoutCoordinator current = Coordinator;
 				int width = current.CalculateWidth(layoutItems);
 				int height = current.CalculateHeight(layoutItems);
@@ -288,13 +288,15 @@ namespace Fensatix.Interact.UI
 			{
 				return;
 			}
-			Coordinator.LayoutItems(SortedItems());
+			Coordinator.LayoutItems(ItemsInOrder());
 		}
 
-		private List<ILayoutItem> SortedItems()
+		/// <summary>
+		/// The items in the order they were added: the panel's owner sorts them.
+		/// </summary>
+		private List<ILayoutItem> ItemsInOrder()
 		{
-			return items.OrderBy(item => item.SortKey ?? string.Empty, StringComparer.CurrentCultureIgnoreCase)
-				.Cast<ILayoutItem>().ToList();
+			return items.Cast<ILayoutItem>().ToList();
 		}
 
 		private LayoutCoordinator Coordinator

@@ -154,7 +154,7 @@ namespace Fensatix.Interact.Data.Contacts
                 proxy.OnSecondaryHeaderChangeInternal();
             }
 
-            proxy.ModifyFromContact(contactToModify, false);
+            proxy.ModifyFromContact(contactToModify, true);
 
             proxy.RefreshContactControl();
         }

@@ -145,6 +145,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             FullNameForLabel = Regex.Replace(PhoneFullNameName, "( |'| - )", " ");
             PrimaryNumberForLabel = FormatNumber(PersonalContact.PrimaryNumber?.PhoneNumber) ?? Language.ContactNoNumber;
+            SetImage(PersonalContact.Image.Bytes);
         }
 
         private static int CalculateTiny(DensityLevel densityLevel, ReadonlyContactData posCon) => ContactStructHelper.DetermineDensity(densityLevel, string.IsNullOrWhiteSpace(posCon.Organization) ? 1 : 0);

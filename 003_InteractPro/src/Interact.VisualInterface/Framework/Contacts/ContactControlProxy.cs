@@ -524,7 +524,10 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		/// </summary>
 		public bool IsSingleLine => ZoomLevel == DensityLevel.Compact;
 
-		public DensityLevel Density => ZoomLevel;
+		/// <summary>
+		/// The layout of the tile at its zoom level: a single line is laid out as a row, the densest tiles as small ones.
+		/// </summary>
+		public DensityLevel Density => IsSingleLine ? DensityLevel.Medium : ZoomLevel == DensityLevel.Normal ? DensityLevel.Small : ZoomLevel;
 
 		/// <summary>
 		/// Gets or sets the amount of margin on either side of the contact's name. This is shared across all contact controls.
@@ -576,6 +579,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		protected override Control CreateNewControl()
 		{
 			_ContactControl = GetContactControl();
+			_ContactControl.SetContactLabelText(ContactLabelText);
+			_ContactControl.SetNumberLabelText(NumberLabelText);
 			_ContactControl.SizeChanged += OnControlSizeChanged;
 			ContactControlCreated?.Invoke(this, EventArgs.Empty);
 			return _ContactControl;

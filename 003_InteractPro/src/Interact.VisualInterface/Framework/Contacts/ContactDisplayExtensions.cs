@@ -111,11 +111,11 @@ namespace Fensatix.Interact.Data.Contacts
 			}
 
 			/// <summary>
-			/// The number the contact is called on by default.
+			/// The number the contact is called on by default: its default number, else its only number.
 			/// </summary>
 			public ReadonlyContactPhoneNumberData PrimaryNumber
 			{
-				get => contact.DefaultNumber;
+				get => contact.AutoSelectPhoneNumber;
 				set => contact.DefaultNumber = value;
 			}
 
