@@ -98,6 +98,102 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AContactsDefaultNumberAndPictureShowOnItsTileAndTheCompactViewShowsThePicture()
+        {
+            ContactsMgr contacts = Contacts();
+            var display = window.Part<ContactsDisplayMgr>();
+            byte[] png;
+            using (var picture = new System.Drawing.Bitmap(24, 24))
+            using (var stream = new MemoryStream())
+            {
+                picture.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                png = stream.ToArray();
+            }
+
+            // two numbers, the second ticked as the default, and a picture
+            ContactParameters typed = window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    All(form).Single(c => c.Name == "firstNameBox").Text = "Kim";
+                    All(form).Single(c => c.Name == "lastNameBox").Text = "Kline";
+                    All(form).OfType<TextBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Text = "5557000";
+                    typeof(ContactEditForm).GetMethod("AddRow", Private).Invoke(form, null);
+                    All(form).OfType<TextBox>().Last(c => c.Parent?.Name == "phoneNumbersLayout").Text = "5557001";
+                    All(form).OfType<CheckBox>().Last(c => c.Parent?.Name == "phoneNumbersLayout").Checked = true;
+                    return form.GetContactData();
+                }
+            });
+            typed.Image = new ContactImageParameters { Bytes = png };
+            contacts.AddAlworxBasedContact(typed);
+            ContactControlProxy tile = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (tile = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
+                .FirstOrDefault(p => p.DisplayName.Trim() == "Kim Kline")) != null, 40));
+            Assert.Equal("555-7001", tile.NumberLabelText);
+            Assert.False(tile.IsGhost);
+
+            // the compact view lays the tiles out on one line, where the tile shows its picture
+            CheckBox compact = window.UI(() => All(display).OfType<CheckBox>().Single(c => c.Name == "compactCheckBox"));
+            window.UI(() => compact.Checked = true);
+            Assert.True(MainWindowFixture.WaitFor(() => tile.IsSingleLine, 15));
+            window.UI(() => compact.Checked = false);
+            Assert.True(MainWindowFixture.WaitFor(() => !tile.IsSingleLine, 15));
+
+            // the default number changed in the form shows on the tile
+            ContactParameters edited = window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    form.PopulateFrom(tile.Contact);
+                    All(form).OfType<CheckBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Checked = true;
+                    return form.GetContactData();
+                }
+            });
+            edited.SourceGuid = tile.Contact.OriginalSourceGuid ?? tile.Contact.SourceGuid;
+            contacts.ModifyContact(edited, tile);
+            Assert.True(MainWindowFixture.WaitFor(() => tile.NumberLabelText == "555-7000", 15), tile.NumberLabelText);
+            contacts.RemoveFensatixBasedContact(tile.Contact);
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Kim Kline"), 15));
+        }
+
+        [Fact]
+        public void TheListLaysTheTilesOutInTheChosenSortOrder()
+        {
+            ContactsMgr contacts = Contacts();
+            var display = window.Part<ContactsDisplayMgr>();
+            DisplayOrder chosen = window.UI(() => display.DisplayOrder);
+
+            // a contact whose first name sorts last and whose last name sorts first
+            ContactParameters typed = window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    All(form).Single(c => c.Name == "firstNameBox").Text = "Zed";
+                    All(form).Single(c => c.Name == "lastNameBox").Text = "Adams";
+                    All(form).OfType<TextBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Text = "5558000";
+                    return form.GetContactData();
+                }
+            });
+            contacts.AddAlworxBasedContact(typed);
+            ContactControlProxy tile = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (tile = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
+                .FirstOrDefault(p => p.DisplayName.Trim() == "Zed Adams")) != null, 40));
+            Func<string[]> laidOut = () => window.UI(() =>
+            {
+                Control list = All(display).Single(c => c.GetType().Name == "ContactListPanel");
+                object content = typeof(ScrollPanel).GetField("content", Private).GetValue(list);
+                var items = (IEnumerable<ScrollPanelItem>)content.GetType().GetField("items", Private).GetValue(content);
+                return items.OfType<ContactControlProxy>().OrderBy(p => p.Location.X).ThenBy(p => p.Location.Y).Select(p => p.DisplayName.ToUpperInvariant()).ToArray();
+            });
+            window.UI(() => display.DisplayOrder = DisplayOrder.SortedAlpha);
+            Assert.True(MainWindowFixture.WaitFor(() => laidOut().Length > 2 && laidOut().SequenceEqual(laidOut().OrderBy(n => n, new ContactUnicodeSorter()))), string.Join(", ", laidOut()));
+            Assert.Equal("ZED ADAMS", laidOut().Last().Trim());
+            window.UI(() => display.DisplayOrder = chosen);
+            contacts.RemoveFensatixBasedContact(tile.Contact);
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Zed Adams"), 15));
+        }
+
+        [Fact]
         public void ContactsImportedFromCsvAndVcardFilesReachTheServerAndTheExportedFileHoldsThem()
         {
             ContactsMgr contacts = Contacts();
