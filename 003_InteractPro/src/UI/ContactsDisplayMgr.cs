@@ -458,24 +458,17 @@ namespace Fensatix.Interact.UI
 		}
 
 		/// <summary>
-		/// Whether the tiles were last given the compact view, or null before they were given any zoom level.
-		/// </summary>
-		private bool? tilesCompactView;
-
-		/// <summary>
 		/// Hands the tiles the sizes of the zoom level; in the compact view they show on one line, with their pictures.
 		/// </summary>
 		private void ApplyTileParameters()
 		{
-			bool compactView = ContactMgr?.CompactView == true;
 			SimulatedFlowLayoutPanel.ZoomLevelParameters parameters = contactDisplaySettings.GetParameters(CurrentZoomLevel());
-			if (compactView)
+			if (ContactMgr?.CompactView == true)
 			{
 				parameters.DensityLevel = DensityLevel.Compact;
 				parameters.ContactLines = 1;
 			}
 
-			tilesCompactView = compactView;
 			this.InvokeIfRequired(() => this.contactListPanel.SetZoomLevelParameters(parameters));
 		}
 
@@ -574,6 +567,7 @@ namespace Fensatix.Interact.UI
 			SearchString = string.Empty;
 
 			HookControlEvents();
+			ApplyTileParameters();
 
 			searchControl.UpdateSearchTypeChecks(SearchType.ALLINFORMATION);
 			searchControl.UpdateDisplayOrderChecks(DisplayOrder.FIRST_NAME);
@@ -833,6 +827,7 @@ namespace Fensatix.Interact.UI
 		private void filterControl_CompactViewChanged(object sender, bool compactView)
 		{
 			ContactMgr.SetCompactView(compactView);
+			ApplyTileParameters();
 		}
 
 		private void contactMgr_SystemContactsLoaded(object sender, EventArgs e)
@@ -856,11 +851,6 @@ namespace Fensatix.Interact.UI
 
 		private void contactMgr_ContactsUpdated(object sender, EventArgs e)
 		{
-			if (tilesCompactView != ContactMgr?.CompactView)
-			{
-				ApplyTileParameters();
-			}
-
 			FilterChanged();
 		}
 

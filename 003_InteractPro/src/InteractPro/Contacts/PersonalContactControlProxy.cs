@@ -22,6 +22,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             PersonalContact = contact;
             BgColor = StatusConverter.ToColor(PersonalContact);
+            SetImage(PersonalContact.Image.Bytes);
             InitDerivedMembers();
         }
 
@@ -145,7 +146,6 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             FullNameForLabel = Regex.Replace(PhoneFullNameName, "( |'| - )", " ");
             PrimaryNumberForLabel = FormatNumber(PersonalContact.PrimaryNumber?.PhoneNumber) ?? Language.ContactNoNumber;
-            SetImage(PersonalContact.Image.Bytes);
         }
 
         private static int CalculateTiny(DensityLevel densityLevel, ReadonlyContactData posCon) => ContactStructHelper.DetermineDensity(densityLevel, string.IsNullOrWhiteSpace(posCon.Organization) ? 1 : 0);
@@ -203,6 +203,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             PersonalContact.ModifyFromContact(contact, syncUserPreferences);
             BgColor = StatusConverter.ToColor(PersonalContact);
             SetInitialIsFavoriteFlag(contact.UserPreferences.IsFavorite);
+            SetImage(PersonalContact.Image.Bytes);
             InitDerivedMembers();
             RefreshContactControl();
             SetIsTinyFlag(CalculateTiny(CurrentAnalyticDensityLevel, contact));
