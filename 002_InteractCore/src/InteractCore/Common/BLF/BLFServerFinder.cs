@@ -55,6 +55,11 @@ namespace Fensatix.Interact.BLF
                     int numTimesThrough = 0;
                     while (foundIt == false && numTimesThrough <= serversFound.Count)
                     {
+                        // Mono restarts an interrupted Receive with the whole timeout; Poll keeps it
+                        if (!udpClient.Client.Poll(RECEIVE_TIMEOUT * 1000, SelectMode.SelectRead))
+                        {
+                            throw new SocketException((int)SocketError.TimedOut);
+                        }
                         var receivedResults = udpClient.Receive(ref localEp);
                         var packet = new BLFPacket(receivedResults);
                         if (packet.Valid)
