@@ -93,6 +93,7 @@ namespace DevComponents.Editors
             editor.Validating += (s, e) => OnValidating(e);
             BackgroundStyle.StyleChanged += (s, e) => Invalidate();
             Controls.Add(editor);
+            SetStyle(ControlStyles.Selectable, false);   // Tab and Shift+Tab stop in the editor only
             BackColor = SystemColors.Window;
             Size = new Size(120, 20);
         }

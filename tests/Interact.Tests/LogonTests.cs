@@ -2,6 +2,7 @@ extern alias pbx;
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
@@ -114,6 +115,47 @@ namespace Interact.Tests
                 Assert.Equal(UIStrings.Logon_noPassword, errors.GetError(Field<Control>(form, "textBoxX_password")));
                 Assert.Equal(UIStrings.Logon_noIP, errors.GetError(Field<Control>(form, "ipAddressInput1")));
                 Assert.Equal("", errors.GetError(Field<Control>(form, "textBoxX_username")));
+            }
+        }
+
+        [Fact]
+        public void AnEmptyFieldShowsItsErrorIconBesideIt()
+        {
+            using (var form = new LogonForm())
+            {
+                form.Show();
+                var table = Field<TableLayoutPanel>(form, "tableLayoutPanel1");
+                var fields = new[] { "textBoxX_username", "textBoxX_password", "ipAddressInput1" }.Select(n => Field<Control>(form, n)).ToList();
+
+                ClickOk(form);
+                Application.DoEvents();
+
+                var icons = table.Controls.Cast<Control>().Where(c => c.Visible && !fields.Contains(c) && c.GetType().Name == "ErrorWindow").ToList();
+                Assert.Equal(3, icons.Count);
+                foreach (var field in fields)
+                    Assert.Contains(icons, i => table.ClientRectangle.Contains(i.Bounds) && i.Top < field.Bottom && i.Bottom > field.Top);
+            }
+        }
+
+        [Fact]
+        public void TabRunsDownTheLogonFormAndShiftTabBackUp()
+        {
+            using (var form = new LogonForm())
+            {
+                form.Show();
+                var order = new[] { "textBoxX_username", "textBoxX_password", "ipAddressInput1", "findServerButton" }.Select(n => Field<Control>(form, n)).ToList();
+                order[0].Focus();
+
+                for (int i = 1; i < order.Count; i++)
+                {
+                    form.SelectNextControl(form.ActiveControl, true, true, true, false);
+                    Assert.True(order[i].ContainsFocus, order[i].Name);
+                }
+                for (int i = order.Count - 2; i >= 0; i--)
+                {
+                    form.SelectNextControl(form.ActiveControl, false, true, true, false);
+                    Assert.True(order[i].ContainsFocus, order[i].Name);
+                }
             }
         }
 

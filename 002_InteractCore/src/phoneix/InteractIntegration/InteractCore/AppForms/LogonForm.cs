@@ -538,7 +538,11 @@ namespace App
       this.tableLayoutPanel1.Controls.Add(this.textBoxX_password, ConstantTable.GetInt(21348), ConstantTable.GetInt(21352));
       this.tableLayoutPanel1.Controls.Add(this.ipAddressInput1, ConstantTable.GetInt(21356), ConstantTable.GetInt(21360));
       this.tableLayoutPanel1.Controls.Add(this.findServerButton, ConstantTable.GetInt(21364), ConstantTable.GetInt(21368));
+      this._errorProvider.SetIconAlignment(this.textBoxX_username, (ErrorIconAlignment)ConstantTable.GetInt(21992));
+      this._errorProvider.SetIconAlignment(this.textBoxX_password, (ErrorIconAlignment)ConstantTable.GetInt(21996));
+      this._errorProvider.SetIconAlignment(this.ipAddressInput1, (ErrorIconAlignment)ConstantTable.GetInt(22000));
       this.tableLayoutPanel1.ForeColor = Color.White;
+      this.tableLayoutPanel1.GrowStyle = (TableLayoutPanelGrowStyle)ConstantTable.GetInt(22004);
       this.tableLayoutPanel1.Location = new Point(ConstantTable.GetInt(21372), ConstantTable.GetInt(21376));
       this.tableLayoutPanel1.Name = Strings.ReadString(73907);
       this.tableLayoutPanel1.RowCount = ConstantTable.GetInt(21380);
