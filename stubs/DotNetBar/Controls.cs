@@ -155,13 +155,29 @@ namespace DevComponents.DotNetBar
 
         private static bool HasBackground(Office2007ButtonItemStateColorTable s) { return s?.Background != null && !s.Background.IsEmpty; }
 
-        /// <summary>Paints the button's face in its own BackColor when no colour table gives it colours.</summary>
-        private void PaintPlain(Graphics g)
+        /// <summary>Paints the button's face in its own BackColor when no colour table gives it colours; returns the face's colour.</summary>
+        private Color PaintPlain(Graphics g)
         {
             Color back = pressed || isChecked ? ControlPaint.Dark(BackColor) : mouseOver ? ControlPaint.Light(BackColor) : BackColor;
             var bounds = new Rectangle(0, 0, Width - 1, Height - 1);
             using (var b = new SolidBrush(back)) g.FillRectangle(b, bounds);
             using (var pen = new Pen(ControlPaint.Dark(BackColor))) g.DrawRectangle(pen, bounds);
+            return back.A == 255 ? back : Face();
+        }
+
+        /// <summary>The first solid BackColor from the button up through its parents.</summary>
+        private Color Face()
+        {
+            for (Control c = this; c != null; c = c.Parent) if (c.BackColor.A == 255) return c.BackColor;
+            return SystemColors.Control;
+        }
+
+        /// <summary>The ForeColor where it reads on the face, else dark text on a light face and white on a dark one
+        /// (as the Office 2007 colour tables give their buttons).</summary>
+        private static Color Readable(Color fore, Color face)
+        {
+            if (Math.Abs(fore.GetBrightness() - face.GetBrightness()) >= 0.4f) return fore;
+            return face.GetBrightness() > 0.5f ? SystemColors.ControlText : Color.White;
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -170,8 +186,8 @@ namespace DevComponents.DotNetBar
             Graphics g = e.Graphics;
             g.SmoothingMode = AntiAlias ? SmoothingMode.AntiAlias : SmoothingMode.Default;
             var bounds = new Rectangle(0, 0, Width, Height);
-            if (colors == null) PaintPlain(g);
-            else
+            Color face = colors == null ? PaintPlain(g) : colors.Background.Start;
+            if (colors != null)
             {
                 using (var back = new SolidBrush(Parent?.BackColor ?? BackColor)) g.FillRectangle(back, bounds);
                 using (GraphicsPath path = (Shape ?? new RoundRectangleShapeDescriptor(0)).GetShape(new Rectangle(0, 0, Width - 1, Height - 1)))
@@ -200,7 +216,7 @@ namespace DevComponents.DotNetBar
                 }
                 g.DrawImage(img, ir);
             }
-            Color fore = !TextColor.IsEmpty ? TextColor : colors == null || colors.Text.IsEmpty ? ForeColor : colors.Text;
+            Color fore = !TextColor.IsEmpty ? TextColor : colors != null && !colors.Text.IsEmpty ? colors.Text : Readable(ForeColor, face);
             TextRenderer.DrawText(g, string.IsNullOrEmpty(Text) ? tooltip : Text, Font, text, Enabled ? fore : SystemColors.GrayText,
                 Align.Flags(TextAlign, text.Height >= 2 * Font.Height));
             if (SubItems.Count > 0)
