@@ -266,26 +266,31 @@ namespace Fensatix.Interact.UI.Framework
         private void CnKCal_Changed(Call cal)
         {
             manualResetEvent.WaitOne();
+            bool targetsShown;
             lock (cancelShowSyncObject)
             {
                 overCall = cal;
                 KeyboardAndMouseConfigurationElement.Refresh();
 
-                PossiblyDisplayTargets();
+                targetsShown = PossiblyDisplayTargets();
+            }
+
+            // The list shows the targets once the lock is released, as at the end of a drag.
+            if (targetsShown)
+            {
+                listManager.UpdateList();
             }
         }
 
-        private void PossiblyDisplayTargets()
+        private bool PossiblyDisplayTargets()
         {
             if (IsSuppressKeyDown())
             {
-                return;
+                return false;
             }
 
             GetCommandForKeyCombination();
             PossiblyAddTargets();
-
-            listManager.UpdateList();
 
             if (IsFeatureKeyDown())
             {
@@ -295,6 +300,7 @@ namespace Fensatix.Interact.UI.Framework
             showTargetsTimer.Change(showDragTargetsDelayMilliseconds, Timeout.Infinite);
 
             ShowTargets?.Invoke(this, EventArgs.Empty);
+            return true;
         }
 
         private void InteractForm_DragQueryResponseCompleted(object sender, EventArgs e)
