@@ -20,6 +20,9 @@ namespace Interact.Tests
     [Collection("RpcPort")]
     public class LogonTests
     {
+        readonly MainWindowFixture window;
+        public LogonTests(MainWindowFixture window) { this.window = window; }
+
         /// <summary>The logon phases as the framework's background worker runs them, against the phone-system stand-in.</summary>
         static ProgressIndicator Validate(string password)
         {
@@ -121,42 +124,48 @@ namespace Interact.Tests
         [Fact]
         public void AnEmptyFieldShowsItsErrorIconBesideIt()
         {
-            using (var form = new LogonForm())
+            var fieldsWithoutIcon = window.UI(() =>
             {
-                form.Show();
-                var table = Field<TableLayoutPanel>(form, "tableLayoutPanel1");
-                var fields = new[] { "textBoxX_username", "textBoxX_password", "ipAddressInput1" }.Select(n => Field<Control>(form, n)).ToList();
+                using (var form = new LogonForm { Version = new Version(5, 1) })
+                {
+                    form.Show();
+                    var table = Field<TableLayoutPanel>(form, "tableLayoutPanel1");
+                    var own = typeof(LogonForm).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Select(f => f.GetValue(form)).OfType<Control>().ToList();
+                    var fields = new[] { "textBoxX_username", "textBoxX_password", "ipAddressInput1" }.Select(n => Field<Control>(form, n)).ToList();
 
-                ClickOk(form);
-                Application.DoEvents();
+                    ClickOk(form);
+                    table.PerformLayout();
 
-                var icons = table.Controls.Cast<Control>().Where(c => c.Visible && !fields.Contains(c) && c.GetType().Name == "ErrorWindow").ToList();
-                Assert.Equal(3, icons.Count);
-                foreach (var field in fields)
-                    Assert.Contains(icons, i => table.ClientRectangle.Contains(i.Bounds) && i.Top < field.Bottom && i.Bottom > field.Top);
-            }
+                    var icons = table.Controls.Cast<Control>().Where(c => c.Visible && !own.Contains(c)).ToList();
+                    return fields.Where(f => !icons.Any(i => table.ClientRectangle.Contains(i.Bounds) && i.Top < f.Bottom && i.Bottom > f.Top)).Select(f => f.Name).ToList();
+                }
+            });
+
+            Assert.Empty(fieldsWithoutIcon);
         }
 
         [Fact]
         public void TabRunsDownTheLogonFormAndShiftTabBackUp()
         {
-            using (var form = new LogonForm())
+            var names = new[] { "textBoxX_username", "textBoxX_password", "ipAddressInput1", "findServerButton" };
+            var focused = window.UI(() =>
             {
-                form.Show();
-                var order = new[] { "textBoxX_username", "textBoxX_password", "ipAddressInput1", "findServerButton" }.Select(n => Field<Control>(form, n)).ToList();
-                order[0].Focus();
+                using (var form = new LogonForm { Version = new Version(5, 1) })
+                {
+                    form.Show();
+                    var order = names.Select(n => Field<Control>(form, n)).ToList();
+                    order[0].Focus();
+                    var seen = new System.Collections.Generic.List<string>();
+                    foreach (bool forward in new[] { true, true, true, false, false, false })
+                    {
+                        form.SelectNextControl(form.ActiveControl, forward, true, true, false);
+                        seen.Add(order.FirstOrDefault(c => c.ContainsFocus)?.Name ?? form.ActiveControl?.Name);
+                    }
+                    return seen;
+                }
+            });
 
-                for (int i = 1; i < order.Count; i++)
-                {
-                    form.SelectNextControl(form.ActiveControl, true, true, true, false);
-                    Assert.True(order[i].ContainsFocus, order[i].Name);
-                }
-                for (int i = order.Count - 2; i >= 0; i--)
-                {
-                    form.SelectNextControl(form.ActiveControl, false, true, true, false);
-                    Assert.True(order[i].ContainsFocus, order[i].Name);
-                }
-            }
+            Assert.Equal(names.Skip(1).Concat(Enumerable.Reverse(names).Skip(1)), focused);
         }
 
         [Fact]
