@@ -2,6 +2,7 @@ extern alias pbx;
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Windows.Forms;
@@ -19,6 +20,9 @@ namespace Interact.Tests
     [Collection("RpcPort")]
     public class LogonTests
     {
+        readonly MainWindowFixture window;
+        public LogonTests(MainWindowFixture window) { this.window = window; }
+
         /// <summary>The logon phases as the framework's background worker runs them, against the phone-system stand-in.</summary>
         static ProgressIndicator Validate(string password)
         {
@@ -115,6 +119,53 @@ namespace Interact.Tests
                 Assert.Equal(UIStrings.Logon_noIP, errors.GetError(Field<Control>(form, "ipAddressInput1")));
                 Assert.Equal("", errors.GetError(Field<Control>(form, "textBoxX_username")));
             }
+        }
+
+        [Fact]
+        public void AnEmptyFieldShowsItsErrorIconBesideIt()
+        {
+            var fieldsWithoutIcon = window.UI(() =>
+            {
+                using (var form = new LogonForm { Version = new Version(5, 1) })
+                {
+                    form.Show();
+                    var table = Field<TableLayoutPanel>(form, "tableLayoutPanel1");
+                    var own = typeof(LogonForm).GetFields(BindingFlags.NonPublic | BindingFlags.Instance).Select(f => f.GetValue(form)).OfType<Control>().ToList();
+                    var fields = new[] { "textBoxX_username", "textBoxX_password", "ipAddressInput1" }.Select(n => Field<Control>(form, n)).ToList();
+
+                    ClickOk(form);
+                    table.PerformLayout();
+
+                    var icons = table.Controls.Cast<Control>().Where(c => c.Visible && !own.Contains(c)).ToList();
+                    return fields.Where(f => !icons.Any(i => table.ClientRectangle.Contains(i.Bounds) && i.Top < f.Bottom && i.Bottom > f.Top)).Select(f => f.Name).ToList();
+                }
+            });
+
+            Assert.Empty(fieldsWithoutIcon);
+        }
+
+        [Fact]
+        public void TabRunsDownTheLogonFormAndShiftTabBackUp()
+        {
+            var names = new[] { "textBoxX_username", "textBoxX_password", "ipAddressInput1", "findServerButton" };
+            var focused = window.UI(() =>
+            {
+                using (var form = new LogonForm { Version = new Version(5, 1) })
+                {
+                    form.Show();
+                    var order = names.Select(n => Field<Control>(form, n)).ToList();
+                    order[0].Focus();
+                    var seen = new System.Collections.Generic.List<string>();
+                    foreach (bool forward in new[] { true, true, true, false, false, false })
+                    {
+                        form.SelectNextControl(form.ActiveControl, forward, true, true, false);
+                        seen.Add(order.FirstOrDefault(c => c.ContainsFocus)?.Name ?? form.ActiveControl?.Name);
+                    }
+                    return seen;
+                }
+            });
+
+            Assert.Equal(names.Skip(1).Concat(Enumerable.Reverse(names).Skip(1)), focused);
         }
 
         [Fact]
