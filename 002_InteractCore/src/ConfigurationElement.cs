@@ -82,7 +82,7 @@ namespace App
         public XmlNode AppendAllXml(XmlNode baseNode)
         {
             //We will create a wrapper node to put all of our data in.
-            XmlNode thisNode = baseNode.OwnerDocument.CreateNode(XmlNodeType.Element, "Configuration", "");
+            XmlNode thisNode = baseNode.OwnerDocument.CreateNode(XmlNodeType.Element, "UserData", "");
             thisNode = AppendKnownElements(thisNode);
             thisNode = AppendUnknownElements(thisNode);
 
