@@ -20,8 +20,8 @@ namespace Fensatix.Interact.UI
         public RecordingSettings()
         {
             InitializeComponent();
-            recordAllCheckBox.CheckedChanged += OnSettingChanged;
-            pathTextBox.TextChanged += OnSettingChanged;
+            recordAllCheckBox.CheckedChanged += OnRecordAllChanged;
+            pathTextBox.TextChanged += OnPathChanged;
             browseButton.Click += OnBrowseClick;
         }
 
@@ -73,11 +73,19 @@ namespace Fensatix.Interact.UI
             RecordingPath = ConfigElement.PathToRecordings;
         }
 
-        private void OnSettingChanged(object sender, EventArgs e)
+        private void OnRecordAllChanged(object sender, EventArgs e)
         {
             if (ConfigElement != null)
             {
                 ConfigElement.RecordAll = RecordAll;
+            }
+            ApplyEnabled = enable && IsDataChanged;
+        }
+
+        private void OnPathChanged(object sender, EventArgs e)
+        {
+            if (ConfigElement != null)
+            {
                 ConfigElement.PathToRecordings = RecordingPath;
             }
             ApplyEnabled = enable && IsDataChanged;
