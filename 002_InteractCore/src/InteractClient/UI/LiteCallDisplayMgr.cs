@@ -100,6 +100,11 @@ namespace Fensatix.Interact.UI
         private bool m_ApplicationHidden;
         private PhoneType m_PhoneType;
 
+        /// <summary>
+        /// The phone type whose notification settings the window follows: the phone's own, which the options window writes.
+        /// </summary>
+        private PhoneType SettingsPhoneType => m_BaseFramework.Phone?.PhoneType ?? m_PhoneType;
+
         private bool m_bAtLeastOneCall = false;
 
         private FormWindowState m_lastWindowState;
@@ -320,10 +325,10 @@ namespace Fensatix.Interact.UI
         private void ConfigurationUpdated()
         {
             Placement = m_Config.DisplayLocation;
-            Timeout = m_Config.GetPeriodSeconds(m_PhoneType);
+            Timeout = m_Config.GetPeriodSeconds(SettingsPhoneType);
             DisplayOpacity = ((double)(m_Config.Opacity) / 100.0);
 
-            m_AutoHide = (ApplicationHidden) ? false : m_Config.GetNotificationPeriod(m_PhoneType) == NotificationSetting.Nowhere;
+            m_AutoHide = (ApplicationHidden) ? false : m_Config.GetNotificationPeriod(SettingsPhoneType) == NotificationSetting.Nowhere;
             this.Opacity = DisplayOpacity;
             CheckUpdateBalloonVisibility();
         }
@@ -380,7 +385,7 @@ namespace Fensatix.Interact.UI
 
             if (Timeout == 0)
             {
-                return m_Config.GetNotificationPeriod(m_PhoneType) == NotificationSetting.Tooltip;
+                return m_Config.GetNotificationPeriod(SettingsPhoneType) == NotificationSetting.Tooltip;
             }
 
             return false;
