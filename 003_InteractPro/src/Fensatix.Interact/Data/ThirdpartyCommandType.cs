@@ -4,13 +4,13 @@ namespace Fensatix.Interact.Data
    {
       /// <summary>
       /// How a third-party command runs: an http/https address opened in the default browser,
-      /// or a command line started as a process.
+      /// or a command line started as a process (a simple command is a command line too).
       /// </summary>
       public enum ThirdpartyCommandType
       {
          UriCommand,
          ShellCommand,
-         SimpleCommand,
+         SimpleCommand = ShellCommand,
          COMMAND_IS_NON_EMBEDDED_CODE = ShellCommand
       }
    }

@@ -25,8 +25,7 @@ namespace Fensatix.Interact.Data
       public static readonly IReadOnlyDictionary<CommandType, CommandTypeInfo> Commands = new Dictionary<CommandType, CommandTypeInfo>
       {
          { CommandType.UriCommand, new CommandTypeInfo(true, false) },
-         { CommandType.ShellCommand, new CommandTypeInfo(false, true) },
-         { CommandType.SimpleCommand, new CommandTypeInfo(false, true) }
+         { CommandType.ShellCommand, new CommandTypeInfo(false, true) }
       };
    }
 }
