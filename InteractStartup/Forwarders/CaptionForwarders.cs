@@ -350,12 +350,12 @@ namespace Singletons
         }
     }
 
-    /// <summary>UIStrings.ContextMenu_Copy, the caption of the copy to clipboard button</summary>
+    /// <summary>UIStrings.Sync_InstallNow, the caption of the Sync install panel's button (named copyToClipboardbutton)</summary>
     internal static class SingletonHolder114
     {
         public static string Invoke()
         {
-            return UIStrings.ContextMenu_Copy;
+            return UIStrings.Sync_InstallNow;
         }
     }
 
