@@ -63,6 +63,19 @@ namespace Interact.Tests
 
         static Control Find(Control root, string name) => All(root).First(c => c.Name == name);
 
+        class NextStart : Configuration { }
+
+        /// <summary>Reads a copy of the saved configuration file into the element, as the next start reads the file.</summary>
+        T ReadBack<T>(T element) where T : ConfigurationElement
+        {
+            string copy = Path.Combine(Path.GetTempPath(), "interact-config-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.Copy(window.UI(() => ((Configuration)Get(window.Main, "config")).ConfigFileFullPath), copy);
+            var next = new NextStart();
+            next.RegisterConfigurationElement(element);
+            next.Load(copy);
+            return element;
+        }
+
         [Fact]
         public void TheTrayMenuHasItsItemsAndAboutShows()
         {
@@ -76,6 +89,27 @@ namespace Interact.Tests
             Menu(CATSOperation.About);
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<CatsAboutBox>() != null), 10));
             window.UI(() => Open<CatsAboutBox>().Close());
+        }
+
+        [Fact]
+        public void TheTraysAdvertisingItemOpensTheUpgradeOptionsPage()
+        {
+            string opened = Path.Combine(Path.GetTempPath(), "interact-advert-" + Guid.NewGuid().ToString("N"));
+            string page = Path.Combine(Path.GetTempPath(), "interact-advert.sh");
+            File.WriteAllText(page, "#!/bin/sh\ntouch " + opened + "\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + page).WaitForExit();
+            // the page the program opens, here a program of the test's in place of the browser's address
+            object before = window.UI(() => Get(window.Main, "Advertising"));
+            typeof(BaseFramework).GetProperty("Advertising", Any).SetValue(window.Main, page);
+            window.UI(() =>
+            {
+                var icon = Get(window.Main, "systemIcon");
+                ((ContextMenu)Get(icon, "ContextMenu")).MenuItems.Cast<MenuItem>().Single(m => m.Text == UIStrings.Context_Advertising).PerformClick();
+            });
+            bool shown = MainWindowFixture.WaitFor(() => File.Exists(opened), 10);
+            typeof(BaseFramework).GetProperty("Advertising", Any).SetValue(window.Main, before);
+
+            Assert.True(shown);
         }
 
         [Fact]
@@ -123,8 +157,13 @@ namespace Interact.Tests
             var widths = window.UI(() => All(options).OfType<ConfigurationPanel>().Where(p => p is RecordingSettings || p is KeyboardAndMouseSettings).Select(p => p.Parent.Width - p.Width).ToList());
             window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
             Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => options.Visible), 5));
+            var readBack = ReadBack(new RecordingConfigurationElement());
+            int popupSeconds = window.UI(() => (int)Get(Get(window.Main, "LiteWindow"), "Timeout"));
 
             Assert.True(applyAfterEdit);
+            Assert.True(readBack.RecordAll);
+            Assert.Equal(folder, readBack.PathToRecordings);
+            Assert.Equal(42, popupSeconds);
             Assert.Equal(2, widths.Count);
             Assert.All(widths, w => Assert.InRange(w, 0, 16));
             Assert.True(expert.RecordingElement.RecordAll);
@@ -140,6 +179,28 @@ namespace Interact.Tests
             Assert.Equal(folder + "|True", shown);
             // record-all off again: the shared window's later calls are recorded only when asked
             window.UI(() => { expert.RecordingElement.RecordAll = false; expert.RecordingElement.ApplyChanges(); });
+        }
+
+        [Fact]
+        public void CancelDiscardsAnEditedRecordingFolder()
+        {
+            var options = OpenOptions();
+            var recording = ((ProConfigurationExpert)window.UI(() => Get(window.Main, "ConfigExpert"))).RecordingElement;
+            string before = recording.PathToRecordings;
+            window.UI(() =>
+            {
+                ShowTab(options, "RecordingSettings");
+                var all = (CheckBox)Find(options, "recordAllCheckBox");
+                all.Checked = !all.Checked;
+                Find(options, "pathTextBox").Text = Path.Combine(Path.GetTempPath(), "interact-not-kept");
+                ((Button)Get(options, "btnCancel")).PerformClick();
+            });
+            OpenOptions();
+            string shown = window.UI(() => Find(options, "pathTextBox").Text);
+            window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
+
+            Assert.Equal(before, recording.PathToRecordings);
+            Assert.Equal(before ?? "", shown);
         }
 
         [Fact]
@@ -172,6 +233,7 @@ namespace Interact.Tests
             window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
 
             // a new inbound call of the phone reaches the rules the way the phone's NewCall event hands it on
+            var kept = ReadBack(new ThirdpartyConfigurationElement()).Commands.Select(c => c.CommandToExecute).ToList();
             expert.NewCall(window.Main.Phone, new CallImpl(new CallID(), null) { CIDNum = "5557000", CIDName = "Lee, Ann", Appearance = "101-1" });
             bool ran = MainWindowFixture.WaitFor(() => File.Exists(output), 10);
             // the window is left as it was: the rule goes
@@ -181,6 +243,7 @@ namespace Interact.Tests
             Assert.True(height > 100);
             Assert.Equal(script + " \"$CALLID\" " + output, command);
             Assert.Equal("5557000", File.ReadAllText(output).Trim());
+            Assert.Contains(command, kept);
         }
 
         [Fact]
@@ -191,12 +254,13 @@ namespace Interact.Tests
             {
                 ShowTab(options, "SyncSettings");
                 var sync = All(options).OfType<SyncSettings>().Single();
-                return string.Join(",", All(sync).Where(c => c is SyncInstalled || c is SyncNeedsInstall || c is SyncNeedsUpgrade).Select(c => c.GetType().Name));
+                return string.Join(",", All(sync).Where(c => c is SyncInstalled || c is SyncNeedsInstall || c is SyncNeedsUpgrade).Select(c => c.GetType().Name)) +
+                    "|" + All(sync).OfType<SyncNeedsInstall>().Select(c => Find(c, "button1").Text).Single();
             });
             window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
             Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => options.Visible), 5));
 
-            Assert.Equal(nameof(SyncNeedsInstall), shown);
+            Assert.Equal(nameof(SyncNeedsInstall) + "|" + UIStrings.Sync_InstallNow, shown);
         }
 
         [Fact]
