@@ -64,14 +64,14 @@ namespace Fensatix.Interact.UI
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
-            brandingTableLayoutPanel.Size = new Size(330, 215);
+            brandingTableLayoutPanel.Size = new Size(330, 273);
             brandingTableLayoutPanel.TabIndex = 1;
             // 
             // logoPictureBox
             // 
             logoPictureBox.Location = new Point(16, 24);
             logoPictureBox.Name = "logoPictureBox";
-            brandingTableLayoutPanel.SetRowSpan(logoPictureBox, 2);
+            brandingTableLayoutPanel.SetRowSpan(logoPictureBox, 1);
             logoPictureBox.Size = new Size(298, 48);
             logoPictureBox.SizeMode = PictureBoxSizeMode.Zoom;
             logoPictureBox.TabIndex = 0;
@@ -84,7 +84,7 @@ namespace Fensatix.Interact.UI
             productLabel.Dock = DockStyle.Fill;
             productLabel.ForeColor = Color.WhiteSmoke;
             productLabel.Location = new Point(18, 80);
-            productLabel.Margin = new Padding(5, 8, 5, 8);
+            productLabel.Margin = new Padding(5, 2, 5, 1);
             productLabel.MaximumSize = new Size(0, 17);
             productLabel.Name = "productLabel";
             productLabel.Size = new Size(294, 17);
@@ -99,7 +99,7 @@ namespace Fensatix.Interact.UI
             toolLabel.Dock = DockStyle.Fill;
             toolLabel.ForeColor = Color.WhiteSmoke;
             toolLabel.Location = new Point(18, 122);
-            toolLabel.Margin = new Padding(5, 8, 5, 8);
+            toolLabel.Margin = new Padding(5, 2, 5, 1);
             toolLabel.MaximumSize = new Size(0, 17);
             toolLabel.Name = "toolLabel";
             toolLabel.Size = new Size(294, 17);
@@ -114,7 +114,7 @@ namespace Fensatix.Interact.UI
             versionLabel.Dock = DockStyle.Fill;
             versionLabel.ForeColor = Color.WhiteSmoke;
             versionLabel.Location = new Point(18, 146);
-            versionLabel.Margin = new Padding(5, 8, 5, 8);
+            versionLabel.Margin = new Padding(5, 2, 5, 1);
             versionLabel.MaximumSize = new Size(0, 17);
             versionLabel.Name = "versionLabel";
             versionLabel.Size = new Size(294, 17);
@@ -129,7 +129,7 @@ namespace Fensatix.Interact.UI
             syncLabel.Dock = DockStyle.Fill;
             syncLabel.ForeColor = Color.WhiteSmoke;
             syncLabel.Location = new Point(18, 170);
-            syncLabel.Margin = new Padding(5, 8, 5, 8);
+            syncLabel.Margin = new Padding(5, 2, 5, 1);
             syncLabel.MaximumSize = new Size(0, 17);
             syncLabel.Name = "syncLabel";
             syncLabel.Size = new Size(294, 17);
@@ -144,7 +144,7 @@ namespace Fensatix.Interact.UI
             serverLabel.Dock = DockStyle.Fill;
             serverLabel.ForeColor = Color.WhiteSmoke;
             serverLabel.Location = new Point(18, 194);
-            serverLabel.Margin = new Padding(5, 8, 5, 8);
+            serverLabel.Margin = new Padding(5, 2, 5, 1);
             serverLabel.MaximumSize = new Size(0, 17);
             serverLabel.Name = "serverLabel";
             serverLabel.Size = new Size(294, 17);
@@ -159,7 +159,7 @@ namespace Fensatix.Interact.UI
             copyrightLabel.Dock = DockStyle.Fill;
             copyrightLabel.ForeColor = Color.WhiteSmoke;
             copyrightLabel.Location = new Point(18, 218);
-            copyrightLabel.Margin = new Padding(5, 8, 5, 8);
+            copyrightLabel.Margin = new Padding(5, 2, 5, 1);
             copyrightLabel.MaximumSize = new Size(0, 17);
             copyrightLabel.Name = "copyrightLabel";
             copyrightLabel.Size = new Size(294, 17);
@@ -175,9 +175,9 @@ namespace Fensatix.Interact.UI
             supportLabel.LinkBehavior = LinkBehavior.HoverUnderline;
             supportLabel.LinkColor = Color.LightBlue;
             supportLabel.Location = new Point(18, 242);
-            supportLabel.Margin = new Padding(5, 8, 5, 8);
+            supportLabel.Margin = new Padding(5, 2, 5, 1);
             supportLabel.Name = "supportLabel";
-            supportLabel.Size = new Size(294, 17);
+            supportLabel.Size = new Size(294, 34);
             supportLabel.TabIndex = 2;
             supportLabel.TabStop = true;
             supportLabel.Text = "Support";
@@ -193,7 +193,7 @@ namespace Fensatix.Interact.UI
             okButton.FocusCuesEnabled = false;
             okButton.Font = new System.Drawing.Font("Segoe UI Light", 10F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
             okButton.ImageFixedSize = new Size(17, 17);
-            okButton.Location = new Point(149, 275);
+            okButton.Location = new Point(134, 7);
             okButton.Name = "okButton";
             okButton.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor();
             okButton.Size = new Size(82, 35);
@@ -205,7 +205,7 @@ namespace Fensatix.Interact.UI
             // 
             panel1.BackColor = Color.FromArgb(15, 55, 74);
             panel1.Controls.Add(okButton);
-            panel1.Location = new Point(0, 271);
+            panel1.Location = new Point(0, 326);
             panel1.Name = "panel1";
             panel1.Size = new Size(351, 49);
             panel1.TabIndex = 2;
@@ -215,7 +215,7 @@ namespace Fensatix.Interact.UI
             AcceptButton = okButton;
             AutoScaleMode = AutoScaleMode.Font;
             BackColor = Color.FromArgb(34, 60, 74);
-            ClientSize = new Size(351, 269);
+            ClientSize = new Size(351, 375);
             Controls.Add(brandingTableLayoutPanel);
             Controls.Add(panel1);
             FormBorderStyle = FormBorderStyle.FixedSingle;
