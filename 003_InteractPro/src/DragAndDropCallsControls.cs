@@ -478,7 +478,7 @@ namespace Fensatix.Interact.UI
             this.checkBoxXMakeCall.AutoSize = true;
             this.checkBoxXMakeCall.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
             this.checkBoxXMakeCall.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
-            this.checkBoxXMakeCall.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.checkBoxXMakeCall.Dock = System.Windows.Forms.DockStyle.Top;
             this.checkBoxXMakeCall.Location = new System.Drawing.Point(0, 0);
             this.checkBoxXMakeCall.Margin = new System.Windows.Forms.Padding(1, 0, 3, 2);
             this.checkBoxXMakeCall.Name = "checkBoxXMakeCall";
@@ -492,7 +492,7 @@ namespace Fensatix.Interact.UI
             this.checkBoxXDropCall.AutoSize = true;
             this.checkBoxXDropCall.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
             this.checkBoxXDropCall.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
-            this.checkBoxXDropCall.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.checkBoxXDropCall.Dock = System.Windows.Forms.DockStyle.Top;
             this.checkBoxXDropCall.Location = new System.Drawing.Point(6, 0);
             this.checkBoxXDropCall.Margin = new System.Windows.Forms.Padding(1, 0, 3, 2);
             this.checkBoxXDropCall.Name = "checkBoxXDropCall";
@@ -504,7 +504,7 @@ namespace Fensatix.Interact.UI
             // labelHeaderMouse
             // 
             this.labelHeaderMouse.AutoSize = true;
-            this.labelHeaderMouse.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.labelHeaderMouse.Dock = System.Windows.Forms.DockStyle.Top;
             this.labelHeaderMouse.Location = new System.Drawing.Point(0, 29);
             this.labelHeaderMouse.Name = "labelHeaderMouse";
             this.labelHeaderMouse.Padding = new System.Windows.Forms.Padding(14, 0, 0, 0);
@@ -528,7 +528,7 @@ namespace Fensatix.Interact.UI
             // labelHeaderDrop
             // 
             this.labelHeaderDrop.AutoSize = true;
-            this.labelHeaderDrop.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.labelHeaderDrop.Dock = System.Windows.Forms.DockStyle.Top;
             this.labelHeaderDrop.Location = new System.Drawing.Point(118, 0);
             this.labelHeaderDrop.Name = "labelHeaderDrop";
             this.labelHeaderDrop.Padding = new System.Windows.Forms.Padding(14, 0, 0, 0);
@@ -684,7 +684,7 @@ namespace Fensatix.Interact.UI
             // 
             // autoSizingLabelHeaderDesktop
             // 
-            this.autoSizingLabelHeaderDesktop.Dock = System.Windows.Forms.DockStyle.Left;
+            this.autoSizingLabelHeaderDesktop.Dock = System.Windows.Forms.DockStyle.Top;
             this.autoSizingLabelHeaderDesktop.Location = new System.Drawing.Point(10, 70);
             this.autoSizingLabelHeaderDesktop.Name = "autoSizingLabelHeaderDesktop";
             this.autoSizingLabelHeaderDesktop.Padding = new System.Windows.Forms.Padding(6, 10, 10, 0);
@@ -694,7 +694,7 @@ namespace Fensatix.Interact.UI
             // 
             // autoSizingLabelHeaderDrop
             // 
-            this.autoSizingLabelHeaderDrop.Dock = System.Windows.Forms.DockStyle.Left;
+            this.autoSizingLabelHeaderDrop.Dock = System.Windows.Forms.DockStyle.Top;
             this.autoSizingLabelHeaderDrop.Location = new System.Drawing.Point(10, 10);
             this.autoSizingLabelHeaderDrop.Name = "autoSizingLabelHeaderDrop";
             this.autoSizingLabelHeaderDrop.Padding = new System.Windows.Forms.Padding(6, 6, 10, 8);
@@ -704,7 +704,7 @@ namespace Fensatix.Interact.UI
             // 
             // autoSizingLabelHeaderMake
             // 
-            this.autoSizingLabelHeaderMake.Dock = System.Windows.Forms.DockStyle.Left;
+            this.autoSizingLabelHeaderMake.Dock = System.Windows.Forms.DockStyle.Top;
             this.autoSizingLabelHeaderMake.Location = new System.Drawing.Point(226, 10);
             this.autoSizingLabelHeaderMake.Name = "autoSizingLabelHeaderMake";
             this.autoSizingLabelHeaderMake.Padding = new System.Windows.Forms.Padding(6, 10, 10, 8);

@@ -25,7 +25,8 @@ namespace Fensatix.Interact.UI
         public Color PrimaryColor => Color.FromArgb(43, 87, 154);
         public Color Shadow => Color.FromArgb(160, 160, 160);
         public Color ThreeDLightShadow => SystemColors.ControlLight;
-        public Color ThreeDText => SystemColors.ControlText;
+        /// <summary>The background of the keyboard shortcut settings, behind their control-text labels.</summary>
+        public Color ThreeDText => SystemColors.Window;
         public Color WindowText => SystemColors.WindowText;
     }
 }

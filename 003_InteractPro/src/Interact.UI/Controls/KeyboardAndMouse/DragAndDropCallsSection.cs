@@ -81,6 +81,7 @@ namespace Fensatix.Interact.UI
 			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
 			this.Name = "DragAndDropCallsSection";
+			this.SectionName = UIStrings.Config_DragDropHeading;
 			this.Size = new System.Drawing.Size(647, 264);
 			this.panelContent.Controls.Add(this.mControls);
 			((ISupportInitialize)(this.pctTriangle)).EndInit();
