@@ -216,21 +216,21 @@ namespace Fensatix.Interact.UI
          // 
          // additionalInfoLabel
          // 
-         this.additionalInfoLabel.Anchor = System.Windows.Forms.AnchorStyles.Left;
+         this.additionalInfoLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
          this.additionalInfoLabel.ForeColor = System.Drawing.Color.Silver;
          this.additionalInfoLabel.Location = new System.Drawing.Point(139, 13);
          this.additionalInfoLabel.Name = "additionalInfoLabel";
-         this.additionalInfoLabel.Size = new System.Drawing.Size(660, 84);
+         this.additionalInfoLabel.Size = new System.Drawing.Size(320, 84);
          this.additionalInfoLabel.TabIndex = 2;
          this.additionalInfoLabel.Text = "label1";
          // 
          // titleLabel
          // 
-         this.titleLabel.Anchor = System.Windows.Forms.AnchorStyles.Left;
+         this.titleLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
          this.titleLabel.ForeColor = System.Drawing.Color.Silver;
          this.titleLabel.Location = new System.Drawing.Point(139, 6);
          this.titleLabel.Name = "titleLabel";
-         this.titleLabel.Size = new System.Drawing.Size(660, 78);
+         this.titleLabel.Size = new System.Drawing.Size(320, 78);
          this.titleLabel.TabIndex = 1;
          this.titleLabel.Text = "label1";
          // 
@@ -248,7 +248,7 @@ namespace Fensatix.Interact.UI
          this.TopPanel.Controls.Add(this.installedAppsLabel);
          this.TopPanel.Location = new System.Drawing.Point(0, 0);
          this.TopPanel.Name = "TopPanel";
-         this.TopPanel.Size = new System.Drawing.Size(804, 664);
+         this.TopPanel.Size = new System.Drawing.Size(460, 664);
          this.TopPanel.TabIndex = 1;
          // 
          // panel17
@@ -287,15 +287,15 @@ namespace Fensatix.Interact.UI
          this.additionalInfoTitle.Name = "label4";
          this.additionalInfoTitle.Size = new System.Drawing.Size(34, 15);
          this.additionalInfoTitle.TabIndex = 1;
-         this.additionalInfoTitle.Text = "CIn five - ten minutes you’ll be on your way.";
+         this.additionalInfoTitle.Text = "What it does";
          //
          // label2
          // 
-         this.needsInstallTitle.Anchor = System.Windows.Forms.AnchorStyles.Left;
+         this.needsInstallTitle.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
          this.needsInstallTitle.ForeColor = System.Drawing.Color.Silver;
          this.needsInstallTitle.Location = new System.Drawing.Point(139, 13);
          this.needsInstallTitle.Name = "label2";
-         this.needsInstallTitle.Size = new System.Drawing.Size(660, 45);
+         this.needsInstallTitle.Size = new System.Drawing.Size(320, 45);
          this.needsInstallTitle.TabIndex = 2;
          this.needsInstallTitle.Text = "label2";
          // 
@@ -313,11 +313,11 @@ namespace Fensatix.Interact.UI
          // 
          this.installedTitle.AutoSize = true;
          this.installedTitle.ForeColor = System.Drawing.Color.Silver;
-         this.installedTitle.Location = new System.Drawing.Point(0, 13);
+         this.installedTitle.Location = new System.Drawing.Point(0, 6);
          this.installedTitle.Name = "label3";
          this.installedTitle.Size = new System.Drawing.Size(34, 15);
          this.installedTitle.TabIndex = 1;
-         this.installedTitle.Text = "label3";
+         this.installedTitle.Text = "Sync";
          // 
          // label1
          // 
@@ -325,7 +325,7 @@ namespace Fensatix.Interact.UI
          this.installedAppsLabel.ForeColor = System.Drawing.Color.Silver;
          this.installedAppsLabel.Location = new System.Drawing.Point(139, 13);
          this.installedAppsLabel.Name = "label1";
-         this.installedAppsLabel.Size = new System.Drawing.Size(660, 23);
+         this.installedAppsLabel.Size = new System.Drawing.Size(320, 23);
          this.installedAppsLabel.TabIndex = 2;
          this.installedAppsLabel.Text = "label1";
          // 
@@ -353,7 +353,7 @@ namespace Fensatix.Interact.UI
          this.needsToInstallLabel.Name = "label5";
          this.needsToInstallLabel.Size = new System.Drawing.Size(34, 15);
          this.needsToInstallLabel.TabIndex = 1;
-         this.needsToInstallLabel.Text = "label5";
+         this.needsToInstallLabel.Text = "Status";
          // 
          // panel3
          // 
@@ -373,15 +373,15 @@ namespace Fensatix.Interact.UI
          this.detailsTitle.Name = "label6";
          this.detailsTitle.Size = new System.Drawing.Size(34, 15);
          this.detailsTitle.TabIndex = 1;
-         this.detailsTitle.Text = "label6";
+         this.detailsTitle.Text = "Setup";
          // 
          // detailsLabel
          // 
-         this.detailsLabel.Anchor = System.Windows.Forms.AnchorStyles.Left;
+         this.detailsLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
          this.detailsLabel.ForeColor = System.Drawing.Color.Silver;
          this.detailsLabel.Location = new System.Drawing.Point(139, 13);
          this.detailsLabel.Name = "detailsLabel";
-         this.detailsLabel.Size = new System.Drawing.Size(660, 23);
+         this.detailsLabel.Size = new System.Drawing.Size(320, 23);
          this.detailsLabel.TabIndex = 2;
          this.detailsLabel.Text = "label1";
          // 
@@ -401,7 +401,7 @@ namespace Fensatix.Interact.UI
          this.copyToClipboardbutton.ColorTable = DevComponents.DotNetBar.eButtonColor.BlueWithBackground;
          this.copyToClipboardbutton.Font = new System.Drawing.Font("Segoe UI", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
          this.copyToClipboardbutton.ImageFixedSize = new System.Drawing.Size(20, 20);
-         this.copyToClipboardbutton.Location = new System.Drawing.Point(436, 6);
+         this.copyToClipboardbutton.Location = new System.Drawing.Point(139, 6);
          this.copyToClipboardbutton.Name = "button1";
          this.copyToClipboardbutton.Size = new System.Drawing.Size(40, 40);
          this.copyToClipboardbutton.Style = DevComponents.DotNetBar.eDotNetBarStyle.Office2010;
