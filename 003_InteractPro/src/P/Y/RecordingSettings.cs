@@ -126,7 +126,7 @@ namespace Fensatix.Interact.UI
             // 
             // pathTextBox
             // 
-            this.pathTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.pathTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             this.pathTextBox.Location = new System.Drawing.Point(12, 64);
             this.pathTextBox.Name = "pathTextBox";
             this.pathTextBox.Size = new System.Drawing.Size(330, 20);
@@ -134,7 +134,7 @@ namespace Fensatix.Interact.UI
             // 
             // browseButton
             // 
-            this.browseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.browseButton.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             this.browseButton.Location = new System.Drawing.Point(350, 62);
             this.browseButton.Name = "browseButton";
             this.browseButton.Size = new System.Drawing.Size(80, 24);

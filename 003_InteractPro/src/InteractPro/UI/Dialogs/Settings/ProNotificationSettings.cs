@@ -394,13 +394,13 @@ namespace Fensatix.Interact.UI
 			// 
 			// pnShapeHeadset
 			//
-			this.pnShapeHeadset.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+			this.pnShapeHeadset.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
 			this.pnShapeHeadset.Controls.Add(this.lblTimeoutValue);
 			this.pnShapeHeadset.Controls.Add(this.nudTimeoutValue);
 			this.pnShapeHeadset.Controls.Add(this.cbReminderSettings);
 			this.pnShapeHeadset.Controls.Add(this.cbNotificationSettings);
 			this.pnShapeHeadset.Controls.Add(this.lblShapeHeadset);
-			this.pnShapeHeadset.Location = new System.Drawing.Point(20, 120);
+			this.pnShapeHeadset.Location = new System.Drawing.Point(20, 140);
 			this.pnShapeHeadset.Name = "pnShapeHeadset";
 			this.pnShapeHeadset.Size = new System.Drawing.Size(560, 224);
 			this.pnShapeHeadset.TabIndex = 1;
@@ -507,7 +507,7 @@ namespace Fensatix.Interact.UI
 			this.pnRingtoneSettings.Controls.Add(this.itemNotificationSettings);
 			this.pnRingtoneSettings.Controls.Add(this.lblRingAnimationType);
 			this.pnRingtoneSettings.Controls.Add(this.mruShapeHeadset);
-			this.pnRingtoneSettings.Location = new System.Drawing.Point(8, 7);
+			this.pnRingtoneSettings.Location = new System.Drawing.Point(20, 370);
 			this.pnRingtoneSettings.Name = "pnRingtoneSettings";
 			this.pnRingtoneSettings.Size = new System.Drawing.Size(552, 57);
 			this.pnRingtoneSettings.TabIndex = 5;
@@ -568,7 +568,7 @@ namespace Fensatix.Interact.UI
 			//
 			this.lblRingAnimationType.AutoSize = true;
 			this.lblRingAnimationType.ForeColor = System.Drawing.Color.Silver;
-			this.lblRingAnimationType.Location = new System.Drawing.Point(23, 68);
+			this.lblRingAnimationType.Location = new System.Drawing.Point(23, 3);
 			this.lblRingAnimationType.Name = "lblRingAnimationType";
 			this.lblRingAnimationType.Size = new System.Drawing.Size(106, 19);
 			this.lblRingAnimationType.TabIndex = 69;
