@@ -65,6 +65,19 @@ namespace Interact.Tests
 
         class NextStart : Configuration { }
 
+        /// <summary>The labels, buttons and boxes under root that a user can't read: of no size, their text not wholly
+        /// inside each panel up to root, or in their background's colour.</summary>
+        static List<string> Unreadable(Control root) => All(root).Where(c => c.Visible && (c is Label || c is ButtonBase || c is TextBoxBase) && c.Text.Trim().Length > 0).Where(c =>
+        {
+            int textWidth = Math.Min(c.Width, TextRenderer.MeasureText(c.Text, c.Font).Width);
+            for (Control k = c, inner = c; k != root; inner = k, k = k.Parent)
+                if (k.Width < 4 || k.Height < 4 || k.Left < 0 || k.Top < 0 || k.Bottom > k.Parent.ClientSize.Height ||
+                    k.Left + (k == c ? textWidth : 0) > k.Parent.ClientSize.Width || c.Parent.PointToScreen(new System.Drawing.Point(c.Left + textWidth, 0)).X > k.Parent.PointToScreen(new System.Drawing.Point(k.Parent.ClientSize.Width, 0)).X)
+                    return true;
+            var back = c; while (back.BackColor.A == 0) back = back.Parent;
+            return c.ForeColor.ToArgb() == back.BackColor.ToArgb();
+        }).Select(c => c.Name + " '" + c.Text + "' " + c.Bounds).ToList();
+
         /// <summary>Reads a copy of the saved configuration file into the element, as the next start reads the file.</summary>
         T ReadBack<T>(T element) where T : ConfigurationElement
         {
@@ -182,6 +195,26 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void EachTabAndTheAboutBoxCanBeRead()
+        {
+            var options = OpenOptions();
+            var cut = window.UI(() => new[] { "ProNotificationSettings", "KeyboardAndMouseSettings", "RecordingSettings" }.SelectMany(tab =>
+            {
+                ShowTab(options, tab);
+                var page = All(options).OfType<ConfigurationPanel>().Single(p => p.GetType().Name == tab);
+                return Unreadable(page).Select(c => tab + ": " + c).ToList();
+            }).ToList());
+            window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => options.Visible), 5));
+            Menu(CATSOperation.About);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<CatsAboutBox>() != null), 10));
+            cut.AddRange(window.UI(() => Unreadable(Open<CatsAboutBox>())));
+            window.UI(() => Open<CatsAboutBox>().Close());
+
+            Assert.True(cut.Count == 0, string.Join("\n", cut));
+        }
+
+        [Fact]
         public void CancelDiscardsAnEditedRecordingFolder()
         {
             var options = OpenOptions();
@@ -255,7 +288,7 @@ namespace Interact.Tests
                 ShowTab(options, "SyncSettings");
                 var sync = All(options).OfType<SyncSettings>().Single();
                 return string.Join(",", All(sync).Where(c => c is SyncInstalled || c is SyncNeedsInstall || c is SyncNeedsUpgrade).Select(c => c.GetType().Name)) +
-                    "|" + All(sync).OfType<SyncNeedsInstall>().Select(c => Find(c, "button1").Text).Single();
+                    "|" + All(sync).OfType<SyncNeedsInstall>().Select(c => Find(c, "button1").Text).Single() + string.Concat(Unreadable(sync));
             });
             window.UI(() => ((Button)Get(options, "btnOK")).PerformClick());
             Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => options.Visible), 5));
