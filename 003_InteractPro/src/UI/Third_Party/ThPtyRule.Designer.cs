@@ -114,7 +114,7 @@ namespace Fensatix.Interact.UI
             // panelExecute
             // 
             this.panelExecute.DisabledBackColor = System.Drawing.Color.Empty;
-            this.panelExecute.Dock = System.Windows.Forms.DockStyle.Left;
+            this.panelExecute.Dock = System.Windows.Forms.DockStyle.Top;
             this.panelExecute.Location = new System.Drawing.Point(0, 54);
             this.panelExecute.Name = "panelExecute";
             this.panelExecute.Size = new System.Drawing.Size(571, 20);
@@ -122,12 +122,12 @@ namespace Fensatix.Interact.UI
             // 
             // thPtyExecutionTime1
             // 
-            this.thPtyExecutionTime1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.thPtyExecutionTime1.Dock = System.Windows.Forms.DockStyle.Top;
             this.thPtyExecutionTime1.Headless = true;
             this.thPtyExecutionTime1.Font = new System.Drawing.Font(System.Drawing.SystemFonts.DefaultFont.FontFamily, 8.25F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.thPtyExecutionTime1.Location = new System.Drawing.Point(0, 18);
             this.thPtyExecutionTime1.Name = "thPtyExecutionTime1";
-            this.thPtyExecutionTime1.Size = new System.Drawing.Size(1112, 126);
+            this.thPtyExecutionTime1.Size = new System.Drawing.Size(1112, 166);
             this.thPtyExecutionTime1.TabIndex = 39;
             // 
             // separatorTop
@@ -146,7 +146,7 @@ namespace Fensatix.Interact.UI
             this.thPtyCommand.Location = new System.Drawing.Point(0, 0);
             this.thPtyCommand.Expanded = true;
             this.thPtyCommand.Name = "thPtyCommand";
-            this.thPtyCommand.Size = new System.Drawing.Size(1112, 17);
+            this.thPtyCommand.Size = new System.Drawing.Size(1112, 300);
             this.thPtyCommand.TabIndex = 2;
             // 
             // panelTop
@@ -162,8 +162,7 @@ namespace Fensatix.Interact.UI
             // 
             // txbName
             // 
-            this.txbName.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.txbName.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             // 
             // 
             // 

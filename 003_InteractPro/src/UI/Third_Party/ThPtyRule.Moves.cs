@@ -5,6 +5,13 @@ namespace Fensatix.Interact.UI
 {
     public partial class ThPtyRule
     {
+        /// <summary>The rule's header shows the rule's name.</summary>
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            SectionName = Text;
+        }
+
         /// <summary>Move the rule one place up (to a lower process order).</summary>
         public event QueueChangedHandler Decrease
         {

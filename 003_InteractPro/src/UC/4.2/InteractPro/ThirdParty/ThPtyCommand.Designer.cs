@@ -52,11 +52,11 @@ namespace Fensatix.Interact.UI
             this.panelContent.Controls.Add(this.optCommand);
             this.panelContent.Controls.Add(this.lblMode);
             this.panelContent.Controls.Add(this.txtMacroText);
-            this.panelContent.Size = new System.Drawing.Size(1789, 408);
+            this.panelContent.Size = new System.Drawing.Size(600, 300);
             // 
             // panelHeaderDock
             // 
-            this.panelHeaderDock.Size = new System.Drawing.Size(1789, 68);
+            this.panelHeaderDock.Size = new System.Drawing.Size(600, 68);
             // 
             // lblMacroText
             // 
@@ -83,7 +83,7 @@ namespace Fensatix.Interact.UI
             // 
             this.optURL.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
             this.optURL.FocusCuesEnabled = false;
-            this.optURL.Location = new System.Drawing.Point(253, 14);
+            this.optURL.Location = new System.Drawing.Point(130, 14);
             this.optURL.Name = "optURL";
             this.optURL.Size = new System.Drawing.Size(177, 20);
             this.optURL.TabIndex = 7;
@@ -95,7 +95,7 @@ namespace Fensatix.Interact.UI
             this.optCommand.Checked = true;
             this.optCommand.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
             this.optCommand.FocusCuesEnabled = false;
-            this.optCommand.Location = new System.Drawing.Point(499, 14);
+            this.optCommand.Location = new System.Drawing.Point(330, 14);
             this.optCommand.Name = "optCommand";
             this.optCommand.Size = new System.Drawing.Size(183, 20);
             this.optCommand.TabIndex = 8;
@@ -128,7 +128,7 @@ namespace Fensatix.Interact.UI
             this.cboParameter.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.cboParameter.FocusCuesEnabled = false;
             this.cboParameter.FormattingEnabled = true;
-            this.cboParameter.Location = new System.Drawing.Point(994, 68);
+            this.cboParameter.Location = new System.Drawing.Point(110, 70);
             this.cboParameter.Name = "cboParameter";
             this.cboParameter.Size = new System.Drawing.Size(209, 23);
             this.cboParameter.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
@@ -142,7 +142,7 @@ namespace Fensatix.Interact.UI
             this.btnInsertParm.ColorTable = DevComponents.DotNetBar.eButtonColor.BlueWithBackground;
             this.btnInsertParm.Font = new System.Drawing.Font("Segoe UI", 9.75F, ((System.Drawing.FontStyle) ((System.Drawing.FontStyle.Bold | System.Drawing.FontStyle.Strikeout))), System.Drawing.GraphicsUnit.Point, ((byte) (0)));
             this.btnInsertParm.ImageFixedSize = new System.Drawing.Size(20, 20);
-            this.btnInsertParm.Location = new System.Drawing.Point(1208, 69);
+            this.btnInsertParm.Location = new System.Drawing.Point(325, 69);
             this.btnInsertParm.Name = "btnInsertParm";
             this.btnInsertParm.Size = new System.Drawing.Size(101, 22);
             this.btnInsertParm.Style = DevComponents.DotNetBar.eDotNetBarStyle.StyleManagerControlled;
@@ -151,22 +151,22 @@ namespace Fensatix.Interact.UI
             // 
             // MacroOptions
             // 
-            this.MacroOptions.Anchor = ((System.Windows.Forms.AnchorStyles) ((((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left) | System.Windows.Forms.AnchorStyles.Right))));
+            this.MacroOptions.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.MacroOptions.Expanded = true;
-            this.MacroOptions.Location = new System.Drawing.Point(21, 219);
+            this.MacroOptions.Location = new System.Drawing.Point(17, 150);
             this.MacroOptions.Name = "MacroOptions";
             this.MacroOptions.SectionName = "Macro Options";
-            this.MacroOptions.Size = new System.Drawing.Size(1748, 74);
+            this.MacroOptions.Size = new System.Drawing.Size(560, 140);
             this.MacroOptions.TabIndex = 12;
             // 
             // txtMacroText
             // 
-            this.txtMacroText.Anchor = ((System.Windows.Forms.AnchorStyles.Top | ((System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right))));
+            this.txtMacroText.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)));
             this.txtMacroText.DetectUrls = false;
             this.txtMacroText.ForeColor = System.Drawing.Color.Black;
-            this.txtMacroText.Location = new System.Drawing.Point(193, 114);
+            this.txtMacroText.Location = new System.Drawing.Point(110, 40);
             this.txtMacroText.Name = "txtMacroText";
-            this.txtMacroText.Size = new System.Drawing.Size(502, 44);
+            this.txtMacroText.Size = new System.Drawing.Size(467, 24);
             this.txtMacroText.TabIndex = 2;
             this.txtMacroText.Text = "";
             // 
@@ -176,7 +176,7 @@ namespace Fensatix.Interact.UI
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackColor = System.Drawing.Color.FromArgb(((int) (((byte) (66)))), ((int) (((byte) (66)))), ((int) (((byte) (66)))));
             this.Name = "ThPtyCommand";
-            this.Size = new System.Drawing.Size(1789, 408);
+            this.Size = new System.Drawing.Size(600, 300);
             this.panelContent.ResumeLayout(false);
             this.panelContent.PerformLayout();
             ((System.ComponentModel.ISupportInitialize) (this.pictureBoxMacroWarning)).EndInit();
