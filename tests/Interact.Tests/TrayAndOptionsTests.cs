@@ -65,17 +65,15 @@ namespace Interact.Tests
 
         class NextStart : Configuration { }
 
-        /// <summary>The labels, buttons and boxes under root that a user can't read: of no size, their text not wholly
-        /// inside each panel up to root, or in their background's colour.</summary>
+        /// <summary>The labels, buttons and boxes under root that a user can't read: too small, their text not wholly
+        /// inside every panel around it up to root, or in their background's colour.</summary>
         static List<string> Unreadable(Control root) => All(root).Where(c => c.Visible && (c is Label || c is ButtonBase || c is TextBoxBase) && c.Text.Trim().Length > 0).Where(c =>
         {
-            int textWidth = Math.Min(c.Width, TextRenderer.MeasureText(c.Text, c.Font).Width);
-            for (Control k = c, inner = c; k != root; inner = k, k = k.Parent)
-                if (k.Width < 4 || k.Height < 4 || k.Left < 0 || k.Top < 0 || k.Bottom > k.Parent.ClientSize.Height ||
-                    k.Left + (k == c ? textWidth : 0) > k.Parent.ClientSize.Width || c.Parent.PointToScreen(new System.Drawing.Point(c.Left + textWidth, 0)).X > k.Parent.PointToScreen(new System.Drawing.Point(k.Parent.ClientSize.Width, 0)).X)
-                    return true;
+            var text = c.RectangleToScreen(new System.Drawing.Rectangle(0, 0, Math.Min(c.Width, TextRenderer.MeasureText(c.Text, c.Font).Width), c.Height));
+            for (var k = c.Parent; k != root.Parent; k = k.Parent)
+                if (!k.RectangleToScreen(k.ClientRectangle).Contains(text)) return true;
             var back = c; while (back.BackColor.A == 0) back = back.Parent;
-            return c.ForeColor.ToArgb() == back.BackColor.ToArgb();
+            return c.Width < 4 || c.Height < 4 || c.ForeColor.ToArgb() == back.BackColor.ToArgb();
         }).Select(c => c.Name + " '" + c.Text + "' " + c.Bounds).ToList();
 
         /// <summary>Reads a copy of the saved configuration file into the element, as the next start reads the file.</summary>
@@ -253,6 +251,7 @@ namespace Interact.Tests
                 ((Button)Find(options, "_buttonNewPtyRule")).PerformClick();
                 var text = All(options).Last(c => c.Name == "txtMacroText");
                 var rule = text.Parent; while (!(rule is ThPtyCommand)) rule = rule.Parent;
+
                 ((CheckBoxX)Get(rule, "optCommand")).Checked = true;
                 text.Text = script + " ";
                 ((TextBoxBase)text).Select(text.Text.Length, 0);
@@ -260,6 +259,14 @@ namespace Interact.Tests
                 ((Button)Get(rule, "btnInsertParm")).PerformClick();
                 text.Text += " " + output;
                 return text.Text;
+            });
+            // the rule's name, command, macro list, Insert, mode and call directions can be read and reached
+            Thread.Sleep(500);
+            var cut = window.UI(() =>
+            {
+                var rule = All(options).OfType<ThPtyRule>().Last();
+                return Unreadable(rule).Where(c => new[] { "cboParameter", "btnInsertParm", "optCommand", "optURL", "_chkInbound", "_chkOutbound" }.Any(c.StartsWith))
+                    .Concat(new[] { "txtMacroText", "txbName" }.Select(n => All(rule).Last(c => c.Name == n)).Where(c => c.Width < 100).Select(c => c.Name)).ToList();
             });
             // the third-party page is as tall as its sections
             int height = window.UI(() => All(options).OfType<ThirdpartySettings>().Single().Height);
@@ -277,6 +284,7 @@ namespace Interact.Tests
             Assert.Equal(script + " \"$CALLID\" " + output, command);
             Assert.Equal("5557000", File.ReadAllText(output).Trim());
             Assert.Contains(command, kept);
+            Assert.True(cut.Count == 0, string.Join("\n", cut));
         }
 
         [Fact]
