@@ -50,6 +50,7 @@ namespace Fensatix.Interact.UI
 
             ApplyTheme();
             ApplyEvents();
+            panelExecute_LocationChanged(panelExecute, EventArgs.Empty);
         }
 
         private void tbCommandName_TextChanged(object sender, EventArgs e)
