@@ -59,12 +59,12 @@ namespace Fensatix.Interact.UI
             brandingTableLayoutPanel.RowCount = 11;
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 52F));
+            brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 24F));
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
             brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
-            brandingTableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 20F));
-            brandingTableLayoutPanel.Size = new Size(330, 273);
+            brandingTableLayoutPanel.Size = new Size(330, 277);
             brandingTableLayoutPanel.TabIndex = 1;
             // 
             // logoPictureBox
@@ -85,7 +85,7 @@ namespace Fensatix.Interact.UI
             productLabel.ForeColor = Color.WhiteSmoke;
             productLabel.Location = new Point(18, 80);
             productLabel.Margin = new Padding(5, 2, 5, 1);
-            productLabel.MaximumSize = new Size(0, 17);
+            productLabel.MaximumSize = new Size(0, 21);
             productLabel.Name = "productLabel";
             productLabel.Size = new Size(294, 17);
             productLabel.TabIndex = 1;
@@ -205,7 +205,7 @@ namespace Fensatix.Interact.UI
             // 
             panel1.BackColor = Color.FromArgb(15, 55, 74);
             panel1.Controls.Add(okButton);
-            panel1.Location = new Point(0, 326);
+            panel1.Location = new Point(0, 330);
             panel1.Name = "panel1";
             panel1.Size = new Size(351, 49);
             panel1.TabIndex = 2;
@@ -215,7 +215,7 @@ namespace Fensatix.Interact.UI
             AcceptButton = okButton;
             AutoScaleMode = AutoScaleMode.Font;
             BackColor = Color.FromArgb(34, 60, 74);
-            ClientSize = new Size(351, 375);
+            ClientSize = new Size(351, 379);
             Controls.Add(brandingTableLayoutPanel);
             Controls.Add(panel1);
             FormBorderStyle = FormBorderStyle.FixedSingle;
