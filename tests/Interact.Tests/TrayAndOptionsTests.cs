@@ -65,7 +65,7 @@ namespace Interact.Tests
 
         class NextStart : Configuration { }
 
-        /// <summary>The labels, buttons and boxes under root that a user can't read: too small, their text not wholly
+        /// <summary>The labels, buttons and boxes under root that a user can't read: too small (a label lower than its text), their text not wholly
         /// inside every panel around it up to root, or in their background's colour.</summary>
         static List<string> Unreadable(Control root) => All(root).Where(c => c.Visible && (c is Label || c is ButtonBase || c is TextBoxBase) && c.Text.Trim().Length > 0).Where(c =>
         {
@@ -73,7 +73,7 @@ namespace Interact.Tests
             for (var k = c.Parent; k != root.Parent; k = k.Parent)
                 if (!k.RectangleToScreen(k.ClientRectangle).Contains(text)) return true;
             var back = c; while (back.BackColor.A == 0) back = back.Parent;
-            return c.Width < 4 || c.Height < 4 || c.ForeColor.ToArgb() == back.BackColor.ToArgb();
+            return c.Height < 4 || c is Label && c.Height < TextRenderer.MeasureText(c.Text, c.Font).Height || c.ForeColor.ToArgb() == back.BackColor.ToArgb();
         }).Select(c => c.Name + " '" + c.Text + "' " + c.Bounds).ToList();
 
         /// <summary>Reads a copy of the saved configuration file into the element, as the next start reads the file.</summary>
