@@ -20,8 +20,8 @@ namespace Fensatix.Interact.UI
         public RecordingSettings()
         {
             InitializeComponent();
-            recordAllCheckBox.CheckedChanged += OnSettingChanged;
-            pathTextBox.TextChanged += OnSettingChanged;
+            recordAllCheckBox.CheckedChanged += OnRecordAllChanged;
+            pathTextBox.TextChanged += OnPathChanged;
             browseButton.Click += OnBrowseClick;
         }
 
@@ -73,11 +73,19 @@ namespace Fensatix.Interact.UI
             RecordingPath = ConfigElement.PathToRecordings;
         }
 
-        private void OnSettingChanged(object sender, EventArgs e)
+        private void OnRecordAllChanged(object sender, EventArgs e)
         {
             if (ConfigElement != null)
             {
                 ConfigElement.RecordAll = RecordAll;
+            }
+            ApplyEnabled = enable && IsDataChanged;
+        }
+
+        private void OnPathChanged(object sender, EventArgs e)
+        {
+            if (ConfigElement != null)
+            {
                 ConfigElement.PathToRecordings = RecordingPath;
             }
             ApplyEnabled = enable && IsDataChanged;
@@ -118,7 +126,7 @@ namespace Fensatix.Interact.UI
             // 
             // pathTextBox
             // 
-            this.pathTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+            this.pathTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             this.pathTextBox.Location = new System.Drawing.Point(12, 64);
             this.pathTextBox.Name = "pathTextBox";
             this.pathTextBox.Size = new System.Drawing.Size(330, 20);
@@ -126,7 +134,7 @@ namespace Fensatix.Interact.UI
             // 
             // browseButton
             // 
-            this.browseButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            this.browseButton.Anchor = AnchorStyles.Top | AnchorStyles.Left;
             this.browseButton.Location = new System.Drawing.Point(350, 62);
             this.browseButton.Name = "browseButton";
             this.browseButton.Size = new System.Drawing.Size(80, 24);
