@@ -60,7 +60,7 @@ namespace PbxServer
             Str(Tag.DNISCallerIDName, c.Outbound ? c.RemoteName : c.Owner.FullName), Str(Tag.StationAppearance, c.Owner.Said));
 
         public static byte[] Status(Call c) => E(PhoneEvent.PCPN_CALL_STATUS, U32(Tag.CallID, c.Id), U32(Tag.CallState, Wire(c.State)),
-            U32(Tag.CallStateFlags, c.Flags), Str(Tag.StationAppearance, c.Owner.Said));
+            U32(Tag.CallStateFlags, c.Flags | (c.Owner.Muted ? Pcp.Muted : 0)), Str(Tag.StationAppearance, c.Owner.Said));
 
         /// <summary>Call ended (Result 0: the client's CallEndedEvent is valid only so); null for the blank id 0, which the client
         /// reads as an invalid event (it then loses its place in the stream), so none is sent.</summary>

@@ -16,7 +16,7 @@ namespace PbxServer
         public int HandsetId, Lines = 1;   // Lines: the calls the user's call appearance holds at once
         public string Secret;                 // hex AdminKeySecret handed out at config login, proves the PCP login
         public PcpSession Session;
-        public bool Dnd, AcdLoggedIn;
+        public bool Dnd, AcdLoggedIn, Muted;   // Muted: the phone's mute, shown on its calls (CALL_MUTEDATODEST_FLAG)
         public int Presence, BusyReason, NewMessages = 1, TotalMessages = 3;
         public readonly List<HistoryEntry> History = new List<HistoryEntry>();
         public readonly ContactStore Contacts = new ContactStore();
@@ -407,6 +407,13 @@ namespace PbxServer
             if (dnd != null) u.Dnd = dnd.Value;
             Send(u, Events.PhoneState(u));
             Blf.Changed(this);
+        }
+
+        /// <summary>The phone's mute: kept until changed, and flagged on each of the user's calls.</summary>
+        public void Mute(User u, bool on)
+        {
+            u.Muted = on;
+            foreach (var c in Calls.Where(x => x.Owner == u)) Status(c);
         }
 
         public void QueueLogin(User u, string said, bool login)

@@ -171,6 +171,7 @@ namespace PbxServer
                 case Command.ClearCallHistory: pbx.ClearHistory(user, t.GetStr(Tag.JsonData)); break;
                 case Command.RedirectToVm: pbx.RedirectToVoicemail(user, id); break;
                 case Command.ACDLogin: t.TryGetValue(Tag.ACDLoginData, out var data); pbx.AcdLogin(user, t.GetU32(Tag.ACDLoginMask), data); break;
+                case Command.Mute: pbx.Mute(user, t.GetBool(Tag.SetBool) ?? false); break;
                 case Command.BusyReason: pbx.SetBusyReason(user, t.GetU32(Tag.BusyReason) ?? 0); break;
                 case Command.EnableBlfOverPcp:
                     BlfEnabled = t.GetBool(Tag.EnableBlfOverPcp) ?? true;
@@ -181,7 +182,7 @@ namespace PbxServer
                 case Command.SetHostIP: pbx.Record(user, t.GetStr(Tag.EventPort)); break;
                 case Command.RecordStop: pbx.Record(user, null); break;
                 case Command.CallControl: case Command.RecordStart: case Command.AudioControl: case Command.RebootPhone:
-                case Command.Mute: case Command.SetAudioPath: case Command.COMMAND_PF_INDEX: break;
+                case Command.SetAudioPath: case Command.COMMAND_PF_INDEX: break;
                 case Command.CmdNoOp: break;
                 default:
                     Log($"PCP command {(byte)cmd} from {user.Name} not handled");

@@ -95,7 +95,8 @@ namespace PbxServer
                         (x.Peer != null ? $" <-> {x.Peer.Id}" : x.Owner == null && x.Dialed != "" ? $" talking to {x.Dialed}" : "") + (x.ConfId != 0 ? $" conf {x.ConfId}" : "") + (x.Tones != "" ? $" tones {x.Tones}" : "") + (x.RecordingTo != null ? " recording to " + x.RecordingTo : "")));
                 case "users":
                     return string.Join("\n", pbx.Users.Select(u => $"{u.Name} ext {u.Extension} {(u.Session != null ? "connected" : "offline")}" +
-                        $"{(u.Dnd ? " DND" : "")} presence {u.Presence} acd {(u.AcdLoggedIn ? "on" : "off")} history {u.History.Count}"));
+                        $"{(u.Dnd ? " DND" : "")}{(u.Muted ? " muted" : "")} presence {u.Presence} acd {(u.AcdLoggedIn ? "on" : "off")}" +
+                        $" busy {(u.BusyReason > 0 ? pbx.BusyReasons[u.BusyReason - 1] : "none")} history {u.History.Count}"));
                 case "parked":
                     return string.Join("\n", pbx.Orbits.Select(o => o + (pbx.Parked.TryGetValue(o, out var p) ? $" {p.Number} {p.Name} by {p.ParkedBy}" : " free")));
                 case "queues":

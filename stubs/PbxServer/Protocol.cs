@@ -27,7 +27,7 @@ namespace PbxServer
     {
         public const byte Version = 1;
         public static readonly byte[] Trailer = { 0xBA, 0xBA, 0xBE, 0xBE };
-        public const uint LocalHold = 0x10, RemoteHold = 0x20, Recording = 0x08;
+        public const uint LocalHold = 0x10, RemoteHold = 0x20, Recording = 0x08, Muted = 0x40;
         public const int MaxPayload = 0x3FFF;
 
         /// <summary>2-byte header, big endian: top 2 bits = version 1, low 14 bits = payload length (client PacketHeader).</summary>

@@ -43,6 +43,23 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheMuteButtonMutesThePhoneOnTheServerAndItsCallReadsIt()
+        {
+            window.Server.Ring("5552100", "alice");
+            Fensatix.Interact.Phone.Call call = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (call = window.Main.Phone.Calls.Values.FirstOrDefault(c => c.CIDNum == "5552100")) != null, 5));
+            window.UI(() => window.Main.Phone.Answer(call));
+            var mute = Find<CheckedDNDButtonX>("_MuteButton");
+            Click(mute);
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" muted ") && call.Mute, 5));
+
+            Click(mute);
+            Assert.True(MainWindowFixture.WaitFor(() => !ServerUser().Contains(" muted ") && !call.Mute, 5));
+            window.Server.Command("hangup " + call.CallId);
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.All(c => c.CIDNum != "5552100"), 5));
+        }
+
+        [Fact]
         public void LoggingInToAQueueFromItsMenuTakesTheCallWaitingThere()
         {
             var support = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Support");
