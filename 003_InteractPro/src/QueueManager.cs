@@ -213,11 +213,14 @@ namespace Fensatix.Interact.Server
                     {
                         if (info.Agents.Count() > 0)
                         {
+                            var known = queueManagementDictionaryMap[info.BLFID].Values;
                             RemoveAgentsFromQueue(info);
 
                             queueInfo = BuildNewQueueState(info, l, CurrentUser.Extension);
                             if (queueInfo != null)
                             {
+                                // the waiting calls come with the BLF status, not with the ACD status: keep them
+                                queueInfo.Values = known;
                                 queueManagementDictionaryMap.Add(queueInfo.BLFID, queueInfo);
                             }
                             foreach (InitialQueueAgent qa in info.Agents)

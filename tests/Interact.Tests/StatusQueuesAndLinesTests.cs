@@ -123,6 +123,29 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void SilenceAndDismissInAQueuesMenuEndTheAlarmAndKeepItsWaitingCall()
+        {
+            Func<QueueManagementInfo> sales = () => QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");
+            var display = window.UI(() => All(window.Part<StatusBar>()).OfType<StatusDisplay>().Single());
+            window.Server.Ring("5556100", "600");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => display.Alert) == StatusDisplay.AlertType.Red, 5));
+            var menu = (Singletons.QueueContextMenu)Get(display, "_contextMenuStrip");
+            foreach (var command in new[] { Singletons.QueueContextMenu.SilenceCommandName, Singletons.QueueContextMenu.DismissCommandName })
+            {
+                window.UI(() =>
+                {
+                    menu.SetQueueInfo(sales());
+                    menu.MenuItems.Cast<MenuItem>().Single(i => command.Equals(i.Tag)).PerformClick();
+                });
+                Assert.Equal(StatusDisplay.AlertType.Yellow, window.UI(() => display.Alert));   // a call still waits, unalarmed
+                Assert.True(sales().HasPendingCall && !sales().ActiveAlarm);
+            }
+
+            window.Server.Command("hangup " + window.Server.Command("calls").Split('\n').First(l => l.Contains(" 5556100 ")).Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => display.Alert) == StatusDisplay.AlertType.None, 5));
+        }
+
+        [Fact]
         public void AnswerFromQueueInAQueuesMenuTakesItsLongestWaitingCall()
         {
             var sales = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");

@@ -106,6 +106,7 @@ namespace Fensatix.Interact.UI
                 {
                     Trace.Instance.Command("[QUEUE] Dequeuing call {0}", new object[0]);
                     targetQueue.RefreshAlarmStatus();
+                    OnQueueUpdated(this, targetQueue);
                     Server.QueueManager.Instance.Reload();
                 }
                 else if (QueueContextMenu.DismissCommandName.Equals(cmd))
