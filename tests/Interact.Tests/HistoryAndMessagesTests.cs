@@ -109,6 +109,40 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void EmergencyAlertsToAnAlertFormShowingPlayTheirSoundInOneLoop()
+        {
+            var form = (AlertForm)Get(window.Main, "alertForm");
+            window.Server.Command("alert alice 103");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => form.Visible)));
+            Thread.Sleep(1000);   // shown and activated
+            window.UI(() => ((Button)Get(form, "_btnAckAlert")).PerformClick());   // acknowledged: the form shows no alert and is silent
+            var sound = new ReadersStream(((System.IO.MemoryStream)Fensatix.Interact.SoundResources.intercom_ring_ogg_8000_5).ToArray());
+            window.UI(() => form.GetType().GetField("_soundPlayer", Any).SetValue(form, new System.Media.SoundPlayer(sound)));
+
+            window.Server.Command("alert alice 103");
+            window.Server.Command("alert alice 102");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => ((Label)Get(form, "_labelLocation")).Text.Contains("Desk 102"))));
+            Thread.Sleep(2500);
+            Assert.Single(sound.Readers);
+            window.UI(() => ((Button)Get(form, "_btnAckAlert")).PerformClick());
+            window.UI(() => form.Hide());
+        }
+
+        /// <summary>A sound that tells which threads read it; its first read waits a while for a second loop to read it too.</summary>
+        class ReadersStream : System.IO.MemoryStream
+        {
+            public readonly System.Collections.Concurrent.ConcurrentDictionary<int, bool> Readers = new System.Collections.Concurrent.ConcurrentDictionary<int, bool>();
+            readonly ManualResetEvent second = new ManualResetEvent(false);
+            public ReadersStream(byte[] wave) : base(wave) { }
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                Readers[Thread.CurrentThread.ManagedThreadId] = true;
+                if (Readers.Count > 1) second.Set(); else if (Position == 0) second.WaitOne(2000);
+                return base.Read(buffer, offset, count);
+            }
+        }
+
+        [Fact]
         public void NewVoicemailShowsReadablyInTheNotificationWindowWithAndWithoutACall()
         {
             var lite = (LiteCallDisplayMgr)Get(window.Main, "LiteWindow");

@@ -6,6 +6,7 @@ namespace Fensatix.Interact.UI
  public partial class AlertForm
  {
   private const long MillisecondTimestampThreshold = 100000000000L;
+  private bool _bAlertSoundLooping;
 
   /// <summary>
   /// Shows the current emergency alert (or clears the form when there is none) and starts or stops
@@ -24,16 +25,23 @@ namespace Fensatix.Interact.UI
    _btnAckAlert.Enabled = hasAlert;
    _btndismissAlert.Enabled = hasAlert && _bEnableAlertSounds;
 
-   if (hasAlert && _bEnableAlertSounds)
-   {
-    _soundPlayer.PlayLooping();
-   }
-   else
-   {
-    _soundPlayer.Stop();
-   }
+   PlayAlertSound(hasAlert && _bEnableAlertSounds);
 
    SetFlashState(hasAlert && !ContainsFocus);
+  }
+
+  /// <summary>
+  /// Starts the alert sound's loop once, however often the alert is shown, and stops it.
+  /// </summary>
+  private void PlayAlertSound(bool on)
+  {
+   if (_bAlertSoundLooping == on)
+    return;
+   _bAlertSoundLooping = on;
+   if (on)
+    _soundPlayer.PlayLooping();
+   else
+    _soundPlayer.Stop();
   }
 
   /// <summary>

@@ -168,7 +168,7 @@ namespace Fensatix.Interact.UI
    
    _bEnableAlertSounds = false;
    SetFlashState(false);
-   _soundPlayer.Stop();
+   PlayAlertSound(false);
   }
   
   protected override void Dispose(bool disposing)
