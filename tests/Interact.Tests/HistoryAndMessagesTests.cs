@@ -8,6 +8,7 @@ using Fensatix.Interact.Phone;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
 using Fensatix.Interact.UI.Framework.CallHistory;
+using Fensatix.Interact.UI.Framework.Contacts;
 using Xunit;
 using static Interact.Tests.MainWindowFixture;
 
@@ -106,6 +107,38 @@ namespace Interact.Tests
             window.Server.Command("remind alice");
             Assert.True(reminded.WaitOne(TimeSpan.FromSeconds(10)));
             window.Main.Phone.ParkReminderUpdate -= handler;
+        }
+
+        /// <summary>A voicemail of the user (the server keeps some from the start) and its entry in the messages bar.</summary>
+        InboundVoicemailControlProxy AVoicemail(MessagesBar bar, out InboundVoicemail voicemail)
+        {
+            var manager = (VoicemailManager)Get(bar, "voicemailManager");
+            var list = Get(bar, "voicemailList");
+            InboundVoicemail first = null;
+            InboundVoicemailControlProxy proxy = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (first = manager.GetInboundVoiceMessages().FirstOrDefault()) != null &&
+                (proxy = window.UI(() => (InboundVoicemailControlProxy)list.GetType().GetMethod("FindById", Any).Invoke(list, new object[] { first.Id }))) != null, 30));
+            voicemail = first;
+            return proxy;
+        }
+
+        [Fact]
+        public void AVoicemailsMenuShowsMarkReadOrNewAndDelete()
+        {
+            var bar = window.Part<MessagesBar>();
+            var proxy = AVoicemail(bar, out var voicemail);
+            var menu = (ButtonItem)Get(bar, "contextMenu");
+            window.UI(() => menu.GetType().GetMethod("SetVoicemail", Any).Invoke(menu, new[] { Get(bar, "voicemailManager"), proxy }));
+            Assert.Equal(new[] { voicemail.IsRead ? "MarkNew" : "MarkRead", "Delete" },
+                window.UI(() => menu.SubItems.Cast<BaseItem>().Where(i => i.Visible).Select(i => i.Name).ToArray()));
+        }
+
+        [Fact]
+        public void PlayOnADeskPhoneLeavesTheVoicemailsButtonToBePressedAgain()
+        {
+            var proxy = AVoicemail(window.Part<MessagesBar>(), out _);
+            window.UI(() => proxy.GetType().GetMethod("TogglePlayback", Any).Invoke(proxy, null));   // its play button
+            Assert.Equal(VoicemailControlProxy.VmPlaybackState.Stopped, window.UI(() => proxy.CurrentPlaybackState));
         }
 
         [Fact]

@@ -55,19 +55,19 @@ namespace Singletons {
             #region Assign button item properties
             markNewButton = new ButtonItem {
                 Name = MARK_NEW_BUTTON_NAME,
-                Visible = false
+                Visible = true
             };
             markReadButton = new ButtonItem {
                 Name = MARK_READ_BUTTON_NAME,
-                Visible = false
+                Visible = true
             };
             deleteButton = new ButtonItem {
                 Name = DELETE_BUTTON_NAME,
-                Visible = false
+                Visible = true
             };
             clipClickToCallButton = new ButtonItem {
                 Name = "ClipClickToCall",
-                Visible = false
+                Visible = true
             };
             PopupType = ePopupType.Menu;
             ColorTable = eButtonColor.OrangeWithBackground;

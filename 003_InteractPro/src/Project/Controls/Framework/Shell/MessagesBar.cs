@@ -366,6 +366,7 @@ namespace Fensatix.Interact.UI
 			VergePhone vergePhone;
 			if ((vergePhone = Phone as VergePhone) == null)
 			{
+				(sender as InboundVoicemailControlProxy)?.StopPlayback();
 				return;
 			}
 			InboundVoicemailControlProxy inboundVoicemailControlProxy;
