@@ -61,6 +61,46 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ACallHistoryRowShowsItsNumberStatusAndDuration()
+        {
+            RingAndHangUp("5551100");
+            var list = (HistoryDisplayMgr)Get(window.Part<CallHistoryBar>(), "CallHistoryCtrl");
+            Control row = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (row = window.UI(() => list.Controls.OfType<CallHistoryEntryControl>()
+                .FirstOrDefault(c => ((HistoriedCall)Get(c.Entry, "Call")).CIDNum == "5551100"))) != null));
+            foreach (var label in new[] { "numberLabel", "callStatusLabel", "durationLabel" })
+            {
+                var bounds = window.UI(() => ((Control)Get(row, label)).Bounds);
+                Assert.True(bounds.Bottom <= window.UI(() => row.Height), label + " " + bounds);
+            }
+        }
+
+        [Fact]
+        public void TheCallDetailsWindowShowsItsButtonsAndClosesWithEscape()
+        {
+            var call = new HistoriedCall("details-1") { CIDNum = "5551200" };
+            var form = window.UI(() => new CallHistoryDetailsForm(call, window.Main.Phone));
+            window.UI(() => form.Show());
+            var close = window.UI(() => (Control)Get(form, "_closeButton"));
+            var table = window.UI(() => (Control)Get(form, "_detailsTableLayoutPanel"));
+            Assert.True(window.UI(() => close.Visible && form.ClientRectangle.Contains(form.RectangleToClient(close.RectangleToScreen(close.ClientRectangle)))));
+            Assert.False(window.UI(() => form.GetChildAtPoint(form.PointToClient(close.PointToScreen(new System.Drawing.Point(5, 5))), GetChildAtPointSkip.Invisible) == table));
+            Assert.Same(close, window.UI(() => form.CancelButton));
+            window.UI(() => form.Close());
+        }
+
+        [Fact]
+        public void CallbackIsNotOfferedForAnEntryWithoutANumber()
+        {
+            var bar = window.Part<CallHistoryBar>();
+            var menu = (ButtonItem)Get(bar, "contextMenu");
+            var entry = new CallHistoryEntry(new HistoriedCall("no-number-1"));
+            window.UI(() => menu.GetType().GetMethod("ShowForEntryAndPhone", Any).Invoke(menu, new object[] { entry, window.Main.Phone, true }));
+            Assert.False(window.UI(() => Item(menu, "cmdCall").Visible));
+            Assert.True(window.UI(() => Item(menu, "details").Visible));
+        }
+
+        [Fact]
         public void VoicemailIsDownloadedAndMarkReadAndDeleteReachTheServer()
         {
             var bar = window.Part<MessagesBar>();

@@ -84,7 +84,7 @@ namespace Singletons
 		internal void ShowForEntryAndPhone(CallHistoryEntry entry, Phone phone, bool option)
 		{
 			HideAllItems();
-			ShowPhoneItems(StaticHolder0382.Invoke(phone), phone, InstanceHolder0455.Invoke(entry), option);
+			ShowPhoneItems(StaticHolder0382.Invoke(phone), phone, InstanceHolder0455.Invoke(entry), option && !string.IsNullOrEmpty(entry.Call.Number));
 		}
 		internal void ShowForEntryAndCall(CallHistoryEntry entry, Call call)
 		{

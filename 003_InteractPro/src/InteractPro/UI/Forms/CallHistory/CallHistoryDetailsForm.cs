@@ -918,6 +918,7 @@ namespace Fensatix.Interact.UI.Framework.CallHistory
             // CallHistoryDetailsForm
             // 
             AcceptButton = _deleteEntryButton;
+            CancelButton = _closeButton;
             AutoScaleDimensions = new SizeF(EmbeddedBinaryReader.ReadSingle(410916), EmbeddedBinaryReader.ReadSingle(410920));
             AutoScaleMode = (AutoScaleMode)EmbeddedBinaryReader.ReadInt32(410924);
             ClientSize = new Size(EmbeddedBinaryReader.ReadInt32(410928), EmbeddedBinaryReader.ReadInt32(410932));

@@ -22,7 +22,7 @@ namespace Fensatix.Interact.UI
         private readonly HistoriedCall m_Call;
         private SuperTooltip m_toolTip;
 
-        public CallHistoryEntry(HistoriedCall call) : base(171, 23)
+        public CallHistoryEntry(HistoriedCall call) : base(171, 66)
         {
             m_Call = call;
         }
