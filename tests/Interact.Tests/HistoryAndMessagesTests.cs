@@ -8,6 +8,7 @@ using Fensatix.Interact.Phone;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
 using Fensatix.Interact.UI.Framework.CallHistory;
+using Fensatix.Interact.UI.Framework.Contacts;
 using Xunit;
 using static Interact.Tests.MainWindowFixture;
 
@@ -60,6 +61,46 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ACallHistoryRowShowsItsNumberStatusAndDuration()
+        {
+            RingAndHangUp("5551100");
+            var list = (HistoryDisplayMgr)Get(window.Part<CallHistoryBar>(), "CallHistoryCtrl");
+            Control row = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (row = window.UI(() => list.Controls.OfType<CallHistoryEntryControl>()
+                .FirstOrDefault(c => ((HistoriedCall)Get(c.Entry, "Call")).CIDNum == "5551100"))) != null));
+            foreach (var label in new[] { "numberLabel", "callStatusLabel", "durationLabel" })
+            {
+                var bounds = window.UI(() => ((Control)Get(row, label)).Bounds);
+                Assert.True(bounds.Bottom <= window.UI(() => row.Height), label + " " + bounds);
+            }
+        }
+
+        [Fact]
+        public void TheCallDetailsWindowShowsItsButtonsAndClosesWithEscape()
+        {
+            var call = new HistoriedCall("details-1") { CIDNum = "5551200" };
+            var form = window.UI(() => new CallHistoryDetailsForm(call, window.Main.Phone));
+            window.UI(() => form.Show());
+            var close = window.UI(() => (Control)Get(form, "_closeButton"));
+            var table = window.UI(() => (Control)Get(form, "_detailsTableLayoutPanel"));
+            Assert.True(window.UI(() => close.Visible && form.ClientRectangle.Contains(form.RectangleToClient(close.RectangleToScreen(close.ClientRectangle)))));
+            Assert.False(window.UI(() => form.GetChildAtPoint(form.PointToClient(close.PointToScreen(new System.Drawing.Point(5, 5))), GetChildAtPointSkip.Invisible) == table));
+            Assert.Same(close, window.UI(() => form.CancelButton));
+            window.UI(() => form.Close());
+        }
+
+        [Fact]
+        public void CallbackIsNotOfferedForAnEntryWithoutANumber()
+        {
+            var bar = window.Part<CallHistoryBar>();
+            var menu = (ButtonItem)Get(bar, "contextMenu");
+            var entry = new CallHistoryEntry(new HistoriedCall("no-number-1"));
+            window.UI(() => menu.GetType().GetMethod("ShowForEntryAndPhone", Any).Invoke(menu, new object[] { entry, window.Main.Phone, true }));
+            Assert.False(window.UI(() => Item(menu, "cmdCall").Visible));
+            Assert.True(window.UI(() => Item(menu, "details").Visible));
+        }
+
+        [Fact]
         public void VoicemailIsDownloadedAndMarkReadAndDeleteReachTheServer()
         {
             var bar = window.Part<MessagesBar>();
@@ -106,6 +147,72 @@ namespace Interact.Tests
             window.Server.Command("remind alice");
             Assert.True(reminded.WaitOne(TimeSpan.FromSeconds(10)));
             window.Main.Phone.ParkReminderUpdate -= handler;
+        }
+
+        /// <summary>A voicemail of the user (the server keeps some from the start) and its entry in the messages bar.</summary>
+        InboundVoicemailControlProxy AVoicemail(MessagesBar bar, out InboundVoicemail voicemail)
+        {
+            var manager = (VoicemailManager)Get(bar, "voicemailManager");
+            var list = Get(bar, "voicemailList");
+            InboundVoicemail first = null;
+            InboundVoicemailControlProxy proxy = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (first = manager.GetInboundVoiceMessages().FirstOrDefault()) != null &&
+                (proxy = window.UI(() => (InboundVoicemailControlProxy)list.GetType().GetMethod("FindById", Any).Invoke(list, new object[] { first.Id }))) != null, 30));
+            voicemail = first;
+            return proxy;
+        }
+
+        [Fact]
+        public void AVoicemailsMenuShowsMarkReadOrNewAndDelete()
+        {
+            var bar = window.Part<MessagesBar>();
+            var proxy = AVoicemail(bar, out var voicemail);
+            var menu = (ButtonItem)Get(bar, "contextMenu");
+            window.UI(() => menu.GetType().GetMethod("SetVoicemail", Any).Invoke(menu, new[] { Get(bar, "voicemailManager"), proxy }));
+            Assert.Equal(new[] { voicemail.IsRead ? "MarkNew" : "MarkRead", "Delete" },
+                window.UI(() => menu.SubItems.Cast<BaseItem>().Where(i => i.Visible).Select(i => i.Name).ToArray()));
+        }
+
+        [Fact]
+        public void PlayOnADeskPhoneLeavesTheVoicemailsButtonToBePressedAgain()
+        {
+            var proxy = AVoicemail(window.Part<MessagesBar>(), out _);
+            window.UI(() => proxy.GetType().GetMethod("TogglePlayback", Any).Invoke(proxy, null));   // its play button
+            Assert.Equal(VoicemailControlProxy.VmPlaybackState.Stopped, window.UI(() => proxy.CurrentPlaybackState));
+        }
+
+        [Fact]
+        public void EmergencyAlertsToAnAlertFormShowingPlayTheirSoundInOneLoop()
+        {
+            var form = (AlertForm)Get(window.Main, "alertForm");
+            window.Server.Command("alert alice 103");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => form.Visible)));
+            Thread.Sleep(1000);   // shown and activated
+            window.UI(() => ((Button)Get(form, "_btnAckAlert")).PerformClick());   // acknowledged: the form shows no alert and is silent
+            var sound = new ReadersStream(((System.IO.MemoryStream)Fensatix.Interact.SoundResources.intercom_ring_ogg_8000_5).ToArray());
+            window.UI(() => form.GetType().GetField("_soundPlayer", Any).SetValue(form, new System.Media.SoundPlayer(sound)));
+
+            window.Server.Command("alert alice 103");
+            window.Server.Command("alert alice 102");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => ((Label)Get(form, "_labelLocation")).Text.Contains("Desk 102"))));
+            Thread.Sleep(2500);
+            Assert.Single(sound.Readers);
+            window.UI(() => ((Button)Get(form, "_btnAckAlert")).PerformClick());
+            window.UI(() => form.Hide());
+        }
+
+        /// <summary>A sound that tells which threads read it; its first read waits a while for a second loop to read it too.</summary>
+        class ReadersStream : System.IO.MemoryStream
+        {
+            public readonly System.Collections.Concurrent.ConcurrentDictionary<int, bool> Readers = new System.Collections.Concurrent.ConcurrentDictionary<int, bool>();
+            readonly ManualResetEvent second = new ManualResetEvent(false);
+            public ReadersStream(byte[] wave) : base(wave) { }
+            public override int Read(byte[] buffer, int offset, int count)
+            {
+                Readers[Thread.CurrentThread.ManagedThreadId] = true;
+                if (Readers.Count > 1) second.Set(); else if (Position == 0) second.WaitOne(2000);
+                return base.Read(buffer, offset, count);
+            }
         }
 
         [Fact]

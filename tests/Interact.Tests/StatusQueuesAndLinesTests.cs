@@ -43,6 +43,23 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheMuteButtonMutesThePhoneOnTheServerAndItsCallReadsIt()
+        {
+            window.Server.Ring("5552100", "alice");
+            Fensatix.Interact.Phone.Call call = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (call = window.Main.Phone.Calls.Values.FirstOrDefault(c => c.CIDNum == "5552100")) != null, 5));
+            window.UI(() => window.Main.Phone.Answer(call));
+            var mute = Find<CheckedDNDButtonX>("_MuteButton");
+            Click(mute);
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" muted ") && call.Mute, 5));
+
+            Click(mute);
+            Assert.True(MainWindowFixture.WaitFor(() => !ServerUser().Contains(" muted ") && !call.Mute, 5));
+            window.Server.Command("hangup " + call.CallId);
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.All(c => c.CIDNum != "5552100"), 5));
+        }
+
+        [Fact]
         public void LoggingInToAQueueFromItsMenuTakesTheCallWaitingThere()
         {
             var support = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Support");
@@ -103,6 +120,29 @@ namespace Interact.Tests
             window.Server.Command("hangup " + waiting);
             Assert.True(MainWindowFixture.WaitFor(() => !sales.ActiveAlarm && window.UI(() => display.Alert) == StatusDisplay.AlertType.None, 5));
             Assert.Same(BrandingSupport.MainIcon, window.UI(() => bar.Icon));
+        }
+
+        [Fact]
+        public void SilenceAndDismissInAQueuesMenuEndTheAlarmAndKeepItsWaitingCall()
+        {
+            Func<QueueManagementInfo> sales = () => QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");
+            var display = window.UI(() => All(window.Part<StatusBar>()).OfType<StatusDisplay>().Single());
+            window.Server.Ring("5556100", "600");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => display.Alert) == StatusDisplay.AlertType.Red, 5));
+            var menu = (Singletons.QueueContextMenu)Get(display, "_contextMenuStrip");
+            foreach (var command in new[] { Singletons.QueueContextMenu.SilenceCommandName, Singletons.QueueContextMenu.DismissCommandName })
+            {
+                window.UI(() =>
+                {
+                    menu.SetQueueInfo(sales());
+                    menu.MenuItems.Cast<MenuItem>().Single(i => command.Equals(i.Tag)).PerformClick();
+                });
+                Assert.Equal(StatusDisplay.AlertType.Yellow, window.UI(() => display.Alert));   // a call still waits, unalarmed
+                Assert.True(sales().HasPendingCall && !sales().ActiveAlarm);
+            }
+
+            window.Server.Command("hangup " + window.Server.Command("calls").Split('\n').First(l => l.Contains(" 5556100 ")).Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => display.Alert) == StatusDisplay.AlertType.None, 5));
         }
 
         [Fact]
