@@ -197,7 +197,7 @@ namespace Singletons
     {
         public static IEnumerable<Fensatix.Interact.Data.Outlook.OutlookSourceAccountData> Invoke(Fensatix.Interact.Data.Outlook.OutlookContactDatasource datasource)
         {
-            return datasource.OutlookSourceAccounts;
+            return datasource?.OutlookSourceAccounts ?? System.Linq.Enumerable.Empty<Fensatix.Interact.Data.Outlook.OutlookSourceAccountData>();
         }
     }
 
@@ -224,7 +224,7 @@ namespace Singletons
     {
         public static bool Invoke(Fensatix.Interact.Data.Outlook.OutlookContactDatasource datasource)
         {
-            return datasource.Ready;
+            return datasource != null && datasource.Ready;
         }
     }
 

@@ -247,6 +247,32 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AnsweringNoToOutlookContactsKeepsTheServersContactsAndTheWorkerRunsOnWithoutOutlook()
+        {
+            ContactsMgr contacts = Contacts();
+            ContactSourceAccountProvider provider = contacts.SourceAccountProvider;
+            FieldInfo outlookField = typeof(ContactsMgr).GetField("outlookDatasource", Private);
+            object outlook = outlookField.GetValue(contacts);
+            bool? chosen = provider.ShouldSyncFromOutlook;
+            try
+            {
+                // the Outlook question answered No: the Outlook accounts go, the server account of alice's own contacts stays
+                provider.ShouldSyncFromOutlook = false;
+                System.Threading.Thread.Sleep(5000);
+                Assert.Contains("account 5 Server Personal", window.Server.Command("contacts alice"));
+                Assert.Contains("Dave Diaz", window.Server.Command("contacts alice"));
+                // the worker's synchronization steps run on with no Outlook source
+                foreach (string step in new[] { "SyncSourceAccounts", "PrepareOutlookAccounts", "ImportOutlookContacts" })
+                    typeof(ContactsMgr).GetMethod(step, Private).Invoke(contacts, null);
+            }
+            finally
+            {
+                outlookField.SetValue(contacts, outlook);
+                typeof(ContactsMgr).GetProperty("AllowContactsAccess", Private).SetValue(contacts, chosen);
+            }
+        }
+
+        [Fact]
         public void TheSearchBoxWatchesForClicksElsewhereWithoutAMouseHookOnMono()
         {
             using (var box = new Control())

@@ -175,7 +175,8 @@ namespace Fensatix.Interact.Data.Contacts
                     owner.AllowContactsAccess = value;
                     if (value.HasValue && !value.Value)
                     {
-                        RemoveAccounts(owner.databaseSource.SourceAccounts.Where(ContactUtils.IsLocallyManagedAccount).ToList());
+                        // the Outlook accounts this device made go; the server account of the user's own contacts stays
+                        RemoveAccounts(owner.databaseSource.SourceAccounts.Where(a => ContactUtils.IsLocallyManagedAccount(a) && a.Group != ContactGroup.Personal).ToList());
                         owner.outlookDatasource = null;
                         GC.Collect();
                     }

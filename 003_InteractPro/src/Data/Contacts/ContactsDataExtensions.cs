@@ -200,7 +200,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public static IEnumerable<OutlookSourceAccountData> GetOutlookAccounts(this OutlookContactDatasource datasource)
         {
-            return datasource.OutlookSourceAccounts;
+            return datasource?.OutlookSourceAccounts ?? Enumerable.Empty<OutlookSourceAccountData>();
         }
 
         public static void Dispose(this OutlookContactDatasource datasource)
