@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Drawing;
 using DevComponents.DotNetBar;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.Contacts;
@@ -270,6 +271,35 @@ namespace Interact.Tests
                 outlookField.SetValue(contacts, outlook);
                 typeof(ContactsMgr).GetProperty("AllowContactsAccess", Private).SetValue(contacts, chosen);
             }
+        }
+
+        [Fact]
+        public void TheSearchBarHoldsItsOptionsButtonAboveTheListAndEachTileNamesItsContactOnceBesideItsMarker()
+        {
+            Contacts();
+            var display = window.Part<ContactsDisplayMgr>();
+            Assert.True(MainWindowFixture.WaitFor(() => Shown(display).OfType<UserContactControlProxy>().Any() && Shown(display).OfType<PersonalContactControlProxy>().Any(), 30));
+            window.UI(() =>
+            {
+                // the "▾" button that opens the sort orders and Search By sits inside the search bar, whose box the list leaves whole
+                Control bar = All(display).Single(c => c.GetType().Name == "DisplayVisibilityMenu");
+                Control options = All(bar).Single(c => c.GetType().Name == "DarkMetroUIButtonX");
+                Control box = All(bar).Single(c => c.GetType().Name == "SearchBox");
+                Assert.InRange(options.Right, box.Right, bar.ClientSize.Width);
+                Assert.True(box.Bottom <= bar.Height && All(box).All(c => c.Bottom <= box.Height), box.Bounds + " in " + bar.Bounds);
+                Control list = All(display).Single(c => c.GetType().Name == "ContactListPanel");
+                Assert.True(display.PointToClient(list.PointToScreen(Point.Empty)).Y >= display.PointToClient(box.PointToScreen(new Point(0, box.Height))).Y);
+
+                foreach (ContactControl tile in All(display).OfType<ContactControl>())
+                {
+                    var labels = ((IEnumerable<LabelRenderer>)typeof(ContactControl).GetMethod("GetLabelRenderers", Private).Invoke(tile, null)).ToList();
+                    string name = tile.ContactControlProxy.DisplayName.Trim();
+                    // a user's marker stays at the tile's left, clear of the name; a personal contact's name is drawn once
+                    foreach (Control marker in tile.Controls.OfType<SystemContactControl.HighlightPanel>())
+                        Assert.True(marker.Right <= labels.First(l => l.Text.Trim() == name).Left, name + ": " + marker.Bounds);
+                    Assert.Single(labels, l => l.Visible && l.Text.Trim() == name);
+                }
+            });
         }
 
         [Fact]

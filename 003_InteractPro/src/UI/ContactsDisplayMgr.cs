@@ -605,13 +605,13 @@ namespace Fensatix.Interact.UI
 
 			searchControl.Dock = DockStyle.Top;
 			searchControl.Location = new Point(0, 32);
-			searchControl.Height = 28;
+			searchControl.Height = 35;
 			searchControl.Enabled = false;
 
 			headerPanel.Controls.Add(searchControl);
 			headerPanel.Controls.Add(filterControl);
 			headerPanel.BackColor = Color.Transparent;
-			headerPanel.Size = new Size(250, 60);
+			headerPanel.Size = new Size(250, 67);
 			headerPanel.Dock = DockStyle.Top;
 
 			emptyListPanel.Dock = DockStyle.Fill;

@@ -173,9 +173,9 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		public ReadonlyContactData ContactData => Contact;
 
 		/// <summary>
-		/// How much of the contact the tile shows at its zoom level.
+		/// How much of the contact the tile shows: a tile in the list names the contact once, on its contact label.
 		/// </summary>
-		public DisplayType DisplayType => IsSingleLine ? DisplayType.ContactCompact : DisplayType.ContactFull;
+		public DisplayType DisplayType => DisplayType.ContactCompact;
 
 		/// <summary>
 		/// True if the tiles are stacked one per row (no room for a picture in the tooltip).

@@ -146,7 +146,7 @@ namespace Singletons
             searchTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             searchTextBox.Location = new Point(4, 5);
             searchTextBox.Name = "phoneTextBox";
-            searchTextBox.Size = new Size(412, 23);
+            searchTextBox.Size = new Size(384, 30);
 
             optionsButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             optionsButton.AutoExpandOnClick = true;
@@ -297,7 +297,7 @@ namespace Singletons
             Name = "InteractPro";
             TabIndex = 0;
             Location = new Point(0, 0);
-            Size = new Size(300, 35);
+            Size = new Size(420, 35);
 
             ResumeLayout(false);
         }

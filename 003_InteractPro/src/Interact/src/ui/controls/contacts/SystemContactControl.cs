@@ -112,7 +112,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             {
                 SuspendLayout();
 
-                this.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom);
+                this.Anchor = (AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left);
                 this.Location = new Point(0, 0);
                 this.Size = new Size(8, 64);
 
