@@ -64,6 +64,36 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheOptionsContactsTabShowsImportExportAndTheAccountsAndScrollsDownToThem()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            var options = window.UI(() => (ConfigForm)Get(window.Main, "ConfigForm"));
+            try
+            {
+                window.UI(() =>
+                {
+                    options.Show();
+                    var panels = (Dictionary<DevComponents.DotNetBar.SuperTabItem, IConfigurationPanel>)Get(options, "panelTabItems");
+                    ((DevComponents.DotNetBar.SuperTabControl)Get(options, "superTabControl1")).SelectedTab = panels.First(p => p.Value is ProContactSettings).Key;
+                });
+                ProContactSettings settings = window.UI(() => All(options).OfType<ProContactSettings>().Single());
+                string[] shown = { "addAccountButton", "importButton", "exportButton", "sourcesPanel", "secondAccountList" };
+                Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => shown.All(n => All(settings).Single(c => c.Name == n).Visible))));
+                window.UI(() =>
+                {
+                    // the page is taller than its window: a scroll bar stands at the window's right edge, in front of it
+                    Control view = settings.Parent, bar = All(options).Single(c => c.Name == settings.Name + "VScroll");
+                    Assert.True(settings.Height > view.Height);
+                    Assert.True(bar.Visible && bar.Right == view.Right && bar.Parent.Controls.GetChildIndex(bar) < bar.Parent.Controls.GetChildIndex(view), bar.Bounds.ToString());
+                });
+            }
+            finally
+            {
+                window.UI(() => options.Hide());
+            }
+        }
+
+        [Fact]
         public void AnOutlookContactsFolderIsAddedToTheServerAsASharedAccountKeepingItsContactGroup()
         {
             // the account Outlook's contacts folder gives, as the contacts manager builds it for the server

@@ -224,6 +224,7 @@ namespace Fensatix.Interact.UI
                 {
                     contactSettings.SourceAccountProvider = contactsMgr.SourceAccountProvider;
                     contactSettings.ImporterExporter = contactsMgr;
+                    contactSettings.UseContacts2 = contactsMgr.AllowServerContacts;
                 }
                 foreach (Control child in control.Controls)
                 {

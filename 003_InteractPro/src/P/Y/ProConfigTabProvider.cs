@@ -60,6 +60,7 @@ namespace Fensatix.Interact.UI {
             {
                 contactSettings.SourceAccountProvider = contacts.SourceAccountProvider;
                 contactSettings.ImporterExporter = contacts;
+                contactSettings.UseContacts2 = contacts.AllowServerContacts;
             }
             keyboardAndMouseSettings.ConfigElement = configExpert.KeyboardAndMouseElement;
             recordingSettings.ConfigElement = configExpert.RecordingElement;
