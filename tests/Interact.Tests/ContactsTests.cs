@@ -158,6 +158,25 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheContactFormOpenedOnAContactTicksItsDefaultNumber()
+        {
+            var contact = new ContactParameters { First = "Lea", Last = "Lund" };
+            foreach (string number in new[] { "5559100", "5559101" })
+                contact.AddPhoneNumber(new ContactPhoneNumberParameters(PhoneNumberType.Mobile) { PhoneNumber = number });
+            // the default number as the contact keeps it: a copy of its second number
+            contact.DefaultNumber = new ContactPhoneNumberParameters(PhoneNumberType.Mobile) { PhoneNumber = "5559101" };
+            bool[] ticked = window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    form.PopulateFrom(contact);
+                    return All(form).OfType<CheckBox>().Where(c => c.Parent?.Name == "phoneNumbersLayout").Select(c => c.Checked).ToArray();
+                }
+            });
+            Assert.Equal(new[] { false, true }, ticked);
+        }
+
+        [Fact]
         public void TheListLaysTheTilesOutInTheChosenSortOrder()
         {
             ContactsMgr contacts = Contacts();
@@ -227,7 +246,8 @@ namespace Interact.Tests
 
             // the exports hold the contacts
             Assert.True(contacts.ExportContactsToCsvFile(Path.Combine(dir, "out.csv")) >= 3);
-            Assert.Contains("\"Ida\",\"Irwin\"", File.ReadAllText(Path.Combine(dir, "out.csv")));
+            // the Email column is empty for contacts with no address, not their first number
+            Assert.Contains("\"Ida\",\"Irwin\",\"\",", File.ReadAllText(Path.Combine(dir, "out.csv")));
             Assert.True(contacts.ExportContactsToVcardFile(Path.Combine(dir, "out.vcf")) >= 3);
             Assert.Contains("Jones", File.ReadAllText(Path.Combine(dir, "out.vcf")));
             window.UI(() => settings.Dispose());

@@ -79,7 +79,7 @@ namespace Fensatix.Interact.Data.Contacts
         /// <summary>The columns of an exported contact.</summary>
         extension(ContactData contact)
         {
-            public string EmailAddress => contact.SipAddress;
+            public string EmailAddress => contact.PhoneNumbers.FirstOrDefault(n => n.Type == PhoneNumberType.SipAddress)?.PhoneNumber;
 
             public string Title => contact.Prefix;
 

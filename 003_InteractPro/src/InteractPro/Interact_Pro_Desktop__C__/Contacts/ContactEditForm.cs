@@ -125,7 +125,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             {
                 AppendRowToList();
                 var lastRow = phoneEntries.Last();
-                lastRow.IsChecked = Equals(personalNum, number);
+                lastRow.IsChecked = ContactPhoneNumberUtils.SameNumber(personalNum, number);
                 lastRow.Number = number.PhoneNumber;
                 lastRow.TypeText = number.Type == PhoneNumberType.Other ? number.Label : number.Type.ToString();
             }
