@@ -152,6 +152,7 @@ namespace Fensatix.Interact
         /// <summary>Texts and pictures of the contact properties form</summary>
         public sealed class ContactPropertyTexts
         {
+            public string AddNumber => GetString("ContactProperties.AddNumber");
             public string AddPhoto => GetString("ContactProperties.AddPhoto");
             public string Address => GetString("ContactProperties.Address");
             public string Cancel => GetString("ContactProperties.Cancel");

@@ -23,10 +23,10 @@ namespace Singletons
     /// <summary>The account listing's mouse hook-up and the names it shows of an account</summary>
     internal static class Helper
     {
-        /// <summary>control.Click += handler</summary>
-        public static void HandleMouse(Control control, EventHandler handler)
+        /// <summary>control.LinkClicked += handler (a click on the link's text)</summary>
+        public static void HandleMouse(ClickableLabel control, EventHandler handler)
         {
-            control.Click += handler;
+            control.LinkClicked += handler;
         }
 
         /// <summary>account.SourceName</summary>

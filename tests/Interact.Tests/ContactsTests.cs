@@ -177,6 +177,23 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheContactFormsAddNumberLinkAddsANumberRowOnAClick()
+        {
+            int rows = window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    // a click on the link's text raises its LinkClicked (the text covers the whole link)
+                    var link = (ClickableLabel)All(form).Single(c => c.Name == "addPhotoLink");
+                    Assert.Equal("Add number", link.Text);
+                    ((EventHandler)typeof(ClickableLabel).GetField("LinkClicked", Private).GetValue(link))?.Invoke(link, EventArgs.Empty);
+                    return All(form).OfType<TextBox>().Count(c => c.Parent?.Name == "phoneNumbersLayout");
+                }
+            });
+            Assert.Equal(2, rows);
+        }
+
+        [Fact]
         public void TheListLaysTheTilesOutInTheChosenSortOrder()
         {
             ContactsMgr contacts = Contacts();

@@ -48,7 +48,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             noteLabel.Text = Strings.ContactProperties.Note;
             addressLabel.Text = Strings.ContactProperties.Address;
             photoTitleLabel.Text = string.Empty;
-            addPhotoLink.Text = Strings.ContactProperties.AddPhoto;
+            addPhotoLink.Text = Strings.ContactProperties.AddNumber;
             photoDialog.Title = Strings.ContactProperties.SMS;
             Text = Strings.ContactProperties.ContactProperties;
             photoBox.Image = Strings.ContactProperties.NoPhoto;
@@ -88,9 +88,9 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             lastNameBox.TextChanged += OnRowTextChanged;
             companyBox.TextChanged += OnRowTextChanged;
             noteBox.TextChanged += OnRowTextChanged;
-            addPhotoLink.Click += OnAddButtonClick;
-            removePhotoLink.Click += OnBrowseFileClick;
-            changePhotoLink.Click += OnAddRowRequested;
+            addPhotoLink.LinkClicked += OnAddButtonClick;
+            removePhotoLink.LinkClicked += OnBrowseFileClick;
+            changePhotoLink.LinkClicked += OnAddRowRequested;
             primaryIcon.Click += OnPictureClick;
             changePhotoLink.Visible = EmbeddedBinaryReader.ReadInt32(414360) != 0;
             prefixCombo.TextChanged += OnInputTextChanged;

@@ -38,7 +38,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                 typeComboBox = typeCombo;
                 numberTextBox = phoneNumberTextBox;
                 removeLabel = removeRowLabel;
-                removeLabel.Click += HandleRemoveClicked;
+                removeLabel.LinkClicked += HandleRemoveClicked;
                 numberTextBox.TextChanged += HandleTextChanged;
                 typeComboBox.TextChanged += HandleTextChanged;
                 checkBox.CheckValueChanged += HandleCheckValueChanged;
