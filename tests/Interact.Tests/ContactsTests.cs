@@ -290,7 +290,8 @@ namespace Interact.Tests
             ContactsMgr contacts = Contacts();
             ContactSourceAccountProvider provider = contacts.SourceAccountProvider;
             FieldInfo outlookField = typeof(ContactsMgr).GetField("outlookDatasource", Private);
-            object outlook = outlookField.GetValue(contacts);
+            FieldInfo registeredField = typeof(ContactsMgr).GetField("isSyncRegistered", Private);
+            object outlook = outlookField.GetValue(contacts), registered = registeredField.GetValue(contacts);
             bool? chosen = provider.ShouldSyncFromOutlook;
             try
             {
@@ -300,12 +301,17 @@ namespace Interact.Tests
                 Assert.Contains("account 5 Server Personal", window.Server.Command("contacts alice"));
                 Assert.Contains("Dave Diaz", window.Server.Command("contacts alice"));
                 // the worker's synchronization steps run on with no Outlook source
-                foreach (string step in new[] { "SyncSourceAccounts", "PrepareOutlookAccounts", "ImportOutlookContacts" })
+                foreach (string step in new[] { "SyncSourceAccounts", "ImportOutlookContacts" })
                     typeof(ContactsMgr).GetMethod(step, Private).Invoke(contacts, null);
+                // and a contact the server sends is weighed for the panel against the contacts database
+                ReadonlyContactData dave = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
+                    .First(p => p.DisplayName.Trim() == "Dave Diaz").Contact;
+                typeof(ContactsMgr).GetMethod("ShouldShowContact", Private).Invoke(contacts, new object[] { dave });
             }
             finally
             {
                 outlookField.SetValue(contacts, outlook);
+                registeredField.SetValue(contacts, registered);
                 typeof(ContactsMgr).GetProperty("AllowContactsAccess", Private).SetValue(contacts, chosen);
             }
         }

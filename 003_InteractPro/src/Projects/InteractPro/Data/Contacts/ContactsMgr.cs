@@ -162,7 +162,7 @@ namespace Fensatix.Interact.Data.Contacts
                 return false;
 
             ReadonlyContactDatasource source;
-            if (!isSyncRegistered)
+            if (!isSyncRegistered || OutlookSource == null)
                 source = databaseSource;
             else
                 source = OutlookSource;
