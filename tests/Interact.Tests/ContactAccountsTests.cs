@@ -94,6 +94,20 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AnAccountsEntryInTheListIsTallEnoughForItsNameAndLinks()
+        {
+            window.UI(() =>
+            {
+                using (var entry = new ForeignAccountListingControl { Width = 600 })
+                {
+                    // the entry ends where its bottom panel starts, below its name, details and links
+                    Control name = All(entry).Single(c => c.Name == "titleLabel"), share = All(entry).Single(c => c.Name == "btnShareFrom");
+                    Assert.True(name.Height > 0 && share.Height > 0 && entry.Height >= share.Bottom, name.Bounds + " " + share.Bounds + " in " + entry.Bounds);
+                }
+            });
+        }
+
+        [Fact]
         public void AnOutlookContactsFolderIsAddedToTheServerAsASharedAccountKeepingItsContactGroup()
         {
             // the account Outlook's contacts folder gives, as the contacts manager builds it for the server
