@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Drawing;
 using DevComponents.DotNetBar;
 using Fensatix.Interact.Data;
 using Fensatix.Interact.Data.Contacts;
@@ -157,6 +158,42 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheContactFormOpenedOnAContactTicksItsDefaultNumber()
+        {
+            var contact = new ContactParameters { First = "Lea", Last = "Lund" };
+            foreach (string number in new[] { "5559100", "5559101" })
+                contact.AddPhoneNumber(new ContactPhoneNumberParameters(PhoneNumberType.Mobile) { PhoneNumber = number });
+            // the default number as the contact keeps it: a copy of its second number
+            contact.DefaultNumber = new ContactPhoneNumberParameters(PhoneNumberType.Mobile) { PhoneNumber = "5559101" };
+            bool[] ticked = window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    form.PopulateFrom(contact);
+                    return All(form).OfType<CheckBox>().Where(c => c.Parent?.Name == "phoneNumbersLayout").Select(c => c.Checked).ToArray();
+                }
+            });
+            Assert.Equal(new[] { false, true }, ticked);
+        }
+
+        [Fact]
+        public void TheContactFormsAddNumberLinkAddsANumberRowOnAClick()
+        {
+            int rows = window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    // a click on the link's text raises its LinkClicked (the text covers the whole link)
+                    var link = (ClickableLabel)All(form).Single(c => c.Name == "addPhotoLink");
+                    Assert.Equal("Add number", link.Text);
+                    ((EventHandler)typeof(ClickableLabel).GetField("LinkClicked", Private).GetValue(link))?.Invoke(link, EventArgs.Empty);
+                    return All(form).OfType<TextBox>().Count(c => c.Parent?.Name == "phoneNumbersLayout");
+                }
+            });
+            Assert.Equal(2, rows);
+        }
+
+        [Fact]
         public void TheListLaysTheTilesOutInTheChosenSortOrder()
         {
             ContactsMgr contacts = Contacts();
@@ -226,7 +263,8 @@ namespace Interact.Tests
 
             // the exports hold the contacts
             Assert.True(contacts.ExportContactsToCsvFile(Path.Combine(dir, "out.csv")) >= 3);
-            Assert.Contains("\"Ida\",\"Irwin\"", File.ReadAllText(Path.Combine(dir, "out.csv")));
+            // the Email column is empty for contacts with no address, not their first number
+            Assert.Contains("\"Ida\",\"Irwin\",\"\",", File.ReadAllText(Path.Combine(dir, "out.csv")));
             Assert.True(contacts.ExportContactsToVcardFile(Path.Combine(dir, "out.vcf")) >= 3);
             Assert.Contains("Jones", File.ReadAllText(Path.Combine(dir, "out.vcf")));
             window.UI(() => settings.Dispose());
@@ -244,6 +282,67 @@ namespace Interact.Tests
                 Assert.Contains(window.UI(() => display.ZoomLevel), ContactDisplaySettingsElement.ContactDisplaySettings.DefaultParametersList.Keys);
             }
             window.UI(() => combo.SelectedIndex = chosen);
+        }
+
+        [Fact]
+        public void AnsweringNoToOutlookContactsKeepsTheServersContactsAndTheWorkerRunsOnWithoutOutlook()
+        {
+            ContactsMgr contacts = Contacts();
+            ContactSourceAccountProvider provider = contacts.SourceAccountProvider;
+            FieldInfo outlookField = typeof(ContactsMgr).GetField("outlookDatasource", Private);
+            FieldInfo registeredField = typeof(ContactsMgr).GetField("isSyncRegistered", Private);
+            object outlook = outlookField.GetValue(contacts), registered = registeredField.GetValue(contacts);
+            bool? chosen = provider.ShouldSyncFromOutlook;
+            try
+            {
+                // the Outlook question answered No: the Outlook accounts go, the server account of alice's own contacts stays
+                provider.ShouldSyncFromOutlook = false;
+                System.Threading.Thread.Sleep(5000);
+                Assert.Contains("account 5 Server Personal", window.Server.Command("contacts alice"));
+                Assert.Contains("Dave Diaz", window.Server.Command("contacts alice"));
+                // the worker's synchronization steps run on with no Outlook source
+                foreach (string step in new[] { "SyncSourceAccounts", "ImportOutlookContacts" })
+                    typeof(ContactsMgr).GetMethod(step, Private).Invoke(contacts, null);
+                // and a contact the server sends is weighed for the panel against the contacts database
+                ReadonlyContactData dave = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
+                    .First(p => p.DisplayName.Trim() == "Dave Diaz").Contact;
+                typeof(ContactsMgr).GetMethod("ShouldShowContact", Private).Invoke(contacts, new object[] { dave });
+            }
+            finally
+            {
+                outlookField.SetValue(contacts, outlook);
+                registeredField.SetValue(contacts, registered);
+                typeof(ContactsMgr).GetProperty("AllowContactsAccess", Private).SetValue(contacts, chosen);
+            }
+        }
+
+        [Fact]
+        public void TheSearchBarHoldsItsOptionsButtonAboveTheListAndEachTileNamesItsContactOnceBesideItsMarker()
+        {
+            Contacts();
+            var display = window.Part<ContactsDisplayMgr>();
+            Assert.True(MainWindowFixture.WaitFor(() => Shown(display).OfType<UserContactControlProxy>().Any() && Shown(display).OfType<PersonalContactControlProxy>().Any(), 30));
+            window.UI(() =>
+            {
+                // the "▾" button that opens the sort orders and Search By sits inside the search bar, whose box the list leaves whole
+                Control bar = All(display).Single(c => c.GetType().Name == "DisplayVisibilityMenu");
+                Control options = All(bar).Single(c => c.GetType().Name == "DarkMetroUIButtonX");
+                Control box = All(bar).Single(c => c.GetType().Name == "SearchBox");
+                Assert.InRange(options.Right, box.Right, bar.ClientSize.Width);
+                Assert.True(box.Bottom <= bar.Height && All(box).All(c => c.Bottom <= box.Height), box.Bounds + " in " + bar.Bounds);
+                Control list = All(display).Single(c => c.GetType().Name == "ContactListPanel");
+                Assert.True(display.PointToClient(list.PointToScreen(Point.Empty)).Y >= display.PointToClient(box.PointToScreen(new Point(0, box.Height))).Y);
+
+                foreach (ContactControl tile in All(display).OfType<ContactControl>())
+                {
+                    var labels = ((IEnumerable<LabelRenderer>)typeof(ContactControl).GetMethod("GetLabelRenderers", Private).Invoke(tile, null)).ToList();
+                    string name = tile.ContactControlProxy.DisplayName.Trim();
+                    // a user's marker stays at the tile's left, clear of the name; a personal contact's name is drawn once
+                    foreach (Control marker in tile.Controls.OfType<SystemContactControl.HighlightPanel>())
+                        Assert.True(marker.Right <= labels.First(l => l.Text.Trim() == name).Left, name + ": " + marker.Bounds);
+                    Assert.Single(labels, l => l.Visible && l.Text.Trim() == name);
+                }
+            });
         }
 
         [Fact]

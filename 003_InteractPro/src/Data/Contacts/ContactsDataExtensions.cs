@@ -79,7 +79,7 @@ namespace Fensatix.Interact.Data.Contacts
         /// <summary>The columns of an exported contact.</summary>
         extension(ContactData contact)
         {
-            public string EmailAddress => contact.SipAddress;
+            public string EmailAddress => contact.PhoneNumbers.FirstOrDefault(n => n.Type == PhoneNumberType.SipAddress)?.PhoneNumber;
 
             public string Title => contact.Prefix;
 
@@ -200,7 +200,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public static IEnumerable<OutlookSourceAccountData> GetOutlookAccounts(this OutlookContactDatasource datasource)
         {
-            return datasource.OutlookSourceAccounts;
+            return datasource?.OutlookSourceAccounts ?? Enumerable.Empty<OutlookSourceAccountData>();
         }
 
         public static void Dispose(this OutlookContactDatasource datasource)
