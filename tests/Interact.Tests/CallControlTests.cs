@@ -144,5 +144,35 @@ namespace Interact.Tests
             // ignored here, the call still rings the user at the server until its caller gives up
             Assert.Contains("Offered", Line("5554000"));
         }
+
+        /// <summary>The shown buttons of the notification's entry of the call with the number.</summary>
+        Button[] NotificationButtons(string number) => window.UI(() => Application.OpenForms.OfType<LiteCallDisplayMgr>()
+            .SelectMany(f => f.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<LiteCallEntryControl>()))
+            .Where(e => e.Controls.Cast<Control>().Any(c => c.Text == number))
+            .SelectMany(e => e.Controls.OfType<Button>()).Where(b => b.Visible).OrderBy(b => b.Left).ToArray());
+
+        [Fact]
+        public void TheNotificationOffersAnswerIgnoreAndVoicemailEachReadable()
+        {
+            window.Server.Ring("5554100", "alice");
+            Button[] buttons = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (buttons = NotificationButtons("5554100")).Length == 3));
+            Assert.Equal(new[] { "Answer", "X", "Redirect to voicemail" }, buttons.Select(b => b.Text));
+            Assert.All(buttons, b => Assert.True(window.UI(() => b.Width >= TextRenderer.MeasureText(b.Text, b.Font).Width), b.Text));
+        }
+
+        [Fact]
+        public void ANotificationOpensInsideTheWorkingAreaAfterAnEarlierOneClosed()
+        {
+            window.Server.Ring("5554200", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => NotificationButtons("5554200").Length == 3));
+            Server("hangup " + Line("5554200").Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => NotificationButtons("5554200").Length == 0));
+            System.Threading.Thread.Sleep(2500);   // the notification has shrunk and moved to its corner
+
+            window.Server.Ring("5554300", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => NotificationButtons("5554300").Length == 3, 5));
+            Assert.True(window.UI(() => Application.OpenForms.OfType<LiteCallDisplayMgr>().All(f => Screen.GetWorkingArea(f).Contains(f.Bounds))));
+        }
     }
 }

@@ -600,6 +600,7 @@ namespace Fensatix.Interact.UI
             size.Width += 2;
             size.Height += 2;
             ClientSize = size;
+            DisplayLocationAlterVisual();
             DisplayLocationAlterVisualDelayed();
         }
         internal void OnCallUpdated(object sender, Call call)

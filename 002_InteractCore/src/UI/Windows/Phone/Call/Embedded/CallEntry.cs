@@ -477,9 +477,11 @@ namespace Fensatix.Interact.UI
                 button.Top = Height - button.Height;
                 if (button.Visible)
                 {
-                    xbuttonBase -= buttonWidth;
+                    // a button is at least as wide as its text ("Redirect to voicemail")
+                    int width = Math.Max(buttonWidth, TextRenderer.MeasureText(button.Text, button.Font).Width + 8);
+                    xbuttonBase -= width;
                     button.Left = xbuttonBase;
-                    button.Width = buttonWidth;
+                    button.Width = width;
                 }
             }
             button1.Top = Height - button1.Height;
