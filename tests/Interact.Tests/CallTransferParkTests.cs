@@ -73,6 +73,26 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void DigitsEnteredForATransferStayInTheDialBoxUntilTheCallButton()
+        {
+            var held = Answered("5557031");
+            var other = Answered("5557032");
+            Pick(held, "Blind Transfer");   // from the Switch menu of the held call
+            Button Key(string name) => window.UI(() => All(window.Main.DialpadBar).OfType<Button>().First(b => b.Name == name));
+            foreach (char digit in "5558031")
+                window.UI(() => Key("buttonItemKeypad_" + digit).PerformClick());
+            Thread.Sleep(500);
+            Assert.False(held.Ended);
+            Assert.DoesNotContain("tones", Calls);
+
+            window.UI(() => Key("PhoneCallOrHangup").PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => held.Ended, 5));
+            Assert.Contains("talking to 5558031", Calls);
+            Assert.False(other.Ended);
+            HangUpAll();
+        }
+
+        [Fact]
         public void ALoneConnectedCallIsBlindTransferredFromItsMoreMenu()
         {
             var call = Answered("5557021");

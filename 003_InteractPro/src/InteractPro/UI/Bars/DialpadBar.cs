@@ -80,6 +80,12 @@ namespace Fensatix.Interact.UI
             get { return Phone.OnPhone(); }
         }
 
+        // a transfer is being set up: the number typed is its destination, not tones on the call
+        private bool InTransfer
+        {
+            get { return Phone.ActiveCall != null && Phone.ActiveCall.InOperation; }
+        }
+
         private bool cachedDialingMode = false;
         private bool IsDialingMode
         {
@@ -662,7 +668,7 @@ namespace Fensatix.Interact.UI
 
         void updateEnterAllowed(Call e)
         {
-            IsEnterAllowed = IsCallOnHold(e);
+            IsEnterAllowed = IsCallOnHold(e) || InTransfer;
         }
 
         void currentCall_OnCallEnded(object sender, Call e)
@@ -764,7 +770,7 @@ namespace Fensatix.Interact.UI
 
             if (!e.Handled)
             {
-                if (InCall)
+                if (InCall && !InTransfer)
                 {
                     key = e.KeyChar;
                     SendDtmf(key.ToString());
@@ -825,7 +831,7 @@ namespace Fensatix.Interact.UI
         {
             if (dialNumberBox1.InsertDigits(NumButtonText))
             {
-                if (InCall)
+                if (InCall && !InTransfer)
                     SendDtmf(NumButtonText);
             }
         }
