@@ -175,6 +175,8 @@ namespace Fensatix.Interact.UI
 				_dockContainer.Controls.Remove(display);
 				display.Dispose();
 			}
+			// a member's menu offers Delete, which drops its call from the conference
+			ContextMenu.MenuItems["cmiDelete"].Visible = true;
 			foreach (Call call in _phone.Calls.Values)
 			{
 				if (!call.Ended && call.State != null && call.State.InConferenceState)

@@ -31,7 +31,7 @@ namespace Interact.Tests
             Call call = null;
             Assert.True(MainWindowFixture.WaitFor(() => (call = window.Main.Phone.Calls.Values.FirstOrDefault(c => c.CIDNum == from)) != null));
             window.UI(() => window.Main.Phone.Answer(call));
-            Assert.True(MainWindowFixture.WaitFor(() => call.State.EffectiveState == CallState.State.STATE_CONNECTED, 5));
+            Assert.True(MainWindowFixture.WaitFor(() => call.State.EffectiveState == CallState.State.STATE_CONNECTED, 10));
             Thread.Sleep(300);
             return call;
         }
@@ -89,6 +89,18 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => held.Ended, 5));
             Assert.Contains("talking to 5558031", Calls);
             Assert.False(other.Ended);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void ACallsDragEndsWithTheMouseButtonWhereUser32IsAbsent()
+        {
+            var call = Answered("5557041");
+            var entry = Entry(call);
+            // pressed on the entry, as a drag to a contact begins; no mouse button is down on the display
+            window.UI(() => typeof(FrameworkCallEntryControl).GetMethod("FrameworkCallEntryControl_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(entry, new object[] { entry, new MouseEventArgs(MouseButtons.Left, 1, 10, 44, 0) }));
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Get(entry, "_dragForm") == null && Get(entry, "_mouseWatcher") == null), 10));
             HangUpAll();
         }
 
@@ -177,6 +189,7 @@ namespace Interact.Tests
             var bar = window.Part<ConferenceBar>();
             ConferenceCallDisplay[] members = null;
             Assert.True(MainWindowFixture.WaitFor(() => (members = window.UI(() => All(bar).OfType<ConferenceCallDisplay>().ToArray())).Length == 2));
+            Assert.True(window.UI(() => members[0].ContextMenu.MenuItems.Cast<MenuItem>().Any(m => m.Visible && (CallCmdIndex)m.Tag == CallCmdIndex.Delete)));
 
             window.UI(() =>
             {

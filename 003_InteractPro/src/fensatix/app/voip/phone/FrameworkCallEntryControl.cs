@@ -1153,7 +1153,16 @@ namespace Fensatix.Interact.UI
 
             private static bool IsKeyDown(Keys key)
             {
-                return (GetAsyncKeyState((int)key) & 0x8000) != 0;
+                try
+                {
+                    return (GetAsyncKeyState((int)key) & 0x8000) != 0;
+                }
+                catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+                {
+                    // off Windows (Mono) there is no user32: Windows Forms knows the mouse buttons (not the Escape key)
+                    MouseButtons buttons = System.Windows.Forms.Control.MouseButtons;
+                    return key == Keys.LButton ? (buttons & MouseButtons.Left) != 0 : key == Keys.RButton && (buttons & MouseButtons.Right) != 0;
+                }
             }
         }
     }
