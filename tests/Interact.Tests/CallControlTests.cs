@@ -174,5 +174,62 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => NotificationButtons("5554300").Length == 3, 5));
             Assert.True(window.UI(() => Application.OpenForms.OfType<LiteCallDisplayMgr>().All(f => Screen.GetWorkingArea(f).Contains(f.Bounds))));
         }
+
+        [Fact]
+        public void InA900PixelWindowTheBarsLeaveTheColumnsScrollBarRoom()
+        {
+            var size = window.UI(() => window.Main.Size);
+            window.UI(() => window.Main.Size = new System.Drawing.Size(900, 700));
+            try
+            {
+                var column = window.UI(() => window.Main.Controls.OfType<FlowLayoutPanel>().Single());
+                Assert.True(window.UI(() => column.VerticalScroll.Visible));
+                Assert.All(window.Parts, p => Assert.True(window.UI(() => p.Right + p.Margin.Right <= column.Width - SystemInformation.VerticalScrollBarWidth), p.Name));
+            }
+            finally { window.UI(() => window.Main.Size = size); }
+        }
+
+        /// <summary>Clicks the first outside line's button that matches, as the user does.</summary>
+        void ClickLine(Func<LineButton, bool> which) => window.UI(() =>
+        {
+            var button = MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().First(which);
+            typeof(LinesManager).GetMethod("Btn_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(button.Parent, new object[] { button, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        });
+
+        [Fact]
+        public void AFreeLineBringsTheDialpadIntoView()
+        {
+            var column = window.UI(() => window.Main.Controls.OfType<FlowLayoutPanel>().Single());
+            window.UI(() => column.ScrollControlIntoView(window.Part<OutsideLinesBar>()));
+            ClickLine(b => b.NoCallState);
+            Assert.True(window.UI(() => window.Main.DialpadBar.Top >= 0 && window.Main.DialpadBar.Top < column.ClientSize.Height));
+        }
+
+        [Fact]
+        public void AFreeLineClickedDuringACallHoldsItAndTheNumberTypedPlacesASecondCall()
+        {
+            window.UI(() => window.Main.Phone.Dial("5557300"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557300").Contains("Connected")), Server("calls"));
+            ClickLine(b => b.NoCallState);
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557300").Contains("Held")), Server("calls"));
+            foreach (char key in "5554111")
+                Press("buttonItemKeypad_" + key);
+            Press("PhoneCallOrHangup");
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5554111").Contains("Connected")), Server("calls"));
+            Assert.DoesNotContain("tones", Line("5557300"));
+        }
+
+        [Fact]
+        public void ClickingTheLineOfAHeldCallTakesItBack()
+        {
+            window.UI(() => window.Main.Phone.Dial("5557400"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected")), Server("calls"));
+            window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557400"), false));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Held")
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Any(b => b.IsInUse))), Server("calls"));
+            ClickLine(b => b.IsInUse);
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected")), Server("calls"));
+        }
     }
 }

@@ -119,9 +119,10 @@ namespace Fensatix.Interact.Phone
         public void AnswerLine(Appearance appearance)
         {
             PCPCommand cmd = null;
+            // the user's held call is taken back (resumed), not ended
             List<Call> rings = HeldCalls;
             if (rings.Count == 1)
-                cmd = new EndCallCmd(rings[0]);
+                cmd = new CallStateCommand2(rings[0], null);
             else
                 cmd = new PfkAppearanceCommand(appearance);
 

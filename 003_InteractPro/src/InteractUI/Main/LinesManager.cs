@@ -139,6 +139,9 @@ namespace Fensatix.Interact.UI
                 else if (btn.NoCallState)
                 {
                     Trace.Instance.traceDebug(Constants.OPERATION_SUCCESSFUL, "LinesManager.Btn_Click: Creating outgoing on line " + btn.Line.LineNumber);
+                    // as a phone's line key does, the call being talked on is held, so the number typed places a second call
+                    if (this.phone.ActiveCall != null && this.phone.ActiveCall.IsActive)
+                        this.phone.Hold(this.phone.ActiveCall, false);
                     UI.Main.Instance.showView(UI.ViewMode.Dialpad);
                     if (!UI.Main.Instance.DialerPopup.Visible)
                     {

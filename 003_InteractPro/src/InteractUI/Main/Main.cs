@@ -116,6 +116,7 @@ namespace Fensatix.Interact.UI
             }
 
             bar.BringToFront();
+            (bar.Parent as ScrollableControl)?.ScrollControlIntoView(bar);
         }
 
         /// <summary>
@@ -182,9 +183,15 @@ namespace Fensatix.Interact.UI
         /// </summary>
         private void FitBarsToWidth()
         {
+            int width = barPanel.ClientSize.Width;
+            if (barPanel.VerticalScroll.Visible && width == barPanel.Width)
+            {
+                // (Mono) the column's scroll bar lies inside its client area: the bars leave it room
+                width -= SystemInformation.VerticalScrollBarWidth;
+            }
             foreach (Control bar in barPanel.Controls)
             {
-                bar.Width = barPanel.ClientSize.Width - bar.Margin.Horizontal;
+                bar.Width = width - bar.Margin.Horizontal;
             }
         }
 
