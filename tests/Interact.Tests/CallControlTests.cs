@@ -185,6 +185,10 @@ namespace Interact.Tests
                 var column = window.UI(() => window.Main.Controls.OfType<FlowLayoutPanel>().Single());
                 Assert.True(window.UI(() => column.VerticalScroll.Visible));
                 Assert.All(window.Parts, p => Assert.True(window.UI(() => p.Right + p.Margin.Right <= column.Width - SystemInformation.VerticalScrollBarWidth), p.Name));
+                // a connected call's last button, More..., is drawn in the entry's text colour, not the bar's white
+                window.UI(() => window.Main.Phone.Dial("5557500"));
+                Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557500", "More...") != null));
+                Assert.Equal(window.UI(() => Entries()[0].Controls.OfType<Label>().First(l => l.Name == "callNumLabel").ForeColor), window.UI(() => EntryButton("5557500", "More...").ForeColor));
             }
             finally { window.UI(() => window.Main.Size = size); }
         }

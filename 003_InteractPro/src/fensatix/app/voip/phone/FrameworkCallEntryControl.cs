@@ -159,6 +159,7 @@ namespace Fensatix.Interact.UI
         private void initializeControl()
         {
             _moreButton.Text = Resources.Strings.More;
+            _moreButton.ForeColor = colorTable.LabelTextColor;   // the bar's own text colour is white
             _coachCallButtonItem.Text = Resources.Strings.CoachItem;
             _donotdisturbButtonItem.Text = Resources.Strings.DoNotDisturbItem;
             _bargeCallButtonItem.Text = Resources.Strings.BargeItem;
