@@ -161,6 +161,13 @@ namespace Interact.Tests
             Control retrieve = null;
             Assert.True(MainWindowFixture.WaitFor(() => (retrieve = window.UI(() => All(window.Part<ParkedCallsBar>()).OfType<ButtonX>().FirstOrDefault(b => b.Name == "retrieveButton"))) != null));
             Assert.True(window.UI(() => window.Part<ParkedCallsBar>().Visible));
+            // the entry says who is parked on which orbit, in the entry's text colour, and Retrieve lies inside it
+            var entry = window.UI(() => All(window.Part<ParkedCallsBar>()).OfType<ParkedCallEntryControl>().Single());
+            Label Shown(string label) => window.UI(() => (Label)Get(entry, label));
+            Assert.Equal("Parked on orbit 701", window.UI(() => Shown("parkedOnLabel").Text));
+            Assert.Equal("5557003", window.UI(() => Shown("callerNumLabel").Text));
+            Assert.NotEqual(System.Drawing.Color.WhiteSmoke, window.UI(() => Shown("callerNumLabel").ForeColor));
+            Assert.True(window.UI(() => entry.ClientRectangle.Contains(retrieve.Bounds)), window.UI(() => retrieve.Bounds + " in " + entry.ClientRectangle));
 
             window.UI(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(retrieve, new object[] { EventArgs.Empty }));
             Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("parked").Contains("701 free")));

@@ -290,7 +290,7 @@ namespace Fensatix.Interact.UI
             // containerPiller
             // 
             containerPiller.Dock = DockStyle.Left;
-            containerPiller.Height = 0;
+            containerPiller.Width = 0;
             panelDockContainer.Controls.Add(containerPiller);
 
             // 

@@ -469,7 +469,7 @@ namespace Fensatix.Interact.UI
         public static Color ContactLabelColor => Text;
         public static Color PasswordText => TextBoxText;
         public static Color LightText => WhiteText;
-        public static Color InteractWhiteText => WhiteText;
+        public static Color InteractWhiteText => Text;   // on the call entries' background (ContactBackground)
         public static Color ButtonDisabled => DisabledButtonText;
         public static Color HoverBackgroundChrome => MouseOverButton;
         public static Color BackgroundMain => WindowBackground;

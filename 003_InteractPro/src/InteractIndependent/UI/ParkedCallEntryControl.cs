@@ -65,7 +65,7 @@ namespace Fensatix.Interact.UI
 
       parkedOnLabel.Font = callerNumLabel.Font = fontHelper.GetFont(FontStyle.Bold, 8);
 
-      REMLabel.Font = fontHelper.GetFont(FontStyle.Bold, 8);
+      REMLabel.Font = retrieveButton.Font = fontHelper.GetFont(FontStyle.Bold, 8);
 
       contactAvatar.Image = Properties.Resources.unknown_222x256;
 
@@ -159,6 +159,7 @@ namespace Fensatix.Interact.UI
       this.retrieveButton = new MetroUIButtonX();
 
       this.SuspendLayout();
+      this.Size = new System.Drawing.Size(380, 72);   // the entry as laid out below: the children keep their places when it is sized
 
       // contact avatar
       this.contactAvatar.Anchor = ((AnchorStyles.Bottom | AnchorStyles.Top) | AnchorStyles.Left) | AnchorStyles.Right;
@@ -215,7 +216,8 @@ namespace Fensatix.Interact.UI
       this.retrieveButton.Anchor = ((AnchorStyles.Bottom | AnchorStyles.Top) | AnchorStyles.Left) | AnchorStyles.Right;
       this.retrieveButton.Location = new System.Drawing.Point(287, 3);
       this.retrieveButton.Name = "retrieveButton";
-      this.retrieveButton.Size = new System.Drawing.Size(this.Width, 43);
+      this.retrieveButton.ForeColor = ThemeSupport.InteractWhiteText;
+      this.retrieveButton.Size = new System.Drawing.Size(this.REMLabel.Width, 43);   // above the duration
       this.retrieveButton.TabIndex = 34;
 
       // ParkedCallEntryControl

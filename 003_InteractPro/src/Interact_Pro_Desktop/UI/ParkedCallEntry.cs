@@ -52,7 +52,7 @@ namespace Fensatix.Interact.UI
         /// </summary>
         /// <param name="orbit">The <see cref="ParkingOrbit"/>.</param>
         public ParkedCallEntry(ParkingOrbit orbit)
-            : base(DEFAULT_ITEM_HEIGHT, EXPANDED_ITEM_HEIGHT)
+            : base(0, DEFAULT_ITEM_HEIGHT)   // (width, height): the list gives the entry its width
         {
             this.Orbit = orbit;
 
