@@ -159,6 +159,10 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => (buttons = NotificationButtons("5554100")).Length == 3));
             Assert.Equal(new[] { "Answer", "X", "Redirect to voicemail" }, buttons.Select(b => b.Text));
             Assert.All(buttons, b => Assert.True(window.UI(() => b.Width >= TextRenderer.MeasureText(b.Text, b.Font).Width), b.Text));
+            // and so do the buttons of its entry in the current calls bar
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5554100", "Redirect to voicemail") != null));
+            Assert.All(new[] { "Answer", "Drop", "Redirect to voicemail" }.Select(t => EntryButton("5554100", t)),
+                b => Assert.True(window.UI(() => b.Width >= TextRenderer.MeasureText(b.Text, b.Font).Width), b.Text));
         }
 
         [Fact]
