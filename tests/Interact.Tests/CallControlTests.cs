@@ -144,5 +144,100 @@ namespace Interact.Tests
             // ignored here, the call still rings the user at the server until its caller gives up
             Assert.Contains("Offered", Line("5554000"));
         }
+
+        /// <summary>The shown buttons of the notification's entry of the call with the number.</summary>
+        Button[] NotificationButtons(string number) => window.UI(() => Application.OpenForms.OfType<LiteCallDisplayMgr>()
+            .SelectMany(f => f.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<LiteCallEntryControl>()))
+            .Where(e => e.Controls.Cast<Control>().Any(c => c.Text == number))
+            .SelectMany(e => e.Controls.OfType<Button>()).Where(b => b.Visible).OrderBy(b => b.Left).ToArray());
+
+        [Fact]
+        public void TheNotificationOffersAnswerIgnoreAndVoicemailEachReadable()
+        {
+            window.Server.Ring("5554100", "alice");
+            Button[] buttons = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (buttons = NotificationButtons("5554100")).Length == 3));
+            Assert.Equal(new[] { "Answer", "X", "Redirect to voicemail" }, buttons.Select(b => b.Text));
+            Assert.All(buttons, b => Assert.True(window.UI(() => b.Width >= TextRenderer.MeasureText(b.Text, b.Font).Width), b.Text));
+            // and so do the buttons of its entry in the current calls bar
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5554100", "Redirect to voicemail") != null));
+            Assert.All(new[] { "Answer", "Drop", "Redirect to voicemail" }.Select(t => EntryButton("5554100", t)),
+                b => Assert.True(window.UI(() => b.Width >= TextRenderer.MeasureText(b.Text, b.Font).Width), b.Text));
+        }
+
+        [Fact]
+        public void ANotificationOpensInsideTheWorkingAreaAfterAnEarlierOneClosed()
+        {
+            window.Server.Ring("5554200", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => NotificationButtons("5554200").Length == 3));
+            Server("hangup " + Line("5554200").Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => NotificationButtons("5554200").Length == 0));
+            System.Threading.Thread.Sleep(2500);   // the notification has shrunk and moved to its corner
+
+            window.Server.Ring("5554300", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => NotificationButtons("5554300").Length == 3, 5));
+            Assert.True(window.UI(() => Application.OpenForms.OfType<LiteCallDisplayMgr>().All(f => Screen.GetWorkingArea(f).Contains(f.Bounds))));
+        }
+
+        [Fact]
+        public void InA900PixelWindowTheBarsLeaveTheColumnsScrollBarRoom()
+        {
+            var size = window.UI(() => window.Main.Size);
+            window.UI(() => window.Main.Size = new System.Drawing.Size(900, 700));
+            try
+            {
+                var column = window.UI(() => window.Main.Controls.OfType<FlowLayoutPanel>().Single());
+                Assert.True(window.UI(() => column.VerticalScroll.Visible));
+                Assert.All(window.Parts, p => Assert.True(window.UI(() => p.Right + p.Margin.Right <= column.Width - SystemInformation.VerticalScrollBarWidth), p.Name));
+                // a connected call's last button, More..., is drawn in the entry's text colour, not the bar's white
+                window.UI(() => window.Main.Phone.Dial("5557500"));
+                Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557500", "More...") != null));
+                Assert.Equal(window.UI(() => Entries()[0].Controls.OfType<Label>().First(l => l.Name == "callNumLabel").ForeColor), window.UI(() => EntryButton("5557500", "More...").ForeColor));
+            }
+            finally { window.UI(() => window.Main.Size = size); }
+        }
+
+        /// <summary>Clicks the first outside line's button that matches, as the user does.</summary>
+        void ClickLine(Func<LineButton, bool> which) => window.UI(() =>
+        {
+            var button = MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().First(which);
+            typeof(LinesManager).GetMethod("Btn_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(button.Parent, new object[] { button, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+        });
+
+        [Fact]
+        public void AFreeLineBringsTheDialpadIntoView()
+        {
+            var column = window.UI(() => window.Main.Controls.OfType<FlowLayoutPanel>().Single());
+            window.UI(() => column.ScrollControlIntoView(window.Part<OutsideLinesBar>()));
+            ClickLine(b => b.NoCallState);
+            Assert.True(window.UI(() => window.Main.DialpadBar.Top >= 0 && window.Main.DialpadBar.Top < column.ClientSize.Height));
+        }
+
+        [Fact]
+        public void AFreeLineClickedDuringACallHoldsItAndTheNumberTypedPlacesASecondCall()
+        {
+            window.UI(() => window.Main.Phone.Dial("5557300"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557300").Contains("Connected")), Server("calls"));
+            ClickLine(b => b.NoCallState);
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557300").Contains("Held")), Server("calls"));
+            foreach (char key in "5554111")
+                Press("buttonItemKeypad_" + key);
+            Press("PhoneCallOrHangup");
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5554111").Contains("Connected")), Server("calls"));
+            Assert.DoesNotContain("tones", Line("5557300"));
+        }
+
+        [Fact]
+        public void ClickingTheLineOfAHeldCallTakesItBack()
+        {
+            window.UI(() => window.Main.Phone.Dial("5557400"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected")), Server("calls"));
+            window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557400"), false));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Held")
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Any(b => b.IsInUse))), Server("calls"));
+            ClickLine(b => b.IsInUse);
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected")), Server("calls"));
+        }
     }
 }

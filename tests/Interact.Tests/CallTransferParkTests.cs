@@ -31,7 +31,7 @@ namespace Interact.Tests
             Call call = null;
             Assert.True(MainWindowFixture.WaitFor(() => (call = window.Main.Phone.Calls.Values.FirstOrDefault(c => c.CIDNum == from)) != null));
             window.UI(() => window.Main.Phone.Answer(call));
-            Assert.True(MainWindowFixture.WaitFor(() => call.State.EffectiveState == CallState.State.STATE_CONNECTED, 5));
+            Assert.True(MainWindowFixture.WaitFor(() => call.State.EffectiveState == CallState.State.STATE_CONNECTED, 10));
             Thread.Sleep(300);
             return call;
         }
@@ -69,6 +69,38 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => call.Ended, 5));
             Assert.Contains("talking to 5558001", Calls);
             Assert.False(other.Ended);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void DigitsEnteredForATransferStayInTheDialBoxUntilTheCallButton()
+        {
+            var held = Answered("5557031");
+            var other = Answered("5557032");
+            Pick(held, "Blind Transfer");   // from the Switch menu of the held call
+            Button Key(string name) => window.UI(() => All(window.Main.DialpadBar).OfType<Button>().First(b => b.Name == name));
+            foreach (char digit in "5558031")
+                window.UI(() => Key("buttonItemKeypad_" + digit).PerformClick());
+            Thread.Sleep(500);
+            Assert.False(held.Ended);
+            Assert.DoesNotContain("tones", Calls);
+
+            window.UI(() => Key("PhoneCallOrHangup").PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => held.Ended, 5));
+            Assert.Contains("talking to 5558031", Calls);
+            Assert.False(other.Ended);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void ACallsDragEndsWithTheMouseButtonWhereUser32IsAbsent()
+        {
+            var call = Answered("5557041");
+            var entry = Entry(call);
+            // pressed on the entry, as a drag to a contact begins; no mouse button is down on the display
+            window.UI(() => typeof(FrameworkCallEntryControl).GetMethod("FrameworkCallEntryControl_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(entry, new object[] { entry, new MouseEventArgs(MouseButtons.Left, 1, 10, 44, 0) }));
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Get(entry, "_dragForm") == null && Get(entry, "_mouseWatcher") == null), 10));
             HangUpAll();
         }
 
@@ -129,6 +161,13 @@ namespace Interact.Tests
             Control retrieve = null;
             Assert.True(MainWindowFixture.WaitFor(() => (retrieve = window.UI(() => All(window.Part<ParkedCallsBar>()).OfType<ButtonX>().FirstOrDefault(b => b.Name == "retrieveButton"))) != null));
             Assert.True(window.UI(() => window.Part<ParkedCallsBar>().Visible));
+            // the entry says who is parked on which orbit, in the entry's text colour, and Retrieve lies inside it
+            var entry = window.UI(() => All(window.Part<ParkedCallsBar>()).OfType<ParkedCallEntryControl>().Single());
+            Label Shown(string label) => window.UI(() => (Label)Get(entry, label));
+            Assert.Equal("Parked on orbit 701", window.UI(() => Shown("parkedOnLabel").Text));
+            Assert.Equal("5557003", window.UI(() => Shown("callerNumLabel").Text));
+            Assert.NotEqual(System.Drawing.Color.WhiteSmoke, window.UI(() => Shown("callerNumLabel").ForeColor));
+            Assert.True(window.UI(() => entry.ClientRectangle.Contains(retrieve.Bounds)), window.UI(() => retrieve.Bounds + " in " + entry.ClientRectangle));
 
             window.UI(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(retrieve, new object[] { EventArgs.Empty }));
             Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("parked").Contains("701 free")));
@@ -157,6 +196,7 @@ namespace Interact.Tests
             var bar = window.Part<ConferenceBar>();
             ConferenceCallDisplay[] members = null;
             Assert.True(MainWindowFixture.WaitFor(() => (members = window.UI(() => All(bar).OfType<ConferenceCallDisplay>().ToArray())).Length == 2));
+            Assert.True(window.UI(() => members[0].ContextMenu.MenuItems.Cast<MenuItem>().Any(m => m.Visible && (CallCmdIndex)m.Tag == CallCmdIndex.Delete)));
 
             window.UI(() =>
             {

@@ -159,6 +159,7 @@ namespace Fensatix.Interact.UI
         private void initializeControl()
         {
             _moreButton.Text = Resources.Strings.More;
+            _moreButton.ForeColor = colorTable.LabelTextColor;   // the bar's own text colour is white
             _coachCallButtonItem.Text = Resources.Strings.CoachItem;
             _donotdisturbButtonItem.Text = Resources.Strings.DoNotDisturbItem;
             _bargeCallButtonItem.Text = Resources.Strings.BargeItem;
@@ -891,17 +892,21 @@ namespace Fensatix.Interact.UI
                     widthAdd = 1;
                     xbuttonBase -= buttonWidth;
                 }
+                // a button is at least as wide as its text ("Redirect to voicemail", "Do Not Disturb")
+                int textWidth(ButtonX button) => Math.Max(buttonWidth, TextRenderer.MeasureText(button.Text, button.Font).Width + 8);
                 if (button3.Visible)
                 {
+                    xbuttonBase -= textWidth(button3) - buttonWidth;
                     button3.Left = xbuttonBase;
-                    button3.Width = buttonWidth + widthAdd;
+                    button3.Width = textWidth(button3) + widthAdd;
                     widthAdd = 1;
                     xbuttonBase -= buttonWidth;
                 }
                 if (button2.Visible)
                 {
+                    xbuttonBase -= textWidth(button2) - buttonWidth;
                     button2.Left = xbuttonBase;
-                    button2.Width = buttonWidth + widthAdd;
+                    button2.Width = textWidth(button2) + widthAdd;
                     widthAdd = 1;
                     xbuttonBase -= buttonWidth;
                 }
@@ -1153,7 +1158,16 @@ namespace Fensatix.Interact.UI
 
             private static bool IsKeyDown(Keys key)
             {
-                return (GetAsyncKeyState((int)key) & 0x8000) != 0;
+                try
+                {
+                    return (GetAsyncKeyState((int)key) & 0x8000) != 0;
+                }
+                catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+                {
+                    // off Windows (Mono) there is no user32: Windows Forms knows the mouse buttons (not the Escape key)
+                    MouseButtons buttons = System.Windows.Forms.Control.MouseButtons;
+                    return key == Keys.LButton ? (buttons & MouseButtons.Left) != 0 : key == Keys.RButton && (buttons & MouseButtons.Right) != 0;
+                }
             }
         }
     }
