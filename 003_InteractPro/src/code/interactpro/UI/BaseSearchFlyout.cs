@@ -146,12 +146,12 @@ namespace Singletons
             searchTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             searchTextBox.Location = new Point(4, 5);
             searchTextBox.Name = "phoneTextBox";
-            searchTextBox.Size = new Size(384, 30);
+            searchTextBox.Size = new Size(264, 30);
 
             optionsButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             optionsButton.AutoExpandOnClick = true;
             optionsButton.Image = null;
-            optionsButton.Location = new Point(390, 2);
+            optionsButton.Location = new Point(270, 2);
             optionsButton.Name = "phoneTextBox";
             optionsButton.Size = new Size(24, 24);
 
@@ -297,7 +297,7 @@ namespace Singletons
             Name = "InteractPro";
             TabIndex = 0;
             Location = new Point(0, 0);
-            Size = new Size(420, 35);
+            Size = new Size(300, 35);
 
             ResumeLayout(false);
         }
