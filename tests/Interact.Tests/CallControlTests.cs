@@ -118,7 +118,7 @@ namespace Interact.Tests
             Server("hangup " + Line("5551100").Split(' ')[0]);
             Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557100", "Resume") != null && EntryButton("5557100", "Drop") != null));
             Click(EntryButton("5557100", "Resume"));
-            Assert.True(MainWindowFixture.WaitFor(() => Line("5557100").Contains("Connected")), Server("calls"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557100").Contains("Connected") && EntryButton("5557100", "Hold") != null), Server("calls"));
             Click(EntryButton("5557100", "Drop"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557100") == "" && Entries().Length == 0), Server("calls"));
         }
