@@ -163,7 +163,8 @@ namespace Interact.Tests
             window.UI(() => Application.OpenForms.OfType<Form>().Single(f => f.Visible && f.GetType().Name == "MessageBoxForm").Close());
             Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("calls").Contains("(outside) Connected from 101"), 5));
 
-            window.Server.Command("hangup " + window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557000").CallId);
+            // the caller's own leg: the client may still show the agent's call under the queue's number
+            window.Server.Command("hangup " + window.Server.Command("calls").Split('\n').Last(l => l.Contains("(outside) Connected from 101")).Split(' ')[0]);
             Assert.True(MainWindowFixture.WaitFor(() => !window.Main.Phone.Calls.Values.Any(c => c.CIDNum == "5557000"), 5));
         }
 

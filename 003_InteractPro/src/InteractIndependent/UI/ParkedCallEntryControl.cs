@@ -162,7 +162,7 @@ namespace Fensatix.Interact.UI
       this.Size = new System.Drawing.Size(380, 72);   // the entry as laid out below: the children keep their places when it is sized
 
       // contact avatar
-      this.contactAvatar.Anchor = ((AnchorStyles.Bottom | AnchorStyles.Top) | AnchorStyles.Left) | AnchorStyles.Right;
+      this.contactAvatar.Anchor = (AnchorStyles.Bottom | AnchorStyles.Top) | AnchorStyles.Left;
       this.contactAvatar.Location = new System.Drawing.Point(1, 1);
       this.contactAvatar.Name = "contactAvatar";
       this.contactAvatar.Size = new System.Drawing.Size(75, 75);
@@ -203,7 +203,7 @@ namespace Fensatix.Interact.UI
       this.callerNumLabel.Text = "";
 
       // REMLabel
-      this.REMLabel.Anchor = ((AnchorStyles.Bottom | AnchorStyles.Top) | AnchorStyles.Left) | AnchorStyles.Right;
+      this.REMLabel.Anchor = (AnchorStyles.Bottom | AnchorStyles.Top) | AnchorStyles.Right;
       this.REMLabel.BackColor = Color.Transparent;
       this.REMLabel.ForeColor = ThemeSupport.InteractWhiteText;
       this.REMLabel.Location = new System.Drawing.Point(287, 56);
@@ -213,7 +213,7 @@ namespace Fensatix.Interact.UI
       this.REMLabel.Text = "Parked";
 
       // retrieveButton
-      this.retrieveButton.Anchor = ((AnchorStyles.Bottom | AnchorStyles.Top) | AnchorStyles.Left) | AnchorStyles.Right;
+      this.retrieveButton.Anchor = (AnchorStyles.Bottom | AnchorStyles.Top) | AnchorStyles.Right;
       this.retrieveButton.Location = new System.Drawing.Point(287, 3);
       this.retrieveButton.Name = "retrieveButton";
       this.retrieveButton.ForeColor = ThemeSupport.InteractWhiteText;
