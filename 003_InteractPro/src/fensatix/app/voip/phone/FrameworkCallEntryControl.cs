@@ -892,21 +892,21 @@ namespace Fensatix.Interact.UI
                     widthAdd = 1;
                     xbuttonBase -= buttonWidth;
                 }
-                // a button is at least as wide as its text ("Redirect to voicemail", "Do Not Disturb")
-                int textWidth(ButtonX button) => Math.Max(buttonWidth, TextRenderer.MeasureText(button.Text, button.Font).Width + 8);
                 if (button3.Visible)
                 {
-                    xbuttonBase -= textWidth(button3) - buttonWidth;
+                    int width = WidthForText(button3, buttonWidth);   // "Redirect to voicemail", "Do Not Disturb"
+                    xbuttonBase -= width - buttonWidth;
                     button3.Left = xbuttonBase;
-                    button3.Width = textWidth(button3) + widthAdd;
+                    button3.Width = width + widthAdd;
                     widthAdd = 1;
                     xbuttonBase -= buttonWidth;
                 }
                 if (button2.Visible)
                 {
-                    xbuttonBase -= textWidth(button2) - buttonWidth;
+                    int width = WidthForText(button2, buttonWidth);   // "Redirect to voicemail", "Do Not Disturb"
+                    xbuttonBase -= width - buttonWidth;
                     button2.Left = xbuttonBase;
-                    button2.Width = textWidth(button2) + widthAdd;
+                    button2.Width = width + widthAdd;
                     widthAdd = 1;
                     xbuttonBase -= buttonWidth;
                 }

@@ -460,6 +460,14 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// The width of a button: the width it is given, or as wide as its text ("Redirect to voicemail") where that is wider.
+        /// </summary>
+        protected static int WidthForText(ButtonX button, int buttonWidth)
+        {
+            return Math.Max(buttonWidth, TextRenderer.MeasureText(button.Text, button.Font).Width + 8);
+        }
+
+        /// <summary>
         /// Spreads the shown buttons over the width of the control, the first one taking what is left.
         /// </summary>
         protected virtual void layoutButtons()
@@ -477,8 +485,7 @@ namespace Fensatix.Interact.UI
                 button.Top = Height - button.Height;
                 if (button.Visible)
                 {
-                    // a button is at least as wide as its text ("Redirect to voicemail")
-                    int width = Math.Max(buttonWidth, TextRenderer.MeasureText(button.Text, button.Font).Width + 8);
+                    int width = WidthForText(button, buttonWidth);
                     xbuttonBase -= width;
                     button.Left = xbuttonBase;
                     button.Width = width;
