@@ -192,12 +192,12 @@ namespace Singletons
         }
     }
 
-    /// <summary>datasource.OutlookSourceAccounts</summary>
+    /// <summary>datasource.GetOutlookAccounts(): the source's accounts, none while there is no Outlook source</summary>
     internal static class Sentinel1073
     {
         public static IEnumerable<Fensatix.Interact.Data.Outlook.OutlookSourceAccountData> Invoke(Fensatix.Interact.Data.Outlook.OutlookContactDatasource datasource)
         {
-            return datasource?.OutlookSourceAccounts ?? System.Linq.Enumerable.Empty<Fensatix.Interact.Data.Outlook.OutlookSourceAccountData>();
+            return datasource.GetOutlookAccounts();
         }
     }
 
