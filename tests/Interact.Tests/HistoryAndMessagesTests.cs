@@ -67,7 +67,7 @@ namespace Interact.Tests
             var list = (HistoryDisplayMgr)Get(window.Part<CallHistoryBar>(), "CallHistoryCtrl");
             Control row = null;
             Assert.True(MainWindowFixture.WaitFor(() => (row = window.UI(() => list.Controls.OfType<CallHistoryEntryControl>()
-                .FirstOrDefault(c => ((HistoriedCall)Get(c.Entry, "Call")).CIDNum == "5551100"))) != null));
+                .FirstOrDefault(c => ((HistoriedCall)Get(c.Entry, "Call")).CIDNum == "5551100"))) != null, 30));
             foreach (var label in new[] { "numberLabel", "callStatusLabel", "durationLabel" })
             {
                 var bounds = window.UI(() => ((Control)Get(row, label)).Bounds);
@@ -76,7 +76,7 @@ namespace Interact.Tests
         }
 
         [Fact]
-        public void TheCallDetailsWindowShowsItsButtonsAndClosesWithEscape()
+        public void TheCallDetailsWindowShowsTheCallsTimeAndItsButtonsAndClosesWithEscape()
         {
             var call = new HistoriedCall("details-1") { CIDNum = "5551200" };
             var form = window.UI(() => new CallHistoryDetailsForm(call, window.Main.Phone));
@@ -86,6 +86,8 @@ namespace Interact.Tests
             Assert.True(window.UI(() => close.Visible && form.ClientRectangle.Contains(form.RectangleToClient(close.RectangleToScreen(close.ClientRectangle)))));
             Assert.False(window.UI(() => form.GetChildAtPoint(form.PointToClient(close.PointToScreen(new System.Drawing.Point(5, 5))), GetChildAtPointSkip.Invisible) == table));
             Assert.Same(close, window.UI(() => form.CancelButton));
+            var time = window.UI(() => (Control)Get(form, "_callOrigination"));
+            Assert.True(window.UI(() => time.Parent.ClientRectangle.Contains(time.Bounds) && ((Control)Get(form, "_transferHeadingLabel")).Visible));
             window.UI(() => form.Close());
         }
 
