@@ -118,7 +118,9 @@ namespace Singletons
         {
             public static bool IsProOutlookContactsSourceAccount(ReadonlySourceAccountData account)
             {
-                return account is OutlookSourceAccountData;
+                // the contacts manager lists a folder of this PC's Outlook under the folder's name
+                return account is OutlookSourceAccountData ||
+                    System.Linq.Enumerable.Any(OutlookContactDatasourceImpl.Instance.OutlookSourceAccounts, a => a.SourceName == account.SourceName);
             }
         }
     }

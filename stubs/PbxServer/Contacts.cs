@@ -124,7 +124,7 @@ namespace PbxServer
             var results = new JArray();
             foreach (var uid in Uids(uids))
             {
-                var found = contacts.Remove(uid);
+                var found = uid != null && contacts.Remove(uid);
                 if (found) deleted.Add((uid, ++changeset));
                 results.Add(new JObject { ["requestStatus"] = found ? Deleted : "notfound", ["UID"] = uid });
             }

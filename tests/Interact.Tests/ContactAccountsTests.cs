@@ -108,6 +108,40 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnTheContactsTabUnderItsOneServerAccount()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            ContactsMgr contacts = window.Main.ContactsManager;
+            PropertyInfo allow = typeof(ContactsMgr).GetProperty("AllowContactsAccess", Private);
+            object chosen = allow.GetValue(contacts);
+            var item = (Microsoft.Office.Interop.Outlook.ContactItem)new Microsoft.Office.Interop.Outlook.ApplicationClass()
+                .CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olContactItem);
+            item.FirstName = "Olivia";
+            item.LastName = "Outlook";
+            item.BusinessTelephoneNumber = "5557000";
+            item.Save();
+            try
+            {
+                // the Outlook question answered Yes, as the main window answers it
+                contacts.SourceAccountProvider.ShouldSyncFromOutlook = true;
+                var options = window.UI(() => (ConfigForm)Get(window.Main, "ConfigForm"));
+                ProContactSettings settings = window.UI(() => All(options).OfType<ProContactSettings>().Single());
+                MethodInfo listed = typeof(ProContactSettings).GetMethod("IsAccountVisible", Private);
+                // the folder's entry carries its server account's id and passes the tab's filter
+                Assert.True(MainWindowFixture.WaitFor(() => contacts.SourceAccountProvider.SourceAccounts.Any(a => a.SourceName == "Personal Folders - Contacts"
+                    && a.Id > 0 && (bool)listed.Invoke(settings, new object[] { a })), 30), window.Server.Command("contacts alice"));
+                System.Threading.Thread.Sleep(3000);
+                // the syncs since have made no second account for it
+                Assert.Single(window.Server.Command("contacts alice").Split('\n'), l => l.Contains(" Personal Folders - Contacts "));
+            }
+            finally
+            {
+                allow.SetValue(contacts, chosen);
+                item.Delete();
+            }
+        }
+
+        [Fact]
         public void AnOutlookContactsFolderIsAddedToTheServerAsASharedAccountKeepingItsContactGroup()
         {
             // the account Outlook's contacts folder gives, as the contacts manager builds it for the server

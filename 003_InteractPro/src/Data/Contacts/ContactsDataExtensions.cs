@@ -32,8 +32,8 @@ namespace Fensatix.Interact.Data.Contacts
 
             public ContactGroup ContactGroup => account.Group;
 
-            /// <summary>An account whose contacts cannot be changed from here.</summary>
-            public bool ReadOnlyData => !(account is SourceAccountData);
+            /// <summary>An account whose contacts cannot be changed from here: one sourced on another device.</summary>
+            public bool ReadOnlyData => !account.IsAContactSourceFromThisDevice;
 
             /// <summary>An account neither shown on this device nor shared: it is out of use.</summary>
             public bool IsDeleted => !account.VisibleLocally && !account.SharedGlobally;

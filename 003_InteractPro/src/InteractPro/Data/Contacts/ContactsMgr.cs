@@ -126,7 +126,7 @@ namespace Fensatix.Interact.Data.Contacts
         private void MergeContacts()
         {
             List<ContactData> contacts = databaseSource.GetSourceAccounts()
-                .Where(each => each.ContactGroup == ContactGroup.Personal)
+                .Where(each => each.ContactGroup == ContactGroup.User)
                 .SelectMany(each => each.Contacts)
                 .ToList();
 
@@ -251,6 +251,9 @@ namespace Fensatix.Interact.Data.Contacts
             foreach (var contactsGroup in OutlookSource.GetOutlookAccounts())
             {
                 var currentSource = FindOrCreateAccount(serverSource, contactsGroup);
+                // the folder keeps the id the server gave its account
+                if (currentSource.Id > 0 && currentSource.Id != contactsGroup.Id)
+                    contactsGroup.UpdateIdFromServer(currentSource.Id);
                 var contactStatus = new ContactSyncOptions(outlookDataAvailable).Compare(currentSource, contactsGroup);
 
                 if (!outlookDataAvailable)

@@ -193,6 +193,8 @@ namespace Fensatix.Interact.UI
 			// 
 			// panelAccounts
 			// 
+			panelAccounts.AutoSize = true;
+			panelAccounts.AutoSizeMode = AutoSizeMode.GrowAndShrink;
 			panelAccounts.Controls.Add( panelAccountsEnd );
 			panelAccounts.Dock = DockStyle.Top;
 			panelAccounts.Location = new Point( 0, 0 );

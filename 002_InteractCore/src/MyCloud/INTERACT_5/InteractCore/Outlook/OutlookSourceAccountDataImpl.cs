@@ -65,9 +65,12 @@ namespace Fensatix.Interact.Data.Outlook
             }
         }
 
+        /// <summary>
+        /// An account of the user's own device, as the Contacts tab of the options lists them.
+        /// </summary>
         public ContactGroup Group
         {
-            get { return ContactGroup.Personal; }
+            get { return ContactGroup.User; }
         }
 
         public bool SharingDecisionMade { get; private set; }
