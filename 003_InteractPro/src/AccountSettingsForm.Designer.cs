@@ -141,6 +141,7 @@ namespace Fensatix.Interact.UI
             // panelInfo
             // 
             this.panelInfo.Anchor = System.Windows.Forms.AnchorStyles.Top;
+            this.panelInfo.AutoSize = true;
             this.panelInfo.Controls.Add(this.labelForgetAccount);
             this.panelInfo.Controls.Add(this.panelUsage);
             this.panelInfo.Controls.Add(this.labelUsage);
@@ -202,6 +203,7 @@ namespace Fensatix.Interact.UI
             this.panelOptionsPanel.Controls.Add(this.checkSourceVisibility);
             this.panelOptionsPanel.Controls.Add(this.panelDisplayImages);
             this.panelOptionsPanel.Controls.Add(this.checkShareContactsGlobally);
+            this.panelOptionsPanel.AutoSize = true;
             this.panelOptionsPanel.Dock = System.Windows.Forms.DockStyle.Top;
             this.panelOptionsPanel.Location = new System.Drawing.Point(16, 72);
             this.panelOptionsPanel.Name = "panelOptionsPanel";
@@ -317,7 +319,7 @@ namespace Fensatix.Interact.UI
             this.AcceptButton = this.buttonOk;
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.CancelButton = this.buttonCancel;
-            this.ClientSize = new System.Drawing.Size(480, 257);
+            this.ClientSize = new System.Drawing.Size(480, 389);
             this.ControlBox = false;
             this.Controls.Add(this.panelInfo);
             this.Controls.Add(this.panelBody);

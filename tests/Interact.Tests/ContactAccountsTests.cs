@@ -108,7 +108,7 @@ namespace Interact.Tests
         }
 
         [Fact]
-        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnTheContactsTabUnderItsOneServerAccount()
+        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnTheContactsTabUnderItsOneServerAccountWhichKeepsItsSettings()
         {
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
             ContactsMgr contacts = window.Main.ContactsManager;
@@ -130,9 +130,13 @@ namespace Interact.Tests
                 // the folder's entry carries its server account's id and passes the tab's filter
                 Assert.True(MainWindowFixture.WaitFor(() => contacts.SourceAccountProvider.SourceAccounts.Any(a => a.SourceName == "Personal Folders - Contacts"
                     && a.Id > 0 && (bool)listed.Invoke(settings, new object[] { a })), 30), window.Server.Command("contacts alice"));
-                System.Threading.Thread.Sleep(3000);
-                // the syncs since have made no second account for it
-                Assert.Single(window.Server.Command("contacts alice").Split('\n'), l => l.Contains(" Personal Folders - Contacts "));
+                // its settings saved from the tab (visible, shared, images: storage 7) stay on the server through the syncs that follow
+                ReadonlySourceAccountData folder = contacts.SourceAccountProvider.SourceAccounts.Single(a => a.SourceName == "Personal Folders - Contacts");
+                contacts.SourceAccountProvider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { folder.Id,
+                    new SourceAccountParameters(folder) { VisibleLocally = true, SharedGlobally = true, ImagesShared = true, SharingDecisionMade = true } } });
+                System.Threading.Thread.Sleep(5000);
+                // and the syncs have made no second account for it
+                Assert.Single(window.Server.Command("contacts alice").Split('\n'), l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=7"));
             }
             finally
             {

@@ -129,7 +129,7 @@ namespace Fensatix.Interact.UI
             labelForgetAccount.Text = GetForgetLabelText();
             Text = Resources.AccountSettingsFormText;
 
-            linkForget.Click += LinkDisconnectClick;
+            linkForget.LinkClicked += LinkDisconnectClick;
             checkShareContactsGlobally.CheckedChanged += CheckGlobalCheckedChanged;
             buttonOk.Click += ButtonOkClick;
         }

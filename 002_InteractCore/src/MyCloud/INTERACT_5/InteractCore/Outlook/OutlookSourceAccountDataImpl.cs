@@ -81,9 +81,12 @@ namespace Fensatix.Interact.Data.Outlook
 
         public bool ImagesShared { get; private set; }
 
+        /// <summary>
+        /// The sharing choices the user makes in the account settings are kept on the folder's server account.
+        /// </summary>
         public bool IsSourceAccountOptionProvider
         {
-            get { return true; }
+            get { return false; }
         }
 
         public int PossiblyWrongContactCount
