@@ -65,9 +65,12 @@ namespace Fensatix.Interact.Data.Outlook
             }
         }
 
+        /// <summary>
+        /// An account of the user's own device, as the Contacts tab of the options lists them.
+        /// </summary>
         public ContactGroup Group
         {
-            get { return ContactGroup.Personal; }
+            get { return ContactGroup.User; }
         }
 
         public bool SharingDecisionMade { get; private set; }
@@ -78,9 +81,12 @@ namespace Fensatix.Interact.Data.Outlook
 
         public bool ImagesShared { get; private set; }
 
+        /// <summary>
+        /// The sharing choices the user makes in the account settings are kept on the folder's server account.
+        /// </summary>
         public bool IsSourceAccountOptionProvider
         {
-            get { return true; }
+            get { return false; }
         }
 
         public int PossiblyWrongContactCount
