@@ -126,7 +126,7 @@ namespace Fensatix.Interact.Data.Contacts
         private void MergeContacts()
         {
             List<ContactData> contacts = databaseSource.GetSourceAccounts()
-                .Where(each => each.ContactGroup == ContactGroup.User)
+                .Where(each => each.ContactGroup == ContactGroup.Personal)
                 .SelectMany(each => each.Contacts)
                 .ToList();
 

@@ -65,12 +65,9 @@ namespace Fensatix.Interact.Data.Outlook
             }
         }
 
-        /// <summary>
-        /// An account of the user's own device, as the Contacts tab of the options lists them.
-        /// </summary>
         public ContactGroup Group
         {
-            get { return ContactGroup.User; }
+            get { return ContactGroup.Personal; }
         }
 
         public bool SharingDecisionMade { get; private set; }
