@@ -136,7 +136,8 @@ namespace Interact.Tests
                     new SourceAccountParameters(folder) { VisibleLocally = true, SharedGlobally = true, ImagesShared = true, SharingDecisionMade = true } } });
                 System.Threading.Thread.Sleep(5000);
                 // and the syncs have made no second account for it
-                Assert.Single(window.Server.Command("contacts alice").Split('\n'), l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=7"));
+                Assert.True(window.Server.Command("contacts alice").Split('\n').Count(l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=7")) == 1,
+                    string.Join("\n", window.Server.Command("contacts alice").Split('\n').Where(l => l.StartsWith("account"))));
             }
             finally
             {
