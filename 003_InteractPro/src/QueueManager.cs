@@ -342,7 +342,7 @@ namespace Fensatix.Interact.Server
                     if (CurrentUser != null && node.Extension == CurrentUser.Extension)
                     {
                         queue.LoggedIn = (node.LoggedOnQueueMask & (1 << (queue.Id & 0x0F))) != 0;
-                        CurrentBusyReason = node.AgentState == null ? 0 : (int)node.AgentState.BusyReason;
+                        CurrentBusyReason = node.AgentState == null || !node.AgentState.IsReady ? 0 : (int)node.AgentState.BusyReason;
                     }
                     queue.RecountAgentsLoggedIn();
                     OnCallQueueStatusChange(queue);

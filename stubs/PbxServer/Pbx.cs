@@ -458,6 +458,7 @@ namespace PbxServer
                     if (login) Queues[i].LoggedIn.Add(u.Name); else if (status == 1) Queues[i].LoggedIn.Remove(u.Name);
                 }
             u.AcdLoggedIn = login;
+            if (!login && status == 1) u.BusyReason = 0;   // a log-out ends the busy reason
             Send(u, Events.AcdLogin(u.Mac, u.Extension, login ? 1u : 0u, login ? allMask : 0));
             Blf.Changed(this);
             DeliverWaiting();

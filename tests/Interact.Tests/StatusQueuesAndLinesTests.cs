@@ -51,10 +51,18 @@ namespace Interact.Tests
             window.UI(() => window.Main.Phone.Answer(call));
             var mute = Find<CheckedDNDButtonX>("_MuteButton");
             Click(mute);
-            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" muted ") && call.Mute, 5));
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" muted ") && call.Mute && window.UI(() => mute.Checked), 5));
 
             Click(mute);
-            Assert.True(MainWindowFixture.WaitFor(() => !ServerUser().Contains(" muted ") && !call.Mute, 5));
+            Assert.True(MainWindowFixture.WaitFor(() => !ServerUser().Contains(" muted ") && !call.Mute && !window.UI(() => mute.Checked), 5));
+
+            // muted and unmuted on the phone's side: the button follows the call
+            var pbx = Get(window.Server, "pbx");
+            foreach (bool on in new[] { true, false })
+            {
+                lock (Get(pbx, "Lock")) pbx.GetType().GetMethod("Mute").Invoke(pbx, new[] { pbx.GetType().GetMethod("FindUser").Invoke(pbx, new object[] { "alice" }), on });
+                Assert.True(MainWindowFixture.WaitFor(() => call.Mute == on && window.UI(() => mute.Checked) == on, 5));
+            }
             window.Server.Command("hangup " + call.CallId);
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.All(c => c.CIDNum != "5552100"), 5));
         }
@@ -85,6 +93,27 @@ namespace Interact.Tests
             window.UI(() => reasons.SelectedIndex = 1);
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => reasons.SelectedIndex) == 0, 5));
             Assert.Equal(0, QueueManager.Instance.CurrentBusyReason);
+        }
+
+        [Fact]
+        public void LoggingOutOfTheQueuesEndsTheBusyReason()
+        {
+            // the drop-down's item follows the queues' BLF: clicked once it reads so
+            void Acd(string text)
+            {
+                BaseItem item = null;
+                Assert.True(MainWindowFixture.WaitFor(() => (item = window.UI(() => Find<ButtonX>("_QueueButton").SubItems.Cast<BaseItem>().FirstOrDefault(i => i.Text == text))) != null, 5));
+                window.UI(() => item.RaiseClick());
+            }
+            var reasons = Find<ComboBox>("_BusyReasonList");
+            Acd(StatusBarResources.AcdLogin);
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" acd on "), 5));
+            window.UI(() => reasons.SelectedIndex = 1);
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" busy Lunch ") && QueueManager.Instance.CurrentBusyReason == 1, 5));
+
+            Acd(StatusBarResources.AcdLogout);
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" acd off busy none "), 5), ServerUser());
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => reasons.SelectedIndex) == 0 && QueueManager.Instance.CurrentBusyReason == 0, 5));
         }
 
         [Fact]
@@ -126,7 +155,11 @@ namespace Interact.Tests
         public void SilenceAndDismissInAQueuesMenuEndTheAlarmAndKeepItsWaitingCall()
         {
             Func<QueueManagementInfo> sales = () => QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");
-            var display = window.UI(() => All(window.Part<StatusBar>()).OfType<StatusDisplay>().Single());
+            Func<QueueManagementInfo> support = () => QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Support");
+            var bar = window.Part<StatusBar>();
+            var display = window.UI(() => All(bar).OfType<StatusDisplay>().Single());
+            window.Server.Command("agent bob in 600");   // an agent with no phone connected: the call waits
+            Assert.True(MainWindowFixture.WaitFor(() => sales().NumAgentsLoggedIn == 1, 5));
             window.Server.Ring("5556100", "600");
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => display.Alert) == StatusDisplay.AlertType.Red, 5));
             var menu = (Singletons.QueueContextMenu)Get(display, "_contextMenuStrip");
@@ -138,8 +171,14 @@ namespace Interact.Tests
                     menu.MenuItems.Cast<MenuItem>().Single(i => command.Equals(i.Tag)).PerformClick();
                 });
                 Assert.Equal(StatusDisplay.AlertType.Yellow, window.UI(() => display.Alert));   // a call still waits, unalarmed
-                Assert.True(sales().HasPendingCall && !sales().ActiveAlarm);
+                Assert.True(sales().HasPendingCall && !sales().ActiveAlarm && sales().NumAgentsLoggedIn == 1);
+                Assert.Same(BrandingSupport.MainIcon, window.UI(() => bar.Icon));
             }
+            // the agents' next updates keep the counts
+            window.Server.Command("agent carol in 601");
+            Assert.True(MainWindowFixture.WaitFor(() => support().NumAgentsLoggedIn == 1 && sales().NumAgentsLoggedIn == 1, 5));
+            window.Server.Command("agent carol out 601");
+            window.Server.Command("agent bob out 600");
 
             window.Server.Command("hangup " + window.Server.Command("calls").Split('\n').First(l => l.Contains(" 5556100 ")).Split(' ')[0]);
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => display.Alert) == StatusDisplay.AlertType.None, 5));

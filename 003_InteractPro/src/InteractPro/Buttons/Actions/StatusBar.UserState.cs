@@ -35,6 +35,7 @@ namespace Fensatix.Interact.UI
                     return;
                 _Phone.DNDUpdated += (sender, dndOn) => this.UI(() => _DndButton.Checked = dndOn);
                 _Phone.PresenceUpdated += (sender, presenceIndex) => this.UI(() => ShowState(_PresenceList, presenceIndex));
+                _Phone.MuteEnableUpdate += (sender, enable) => this.BeginInvokeIfRequired(() => _MuteButton.Checked = _Phone.CurrentCall?.Mute ?? _MuteButton.Checked);
                 _DndButton.Checked = _Phone.DoNotDisturbEnabled;
                 ThreadPool.QueueUserWorkItem(state => LoadPresenceLegend());
             }

@@ -68,8 +68,9 @@ namespace Fensatix.Interact.Data
                 }
             }
             AdjustStatusFromInitialAgent(initAgent, queueIndex);
+            ServicingQueueMask |= (ushort)(1 << (queueIndex & 0x0F));
 
-            if( IsBitSet( queueIndex ) )
+            if( initAgent.State != null && initAgent.State.IsReady )
             {
                 LoggedOnQueueMask |= (ushort)(1 << (queueIndex & 0x0F));
             }

@@ -37,7 +37,7 @@ namespace Fensatix.Interact.UI
 
         public AlertType Alert { get => _alert; private set => _alert = value; }
 
-        public DisplayEnum Display { get => Alert == AlertType.None ? DisplayEnum.Monitoring : DisplayEnum.Alerting; }
+        public DisplayEnum Display { get => Alert == AlertType.Red ? DisplayEnum.Alerting : DisplayEnum.Monitoring; }
 
         public StatusDisplay(StatusBar statusBar)
         {
