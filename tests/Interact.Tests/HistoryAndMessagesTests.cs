@@ -68,11 +68,48 @@ namespace Interact.Tests
             Control row = null;
             Assert.True(MainWindowFixture.WaitFor(() => (row = window.UI(() => list.Controls.OfType<CallHistoryEntryControl>()
                 .FirstOrDefault(c => ((HistoriedCall)Get(c.Entry, "Call")).CIDNum == "5551100"))) != null, 30));
-            foreach (var label in new[] { "numberLabel", "callStatusLabel", "durationLabel" })
+            foreach (var label in new[] { "numberLabel", "callStatusLabel", "startTimeLabel", "durationLabel" })
             {
-                var bounds = window.UI(() => ((Control)Get(row, label)).Bounds);
-                Assert.True(bounds.Bottom <= window.UI(() => row.Height), label + " " + bounds);
+                var shown = (Control)Get(row, label);
+                var bounds = window.UI(() => shown.Bounds);
+                Assert.True(bounds.Bottom <= window.UI(() => row.Height) && bounds.Width >= window.UI(() => shown.PreferredSize.Width) && bounds.Height > 0, label + " " + bounds);
+                Assert.True(window.UI(() => Math.Abs(shown.ForeColor.GetBrightness() - row.BackColor.GetBrightness())) > 0.3, label + " " + window.UI(() => shown.ForeColor));
             }
+        }
+
+        [Fact]
+        public void CreateContactAndTheDetailsAddContactOpenTheContactFormWithTheCallsNumber()
+        {
+            RingAndHangUp("5551300");
+            var bar = window.Part<CallHistoryBar>();
+            var list = (HistoryDisplayMgr)Get(bar, "CallHistoryCtrl");
+            object entry = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (entry = window.UI(() => list.Entries.FirstOrDefault(e => ((HistoriedCall)Get(e, "Call")).CIDNum == "5551300"))) != null));
+            var menu = Get(bar, "contextMenu");
+            ContactEditForm form = null;
+            Func<bool> formShown = () => (form = window.UI(() => Application.OpenForms.OfType<ContactEditForm>().FirstOrDefault(f => f.Visible))) != null;
+
+            // Create contact: the contact form with the number; Save adds the contact on the server
+            window.UI(() => { bar.GetType().GetField("currentHistoryEntry", Any).SetValue(bar, entry); Item(menu, "createContact").RaiseClick(); });
+            Assert.True(MainWindowFixture.WaitFor(formShown));
+            window.UI(() =>
+            {
+                Assert.Contains(All(form).OfType<TextBox>(), t => t.Text == "5551300");
+                All(form).Single(c => c.Name == "firstNameBox").Text = "Hal";
+                All(form).Single(c => c.Name == "lastNameBox").Text = "Hill";
+                ((Button)All(form).Single(c => c.Name == "saveButton")).PerformClick();
+            });
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Hal Hill |  | 5551300"), 15), window.Server.Command("contacts alice"));
+
+            // the details window's Add Contact: the same form; once it is closed the main window takes clicks again
+            window.UI(() => Item(menu, "details").RaiseClick());
+            CallHistoryDetailsForm details = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (details = window.UI(() => Application.OpenForms.OfType<CallHistoryDetailsForm>().FirstOrDefault(f => f.Visible))) != null));
+            window.UI(() => ((Button)Get(details, "_addContactButton")).PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(formShown));
+            Assert.Contains(window.UI(() => All(form).OfType<TextBox>().ToList()), t => window.UI(() => t.Text) == "5551300");
+            window.UI(() => form.Close());
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => window.Main.Enabled && !Application.OpenForms.OfType<Form>().Any(f => f.Visible && f.Modal))));
         }
 
         [Fact]

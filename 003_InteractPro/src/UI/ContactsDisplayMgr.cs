@@ -696,8 +696,22 @@ namespace Fensatix.Interact.UI
 
 		private void filterControl_NewContactRequested(object sender, EventArgs e)
 		{
+			NewContact(null);
+		}
+
+		/// <summary>
+		/// Opens the contact form for a new contact, with the given number filled in if any, and adds what is saved.
+		/// </summary>
+		public void NewContact(string number)
+		{
 			using (var frm = new ContactEditForm())
 			{
+				if (!string.IsNullOrEmpty(number))
+				{
+					var contact = new ContactParameters();
+					contact.AddPhoneNumber(contact.DefaultNumber = new ContactPhoneNumberParameters(PhoneNumberType.OfficeNumber) { PhoneNumber = number });
+					frm.PopulateFrom(contact);
+				}
 				if (frm.ShowDialog(FindForm()) != DialogResult.OK)
 				{
 					return;

@@ -462,7 +462,7 @@ namespace Fensatix.Interact.UI
         // names other screens use for the colours above
         public static bool FensatixThemingEnabled => Theme == ThemeName.Dark;
         public static Color Typical => Text;
-        public static Color SecondaryTypical => FaintText;
+        public static Color SecondaryTypical => BaseShade5;
         public static Color Label => Text;
         public static Color LabelTextColor => Text;
         public static Color ForegroundText => Text;

@@ -218,7 +218,7 @@ namespace Fensatix.Interact.UI
             callStatusLabel.ForeColor = ThemeSupport.Typical;
             callStatusLabel.BackColor = System.Drawing.Color.Transparent;
             callStatusLabel.Location = new System.Drawing.Point(60, 48);
-            callStatusLabel.AutoSize = true;
+            callStatusLabel.Size = new System.Drawing.Size(201, 17);
             callStatusLabel.TabIndex = 6;
             callStatusLabel.Text = "";
             callStatusLabel.TextAlign = ContentAlignment.TopLeft;

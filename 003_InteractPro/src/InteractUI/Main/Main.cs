@@ -289,6 +289,7 @@ namespace Fensatix.Interact.UI
             contactsDisplay.Phone = Phone;
             contactsDisplay.KeyboardAndMouseConfigurationElement = ProConfigExpert.KeyboardAndMouseElement;
             contactsDisplay.DroppedOnDropTarget += OnCallDroppedOnContact;
+            callHistoryBar.AddContactFromCallHistory += (sender, call) => BeginInvoke(new Action(() => contactsDisplay.NewContact(call.Number)));
             barPanel.Controls.Add(contactsDisplay);
             FitBarsToWidth();
             contactsDisplay.SetupComplete();

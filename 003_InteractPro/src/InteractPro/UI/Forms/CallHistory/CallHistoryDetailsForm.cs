@@ -952,7 +952,7 @@ namespace Fensatix.Interact.UI.Framework.CallHistory
         /// <param name="e"></param>
         private void AddContactButtonClick(object sender, EventArgs e)
         {
-            Hide();
+            Close();
             if (AddContact != null)
             {
                 AddContact(this, EventArgs.Empty);
