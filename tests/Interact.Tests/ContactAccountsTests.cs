@@ -126,10 +126,12 @@ namespace Interact.Tests
                 contacts.SourceAccountProvider.ShouldSyncFromOutlook = true;
                 var options = window.UI(() => (ConfigForm)Get(window.Main, "ConfigForm"));
                 ProContactSettings settings = window.UI(() => All(options).OfType<ProContactSettings>().Single());
-                MethodInfo listed = typeof(ProContactSettings).GetMethod("IsAccountVisible", Private);
-                // the folder's entry carries its server account's id and passes the tab's filter
+                MethodInfo listed = typeof(ProContactSettings).GetMethod("IsSelectableAccount", Private), elsewhere = typeof(ProContactSettings).GetMethod("IsAccountVisible", Private);
+                // the folder's entry carries its server account's id and is listed under this device only
                 Assert.True(MainWindowFixture.WaitFor(() => contacts.SourceAccountProvider.SourceAccounts.Any(a => a.SourceName == "Personal Folders - Contacts"
-                    && a.Id > 0 && (bool)listed.Invoke(settings, new object[] { a })), 30), window.Server.Command("contacts alice"));
+                    && a.Id > 0 && (bool)listed.Invoke(settings, new object[] { a }) && !(bool)elsewhere.Invoke(settings, new object[] { a })), 30), window.Server.Command("contacts alice"));
+                // its server account is made with the folder's own options: visible here (1), the sharing undecided (8)
+                Assert.Contains(window.Server.Command("contacts alice").Split('\n'), l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=9"));
                 // its settings saved from the tab (visible, shared, images: storage 7) stay on the server through the syncs that follow
                 ReadonlySourceAccountData folder = contacts.SourceAccountProvider.SourceAccounts.Single(a => a.SourceName == "Personal Folders - Contacts");
                 contacts.SourceAccountProvider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { folder.Id,

@@ -303,6 +303,9 @@ namespace Interact.Tests
                 // the worker's synchronization steps run on with no Outlook source
                 foreach (string step in new[] { "SyncSourceAccounts", "ImportOutlookContacts" })
                     typeof(ContactsMgr).GetMethod(step, Private).Invoke(contacts, null);
+                // the Contacts tab asks whether each account is one of this device's Outlook folders
+                foreach (ReadonlySourceAccountData account in provider.SourceAccounts)
+                    provider.IsLocallyAvailableAccount(account);
                 // and a contact the server sends is weighed for the panel against the contacts database
                 ReadonlyContactData dave = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                     .First(p => p.DisplayName.Trim() == "Dave Diaz").Contact;

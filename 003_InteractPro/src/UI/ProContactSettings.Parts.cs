@@ -144,8 +144,6 @@ namespace Fensatix.Interact.UI
 		{
 			public void ApplyAccountList()
 			{
-				Owner.accountList.UpdateAccounts(Accounts);
-				Owner.accountList.Visible = Accounts.Count > 0;
 				Owner.emptyStateLabel.Visible = Accounts.Count == 0;
 				Owner.SetControlsEnabled(Accounts.Count > 0);
 			}

@@ -91,7 +91,7 @@ namespace Fensatix.Interact.Data.Contacts
 
             refreshTrigger = new ContactsWorker("ContactsRefresh", () => RefreshContactsLocked());
             importTrigger = new ContactsWorker("ContactsImport", RaiseContactsChanged);
-            outlookSyncTrigger = new ContactsWorker("ContactsOutlookSync", DoSyncContactsFromOutlook);
+            outlookSyncTrigger = new ContactsWorker("ContactsOutlookSync", DoSyncContactsFromOutlook, () => configElement?.OutlookSyncDelaySeconds ?? 0);
             outlookSyncThread = new ContactsWorker("ContactsOutlookPush", SyncOutlookContacts);
             accountWorkQueue = new ContactsWorker("ContactsAccounts", null);
             sourceWorkQueue = new ContactsWorker("ContactsSources", null);
@@ -536,19 +536,22 @@ namespace Fensatix.Interact.Data.Contacts
 
         /// <summary>
         /// A named worker thread: queued actions run one after the other; a trigger runs the
-        /// worker's own action once (several triggers before it runs fold into one run).
+        /// worker's own action once (several triggers before it runs fold into one run), and the
+        /// worker rests the given seconds after each run.
         /// </summary>
         internal sealed class ContactsWorker : IDisposable
         {
             private readonly Fensatix.Interact.Threading.SerializedExecutionThread thread;
             private readonly Action action;
+            private readonly Func<int> pauseSeconds;
             private int triggered;
             private bool disposed;
 
-            public ContactsWorker(string name, Action action)
+            public ContactsWorker(string name, Action action, Func<int> pauseSeconds = null)
             {
                 thread = new Fensatix.Interact.Threading.SerializedExecutionThread(name);
                 this.action = action;
+                this.pauseSeconds = pauseSeconds;
             }
 
             /// <summary>Signals the worker: its action runs once on the worker thread.</summary>
@@ -626,6 +629,11 @@ namespace Fensatix.Interact.Data.Contacts
                 catch (Exception ex)
                 {
                     Trace.Instance.WriteLine("Contacts worker trigger failed: " + ex);
+                }
+
+                if (pauseSeconds != null && !disposed)
+                {
+                    Thread.Sleep(TimeSpan.FromSeconds(pauseSeconds()));
                 }
             }
 

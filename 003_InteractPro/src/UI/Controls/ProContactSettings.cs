@@ -243,6 +243,12 @@ namespace Fensatix.Interact.UI
 
 				if (form.ForgetAccount)
 				{
+					// this device's Outlook folder would be made again by the Outlook sync: the sync stops with it
+					if (ExportUtilities.ProOutlookContactsGroupProvider.IsProOutlookContactsSourceAccount(selectedAccount) && !selectedAccount.IsForeign())
+					{
+						accountProvider.ShouldSyncFromOutlook = false;
+					}
+
 					accountProvider.RemoveAccounts(new[] { selectedAccount });
 					return;
 				}
@@ -347,7 +353,7 @@ namespace Fensatix.Interact.UI
 
 		private void ReloadAccountsOnStart()
 		{
-			Invoke(new Action(RefreshHeaderVisibility));
+			this.InvokeIfRequired(RefreshHeaderVisibility);
 
 			ThreadPool.QueueUserWorkItem(OnAccountListsRefreshed,
 			                             EmbeddedStringTable.ReadString(1349144));

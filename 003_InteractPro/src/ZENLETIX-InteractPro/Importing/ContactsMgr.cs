@@ -218,8 +218,8 @@ namespace Fensatix.Interact.Data.Contacts
 			if (this.OutlookSyncPending)
 				return true;
 
-			return this.OutlookSource.SourceAccounts.Any(
-				account => account.SourceName == outlookAccount.SourceName);
+			return this.OutlookSource?.SourceAccounts.Any(
+				account => account.SourceName == outlookAccount.SourceName) == true;
 		}
 
 		string GetAccountStatus(ReadonlySourceAccountData outlookAccount)

@@ -45,7 +45,7 @@ namespace Fensatix.Interact.Data.Contacts
 	    private void RemoveContactControl(ReadonlyContactData rd)
 	    {
 		    var info = GetProxyGroup(rd);
-		    var obj = info.Contacts.FirstOrDefault(aa => aa.DataProxy == rd);
+		    var obj = info.Contacts.FirstOrDefault(aa => aa.DataProxy == rd || aa.Contact?.ContactID == rd.SourceGuid);
 		    
 		    if (obj == null)
 		    {

@@ -239,6 +239,10 @@ namespace Fensatix.Interact.Data.Contacts
             sourceAccountParameters.ContactGroup = contactsGroup.ContactGroup;
             sourceAccountParameters.ReadOnlyData = contactsGroup.ReadOnlyData;
             sourceAccountParameters.IsDeleted = contactsGroup.IsDeleted;
+            sourceAccountParameters.SharingDecisionMade = contactsGroup.SharingDecisionMade;
+            sourceAccountParameters.VisibleLocally = contactsGroup.VisibleLocally;
+            sourceAccountParameters.SharedGlobally = contactsGroup.SharedGlobally;
+            sourceAccountParameters.ImagesShared = contactsGroup.ImagesShared;
 
             return sourceAccountParameters;
         }
