@@ -77,7 +77,7 @@ namespace Interact.Tests
                     ((DevComponents.DotNetBar.SuperTabControl)Get(options, "superTabControl1")).SelectedTab = panels.First(p => p.Value is ProContactSettings).Key;
                 });
                 ProContactSettings settings = window.UI(() => All(options).OfType<ProContactSettings>().Single());
-                string[] shown = { "addAccountButton", "importButton", "exportButton", "sourcesPanel", "secondAccountList" };
+                string[] shown = { "addAccountButton", "importButton", "exportButton", "sourcesPanel" };
                 Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => shown.All(n => All(settings).Single(c => c.Name == n).Visible))));
                 window.UI(() =>
                 {
@@ -108,12 +108,12 @@ namespace Interact.Tests
         }
 
         [Fact]
-        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnTheContactsTabUnderItsOneServerAccountWhichKeepsItsSettings()
+        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnceOnTheContactsTabUnderItsOneServerAccountWhichKeepsItsSettingsUntilForgotten()
         {
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
             ContactsMgr contacts = window.Main.ContactsManager;
             PropertyInfo allow = typeof(ContactsMgr).GetProperty("AllowContactsAccess", Private);
-            object chosen = allow.GetValue(contacts);
+            object chosen = allow.GetValue(contacts), outlook = typeof(ContactsMgr).GetField("outlookDatasource", Private).GetValue(contacts);
             var item = (Microsoft.Office.Interop.Outlook.ContactItem)new Microsoft.Office.Interop.Outlook.ApplicationClass()
                 .CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olContactItem);
             item.FirstName = "Olivia";
@@ -140,10 +140,28 @@ namespace Interact.Tests
                 // and the syncs have made no second account for it
                 Assert.True(window.Server.Command("contacts alice").Split('\n').Count(l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=7")) == 1,
                     string.Join("\n", window.Server.Command("contacts alice").Split('\n').Where(l => l.StartsWith("account"))));
+                // "Forget this account" in its settings stops the Outlook sync with it, which would make the account again
+                window.UI(() =>
+                {
+                    EventHandler forget = null;
+                    forget = (s, e) =>
+                    {
+                        var form = Application.OpenForms.OfType<AccountSettingsForm>().FirstOrDefault();
+                        if (form == null || !form.Visible) return;
+                        Application.Idle -= forget;
+                        typeof(AccountSettingsForm).GetProperty("ForgetAccount").SetValue(form, true);
+                        form.DialogResult = DialogResult.OK;
+                    };
+                    Application.Idle += forget;
+                    typeof(ProContactSettings).GetMethod("OnAccountEditClicked", Private).Invoke(settings, new object[] { settings, folder.Id });
+                });
+                Assert.NotEqual(true, contacts.SourceAccountProvider.ShouldSyncFromOutlook);
+                Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains(" Personal Folders - Contacts "), 15), window.Server.Command("contacts alice"));
             }
             finally
             {
                 allow.SetValue(contacts, chosen);
+                typeof(ContactsMgr).GetField("outlookDatasource", Private).SetValue(contacts, outlook);
                 item.Delete();
             }
         }
