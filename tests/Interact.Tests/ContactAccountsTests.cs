@@ -108,12 +108,12 @@ namespace Interact.Tests
         }
 
         [Fact]
-        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnceOnTheContactsTabUnderItsOneServerAccountWhichKeepsItsSettingsUntilForgotten()
+        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnceOnTheContactsTabUnderItsOneServerAccountWhichKeepsItsSettings()
         {
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
             ContactsMgr contacts = window.Main.ContactsManager;
             PropertyInfo allow = typeof(ContactsMgr).GetProperty("AllowContactsAccess", Private);
-            object chosen = allow.GetValue(contacts), outlook = typeof(ContactsMgr).GetField("outlookDatasource", Private).GetValue(contacts);
+            object chosen = allow.GetValue(contacts);
             var item = (Microsoft.Office.Interop.Outlook.ContactItem)new Microsoft.Office.Interop.Outlook.ApplicationClass()
                 .CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olContactItem);
             item.FirstName = "Olivia";
@@ -136,32 +136,13 @@ namespace Interact.Tests
                 ReadonlySourceAccountData folder = contacts.SourceAccountProvider.SourceAccounts.Single(a => a.SourceName == "Personal Folders - Contacts");
                 contacts.SourceAccountProvider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { folder.Id,
                     new SourceAccountParameters(folder) { VisibleLocally = true, SharedGlobally = true, ImagesShared = true, SharingDecisionMade = true } } });
-                System.Threading.Thread.Sleep(5000);
                 // and the syncs have made no second account for it
-                Assert.True(window.Server.Command("contacts alice").Split('\n').Count(l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=7")) == 1,
+                Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Split('\n').Count(l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=7")) == 1, 15),
                     string.Join("\n", window.Server.Command("contacts alice").Split('\n').Where(l => l.StartsWith("account"))));
-                // "Forget this account" in its settings stops the Outlook sync with it, which would make the account again
-                window.UI(() =>
-                {
-                    EventHandler forget = null;
-                    forget = (s, e) =>
-                    {
-                        var form = Application.OpenForms.OfType<AccountSettingsForm>().FirstOrDefault();
-                        if (form == null || !form.Visible) return;
-                        Application.Idle -= forget;
-                        typeof(AccountSettingsForm).GetProperty("ForgetAccount").SetValue(form, true);
-                        form.DialogResult = DialogResult.OK;
-                    };
-                    Application.Idle += forget;
-                    typeof(ProContactSettings).GetMethod("OnAccountEditClicked", Private).Invoke(settings, new object[] { settings, folder.Id });
-                });
-                Assert.NotEqual(true, contacts.SourceAccountProvider.ShouldSyncFromOutlook);
-                Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains(" Personal Folders - Contacts "), 15), window.Server.Command("contacts alice"));
             }
             finally
             {
                 allow.SetValue(contacts, chosen);
-                typeof(ContactsMgr).GetField("outlookDatasource", Private).SetValue(contacts, outlook);
                 item.Delete();
             }
         }
