@@ -77,7 +77,7 @@ namespace Interact.Tests
                     ((DevComponents.DotNetBar.SuperTabControl)Get(options, "superTabControl1")).SelectedTab = panels.First(p => p.Value is ProContactSettings).Key;
                 });
                 ProContactSettings settings = window.UI(() => All(options).OfType<ProContactSettings>().Single());
-                string[] shown = { "addAccountButton", "importButton", "exportButton", "sourcesPanel", "secondAccountList" };
+                string[] shown = { "addAccountButton", "importButton", "exportButton", "sourcesPanel" };
                 Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => shown.All(n => All(settings).Single(c => c.Name == n).Visible))));
                 window.UI(() =>
                 {
@@ -108,7 +108,7 @@ namespace Interact.Tests
         }
 
         [Fact]
-        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnTheContactsTabUnderItsOneServerAccountWhichKeepsItsSettings()
+        public void AfterYesToOutlookContactsTheOutlookFolderIsListedOnceOnTheContactsTabUnderItsOneServerAccountWhichKeepsItsSettings()
         {
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
             ContactsMgr contacts = window.Main.ContactsManager;
@@ -126,17 +126,18 @@ namespace Interact.Tests
                 contacts.SourceAccountProvider.ShouldSyncFromOutlook = true;
                 var options = window.UI(() => (ConfigForm)Get(window.Main, "ConfigForm"));
                 ProContactSettings settings = window.UI(() => All(options).OfType<ProContactSettings>().Single());
-                MethodInfo listed = typeof(ProContactSettings).GetMethod("IsAccountVisible", Private);
-                // the folder's entry carries its server account's id and passes the tab's filter
+                MethodInfo listed = typeof(ProContactSettings).GetMethod("IsSelectableAccount", Private), elsewhere = typeof(ProContactSettings).GetMethod("IsAccountVisible", Private);
+                // the folder's entry carries its server account's id and is listed under this device only
                 Assert.True(MainWindowFixture.WaitFor(() => contacts.SourceAccountProvider.SourceAccounts.Any(a => a.SourceName == "Personal Folders - Contacts"
-                    && a.Id > 0 && (bool)listed.Invoke(settings, new object[] { a })), 30), window.Server.Command("contacts alice"));
+                    && a.Id > 0 && (bool)listed.Invoke(settings, new object[] { a }) && !(bool)elsewhere.Invoke(settings, new object[] { a })), 30), window.Server.Command("contacts alice"));
+                // its server account is made with the folder's own options: visible here (1), the sharing undecided (8)
+                Assert.Contains(window.Server.Command("contacts alice").Split('\n'), l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=9"));
                 // its settings saved from the tab (visible, shared, images: storage 7) stay on the server through the syncs that follow
                 ReadonlySourceAccountData folder = contacts.SourceAccountProvider.SourceAccounts.Single(a => a.SourceName == "Personal Folders - Contacts");
                 contacts.SourceAccountProvider.UpdateSourceAccountOptions(new Dictionary<int, SourceAccountParameters> { { folder.Id,
                     new SourceAccountParameters(folder) { VisibleLocally = true, SharedGlobally = true, ImagesShared = true, SharingDecisionMade = true } } });
-                System.Threading.Thread.Sleep(5000);
                 // and the syncs have made no second account for it
-                Assert.True(window.Server.Command("contacts alice").Split('\n').Count(l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=7")) == 1,
+                Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Split('\n').Count(l => l.Contains(" Personal Folders - Contacts ") && l.EndsWith("storage=7")) == 1, 15),
                     string.Join("\n", window.Server.Command("contacts alice").Split('\n').Where(l => l.StartsWith("account"))));
             }
             finally
