@@ -233,11 +233,25 @@ namespace Interact.Tests
         {
             window.UI(() => window.Main.Phone.Dial("5557400"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected")), Server("calls"));
+            var lines = window.UI(() => (System.Collections.IDictionary)MainWindowFixture.Get(MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LinesManager>().Single(), "outsideLines"));
+            Func<LineButton, LineState> state = b => (LineState)MainWindowFixture.Get(lines[((Fensatix.Interact.Phone.LineAppearance)b.Appearance).LineNumber], "State");
             window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557400"), false));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Held")
-                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Any(b => b.IsInUse))), Server("calls"));
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Any(b => b.IsInUse && state(b) == LineState.OnHold))), Server("calls"));
             ClickLine(b => b.IsInUse);
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected")), Server("calls"));
+
+            // with a second call talked on, a click on its line changes nothing and one on the held call's line takes that call back
+            window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557400"), false));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Held")), Server("calls"));
+            window.UI(() => window.Main.Phone.Dial("5557401"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557401").Contains("Connected")
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Count(b => b.IsInUse && state(b) != LineState.OnHold) == 1)), Server("calls"));
+            ClickLine(b => b.IsInUse && state(b) != LineState.OnHold);
+            System.Threading.Thread.Sleep(500);
+            Assert.True(Line("5557400").Contains("Held") && Line("5557401").Contains("Connected"), Server("calls"));
+            ClickLine(b => state(b) == LineState.OnHold);
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected") && Line("5557401").Contains("Held")), Server("calls"));
         }
     }
 }

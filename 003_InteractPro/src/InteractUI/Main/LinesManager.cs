@@ -126,6 +126,9 @@ namespace Fensatix.Interact.UI
                 {
                     if (btn.IsInUse)
                     {
+                        // only a held call's line is taken back: the line of the call being talked on stays as it is
+                        if (this.outsideLines[btn.Line.LineNumber].State != LineState.OnHold)
+                            return;
                         Trace.Instance.traceDebug(Constants.OPERATION_SUCCESSFUL, "LinesManager.Btn_Click: Accepting call");
                         this.phone.OutsideLineAccept(btn.Line.LineNumber, btn.Line.Incoming?.CallId);
                     }

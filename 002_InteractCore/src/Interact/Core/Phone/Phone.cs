@@ -237,6 +237,10 @@ namespace Fensatix.Interact.Phone
                 else if (call == CurrentCall)
                     SetCurrentCall(null, "CallEnded: was current call");
             }
+            // a held call transferred away leaves the one call still talked on in hand
+            List<Call> active = ActiveCalls;
+            if (CurrentCall == null && active.Count == 1)
+                SetCurrentCall(active[0], "CallEnded: only one active call");
 
             bool lastCall;
             lock (_callsLock)

@@ -824,6 +824,9 @@ namespace Fensatix.Interact.UI
 
         public void DoEnterAction(object sender)
         {
+            // with no number entered, Enter during a transfer does nothing, as it does outside one
+            if (InTransfer && !dialNumberBox1.HasNumber)
+                return;
             HandlePhoneCallOrHangupClick();
         }
 
