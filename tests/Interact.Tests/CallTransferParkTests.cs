@@ -69,7 +69,10 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => call.Ended, 5));
             Assert.Contains("talking to 5558001", Calls);
             Assert.False(other.Ended);
-            HangUpAll();
+            // the call still connected is the one in hand again: its entry's Drop ends it
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.ActiveCall == other && window.UI(() => Entry(other).Controls.OfType<ButtonX>().Any(b => b.Visible && b.Text == "Drop"))));
+            Click(other, "Drop");
+            Assert.True(MainWindowFixture.WaitFor(() => other.Ended, 5));
         }
 
         [Fact]
@@ -111,10 +114,36 @@ namespace Interact.Tests
             Assert.True(window.UI(() => Entry(call).Controls.OfType<ButtonX>().Any(b => b.Visible && b.Text == "More...")));
             Pick(call, "Blind Transfer");
             Assert.True(call.InOperation);
+            // Enter on the empty dial box leaves the call as it is
+            window.UI(() => window.Main.DialpadBar.DoEnterAction(null));
+            Thread.Sleep(500);
+            Assert.False(call.Ended);
             window.UI(() => window.Main.Phone.Dial("5558021"));
 
             Assert.True(MainWindowFixture.WaitFor(() => call.Ended, 5));
             Assert.Contains("talking to 5558021", Calls);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void ADraggedCallOffersItsFeaturesOnTheContactsAndTheConferenceKeysDropConferencesTheContact()
+        {
+            var call = Answered("5557043");
+            var display = window.Part<ContactsDisplayMgr>();
+            var erin = window.UI(() => window.Main.ContactsManager.GetFilteredList(new System.Collections.Generic.Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
+                .First(p => p.DefaultNumber?.PhoneNumber == "5552000"));
+            // the drag of the call's entry hands the call to the contacts' drop targets: a conference is offered on the contact
+            var helper = (Fensatix.Interact.UI.Framework.DropTargetHelper)Get(display, "dropTargetHelper");
+            window.UI(() => Fensatix.Interact.UI.Framework.Phones.OnCallAdded(this, (CallEntry)Get(Entry(call), "entry")));
+            var targets = (System.Collections.IDictionary)Get(helper, "addedDropTargetContainers");
+            Assert.Contains(Fensatix.Interact.UI.Framework.Contacts.ContactDropTargets.DropTargetType.callConference,
+                (Fensatix.Interact.UI.Framework.Contacts.ContactDropTargets.DropTargetType[])Get(targets[erin], "_targetTypes"));
+            window.UI(() => helper.EndDragDrop());
+
+            // dropped with the conference key held, the contact is called and joins the call in a conference
+            var drop = new ContactsDisplayMgr.ContactDragDropEventArgs { Call = call, Proxy = erin, CallCommand = CallCmdIndex.CallCmdConferenceSwitch };
+            window.UI(() => typeof(Main).GetMethod("OnCallDroppedOnContact", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Main, new object[] { display, drop }));
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Split('\n').Count(l => l.Contains(" alice Conferenced ")) == 2, 10), Calls);
             HangUpAll();
         }
 

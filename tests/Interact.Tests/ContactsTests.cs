@@ -39,6 +39,16 @@ namespace Interact.Tests
         });
 
         [Fact]
+        public void TheMainWindowsColumnScrollsDownToTheContacts()
+        {
+            var display = window.Part<ContactsDisplayMgr>();
+            var column = window.UI(() => window.Main.Controls.OfType<FlowLayoutPanel>().Single());
+            // the scroll range ends with the contacts panel, so its tiles can be brought into view
+            Assert.True(window.UI(() => column.DisplayRectangle.Height >= display.Bottom - column.AutoScrollPosition.Y),
+                window.UI(() => column.DisplayRectangle + " " + display.Bounds));
+        }
+
+        [Fact]
         public void ThePanelShowsTheSystemUsersAndTheSearchFindsAContactByName()
         {
             ContactsMgr contacts = Contacts();

@@ -503,10 +503,10 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         public DropTargetType Over { get; private set; }
 
-        // Whether the targets have been laid out on the container.
+        // Whether the container stays in the list: until the targets are laid out on it, and then while it has any.
         public bool Visible
         {
-            get { return _added && _targets.Count > 0; }
+            get { return !_added || _targets.Count > 0; }
         }
 
         public DropTargetHelper.Flow FlowDirection

@@ -283,11 +283,12 @@ namespace Fensatix.Interact.UI
             barPanel.Controls.Add(messagesBar);
             barPanel.Controls.Add(new ConferenceBar(ProConfigExpert) { Phone = Phone });
 
-            // the contacts, under the bars
-            var contactsDisplay = new ContactsDisplayMgr(new ContactDisplaySettingsElement()) { Height = ContactsHeight };
+            // the contacts, under the bars (undocked: the column's scroll range reaches only its undocked parts)
+            var contactsDisplay = new ContactsDisplayMgr(new ContactDisplaySettingsElement()) { Dock = DockStyle.None, Height = ContactsHeight };
             contactsDisplay.ContactMgr = contactsMgr;
             contactsDisplay.Phone = Phone;
             contactsDisplay.KeyboardAndMouseConfigurationElement = ProConfigExpert.KeyboardAndMouseElement;
+            callHistoryBar.KeyboardAndMouseConfigurationElement = ProConfigExpert.KeyboardAndMouseElement;   // its drop targets read the keys too
             contactsDisplay.DroppedOnDropTarget += OnCallDroppedOnContact;
             barPanel.Controls.Add(contactsDisplay);
             FitBarsToWidth();
@@ -325,6 +326,11 @@ namespace Fensatix.Interact.UI
         private void OnCallDroppedOnContact(object sender, ContactsDisplayMgr.ContactDragDropEventArgs e)
         {
             string number = e.Proxy?.DefaultNumber?.PhoneNumber;
+            if (e.Call != null && !string.IsNullOrEmpty(number) && e.CallCommand == Fensatix.Interact.Phone.CallCmdIndex.CallCmdConferenceSwitch)
+            {
+                ConferenceWithContact(e.Call, number);
+                return;
+            }
             if (e.Call == null || string.IsNullOrEmpty(number) || e.CallCommand != Fensatix.Interact.Phone.CallCmdIndex.CallCmdUnassigned)
             {
                 return;
@@ -333,6 +339,34 @@ namespace Fensatix.Interact.UI
             {
                 e.Call.setOperation(Fensatix.Interact.Phone.CallCmdIndex.BlindTransferCmdIndex);
             }
+            Phone.Dial(number);
+        }
+
+        /// <summary>
+        /// The call dropped is held and the contact called; once the contact answers, the two join in a conference.
+        /// </summary>
+        private void ConferenceWithContact(Fensatix.Interact.Phone.Call call, string number)
+        {
+            Fensatix.Interact.Phone.NewCallHandler dialled = null;
+            dialled = (sender, consult) =>
+            {
+                if (consult == call)
+                    return;
+                Phone.NewCall -= dialled;
+                Fensatix.Interact.Phone.CallUpdateHandler answered = null;
+                answered = (s, c) =>
+                {
+                    if (!c.IsActive)
+                        return;
+                    c.OnCallUpdate -= answered;
+                    c.SendCommand(Fensatix.Interact.Phone.CallCmdIndex.ConferenceCmdIndex);
+                };
+                consult.OnCallUpdate += answered;
+                answered(this, consult);
+            };
+            Phone.NewCall += dialled;
+            if (call.IsActive)
+                Phone.Hold(call, false);
             Phone.Dial(number);
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Forms;
 using Fensatix.Utility;
 
@@ -44,8 +45,35 @@ namespace Fensatix.Interact.UI.Framework
         private const int WM_LBUTTONUP = 0x0202;
         private const int WM_RBUTTONUP = 0x0205;
         private const int WM_MBUTTONUP = 0x0208;
+        private const int WM_KEYDOWN = 0x0100;
+        private const int WM_KEYUP = 0x0101;
+        private const int WM_SYSKEYDOWN = 0x0104;
+        private const int WM_SYSKEYUP = 0x0105;
 
         private static EventHandler dragMayHaveEnded;
+        private static readonly HashSet<Keys> keysDown = new HashSet<Keys>();
+
+        /// <summary>Whether the key went down in one of the application's windows and has not come up since</summary>
+        public static bool IsKeyDown(Keys key)
+        {
+            lock (keysDown)
+                return keysDown.Contains(key);
+        }
+
+        /// <summary>
+        /// A drag source's drag and drop returned: its mouse button went up, whether or not the windows saw it go up.
+        /// </summary>
+        public static void OnDragDropReturned(object sender)
+        {
+            dragMayHaveEnded?.Invoke(sender, EventArgs.Empty);
+        }
+
+        /// <summary>A drag and drop ended: keys let go of during it were not seen coming up</summary>
+        public static void ForgetKeys()
+        {
+            lock (keysDown)
+                keysDown.Clear();
+        }
 
         /// <summary>Raised when a mouse button went up in one of the application's windows</summary>
         public static event EventHandler DragMayHaveEnded
@@ -79,6 +107,16 @@ namespace Fensatix.Interact.UI.Framework
                 if (m.Msg == WM_LBUTTONUP || m.Msg == WM_RBUTTONUP || m.Msg == WM_MBUTTONUP)
                 {
                     dragMayHaveEnded?.Invoke(Control.FromHandle(m.HWnd), EventArgs.Empty);
+                }
+                else if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN || m.Msg == WM_KEYUP || m.Msg == WM_SYSKEYUP)
+                {
+                    lock (keysDown)
+                    {
+                        if (m.Msg == WM_KEYDOWN || m.Msg == WM_SYSKEYDOWN)
+                            keysDown.Add((Keys)(int)m.WParam);
+                        else
+                            keysDown.Remove((Keys)(int)m.WParam);
+                    }
                 }
                 return false;
             }

@@ -83,7 +83,15 @@ namespace Fensatix.Interact.UI.Framework
         {
             // The high bit of the result is set while the key is down, regardless of which
             // application has the focus.
-            return (GetAsyncKeyState((int)key) & 0x8000) > 0;
+            try
+            {
+                return (GetAsyncKeyState((int)key) & 0x8000) > 0;
+            }
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+            {
+                // off Windows (Mono) there is no user32: the keys the application's windows saw go down and not up
+                return Window.IsKeyDown(key);
+            }
         }
 
         private const int dragInvocationDelayMilliseconds = 10000;
@@ -429,6 +437,7 @@ namespace Fensatix.Interact.UI.Framework
                 targetsShown = addedDropTargetContainers.Any();
                 DestroyAddedDropTargets();
                 commandToPerformOnDrop = CallCmdIndex.CallCmdUnassigned;
+                Window.ForgetKeys();
 
                 featureTargetsPending = true;
             }

@@ -776,7 +776,6 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         public void AddDropTargets(ContactDropTargets targets)
         {
             dropTargets = targets;
-            dropTargets.OnAddedToControl();
             Invalidate();
         }
 
@@ -793,7 +792,9 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             if (dropTargets == null) return;
             dropTargets.DoDragOver(PointToClient(new Point(drgevent.X, drgevent.Y)));
-            drgevent.Effect = dropTargets.Over != ContactDropTargets.DropTargetType.None ? DragDropEffects.Copy : DragDropEffects.None;
+            // over a feature target the drop performs it; elsewhere on the contact it transfers the call there
+            if (dropTargets.Over != ContactDropTargets.DropTargetType.None)
+                drgevent.Effect = DragDropEffects.Copy;
         }
 
         public void DoDragLeave()
@@ -806,7 +807,9 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             if (dropTargets == null) return;
             dropTargets.DoDragOver(PointToClient(new Point(drgevent.X, drgevent.Y)));
-            drgevent.Effect = dropTargets.Over != ContactDropTargets.DropTargetType.None ? DragDropEffects.Copy : DragDropEffects.None;
+            // over a feature target the drop performs it; elsewhere on the contact it transfers the call there
+            if (dropTargets.Over != ContactDropTargets.DropTargetType.None)
+                drgevent.Effect = DragDropEffects.Copy;
         }
         #endregion
 

@@ -677,10 +677,13 @@ namespace Fensatix.Interact.UI
             dragInProgress = true;
             try
             {
+                // the drop targets take the dragged call and show its features on the contacts
+                Framework.Phones.OnCallAdded(this, entry);
                 DoDragDrop(this, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
             }
             finally
             {
+                Framework.Window.OnDragDropReturned(this);
                 DragEnd();
             }
         }
