@@ -274,6 +274,8 @@ namespace Fensatix.Interact.UI
 			// tableLayoutPanel2
 			//
 			this.tableLayoutPanel2.BackColor = System.Drawing.Color.FromArgb(ConstantTable.GetInt32(9412), ConstantTable.GetInt32(9416), ConstantTable.GetInt32(9420));
+			// Mono validates a click on Cancel when any container of it causes validation
+			this.tableLayoutPanel2.CausesValidation = false;
 			this.tableLayoutPanel2.Controls.Add(this.cancelButton);
 			this.tableLayoutPanel2.Controls.Add(this.acceptButton);
 			this.tableLayoutPanel2.Dock = (System.Windows.Forms.DockStyle)ConstantTable.GetInt32(9424);
