@@ -116,6 +116,7 @@ namespace Fensatix.Interact.UI
 
             BackColor = Colors.ButtonColor;
             topPanel.BackColor = Colors.TextColor;
+            bottomPanel.BackColor = Colors.TextColor;
 
             syncDisplaysLabel.Text = Properties.Resources.vBtnInstallSyncDisplays;
             unregisterIfNotSyncingLabel.Text = Properties.Resources.vBtnInstallSyncUnregister;
@@ -204,6 +205,7 @@ namespace Fensatix.Interact.UI
             // 
             // brandingPanel
             // 
+            this.brandingPanel.Dock = System.Windows.Forms.DockStyle.Left;
             this.brandingPanel.Size = new System.Drawing.Size(72, 525);
             // 
             // saveResponseButton
@@ -214,7 +216,7 @@ namespace Fensatix.Interact.UI
             this.saveResponseButton.FocusCuesEnabled = false;
             this.saveResponseButton.Font = new System.Drawing.Font(System.Drawing.SystemFonts.DefaultFont.FontFamily, 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
             this.saveResponseButton.ImageFixedSize = new System.Drawing.Size(16, 16);
-            this.saveResponseButton.Location = new System.Drawing.Point(896, 472);
+            this.saveResponseButton.Location = new System.Drawing.Point(896, 392);
             this.saveResponseButton.Name = "saveResponseButton";
             this.saveResponseButton.Shape = new DevComponents.DotNetBar.RoundRectangleShapeDescriptor();
             this.saveResponseButton.Size = new System.Drawing.Size(110, 40);
@@ -238,7 +240,7 @@ namespace Fensatix.Interact.UI
             this.outlookWarningLabel.AutoSize = true;
             this.outlookWarningLabel.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
             this.outlookWarningLabel.ForeColor = System.Drawing.Color.Black;
-            this.outlookWarningLabel.Location = new System.Drawing.Point(380, 422);
+            this.outlookWarningLabel.Location = new System.Drawing.Point(490, 422);
             this.outlookWarningLabel.Name = "outlookWarningLabel";
             this.outlookWarningLabel.Size = new System.Drawing.Size(671, 23);
             this.outlookWarningLabel.TabIndex = 65;
@@ -261,7 +263,7 @@ namespace Fensatix.Interact.UI
             this.unregisterWarningLabel.AutoSize = true;
             this.unregisterWarningLabel.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
             this.unregisterWarningLabel.ForeColor = System.Drawing.Color.Black;
-            this.unregisterWarningLabel.Location = new System.Drawing.Point(380, 361);
+            this.unregisterWarningLabel.Location = new System.Drawing.Point(490, 361);
             this.unregisterWarningLabel.Name = "unregisterWarningLabel";
             this.unregisterWarningLabel.Size = new System.Drawing.Size(544, 23);
             this.unregisterWarningLabel.TabIndex = 64;
@@ -319,7 +321,7 @@ namespace Fensatix.Interact.UI
             this.syncDisplaysLabel.ForeColor = System.Drawing.Color.Black;
             this.syncDisplaysLabel.Location = new System.Drawing.Point(163, 150);
             this.syncDisplaysLabel.Name = "syncDisplaysLabel";
-            this.syncDisplaysLabel.Size = new System.Drawing.Size(188, 21);
+            this.syncDisplaysLabel.Size = new System.Drawing.Size(314, 46);
             this.syncDisplaysLabel.TabIndex = 59;
             this.syncDisplaysLabel.Text = "Permanently sync displays?";
             this.syncDisplaysLabel.WordWrap = true;
@@ -332,7 +334,7 @@ namespace Fensatix.Interact.UI
             this.cancelCheckBox.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
             this.cancelCheckBox.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
             this.cancelCheckBox.ForeColor = System.Drawing.Color.Black;
-            this.cancelCheckBox.Location = new System.Drawing.Point(500, 299);
+            this.cancelCheckBox.Location = new System.Drawing.Point(610, 299);
             this.cancelCheckBox.Name = "cancelCheckBox";
             this.cancelCheckBox.Size = new System.Drawing.Size(90, 23);
             this.cancelCheckBox.TabIndex = 72;
@@ -346,7 +348,7 @@ namespace Fensatix.Interact.UI
             this.installCheckBox.BackgroundStyle.CornerType = DevComponents.DotNetBar.eCornerType.Square;
             this.installCheckBox.CheckBoxStyle = DevComponents.DotNetBar.eCheckBoxStyle.RadioButton;
             this.installCheckBox.ForeColor = System.Drawing.Color.Black;
-            this.installCheckBox.Location = new System.Drawing.Point(380, 299);
+            this.installCheckBox.Location = new System.Drawing.Point(490, 299);
             this.installCheckBox.Name = "installCheckBox";
             this.installCheckBox.Size = new System.Drawing.Size(90, 23);
             this.installCheckBox.TabIndex = 71;
@@ -361,7 +363,7 @@ namespace Fensatix.Interact.UI
             this.topPanel.ForeColor = System.Drawing.Color.White;
             this.topPanel.Location = new System.Drawing.Point(72, 0);
             this.topPanel.Name = "topPanel";
-            this.topPanel.Size = new System.Drawing.Size(1028, 531);
+            this.topPanel.Size = new System.Drawing.Size(1028, 451);
             this.topPanel.TabIndex = 62;
             // 
             // showMessageCheckBox
@@ -390,9 +392,9 @@ namespace Fensatix.Interact.UI
             this.bottomPanel.Controls.Add(this.cancelCheckBox);
             this.bottomPanel.Controls.Add(this.installCheckBox);
             this.bottomPanel.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.bottomPanel.Location = new System.Drawing.Point(72, 531);
+            this.bottomPanel.Location = new System.Drawing.Point(72, 451);
             this.bottomPanel.Name = "bottomPanel";
-            this.bottomPanel.Size = new System.Drawing.Size(1028, 384);
+            this.bottomPanel.Size = new System.Drawing.Size(1028, 464);
             this.bottomPanel.TabIndex = 63;
             // 
             // InstallSyncForm
@@ -413,7 +415,7 @@ namespace Fensatix.Interact.UI
             this.TopMost = true;
             this.Controls.SetChildIndex(this.bottomPanel, 0);
             this.Controls.SetChildIndex(this.topPanel, 0);
-            this.Controls.SetChildIndex(this.brandingPanel, 0);
+            this.Controls.SetChildIndex(this.brandingPanel, 2);
             this.topPanel.ResumeLayout(false);
             this.topPanel.PerformLayout();
             this.bottomPanel.ResumeLayout(false);
