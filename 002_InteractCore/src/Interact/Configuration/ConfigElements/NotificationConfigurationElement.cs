@@ -24,9 +24,10 @@ namespace Fensatix.Interact.Data
 		Nowhere,
 		Tooltip,
 		Window,
-		// names the Pro notification settings use
-		NotAnywhere = Nowhere,
-		BeforeHoursOnly = Window
+		// names the Pro notification settings use: its "Turn off notifications" and "Turn on reminders" boxes are ticked
+		// when the window is shown nowhere (it closes itself after the timeout)
+		NotAnywhere = Window,
+		BeforeHoursOnly = Nowhere
 	}
 
 	/// <summary>
