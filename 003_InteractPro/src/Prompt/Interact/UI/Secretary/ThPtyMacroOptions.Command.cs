@@ -1,3 +1,6 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
 using ThirdpartyConfigurationCommand = Fensatix.Interact.Data.ThirdpartyConfigurationElement.ThirdpartyConfigurationCommand;
 using ThirdpartyCommandType = Fensatix.Interact.Data.ThirdpartyConfigurationElement.ThirdpartyCommandType;
 
@@ -13,7 +16,9 @@ namespace Fensatix.Interact.UI
 
         private void SetPanelContentHeight(int height)
         {
-            FullHeight = height;
+            // the options shown below the one measured (the phone number options lie under the quotes option) stay in view
+            int lowest = panelMain.Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Bottom).DefaultIfEmpty(0).Max();
+            FullHeight = Math.Max(height, panelContent.Top + panelMain.Top + lowest + 8);
         }
 
         /// <summary>Calls the handler whenever an option of the command changes.</summary>

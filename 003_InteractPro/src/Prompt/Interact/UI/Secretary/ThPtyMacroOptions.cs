@@ -210,7 +210,7 @@ namespace Fensatix.Interact.UI
             // 
             this.panelContent.Controls.Add(this.panelMain);
             this.panelContent.Size = new System.Drawing.Size(225, 120);
-            this.panelHeaderDock.Size = new System.Drawing.Size(225, 19);
+            this.panelHeaderDock.Size = new System.Drawing.Size(225, 31);
             // 
             // panelMain
             // 
@@ -223,14 +223,14 @@ namespace Fensatix.Interact.UI
             this.panelMain.Controls.Add(this.txtPrefixDigits);
             this.panelMain.Location = new System.Drawing.Point(7, 3);
             this.panelMain.Name = "panelMain";
-            this.panelMain.Size = new System.Drawing.Size(225, 115);
+            this.panelMain.Size = new System.Drawing.Size(225, 125);
             this.panelMain.TabIndex = 1;
             // 
             // lblApprox
             // 
             this.lblApprox.AutoSize = true;
             this.lblApprox.ForeColor = System.Drawing.Color.Silver;
-            this.lblApprox.Location = new System.Drawing.Point(116, 55);
+            this.lblApprox.Location = new System.Drawing.Point(80, 104);
             this.lblApprox.Name = "lblApprox";
             this.lblApprox.Size = new System.Drawing.Size(92, 13);
             this.lblApprox.TabIndex = 3;
@@ -264,7 +264,7 @@ namespace Fensatix.Interact.UI
             this.chkStripPrefix.CheckState = System.Windows.Forms.CheckState.Checked;
             this.chkStripPrefix.Location = new System.Drawing.Point(7, 54);
             this.chkStripPrefix.Name = "chkStripPrefix";
-            this.chkStripPrefix.Size = new System.Drawing.Size(110, 20);
+            this.chkStripPrefix.Size = new System.Drawing.Size(235, 20);
             this.chkStripPrefix.TabIndex = 2;
             this.chkStripPrefix.Text = "Strip outside prefix";
             this.chkStripPrefix.ForeColor = System.Drawing.Color.Silver;
@@ -273,7 +273,7 @@ namespace Fensatix.Interact.UI
             // 
             this.txtPrefixDigits.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(34)))), ((int)(((byte)(34)))), ((int)(((byte)(34)))));
             this.txtPrefixDigits.ForeColor = System.Drawing.Color.Silver;
-            this.txtPrefixDigits.Location = new System.Drawing.Point(119, 80);
+            this.txtPrefixDigits.Location = new System.Drawing.Point(25, 102);
             this.txtPrefixDigits.MaxLength = 3;
             this.txtPrefixDigits.Name = "txtPrefixDigits";
             this.txtPrefixDigits.Size = new System.Drawing.Size(50, 20);
