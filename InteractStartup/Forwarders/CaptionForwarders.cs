@@ -314,12 +314,12 @@ namespace Singletons
         }
     }
 
-    /// <summary>UIStrings.About_Installed, the caption of the installed applications label</summary>
+    /// <summary>UIStrings.Config_SyncFeatureName, the heading of the Sync install panel (above its Sync, status and setup rows)</summary>
     internal static class Sentinel143
     {
         public static string Invoke()
         {
-            return UIStrings.About_Installed;
+            return UIStrings.Config_SyncFeatureName;
         }
     }
 
