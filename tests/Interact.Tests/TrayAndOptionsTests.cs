@@ -49,6 +49,8 @@ namespace Interact.Tests
         {
             window.UI(() => { foreach (var notice in Application.OpenForms.OfType<MessageForm>().Where(f => f.Visible).ToList()) ((Button)Get(notice, "cancelbtn")).PerformClick(); });
             var options = window.UI(() => (ConfigForm)Get(window.Main, "ConfigForm"));
+            // (Mono) a window just closed is hidden before its ShowDialog returns: shown again before that, it throws
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => options.Visible || !options.Modal), 10));
             if (!window.UI(() => options.Visible)) Menu(CATSOperation.Options);
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => options.Visible), 10));
             return options;
