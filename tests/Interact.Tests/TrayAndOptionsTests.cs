@@ -215,6 +215,44 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheNotificationBoxesSayWhetherTheWindowClosesItselfAndKeepTheirTick()
+        {
+            Func<ConfigForm, string> boxes = options => window.UI(() =>
+            {
+                ShowTab(options, "ProNotificationSettings");
+                return ((CheckBoxX)Find(options, "cbNotificationSettings")).Checked + "|" + ((CheckBoxX)Find(options, "cbReminderSettings")).Checked;
+            });
+            Action<ConfigForm, bool> turnOff = (options, off) => window.UI(() =>
+            {
+                ((CheckBoxX)Find(options, "cbNotificationSettings")).Checked = off;
+                ((Button)Get(options, "btnOK")).PerformClick();
+            });
+            var first = OpenOptions();
+            string shown = boxes(first);
+            turnOff(first, true);
+            var second = OpenOptions();
+            string kept = boxes(second);
+            var expert = (ProConfigurationExpert)window.UI(() => Get(window.Main, "ConfigExpert"));
+            var setting = expert.NotificationElement.GetNotificationPeriod(expert.PhoneType);
+            turnOff(second, false);
+
+            Assert.Equal("False|False", shown);
+            Assert.Equal("True|True", kept);
+            Assert.Equal(NotificationSetting.Nowhere, setting);
+        }
+
+        [Fact]
+        public void ChangePinShowsItsBoxesAndButtonsReadably()
+        {
+            Menu(CATSOperation.ChangePin);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<ChangePinForm>() != null), 10));
+            var cut = window.UI(() => Unreadable(Open<ChangePinForm>()));
+            window.UI(() => ((Button)Get(Open<ChangePinForm>(), "cancelButton")).PerformClick());
+
+            Assert.True(cut.Count == 0, string.Join("\n", cut));
+        }
+
+        [Fact]
         public void CancelDiscardsAnEditedRecordingFolder()
         {
             var options = OpenOptions();
@@ -267,7 +305,7 @@ namespace Interact.Tests
             var cut = window.UI(() =>
             {
                 var rule = All(options).OfType<ThPtyRule>().Last();
-                return Unreadable(rule).Where(c => new[] { "cboParameter", "btnInsertParm", "optCommand", "optURL", "_chkInbound", "_chkOutbound" }.Any(c.StartsWith))
+                return Unreadable(rule).Where(c => new[] { "cboParameter", "btnInsertParm", "optCommand", "optURL", "_chkInbound", "_chkOutbound", "chk", "lblSectionName" }.Any(c.StartsWith))
                     .Concat(new[] { "txtMacroText", "txbName" }.Select(n => All(rule).Last(c => c.Name == n)).Where(c => c.Width < 100).Select(c => c.Name)).ToList();
             });
             // the third-party page is as tall as its sections
