@@ -177,6 +177,24 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AContactsDetailsWindowShowsItsNumbersAboveItsButtons()
+        {
+            ContactControlProxy dave = Contacts().GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } }).First(p => p.DisplayName.Trim() == "Dave Diaz");
+            window.UI(() =>
+            {
+                using (var details = new ContactDetailsForm(dave, null))
+                {
+                    details.Show(window.Main);
+                    Control buttons = All(details).Single(c => c.Name == "buttonFlowLayoutPanel"), name = All(details).Single(c => c.Name == "ContactNameLabel");
+                    Label number = All(details).OfType<Label>().Single(c => c.Text.Contains("5551000"));
+                    Rectangle shown = details.RectangleToClient(number.RectangleToScreen(number.ClientRectangle));
+                    Assert.True(shown.Height >= number.Font.Height && shown.Bottom <= buttons.Top, shown + " above " + buttons.Bounds);
+                    Assert.True(details.RectangleToClient(name.RectangleToScreen(name.ClientRectangle)).Top >= All(details).Single(c => c.Name == "brandingPanel").Bottom);
+                }
+            });
+        }
+
+        [Fact]
         public void TheContactFormsAddNumberLinkAddsANumberRowOnAClick()
         {
             int rows = window.UI(() =>
@@ -280,6 +298,9 @@ namespace Interact.Tests
             {
                 window.UI(() => combo.SelectedIndex = i);
                 Assert.Contains(window.UI(() => display.ZoomLevel), ContactDisplaySettingsElement.ContactDisplaySettings.DefaultParametersList.Keys);
+                // a personal tile shows its number under its name, not over it
+                Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => All(display).OfType<ContactControl>().Where(t => t.GetType().Name == "PersonalContactControl").ToList() is var tiles
+                    && tiles.Count >= 2 && tiles.All(t => t.ContactControlProxy.ZoomLevel == display.ZoomLevel && ((LabelRenderer)Get(t, "_numberLabel")).Top >= ((LabelRenderer)Get(t, "_contactLabel")).Bottom))), combo.Items[i].ToString());
             }
             window.UI(() => combo.SelectedIndex = chosen);
         }

@@ -391,8 +391,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         /// </summary>
         private void InitializeComponent_ContactControl()
         {
-            SetNumberLabelAttributes();
             SetLabelAttributes();
+            SetNumberLabelAttributes();
             SetContactAvatarAttributes();
             SetArrowAttributes();
             SetPresenceImageAttributes();
@@ -450,12 +450,11 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         {
             switch (ContactControlProxy.Density)
             {
-                case DensityLevel.Small:
-                    return LabelYOffset + AvatarSize - _numberLabel.Height - 2;
                 case DensityLevel.Medium:
                     return LabelYOffset + AvatarSize - _numberLabel.Height + 5;
                 default:
-                    return ((SmallSize - _numberLabel.Height) / 2);
+                    // under the name
+                    return _contactLabel.Bottom;
             }
         }
 
@@ -721,8 +720,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             InvokeOnControl(() =>
             {
                 _numberLabel.Text = text;
-                SetNumberLabelAttributes();
                 SetLabelAttributes();
+                SetNumberLabelAttributes();
 
                 Invalidate();
             });

@@ -190,7 +190,14 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         private void EnsureTableHeight()
         {
-            this.Height = Math.Max(256, 237 + this.NumberRowCount * 25);
+            // one row of NumberHeight per number (and the headings), the table below the brand strip, the buttons below the table
+            int growth = this.NumberRowCount * NumberHeight - this.OptionsFlowLayoutPanel.Height;
+            this.OptionsFlowLayoutPanel.RowCount = this.NumberRowCount;
+            this.OptionsFlowLayoutPanel.ColumnStyles[0].Width = Math.Max(this.OptionsFlowLayoutPanel.ColumnStyles[0].Width, this.defaultLabel.GetPreferredSize(Size.Empty).Width + this.defaultLabel.Margin.Horizontal);
+            this.OptionsFlowLayoutPanel.Height += growth;
+            this.TableLayoutPanel.Height += growth;
+            this.TableLayoutPanel.Top = this.brandingPanel.Bottom;
+            this.ClientSize = new Size(this.ClientSize.Width, Math.Max(256, this.TableLayoutPanel.Bottom + this.buttonFlowLayoutPanel.Height));
         }
 
         private ContactRow CreateNumberRow()
