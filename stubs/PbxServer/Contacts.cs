@@ -98,15 +98,15 @@ namespace PbxServer
                 : new JObject { ["requestStatus"] = "notfound", ["UID"] = uid }))
         };
 
-        /// <summary>SetContacts (whole contacts of the personal account) / set_system_contacts (only the fields they carry
-        /// change on a contact of another account): one result per contact, in order.</summary>
-        public JObject Set(JToken list, bool system)
+        /// <summary>SetContacts / set_system_contacts: a known contact keeps the fields the request leaves out (the client
+        /// leaves out an unchanged picture), a new one is stored as given; one result per contact, in order.</summary>
+        public JObject Set(JToken list)
         {
             var results = new JArray();
             foreach (JObject given in list ?? new JArray())
             {
                 var c = given;
-                if (system && contacts.TryGetValue((string)given["UID"] ?? "", out var old))
+                if (contacts.TryGetValue((string)given["UID"] ?? "", out var old))
                 {
                     c = (JObject)old.DeepClone();
                     c.Merge(given, new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace });

@@ -74,6 +74,10 @@ namespace Interact.Tests
                     All(form).Single(c => c.Name == "firstNameBox").Text = "Gina";
                     All(form).Single(c => c.Name == "lastNameBox").Text = "Gray";
                     All(form).OfType<TextBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Text = "5554000";
+                    // the E-mail heading stands over the e-mail box
+                    Control email = All(form).Single(c => c.Name == "emailBox");
+                    Assert.Same(All(form).Single(c => c.Name == "emailLabel").Parent, email.Parent);
+                    email.Text = "gina@example.com";
                     Assert.False(savedWithoutNumber);
                     Assert.True(save.Enabled);
                     Assert.Same(save, form.AcceptButton);
@@ -81,10 +85,19 @@ namespace Interact.Tests
                 }
             });
             contacts.AddAlworxBasedContact(typed);
-            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Gina Gray |  | 5554000"), 15), window.Server.Command("contacts alice"));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Gina Gray |  | 5554000,gina@example.com"), 15), window.Server.Command("contacts alice"));
             ContactControlProxy tile = null;
             Assert.True(MainWindowFixture.WaitFor(() => (tile = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                 .FirstOrDefault(p => p.DisplayName.Trim() == "Gina Gray")) != null, 40));
+            // the form opened again shows the e-mail in its box and the number alone in the numbers' rows
+            Assert.Equal(new[] { "gina@example.com", "5554000" }, window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    form.PopulateFrom(tile.Contact);
+                    return new[] { All(form).Single(c => c.Name == "emailBox").Text }.Concat(All(form).OfType<TextBox>().Where(c => c.Parent?.Name == "phoneNumbersLayout").Select(c => c.Text)).ToArray();
+                }
+            }));
 
             // the tile's menu item "delete" removes the contact just added from the server and the panel
             window.UI(() =>
@@ -146,13 +159,16 @@ namespace Interact.Tests
                 using (var form = new ContactEditForm())
                 {
                     form.PopulateFrom(tile.Contact);
+                    All(form).OfType<TextBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Text = "5557002";
                     All(form).OfType<CheckBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Checked = true;
                     return form.GetContactData();
                 }
             });
             edited.SourceGuid = tile.Contact.OriginalSourceGuid ?? tile.Contact.SourceGuid;
             contacts.ModifyContact(edited, tile);
-            Assert.True(MainWindowFixture.WaitFor(() => tile.NumberLabelText == "555-7000", 15), tile.NumberLabelText);
+            Assert.True(MainWindowFixture.WaitFor(() => tile.NumberLabelText == "555-7002", 15), tile.NumberLabelText);
+            // the picture the edit left unchanged stays on the server
+            Assert.True(MainWindowFixture.WaitFor(() => System.Text.RegularExpressions.Regex.IsMatch(window.Server.Command("contacts alice"), @"Kim Kline \|  \| 5557002,5557001 \| image [1-9]"), 15), window.Server.Command("contacts alice"));
             contacts.RemoveFensatixBasedContact(tile.Contact);
             Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Kim Kline"), 15));
         }
@@ -254,8 +270,8 @@ namespace Interact.Tests
             ContactsMgr contacts = Contacts();
             string dir = Path.Combine(Path.GetTempPath(), "contacts-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "people.csv"), "FirstName,LastName,MobileNumber\r\nHal,Hughes,5556001\r\nIda,Irwin,5556002\r\n");
-            File.WriteAllText(Path.Combine(dir, "people.vcf"), "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Jones;Jack;;;\r\nFN:Jack Jones\r\nTEL;TYPE=CELL:5556003\r\nEND:VCARD\r\n");
+            File.WriteAllText(Path.Combine(dir, "people.csv"), "FirstName,LastName,Email,MobileNumber\r\nHal,Hughes,hal@example.com,5556001\r\nIda,Irwin,,5556002\r\n");
+            File.WriteAllText(Path.Combine(dir, "people.vcf"), "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Jones;Jack;;;\r\nFN:Jack Jones\r\nTEL;TYPE=CELL:5556003\r\nEMAIL;TYPE=INTERNET:jack@example.com\r\nEND:VCARD\r\n");
             var settings = window.UI(() => { var s = new ProContactSettings { ImporterExporter = contacts }; s.CreateControl(); return s; });
 
             // the buttons say what they do: import, export CSV, export vCard
@@ -283,6 +299,9 @@ namespace Interact.Tests
             Assert.True(contacts.ExportContactsToCsvFile(Path.Combine(dir, "out.csv")) >= 3);
             // the Email column is empty for contacts with no address, not their first number
             Assert.Contains("\"Ida\",\"Irwin\",\"\",", File.ReadAllText(Path.Combine(dir, "out.csv")));
+            // and the e-mail of the CSV's Email column and of the vCard's EMAIL
+            Assert.Contains("\"Hal\",\"Hughes\",\"hal@example.com\",", File.ReadAllText(Path.Combine(dir, "out.csv")));
+            Assert.Contains("\"Jack\",\"Jones\",\"jack@example.com\",", File.ReadAllText(Path.Combine(dir, "out.csv")));
             Assert.True(contacts.ExportContactsToVcardFile(Path.Combine(dir, "out.vcf")) >= 3);
             Assert.Contains("Jones", File.ReadAllText(Path.Combine(dir, "out.vcf")));
             window.UI(() => settings.Dispose());

@@ -91,7 +91,7 @@ namespace Fensatix.Interact.Data
 				{
 					return DefaultNumber;
 				}
-				var validNumbers = PhoneNumbers.Where(number => !string.IsNullOrEmpty(number.PhoneNumber)).ToList();
+				var validNumbers = PhoneNumbers.Where(number => !string.IsNullOrEmpty(number.PhoneNumber) && number.Type != PhoneNumberType.SipAddress).ToList();
 				return validNumbers.Count == 1 ? validNumbers[0] : null;
 			}
 		}

@@ -232,6 +232,17 @@ namespace Fensatix.Interact.Data.Contacts
         }
 
         /// <summary>
+        /// Keeps an e-mail address with the contact's numbers, as a SIP address (the way the export reads it).
+        /// </summary>
+        public static void AddEmailAddress(this ContactParameters parameters, string address)
+        {
+            if (!string.IsNullOrWhiteSpace(address))
+            {
+                parameters.AddPhoneNumber(new ContactPhoneNumberParameters(PhoneNumberType.SipAddress) { PhoneNumber = address.Trim(), OriginalNumber = address.Trim() });
+            }
+        }
+
+        /// <summary>
         /// Changes the contact to the given fields (names, flags, numbers and picture).
         /// </summary>
         public static void ModifyFromParameters(this ContactData contact, ContactParameters parameters)

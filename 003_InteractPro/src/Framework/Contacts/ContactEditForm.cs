@@ -42,11 +42,11 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             removePhotoLink.Text = Strings.ContactProperties.ChangePhoto;
             changePhotoLink.Text = Strings.ContactProperties.RemovePhoto;
             titleLabel.Text = Strings.ContactProperties.Title;
-            countryLabel.Text = Strings.ContactProperties.Country;
+            countryLabel.Text = Strings.ContactProperties.Note;
             emailLabel.Text = Strings.ContactProperties.Email;
-            phoneLabel.Text = Strings.ContactProperties.Phone;
-            noteLabel.Text = Strings.ContactProperties.Note;
-            addressLabel.Text = Strings.ContactProperties.Address;
+            phoneLabel.Text = string.Empty;
+            noteLabel.Text = Strings.ContactProperties.Phone;
+            addressLabel.Text = UIStrings.ContactEdit_NumberType;
             photoTitleLabel.Text = string.Empty;
             addPhotoLink.Text = Strings.ContactProperties.AddNumber;
             photoDialog.Title = Strings.ContactProperties.SMS;
@@ -59,8 +59,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             companyBox.WatermarkText = Strings.ContactProperties.EmployerName;
             prefixCombo.WatermarkText = Strings.ContactProperties.Prefix;
             countryCombo.WatermarkText = Strings.ContactProperties.CountryWatermark;
-            noteBox.WatermarkText = Strings.ContactProperties.Email;
-            emailBox.WatermarkText = Strings.ContactProperties.Country;
+            noteBox.WatermarkText = Strings.ContactProperties.Note;
+            emailBox.WatermarkText = Strings.ContactProperties.Email;
 
             firstNameBox.WatermarkColor =
             lastNameBox.WatermarkColor =

@@ -46,7 +46,7 @@ namespace Fensatix.Interact.Data.Contacts
                 {
                     continue;
                 }
-                card.Append("TEL;TYPE=" + TelType(number.Type) + ":" + Escape(value) + "\r\n");
+                card.Append((number.Type == PhoneNumberType.SipAddress ? "EMAIL:" : "TEL;TYPE=" + TelType(number.Type) + ":") + Escape(value) + "\r\n");
             }
             card.Append("END:VCARD\r\n");
             return card.ToString();

@@ -18,6 +18,7 @@ namespace Fensatix.Interact.Data.Contacts
         OtherNumber,
         DefaultNumber,
         Unused,
-        Nickname
+        Nickname,
+        Email
     }
 }

@@ -141,7 +141,6 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             contactParams.CompanyName = companyBox.Text;
             contactParams.AddressType = prefixCombo.Text;
             contactParams.MainType = countryCombo.Text;
-            contactParams.MainName = emailBox.Text;
             contactParams.MainNumber = noteBox.Text;
             contactParams.AccessGroupId = 0;
             contactParams.IsFavorite = IsDefault;
@@ -165,6 +164,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                     }
                 }
             }
+            contactParams.AddEmailAddress(emailBox.Text);
 
             //
             // If we have a (new) image, add it to the params

@@ -1,3 +1,5 @@
+using System.Linq;
+
 namespace Fensatix.Interact.Data.Contacts
 {
     /// <summary>
@@ -12,7 +14,7 @@ namespace Fensatix.Interact.Data.Contacts
 
         public static string Email(this CommonContactFormat contact)
         {
-            return (contact as ContactParameters)?.MainName ?? string.Empty;
+            return contact.PhoneNumbers.FirstOrDefault(n => n.Type == PhoneNumberType.SipAddress)?.PhoneNumber ?? string.Empty;
         }
 
         public static string Note(this CommonContactFormat contact)

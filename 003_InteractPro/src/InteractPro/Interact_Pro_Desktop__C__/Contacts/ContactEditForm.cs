@@ -121,7 +121,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             ClearPhoneNumbers();
             var personalNum = contact.DefaultNumber;
             phoneNumbersLayout.SuspendLayout();
-            foreach (var number in contact.PhoneNumbers)
+            foreach (var number in contact.PhoneNumbers.Where(n => n.Type != PhoneNumberType.SipAddress))
             {
                 AppendRowToList();
                 var lastRow = phoneEntries.Last();

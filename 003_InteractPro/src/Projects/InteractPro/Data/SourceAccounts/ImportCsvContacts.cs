@@ -27,6 +27,7 @@ namespace Fensatix.Interact.Data.Contacts
             {"PINNUMBER", ContactFileFieldType.PinNumber},
             {"OTHERNUMBER", ContactFileFieldType.OtherNumber},
             {"DEFAULTNUMBER", ContactFileFieldType.DefaultNumber},
+            {"EMAIL", ContactFileFieldType.Email},
         };
 
         public static List<string> ReadColumnHeadingsFromFile(string fileName)
@@ -189,6 +190,7 @@ namespace Fensatix.Interact.Data.Contacts
                 .Aggregate(contactParameters,
                     (current, index)
                         => index >= values.Count ? current : AssignParameter(current, mapping[index], values[index]));
+            contactParameters.AddEmailAddress(contactParameters.PrimaryEmailAddress);
             if (!mapping.Values.Contains(ContactFileFieldType.DefaultNumber))
             {
                 return contactParameters;
@@ -261,6 +263,9 @@ namespace Fensatix.Interact.Data.Contacts
                     break;
                 case ContactFileFieldType.DefaultNumber:
                     contactParameters = AssignDefaultPhoneNumber(contactParameters, value);
+                    break;
+                case ContactFileFieldType.Email:
+                    contactParameters.PrimaryEmailAddress = value;
                     break;
             }
 

@@ -151,6 +151,7 @@ namespace Fensatix.Interact.Data.Contacts
 
             ContactParameters postNameResult = result;
             postNameResult = FixupPhoneNumberAssignments(properties, postNameResult);
+            postNameResult.AddEmailAddress(postNameResult.PrimaryEmailAddress);
             postNameResult = AddImageIfAny(properties, postNameResult);
             return postNameResult;
         }

@@ -22,7 +22,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             this.IsNotifyMeOnPark = proxy.NotifyOnPark;
             this.NotifyMePanel.Visible = proxy.Parkable;
 
-            this.allNumbers = contact.PhoneNumbers.ToList();
+            // the numbers to call (the e-mail address kept with them is not one)
+            this.allNumbers = contact.PhoneNumbers.Where(n => n.Type != PhoneNumberType.SipAddress).ToList();
             this.OptionsFlowLayoutPanel.SuspendLayout();
             foreach (ReadonlyContactPhoneNumberData number in this.allNumbers)
             {

@@ -197,7 +197,11 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             this.OptionsFlowLayoutPanel.Height += growth;
             this.TableLayoutPanel.Height += growth;
             this.TableLayoutPanel.Top = this.brandingPanel.Bottom;
-            this.ClientSize = new Size(this.ClientSize.Width, Math.Max(256, this.TableLayoutPanel.Bottom + this.buttonFlowLayoutPanel.Height));
+            // wide enough for the longest type or number (their columns take 40% and 60% of the table)
+            int wider = Math.Max(0, this.OptionsFlowLayoutPanel.Controls.OfType<LabelX>().Max(l => l.PreferredWidth - l.Width) * 5 / 2);
+            this.TableLayoutPanel.Width += wider;
+            this.OptionsFlowLayoutPanel.Width += wider;
+            this.ClientSize = new Size(this.ClientSize.Width + wider, Math.Max(256, this.TableLayoutPanel.Bottom + this.buttonFlowLayoutPanel.Height));
         }
 
         private ContactRow CreateNumberRow()

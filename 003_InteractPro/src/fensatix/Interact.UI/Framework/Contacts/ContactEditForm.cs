@@ -416,7 +416,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 			detailsLayout.TabIndex = EmbeddedBinaryReader.ReadInt32(416040);
 
 			// detailsPanel
-			detailsPanel.Controls.Add(noteBox);
+			detailsPanel.Controls.Add(emailBox);
 			detailsPanel.Controls.Add(emailLabel);
 			detailsPanel.Dock = (DockStyle)EmbeddedBinaryReader.ReadInt32(416044);
 			detailsPanel.Location = new Point(EmbeddedBinaryReader.ReadInt32(416048), EmbeddedBinaryReader.ReadInt32(416052));
@@ -426,7 +426,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 			detailsPanel.TabIndex = EmbeddedBinaryReader.ReadInt32(416080);
 
 			// notepanel
-			notepanel.Controls.Add(emailBox);
+			notepanel.Controls.Add(noteBox);
 			notepanel.Controls.Add(countryLabel);
 			notepanel.Dock = (DockStyle)EmbeddedBinaryReader.ReadInt32(416084);
 			notepanel.Location = new Point(EmbeddedBinaryReader.ReadInt32(416088), EmbeddedBinaryReader.ReadInt32(416092));
