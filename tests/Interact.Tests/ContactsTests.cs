@@ -150,6 +150,9 @@ namespace Interact.Tests
             CheckBox compact = window.UI(() => All(display).OfType<CheckBox>().Single(c => c.Name == "compactCheckBox"));
             window.UI(() => compact.Checked = true);
             Assert.True(MainWindowFixture.WaitFor(() => tile.IsSingleLine, 15));
+            // where a personal tile's number stands whole beside its name
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => All(display).OfType<ContactControl>().Where(t => t.GetType().Name == "PersonalContactControl").ToList() is var tiles
+                && tiles.Count >= 2 && tiles.All(t => t.IsSingleLine && ((LabelRenderer)Get(t, "_numberLabel")).Bottom <= t.Height))));
             window.UI(() => compact.Checked = false);
             Assert.True(MainWindowFixture.WaitFor(() => !tile.IsSingleLine, 15));
 

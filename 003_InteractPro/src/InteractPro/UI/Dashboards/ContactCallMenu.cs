@@ -153,7 +153,9 @@ namespace Singletons
             this.dialButton.Click += this.itemClickHandler;
 
             ReadonlyContactData contact = ConPro.Contact;
-            if (contact.PhoneNumbers.Count() <= 1)
+            // the numbers to dial (the e-mail address kept with them is not one)
+            List<ReadonlyContactPhoneNumberData> numbers = contact.PhoneNumbers.Where(number => number.Type != PhoneNumberType.SipAddress).ToList();
+            if (numbers.Count <= 1)
             {
                 return;
             }
@@ -166,7 +168,7 @@ namespace Singletons
                 this.dialButton.SubItems.Add(defaultNumberItem);
             }
 
-            IEnumerable<ReadonlyContactPhoneNumberData> otherNumbers = contact.PhoneNumbers.Where(number =>
+            IEnumerable<ReadonlyContactPhoneNumberData> otherNumbers = numbers.Where(number =>
             {
                 ReadonlyContactPhoneNumberData defaultNumber = contact.DefaultNumber;
                 return number.PhoneNumber != (defaultNumber == null ? null : defaultNumber.PhoneNumber);

@@ -451,7 +451,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             switch (ContactControlProxy.Density)
             {
                 case DensityLevel.Medium:
-                    return LabelYOffset + AvatarSize - _numberLabel.Height + 5;
+                    // beside the name, on its line
+                    return _contactLabel.Top;
                 default:
                     // under the name
                     return _contactLabel.Bottom;
