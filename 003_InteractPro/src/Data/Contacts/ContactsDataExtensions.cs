@@ -232,11 +232,12 @@ namespace Fensatix.Interact.Data.Contacts
         }
 
         /// <summary>
-        /// Keeps an e-mail address with the contact's numbers, as a SIP address (the way the export reads it).
+        /// Keeps an e-mail address with the contact's numbers, as a SIP address (the way the export reads it); a contact
+        /// with no number stays one.
         /// </summary>
         public static void AddEmailAddress(this ContactParameters parameters, string address)
         {
-            if (!string.IsNullOrWhiteSpace(address))
+            if (!string.IsNullOrWhiteSpace(address) && parameters.IsValid)
             {
                 parameters.AddPhoneNumber(new ContactPhoneNumberParameters(PhoneNumberType.SipAddress) { PhoneNumber = address.Trim(), OriginalNumber = address.Trim() });
             }
