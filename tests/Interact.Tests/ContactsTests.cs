@@ -84,6 +84,10 @@ namespace Interact.Tests
                     All(form).Single(c => c.Name == "firstNameBox").Text = "Gina";
                     All(form).Single(c => c.Name == "lastNameBox").Text = "Gray";
                     All(form).OfType<TextBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Text = "5554000";
+                    // the E-mail heading stands over the e-mail box
+                    Control email = All(form).Single(c => c.Name == "emailBox");
+                    Assert.Same(All(form).Single(c => c.Name == "emailLabel").Parent, email.Parent);
+                    email.Text = "gina@example.com";
                     Assert.False(savedWithoutNumber);
                     Assert.True(save.Enabled);
                     Assert.Same(save, form.AcceptButton);
@@ -91,10 +95,19 @@ namespace Interact.Tests
                 }
             });
             contacts.AddAlworxBasedContact(typed);
-            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Gina Gray |  | 5554000"), 15), window.Server.Command("contacts alice"));
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Gina Gray |  | 5554000,gina@example.com"), 15), window.Server.Command("contacts alice"));
             ContactControlProxy tile = null;
             Assert.True(MainWindowFixture.WaitFor(() => (tile = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
                 .FirstOrDefault(p => p.DisplayName.Trim() == "Gina Gray")) != null, 40));
+            // the form opened again shows the e-mail in its box and the number alone in the numbers' rows
+            Assert.Equal(new[] { "gina@example.com", "5554000" }, window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    form.PopulateFrom(tile.Contact);
+                    return new[] { All(form).Single(c => c.Name == "emailBox").Text }.Concat(All(form).OfType<TextBox>().Where(c => c.Parent?.Name == "phoneNumbersLayout").Select(c => c.Text)).ToArray();
+                }
+            }));
 
             // the tile's menu item "delete" removes the contact just added from the server and the panel
             window.UI(() =>
@@ -147,6 +160,9 @@ namespace Interact.Tests
             CheckBox compact = window.UI(() => All(display).OfType<CheckBox>().Single(c => c.Name == "compactCheckBox"));
             window.UI(() => compact.Checked = true);
             Assert.True(MainWindowFixture.WaitFor(() => tile.IsSingleLine, 15));
+            // where a personal tile's number stands whole beside its name
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => All(display).OfType<ContactControl>().Where(t => t.GetType().Name == "PersonalContactControl").ToList() is var tiles
+                && tiles.Count >= 2 && tiles.All(t => t.IsSingleLine && ((LabelRenderer)Get(t, "_numberLabel")).Bottom <= t.Height))));
             window.UI(() => compact.Checked = false);
             Assert.True(MainWindowFixture.WaitFor(() => !tile.IsSingleLine, 15));
 
@@ -156,13 +172,16 @@ namespace Interact.Tests
                 using (var form = new ContactEditForm())
                 {
                     form.PopulateFrom(tile.Contact);
+                    All(form).OfType<TextBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Text = "5557002";
                     All(form).OfType<CheckBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Checked = true;
                     return form.GetContactData();
                 }
             });
             edited.SourceGuid = tile.Contact.OriginalSourceGuid ?? tile.Contact.SourceGuid;
             contacts.ModifyContact(edited, tile);
-            Assert.True(MainWindowFixture.WaitFor(() => tile.NumberLabelText == "555-7000", 15), tile.NumberLabelText);
+            Assert.True(MainWindowFixture.WaitFor(() => tile.NumberLabelText == "555-7002", 15), tile.NumberLabelText);
+            // the picture the edit left unchanged stays on the server
+            Assert.True(MainWindowFixture.WaitFor(() => System.Text.RegularExpressions.Regex.IsMatch(window.Server.Command("contacts alice"), @"Kim Kline \|  \| 5557002,5557001 \| image [1-9]"), 15), window.Server.Command("contacts alice"));
             contacts.RemoveFensatixBasedContact(tile.Contact);
             Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Kim Kline"), 15));
         }
@@ -184,6 +203,24 @@ namespace Interact.Tests
                 }
             });
             Assert.Equal(new[] { false, true }, ticked);
+        }
+
+        [Fact]
+        public void AContactsDetailsWindowShowsItsNumbersAboveItsButtons()
+        {
+            ContactControlProxy dave = Contacts().GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } }).First(p => p.DisplayName.Trim() == "Dave Diaz");
+            window.UI(() =>
+            {
+                using (var details = new ContactDetailsForm(dave, null))
+                {
+                    details.Show(window.Main);
+                    Control buttons = All(details).Single(c => c.Name == "buttonFlowLayoutPanel"), name = All(details).Single(c => c.Name == "ContactNameLabel");
+                    Label number = All(details).OfType<Label>().Single(c => c.Text.Contains("5551000"));
+                    Rectangle shown = details.RectangleToClient(number.RectangleToScreen(number.ClientRectangle));
+                    Assert.True(shown.Height >= number.Font.Height && shown.Bottom <= buttons.Top, shown + " above " + buttons.Bounds);
+                    Assert.True(details.RectangleToClient(name.RectangleToScreen(name.ClientRectangle)).Top >= All(details).Single(c => c.Name == "brandingPanel").Bottom);
+                }
+            });
         }
 
         [Fact]
@@ -246,8 +283,8 @@ namespace Interact.Tests
             ContactsMgr contacts = Contacts();
             string dir = Path.Combine(Path.GetTempPath(), "contacts-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "people.csv"), "FirstName,LastName,MobileNumber\r\nHal,Hughes,5556001\r\nIda,Irwin,5556002\r\n");
-            File.WriteAllText(Path.Combine(dir, "people.vcf"), "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Jones;Jack;;;\r\nFN:Jack Jones\r\nTEL;TYPE=CELL:5556003\r\nEND:VCARD\r\n");
+            File.WriteAllText(Path.Combine(dir, "people.csv"), "FirstName,LastName,Email,MobileNumber\r\nHal,Hughes,hal@example.com,5556001\r\nIda,Irwin,,5556002\r\n");
+            File.WriteAllText(Path.Combine(dir, "people.vcf"), "BEGIN:VCARD\r\nVERSION:3.0\r\nN:Jones;Jack;;;\r\nFN:Jack Jones\r\nTEL;TYPE=CELL:5556003\r\nEMAIL;TYPE=INTERNET:jack@example.com\r\nEND:VCARD\r\n");
             var settings = window.UI(() => { var s = new ProContactSettings { ImporterExporter = contacts }; s.CreateControl(); return s; });
 
             // the buttons say what they do: import, export CSV, export vCard
@@ -275,6 +312,9 @@ namespace Interact.Tests
             Assert.True(contacts.ExportContactsToCsvFile(Path.Combine(dir, "out.csv")) >= 3);
             // the Email column is empty for contacts with no address, not their first number
             Assert.Contains("\"Ida\",\"Irwin\",\"\",", File.ReadAllText(Path.Combine(dir, "out.csv")));
+            // and the e-mail of the CSV's Email column and of the vCard's EMAIL
+            Assert.Contains("\"Hal\",\"Hughes\",\"hal@example.com\",", File.ReadAllText(Path.Combine(dir, "out.csv")));
+            Assert.Contains("\"Jack\",\"Jones\",\"jack@example.com\",", File.ReadAllText(Path.Combine(dir, "out.csv")));
             Assert.True(contacts.ExportContactsToVcardFile(Path.Combine(dir, "out.vcf")) >= 3);
             Assert.Contains("Jones", File.ReadAllText(Path.Combine(dir, "out.vcf")));
             window.UI(() => settings.Dispose());
@@ -290,6 +330,9 @@ namespace Interact.Tests
             {
                 window.UI(() => combo.SelectedIndex = i);
                 Assert.Contains(window.UI(() => display.ZoomLevel), ContactDisplaySettingsElement.ContactDisplaySettings.DefaultParametersList.Keys);
+                // a personal tile shows its number under its name, not over it
+                Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => All(display).OfType<ContactControl>().Where(t => t.GetType().Name == "PersonalContactControl").ToList() is var tiles
+                    && tiles.Count >= 2 && tiles.All(t => t.ContactControlProxy.ZoomLevel == display.ZoomLevel && ((LabelRenderer)Get(t, "_numberLabel")).Top >= ((LabelRenderer)Get(t, "_contactLabel")).Bottom))), combo.Items[i].ToString());
             }
             window.UI(() => combo.SelectedIndex = chosen);
         }

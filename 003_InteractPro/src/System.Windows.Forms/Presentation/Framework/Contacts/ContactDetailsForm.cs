@@ -190,7 +190,18 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         private void EnsureTableHeight()
         {
-            this.Height = Math.Max(256, 237 + this.NumberRowCount * 25);
+            // one row of NumberHeight per number (and the headings), the table below the brand strip, the buttons below the table
+            int growth = this.NumberRowCount * NumberHeight - this.OptionsFlowLayoutPanel.Height;
+            this.OptionsFlowLayoutPanel.RowCount = this.NumberRowCount;
+            this.OptionsFlowLayoutPanel.ColumnStyles[0].Width = Math.Max(this.OptionsFlowLayoutPanel.ColumnStyles[0].Width, this.defaultLabel.GetPreferredSize(Size.Empty).Width + this.defaultLabel.Margin.Horizontal);
+            this.OptionsFlowLayoutPanel.Height += growth;
+            this.TableLayoutPanel.Height += growth;
+            this.TableLayoutPanel.Top = this.brandingPanel.Bottom;
+            // wide enough for the longest type or number (their columns take 40% and 60% of the table)
+            int wider = Math.Max(0, this.OptionsFlowLayoutPanel.Controls.OfType<LabelX>().Max(l => l.PreferredWidth - l.Width) * 5 / 2);
+            this.TableLayoutPanel.Width += wider;
+            this.OptionsFlowLayoutPanel.Width += wider;
+            this.ClientSize = new Size(this.ClientSize.Width + wider, Math.Max(256, this.TableLayoutPanel.Bottom + this.buttonFlowLayoutPanel.Height));
         }
 
         private ContactRow CreateNumberRow()
