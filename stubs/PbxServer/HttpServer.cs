@@ -219,8 +219,7 @@ namespace PbxServer
             else if (method.Contains("imageget")) r = store.Images(req?["contactUIDs"]);
             else if (method.Contains("delsourceaccount") || method.Contains("deletesourceaccounts")) r = store.DeleteAccounts(req ?? new JObject());
             else if (method.Contains("setsourceaccounts")) r = store.SetAccounts(req ?? new JObject());
-            else if (method.Contains("setsystemcontacts")) r = store.Set(req?["contacts"]);
-            else if (method.Contains("setcontacts")) r = store.Set(req?["contacts"]);
+            else if (method.Contains("setsystemcontacts") || method.Contains("setcontacts")) r = store.Set(req?["contacts"]);
             else if (method.Contains("contactsdel")) r = store.Delete(req?["contactUIDs"]);
             else if (method.Contains("getcontacts")) r = store.Get(req?["contactUIDs"]);
             else return new JObject { ["status"] = "failure", ["reasonCode"] = "invalidRequest", ["reason"] = "unknown method" }.ToString();
