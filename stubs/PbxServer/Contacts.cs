@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -46,6 +47,9 @@ namespace PbxServer
             {
                 img["UID"] = "I" + uid;
                 img["base64SizeInBytes"] = ((string)img["contentBase64"]).Length;
+                // the phone system keeps the picture's hash: a client whose copy has another fetches it (imageget)
+                var bytes = Convert.FromBase64String((string)img["contentBase64"]);
+                img["originalHash"] = bytes.Length == 0 ? "" : BitConverter.ToString(MD5.Create().ComputeHash(bytes)).Replace("-", "");
             }
             contacts[uid] = copy;
             return uid;

@@ -187,6 +187,54 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AContactsNumberTypesEmailAndPictureHashAreReadBackFromTheServerAsTheNextStartReadsThem()
+        {
+            ContactsMgr contacts = Contacts();
+            // numbers typed Office, Personal/Ext (the default) and Voicemail, an e-mail and a picture
+            ContactParameters typed = window.UI(() =>
+            {
+                using (var form = new ContactEditForm())
+                {
+                    All(form).Single(c => c.Name == "firstNameBox").Text = "Hana";
+                    All(form).Single(c => c.Name == "lastNameBox").Text = "Holt";
+                    All(form).Single(c => c.Name == "emailBox").Text = "hana@holt.example";
+                    foreach (string type in new[] { "Office", "Personal/Ext", "Voicemail" })
+                    {
+                        if (type != "Office") typeof(ContactEditForm).GetMethod("AddRow", Private).Invoke(form, null);
+                        All(form).OfType<TextBox>().Last(c => c.Parent?.Name == "phoneNumbersLayout").Text = "555800" + type.Length;
+                        All(form).OfType<ComboBox>().Last(c => c.Parent?.Name == "phoneNumbersLayout").Text = type;
+                    }
+                    All(form).OfType<CheckBox>().Where(c => c.Parent?.Name == "phoneNumbersLayout").ElementAt(1).Checked = true;
+                    return form.GetContactData();
+                }
+            });
+            using (var picture = new Bitmap(8, 8))
+            using (var stream = new MemoryStream())
+            {
+                picture.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                typed.Image = new ContactImageParameters { Bytes = stream.ToArray() };
+            }
+            contacts.AddAlworxBasedContact(typed);
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Hana Holt"), 15), window.Server.Command("contacts alice"));
+
+            // the contact as a client started afresh gets it: each type as written, and the picture's hash to fetch it by
+            var updates = new Fensatix.Interact.Server.RPC.Contacts.EnumUpdatedContactsRequest { LastChangesetId = "" };
+            Assert.Equal(Fensatix.Interact.Server.InvokeResult.Success, updates.Invoke(window.Main.LoginInfo, null));
+            var get = new Fensatix.Interact.Server.RPC.Contacts.GetContactsRequest { ContactUids = updates.Results.UpdatedContacts.SelectMany(a => a.ContactUids).ToArray() };
+            Assert.Equal(Fensatix.Interact.Server.InvokeResult.Success, get.Invoke(window.Main.LoginInfo, null));
+            var hana = get.Results.Contacts.Single(c => c.LastName == "Holt");
+            Assert.Equal(new[] { PhoneNumberType.Office, PhoneNumberType.Extension, PhoneNumberType.Voicemail, PhoneNumberType.SipAddress }, hana.PhoneNumbers.Select(n => n.Type).ToArray());
+            Assert.Equal(1, hana.DefaultNumberIndex);
+            Assert.False(string.IsNullOrEmpty(hana.Image.OriginalHash));
+
+            ContactControlProxy tile = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (tile = contacts.GetFilteredList(new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } })
+                .FirstOrDefault(p => p.DisplayName.Trim() == "Hana Holt")) != null, 40));
+            contacts.RemoveFensatixBasedContact(tile.Contact);
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Hana Holt"), 15));
+        }
+
+        [Fact]
         public void TheContactFormOpenedOnAContactTicksItsDefaultNumber()
         {
             var contact = new ContactParameters { First = "Lea", Last = "Lund" };

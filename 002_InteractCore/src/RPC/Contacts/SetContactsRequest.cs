@@ -215,7 +215,10 @@ namespace Fensatix.Interact.Server.RPC.Contacts
 					{ PhoneNumberType.Pager, "pager" },
 					{ PhoneNumberType.Voip, "voip" },
 					{ PhoneNumberType.Text, "text" },
-					{ PhoneNumberType.Video, "video" }
+					{ PhoneNumberType.Video, "video" },
+					{ PhoneNumberType.Extension, "extension" },
+					{ PhoneNumberType.Voicemail, "voicemail" },
+					{ PhoneNumberType.Other, "other" }
 				};
 
 			[DataMember(Name = "numberType")]

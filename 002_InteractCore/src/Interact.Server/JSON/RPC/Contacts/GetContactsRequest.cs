@@ -38,7 +38,18 @@ namespace Fensatix.Interact.Server.RPC.Contacts
             { "DIRECT", PhoneNumberType.DIRECT },
             { "PRIMARY", PhoneNumberType.PRIMARY },
             { "WORK", PhoneNumberType.WORK },
-            { "HOME", PhoneNumberType.HOME }
+            { "HOME", PhoneNumberType.HOME },
+            { "home", PhoneNumberType.Home },
+            { "work", PhoneNumberType.Work },
+            { "mobile", PhoneNumberType.Mobile },
+            { "fax", PhoneNumberType.Fax },
+            { "pager", PhoneNumberType.Pager },
+            { "voip", PhoneNumberType.Voip },
+            { "text", PhoneNumberType.Text },
+            { "video", PhoneNumberType.Video },
+            { "extension", PhoneNumberType.Extension },
+            { "voicemail", PhoneNumberType.Voicemail },
+            { "other", PhoneNumberType.Other }
         };
 
 		private static PhoneNumberType type(string s)
