@@ -253,6 +253,58 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ChangePinShowsWhyAPinIsRefusedBesideTheBoxItMarks()
+        {
+            Menu(CATSOperation.ChangePin);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<ChangePinForm>() != null), 10));
+            var shown = window.UI(() =>
+            {
+                var form = Open<ChangePinForm>();
+                var again = (TextBox)Get(form, "newPinAgainBox");
+                ((TextBox)Get(form, "passwordBox")).Text = "not-alice-pw";
+                ((TextBox)Get(form, "newPinBox")).Text = again.Text = "4321";
+                Call(form, "acceptButton_Click", form, EventArgs.Empty);
+                string stale = ((Label)Get(form, "errorLabel")).Text;
+                again.Text = "4322";
+                form.ValidateChildren();
+                // the error icon: in view in the box table, right of the box, level with it
+                var table = (Control)Get(form, "tableLayoutPanel1");
+                var icon = table.Controls.Cast<Control>().Single(c => c.Visible && c.GetType().Name == "ErrorWindow");
+                bool beside = table.ClientRectangle.Contains(icon.Bounds) && icon.Left >= again.Right && icon.Top >= again.Top && icon.Bottom <= again.Bottom + 2;
+                return new[] { stale, ((Label)Get(form, "errorLabel")).Text, ((ErrorProvider)Get(form, "errorProvider1")).GetError(again), beside.ToString() };
+            });
+            window.UI(() => ((Button)Get(Open<ChangePinForm>(), "cancelButton")).PerformClick());
+
+            Assert.Equal(new[] { UIStrings.Passwd_IncorrectPass, "", UIStrings.ACD_PinMismatch, "True" }, shown);
+        }
+
+        [Fact]
+        public void AUrlRulesMessageLimitIsSavedAndShowsAgain()
+        {
+            var options = OpenOptions();
+            var expert = (ProConfigurationExpert)window.UI(() => Get(window.Main, "ConfigExpert"));
+            var before = expert.ThirdpartyElement.Commands.ToList();
+            Func<ThPtyRule> rule = () => All(options).OfType<ThPtyRule>().Last();
+            window.UI(() =>
+            {
+                ShowTab(options, "ThirdpartySettings");
+                ((Button)Find(options, "_buttonNewPtyRule")).PerformClick();
+                All(rule()).Last(c => c.Name == "txtMacroText").Text = "http://crm.example/pop/$EXTDID";
+                ((CheckBoxX)Find(rule(), "chkMaxMessageLength")).Checked = true;
+                Find(rule(), "txtPrefixDigits").Text = "300";
+                ((Button)Get(options, "btnOK")).PerformClick();
+            });
+            var kept = ReadBack(new ThirdpartyConfigurationElement()).Commands.Single(c => c.CommandToExecute.StartsWith("http://crm.example/pop/")).MaxMessageLength;
+            OpenOptions();
+            string shown = window.UI(() => ((CheckBoxX)Find(rule(), "chkMaxMessageLength")).Checked + "|" + Find(rule(), "txtPrefixDigits").Text);
+            window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
+            window.UI(() => { expert.ThirdpartyElement.SetCommands(before); expert.ThirdpartyElement.SaveChanges(); });
+
+            Assert.Equal(300, kept);
+            Assert.Equal("True|300", shown);
+        }
+
+        [Fact]
         public void CancelDiscardsAnEditedRecordingFolder()
         {
             var options = OpenOptions();

@@ -282,6 +282,7 @@ namespace Fensatix.Interact.UI
             thirdPartyConfigCommand.EscapeQuotes = config.EscapeQuotes;
             thirdPartyConfigCommand.StripExternalDialingPrefix = config.StripExternalDialingPrefix;
             thirdPartyConfigCommand.StripUsCountryCode = config.StripUsCountryCode;
+            thirdPartyConfigCommand.MaxMessageLength = config.MaxMessageLength;
 
             thirdPartyConfigCommand.HomeAreaCode = config.HomeAreaCode;
 

@@ -47,6 +47,8 @@ namespace Fensatix.Interact.UI
 
 		private void ChangePin_Shown(object sender, EventArgs e)
 		{
+			// (Mono) an error icon is a child of the box table: laid out again, the table would move it into a cell of its own
+			tableLayoutPanel1.SuspendLayout();
 			if(HasPassword)
 			{
 				newPinBox.Focus();
@@ -210,6 +212,10 @@ namespace Fensatix.Interact.UI
 				reason = string.Format(UIStrings.Passwd_TooShort, PasswordRequest.MinPasswordLength);
 			}
 
+			if(reason.Length > 0)
+			{
+				ClearErrorText();
+			}
 			errorProvider1.SetError(textbox, reason);
 		}
 
@@ -237,6 +243,10 @@ namespace Fensatix.Interact.UI
 				}
 			}
 
+			if(reason.Length > 0)
+			{
+				ClearErrorText();
+			}
 			errorProvider1.SetError(textbox, reason);
 		}
 

@@ -51,6 +51,8 @@ namespace Fensatix.Interact.UI
 
       _initializeComponents();
       _initializeControlEvents();
+      // the macro options loaded (and took their height) before this section listened to them
+      adjustMacroOptions();
     }
 
     private void onTextChanged(object sender, EventArgs e) {
@@ -80,6 +82,7 @@ namespace Fensatix.Interact.UI
       _thirdpartyCommand.StripExternalDialingPrefix = config.StripExternalDialingPrefix;
       _thirdpartyCommand.StripUsCountryCode = config.StripUsCountryCode;
       _thirdpartyCommand.UrlEncodeParameters = config.UrlEncodeParameters;
+      _thirdpartyCommand.MaxMessageLength = config.MaxMessageLength;
 
       updateCommand();
     }
