@@ -124,7 +124,7 @@ namespace PbxServer
                 CallContact(u, id, number.Substring(ParkPrefix.Length));
                 return;
             }
-            if (c != null && c.State == CallSt.Connected) { c.Tones += number; return; }   // digits on a call that is up: tones
+            if (c != null && (c.State == CallSt.Connected || c.State == CallSt.Conferenced)) { c.Tones += number; return; }   // digits on a call that is up: tones
             if (c == null)
             {
                 c = NewCall(u, id ?? NewId(), true, CallSt.Dialing);

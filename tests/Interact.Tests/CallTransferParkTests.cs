@@ -148,6 +148,52 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AConferenceDropJoinsOnlyTheCallDroppedAndLeavesNothingWaitingWhenNoLineIsFree()
+        {
+            var held = Answered("5557045");
+            var dropped = Answered("5557046");
+            var display = window.Part<ContactsDisplayMgr>();
+            void Drop(Call call, string number) => window.UI(() => typeof(Main).GetMethod("OnCallDroppedOnContact", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Main, new object[] { display,
+                new ContactsDisplayMgr.ContactDragDropEventArgs { Call = call, CallCommand = CallCmdIndex.CallCmdConferenceSwitch, Proxy = window.Main.ContactsManager.GetFilteredList(
+                    new System.Collections.Generic.Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } }).First(p => p.DefaultNumber?.PhoneNumber == number) } }));
+            Drop(dropped, "5552000");
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Split('\n').Count(l => l.Contains(" alice Conferenced ")) == 2 && Calls.Contains("Conferenced from 5557046"), 10), Calls);
+            Assert.Contains("alice Held from 5557045", Calls);
+            // the held entry's state is drawn in the colour of its number, readable on the entry
+            Assert.Equal(window.UI(() => ((Label)Get(Entry(held), "callNumLabel")).ForeColor), window.UI(() => ((Label)Get(Entry(held), "stateLabel")).ForeColor));
+
+            // all three lines are taken: the drop dials nothing, and no later call is joined in its place
+            Drop(held, "5551000");
+            foreach (var line in Calls.Split('\n').Where(l => l.Contains(" Conferenced ")))
+                window.Server.Command("hangup " + line.Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Count == 1, 5));
+            Answered("5557047");
+            Thread.Sleep(1000);
+            Assert.DoesNotContain("Conferenced", Calls);
+            Assert.DoesNotContain("5551000", Calls);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void TonesGoToTheConferenceAndTheDialpadDialsAgainOnceItEnds()
+        {
+            var first = Answered("5557007");
+            var second = Answered("5557008");
+            Pick(second, "Conference");
+            Assert.True(MainWindowFixture.WaitFor(() => first.State.InConferenceState && second.State.InConferenceState));
+            Button Key(string name) => window.UI(() => All(window.Main.DialpadBar).OfType<Button>().First(b => b.Name == name));
+            window.UI(() => Key("buttonItemKeypad_7").PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("Conferenced from 5557008 Outside caller <-> ") && Calls.Contains(" tones 7"), 5), Calls);
+
+            HangUpAll();
+            foreach (char digit in "5558007")
+                window.UI(() => Key("buttonItemKeypad_" + digit).PerformClick());
+            window.UI(() => Key("PhoneCallOrHangup").PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("alice Connected to 5558007"), 5), Calls);
+            HangUpAll();
+        }
+
+        [Fact]
         public void RecordAllTickedAndSavedRecordsTheNextCallAnswered()
         {
             var recording = ((ProConfigurationExpert)typeof(BaseFramework).GetProperty("ConfigExpert", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(window.Main)).RecordingElement;

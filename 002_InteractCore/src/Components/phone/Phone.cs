@@ -259,10 +259,11 @@ namespace Fensatix.Interact.Phone
         /// the phone system then reports becomes the phone's conference.
         /// </summary>
         /// <param name="call">The connected call the held call joins.</param>
-        internal void ConferenceCalls(Call call)
+        /// <param name="held">The held call that joins it; null: the first held call.</param>
+        internal void ConferenceCalls(Call call, Call held = null)
         {
             ConferenceCall conf = new ConferenceCall(this, SoftwareVersion, null);
-            conf.FormCallConference(call);
+            conf.FormCallConference(call, held);
             if (conf.HeldCalls.Count > 0)
             {
                 processCommand(new ConferenceCallCmd(conf));

@@ -17,6 +17,11 @@ namespace Fensatix.Interact.Phone
 
         public bool CanDial(string number) => CallAllowed(number);
 
+        /// <summary>
+        /// A line is free for the next dial
+        /// </summary>
+        public bool CanPlaceCall => getAppearance() != null;
+
         public bool SetPresenceState(int presenceIndex) => SetPresence(presenceIndex);
 
         /// <summary>

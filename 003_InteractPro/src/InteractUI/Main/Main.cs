@@ -345,22 +345,26 @@ namespace Fensatix.Interact.UI
 
         /// <summary>
         /// The call dropped is held and the contact called; once the contact answers, the two join in a conference.
+        /// Only the call placed to the contact joins; with no line free, or when that call ends unanswered, nothing waits.
         /// </summary>
         private void ConferenceWithContact(Fensatix.Interact.Phone.Call call, string number)
         {
+            if (!Phone.CanPlaceCall)
+                return;
             Fensatix.Interact.Phone.NewCallHandler dialled = null;
             dialled = (sender, consult) =>
             {
-                if (consult == call)
+                if (consult == call || !consult.Outbound)
                     return;
                 Phone.NewCall -= dialled;
                 Fensatix.Interact.Phone.CallUpdateHandler answered = null;
                 answered = (s, c) =>
                 {
-                    if (!c.IsActive)
+                    if (!c.IsActive && !c.Ended)
                         return;
                     c.OnCallUpdate -= answered;
-                    c.SendCommand(Fensatix.Interact.Phone.CallCmdIndex.ConferenceCmdIndex);
+                    if (c.IsActive)
+                        Phone.ConferenceCalls(c, call);
                 };
                 consult.OnCallUpdate += answered;
                 answered(this, consult);

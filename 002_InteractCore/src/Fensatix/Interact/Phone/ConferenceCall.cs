@@ -27,6 +27,7 @@ namespace Fensatix.Interact.Phone
         {
             this.softwareVersion = softwareVersion ?? new Version();
             ConferenceKey = ID;
+            State = new CallState(CallState.State.CONFERENCED);
         }
 
         /// <summary>
@@ -74,9 +75,9 @@ namespace Fensatix.Interact.Phone
         }
 
         /// <summary>
-        /// Form the conference from call and the calls held beside it
+        /// Form the conference from call and the calls held beside it (only held, when given)
         /// </summary>
-        public void FormCallConference(Call call)
+        public void FormCallConference(Call call, Call held = null)
         {
             MasterCall = call;
             lock (legsLock)
@@ -85,7 +86,7 @@ namespace Fensatix.Interact.Phone
                 if (call != null)
                     activeCalls.Add(call);
                 heldCalls = Phone == null ? new List<Call>()
-                    : Phone.Calls.Values.Where(c => c != call && !c.Ended && c.OnHold).ToList();
+                    : Phone.Calls.Values.Where(c => c != call && !c.Ended && c.OnHold && (held == null || c == held)).ToList();
             }
         }
 
@@ -149,6 +150,7 @@ namespace Fensatix.Interact.Phone
                 if (MasterCall == null)
                     MasterCall = activeCalls.FirstOrDefault();
             }
+            State = new CallState(activeCalls.Count > 0 ? CallState.State.CONFERENCED : CallState.State.STATE_ENDED);
         }
 
         /// <summary>
@@ -182,6 +184,7 @@ namespace Fensatix.Interact.Phone
         public void StartHangup()
         {
             InProgress = false;
+            State = new CallState(CallState.State.STATE_ENDED);
             List<Call> legs = ActiveCalls;
             lock (legsLock)
             {

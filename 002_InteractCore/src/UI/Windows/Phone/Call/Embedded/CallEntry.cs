@@ -172,7 +172,7 @@ namespace Fensatix.Interact.UI
     {
         public Color LabelTextColor => ThemeSupport.LabelTextColor;
         public Color OperationTextColor => ThemeSupport.ImportantText;
-        public Color StateTextColor => ThemeSupport.FaintText;
+        public Color StateTextColor => ThemeSupport.LabelTextColor;
     }
 
     /// <summary>
@@ -278,7 +278,7 @@ namespace Fensatix.Interact.UI
             appearanceLabel.Font = callNumLabel.Font;
 
             statusContainterPanel.Name = "statusContainterPanel";
-            statusContainterPanel.Location = new Point(108, 34);
+            statusContainterPanel.Location = new Point(88, 34);
             statusContainterPanel.Size = new Size(70, 14);
             statusContainterPanel.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             statusContainterPanel.BackColor = Color.Transparent;
