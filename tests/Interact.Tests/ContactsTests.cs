@@ -49,6 +49,38 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheListShowsItsOwnBarWhenItsTilesOverflowAndTheWheelOverItScrollsIt()
+        {
+            Contacts();
+            var display = window.Part<ContactsDisplayMgr>();
+            var column = window.UI(() => window.Main.Controls.OfType<FlowLayoutPanel>().Single());
+            var list = window.UI(() => All(display).OfType<ScrollPanel>().Single());
+            var bar = window.UI(() => All(list).OfType<VScrollBarAdv>().Single());
+            int height = window.UI(() => display.Height);
+            try
+            {
+                // a panel too short for its tiles: the list's bar shows, whole, in its own bar panel
+                window.UI(() => { display.Height = 110; column.ScrollControlIntoView(display); });
+                Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => bar.Visible && bar.Width > 0 && bar.Parent.ClientRectangle.Contains(bar.Bounds))),
+                    window.UI(() => bar.Bounds + " in " + bar.Parent.Bounds));
+
+                // the mouse comes over the list: a wheel turn there scrolls the list, wherever the focus is
+                window.UI(() =>
+                {
+                    Cursor.Position = list.PointToScreen(new Point(list.Width / 2, list.Height / 2));
+                    typeof(Control).GetMethod("OnMouseEnter", Private).Invoke(list, new object[] { EventArgs.Empty });
+                });
+                var wheel = Message.Create(window.Main.Handle, 0x020A, (IntPtr)(-120 << 16), IntPtr.Zero);
+                Assert.True(window.UI(() => ((IMessageFilter)list).PreFilterMessage(ref wheel)));
+                Assert.True(window.UI(() => bar.Value) > 0);
+            }
+            finally
+            {
+                window.UI(() => display.Height = height);
+            }
+        }
+
+        [Fact]
         public void ThePanelShowsTheSystemUsersAndTheSearchFindsAContactByName()
         {
             ContactsMgr contacts = Contacts();

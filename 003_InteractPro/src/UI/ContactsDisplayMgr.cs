@@ -692,6 +692,7 @@ namespace Fensatix.Interact.UI
 			filterControl.ZoomLevelChanged += new ChangedZoomLevelEventHandler(filterControl_ZoomLevelChanged);
 			filterControl.NewContactRequested += new System.EventHandler(filterControl_NewContactRequested);
 			filterControl.CompactViewChanged += new System.EventHandler<bool>(filterControl_CompactViewChanged);
+			ActiveMouseWheel += contactListPanel.TakeMouseWheel;
 		}
 
 		private void filterControl_NewContactRequested(object sender, EventArgs e)

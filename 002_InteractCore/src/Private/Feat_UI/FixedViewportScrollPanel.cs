@@ -25,6 +25,7 @@ namespace Fensatix.Interact.UI
 			this.vertBarPanel.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
 			this.vertBarPanel.Dock = DockStyle.Right;
 			this.vertBarPanel.Width = 15;
+			this.verticalScrollBar.Width = 15;
             this.verticalScrollBar.Visible = false;
             ResumeLayout(false);
         }

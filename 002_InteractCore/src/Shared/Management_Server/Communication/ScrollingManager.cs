@@ -97,10 +97,14 @@ namespace Fensatix.Interact.UI
             if (vertical)
             {
                 scrollbars.SetVerticalRange(0, viewport.Height, ContentHeight);
-                // the bar stands at the viewport's right edge, in front of it (the viewport starts at its host's corner)
-                var bar = (Control)scrollbars.VerticalScrollbar;
-                bar.Bounds = new Rectangle(viewport.Width - scrollbars.Size, 0, scrollbars.Size, viewport.Height);
-                bar.BringToFront();
+                // the bar stands at the viewport's right edge, in front of it (the viewport starts at its host's corner);
+                // a bar given no size stands beside the viewport, where its owner lays it out
+                if (scrollbars.Size > 0)
+                {
+                    var bar = (Control)scrollbars.VerticalScrollbar;
+                    bar.Bounds = new Rectangle(viewport.Width - scrollbars.Size, 0, scrollbars.Size, viewport.Height);
+                    bar.BringToFront();
+                }
             }
             scrollbars.HorizontalVisible = horizontal;
             scrollbars.VerticalVisible = vertical;

@@ -14,7 +14,7 @@ using Fensatix.Interact.UI.Framework.Contacts;
 
 namespace Singletons
 {
-	internal class ContactListPanel : FixedViewportScrollPanel
+	internal class ContactListPanel : FixedViewportScrollPanel, IMessageFilter
 	{
 		public ContactListPanel()
 		{
@@ -233,6 +233,27 @@ namespace Singletons
 		{
 			base.SetColorTheme();
 			DoLayout();
+		}
+
+		private const int WM_MOUSEWHEEL = 0x020A;
+
+		/// <summary>
+		/// The mouse is over the list: from now on the wheel turns over it scroll it, wherever the focus is.
+		/// </summary>
+		internal void TakeMouseWheel(object sender, EventArgs e)
+		{
+			Application.RemoveMessageFilter(this);
+			Application.AddMessageFilter(this);
+		}
+
+		public bool PreFilterMessage(ref System.Windows.Forms.Message m)
+		{
+			if (m.Msg != WM_MOUSEWHEEL || IsDisposed || !Visible || !vertDisplayScroll || !ClientRectangle.Contains(PointToClient(MousePosition)))
+			{
+				return false;
+			}
+			DoMouseWheel(this, new MouseEventArgs(MouseButtons.None, 0, 0, 0, (short)((long)m.WParam >> 16)));
+			return true;
 		}
 	}
 }
