@@ -138,6 +138,11 @@ namespace Interact.Tests
             var targets = (System.Collections.IDictionary)Get(helper, "addedDropTargetContainers");
             Assert.Contains(Fensatix.Interact.UI.Framework.Contacts.ContactDropTargets.DropTargetType.callConference,
                 (Fensatix.Interact.UI.Framework.Contacts.ContactDropTargets.DropTargetType[])Get(targets[erin], "_targetTypes"));
+            // with the feature key held the targets are drawn on the contact's tile
+            window.UI(() => typeof(Fensatix.Interact.UI.Framework.DropTargetHelper).GetMethod("ShowFeatureTargetsOnce", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(helper, null));
+            var drawn = (System.Collections.IList)Get(targets[erin], "_targets");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Get(erin, "BoundControl") is Control tile && Get(tile, "dropTargets") == targets[erin])));
+            Assert.True(drawn.Count > 0 && drawn.Cast<object>().All(t => (double)Get(t, "_baseOpacity") > 0));
             window.UI(() => helper.EndDragDrop());
 
             // dropped with the conference key held, the contact is called and joins the call in a conference

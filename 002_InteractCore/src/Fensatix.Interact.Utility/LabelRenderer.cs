@@ -103,7 +103,9 @@ namespace Fensatix.Interact.UI
 
         private TextFormatFlags FormatFlags()
         {
-            TextFormatFlags flags = TextFormatFlags.NoPrefix | TextFormatFlags.SingleLine | TextFormatFlags.NoPadding;
+            // a label of a set size with room for several lines wraps its words, as a Label does
+            TextFormatFlags flags = TextFormatFlags.NoPrefix | TextFormatFlags.NoPadding
+                | (!AutoSize && Height >= 3 * Font.Height ? TextFormatFlags.WordBreak : TextFormatFlags.SingleLine);
             if (AutoEllipsis)
             {
                 flags |= TextFormatFlags.EndEllipsis;

@@ -162,6 +162,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             private const double EMPHASIS_OPACITY = 0.95;
             private const double SPACING_DIVISOR = 1.2;
             private static readonly Font TextFont = Interact.UI.FontHelper.Instance.GetFont(FontStyle.Bold, 12F);
+            // a tip is a sentence: it wraps in the target in a smaller font
+            private static readonly Font TipFont = Interact.UI.FontHelper.Instance.GetFont(FontStyle.Regular, 8F);
 
             #region Constructors
 
@@ -181,7 +183,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
                 _label.AutoSize = false;
                 _label.Text = _targetProperties[type].TipText;
-                _label.Font = TextFont;
+                _label.Font = TipFont;
             }
 
             #endregion Constructors
@@ -494,6 +496,13 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
             _targetProperties[DropTargetType.SystemPark].TipText = string.Format("LblNewVoicemail_DragDropTip".Localize(), _configuration.NewVoiceMail.ToString());
             _targetProperties[DropTargetType.ParkToSelf].TipText = string.Format("LblNewVoicemail_DragDropTip".Localize(), _configuration.NewVoiceMail.ToString());
+
+            // the targets are drawn in the theme's drop target colours
+            foreach (var style in _targetProperties.Values)
+            {
+                style.BackColor = ThemeSupport.DropTargetsPark;
+                style.TextColor = ThemeSupport.DropTargetsParkText;
+            }
         }
 
         public bool CanDrop

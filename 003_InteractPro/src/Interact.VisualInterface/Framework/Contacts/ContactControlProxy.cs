@@ -582,6 +582,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 			_ContactControl.SetContactLabelText(ContactLabelText);
 			_ContactControl.SetNumberLabelText(NumberLabelText);
 			_ContactControl.SizeChanged += OnControlSizeChanged;
+			_ContactControl.AddDropTargets(ContactDropTargets);
 			ContactControlCreated?.Invoke(this, EventArgs.Empty);
 			return _ContactControl;
 		}

@@ -279,6 +279,7 @@ namespace Fensatix.Interact.UI.Framework
             {
                 overCall = cal;
                 KeyboardAndMouseConfigurationElement.Refresh();
+                ContactDropTargets.StartDragDropOperation(KeyboardAndMouseConfigurationElement);
 
                 targetsShown = PossiblyDisplayTargets();
             }
