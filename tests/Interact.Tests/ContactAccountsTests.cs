@@ -148,6 +148,24 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AContactTheSharedFolderAccountDropsBeforeItWasEverSentLeavesNoDeletionForTheServer()
+        {
+            var datasource = new ServerContactDatasourceImpl(null, null);
+            try
+            {
+                var folder = (ServerSourceAccountData)datasource.AddSourceAccount(new SourceAccountParameters(ContactGroup.Shared)
+                    { ServerAccountId = 6, SourceName = "Personal Folders - Contacts", SharedGlobally = true });
+                // the Outlook sync makes the contact again and drops the old one, which the server never got
+                folder.RemoveContact(folder.AddContact(new ContactParameters { FirstName = "Olga", SourceGuid = "olga" }));
+                Assert.Empty(folder.RemovedContacts);
+            }
+            finally
+            {
+                datasource.Dispose();
+            }
+        }
+
+        [Fact]
         public void AnOutlookContactsFolderIsAddedToTheServerAsASharedAccountKeepingItsContactGroup()
         {
             // the account Outlook's contacts folder gives, as the contacts manager builds it for the server

@@ -121,7 +121,6 @@ namespace Fensatix.Interact.UI
 				owner.emptyStateLabel.Visible = !isVisible;
 				owner.accountList.Visible = isVisible;
 				owner.contactsSeparator.Visible = isVisible;
-				owner.SetControlsEnabled(isVisible);
 			}
 		}
 

@@ -215,7 +215,8 @@ namespace Fensatix.Interact.Data.Contacts
 			var container = FindContactByUid(contactData.ServerUid);
 			if (container == null) return;
 			var removed = Data.Remove(container);
-			_RemovedContacts.Add(container);
+			// a contact never sent has nothing on the server to delete
+			if (container.ServerUid != null) _RemovedContacts.Add(container);
 			if (_SharedGlobally) _HasNewOrChangedContacts = true;
 		}
 

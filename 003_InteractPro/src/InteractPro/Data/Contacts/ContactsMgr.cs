@@ -110,6 +110,8 @@ namespace Fensatix.Interact.Data.Contacts
 
             PrepareOutlookAccounts();
             SyncOutlookChanges(outlookDataIsAvailable);
+            // the Outlook folders have their accounts now: the other accounts are no longer taken for Outlook's
+            OutlookSyncPending = false;
             var result = CommitAccountChanges(outlookDataIsAvailable);
             MergeContacts();
             return result;

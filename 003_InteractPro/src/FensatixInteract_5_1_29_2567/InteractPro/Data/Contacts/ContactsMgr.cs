@@ -221,7 +221,12 @@ namespace Fensatix.Interact.Data.Contacts
 
             foreach (ReadonlySourceAccountData account in accountsToRemove)
             {
-                ProxyHolder05.Invoke(FindAccount(databaseSource, account)).ToList().ForEach(RemoveContactControl);
+                var closure = new ReadonlyAccountClosure();
+                closure.account = account;
+                // the account may have left the database already (turning the Outlook sync off removes it): its tiles go all the same
+                ProxyHolder05.Invoke(FindAccount(databaseSource, account) ?? account)
+                    .Concat(userProxies.Contacts.Select(proxy => proxy.DataProxy).Where(contact => contact?.SourceAccount != null && closure.MatchesAccount(contact.SourceAccount)))
+                    .ToList().ForEach(RemoveContactControl);
                 RemoveAccount(databaseSource, account);
                 if (InstanceHolder0754.Invoke(this))
                 {

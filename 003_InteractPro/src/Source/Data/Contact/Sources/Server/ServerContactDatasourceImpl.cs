@@ -67,7 +67,8 @@ namespace Fensatix.Interact.Data.Contacts
          var updatedContacts = account.ServerContacts.Where(c => c.IsDirty).ToList();
          if (!updatedContacts.Any()) return true;
 
-         if (!account.IsFensatixBased())
+         // this device's own accounts (its Outlook folders) send whole contacts, as the personal account does
+         if (!account.IsFensatixBased() && !account.IsLocallyManagedAccount)
          {
             return SendContactBatchLegacy(updatedContacts);
          }
