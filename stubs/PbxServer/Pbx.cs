@@ -421,6 +421,7 @@ namespace PbxServer
             var q = Queues.FirstOrDefault(x => x.Said == said);
             if (q == null || !q.Agents.Contains(u.Name)) { Send(u, Events.CallError(0, 3)); return; }
             if (login) q.LoggedIn.Add(u.Name); else q.LoggedIn.Remove(u.Name);
+            if (!login && !Queues.Any(x => x.LoggedIn.Contains(u.Name))) u.BusyReason = 0;   // a log-out of the last queue ends the busy reason
             // no PCPN_FUNCTION_STATE answer: the client reads every PhoneFunctionStateUpdateEvent as invalid (its
             // isValidData is never set), and an invalid event makes it lose its place in the stream; BLF shows the queue
             Blf.Changed(this);
@@ -449,7 +450,7 @@ namespace PbxServer
                 var parts = Encoding.UTF8.GetString(Rc4(key, loginData)).Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length < 2 || parts[0] != u.Extension || parts[1] != u.Pin) status = 0;
             }
-            var login = status == 1 && (mask != null ? mask.Value != 0 : !u.AcdLoggedIn);
+            var login = status == 1 && (mask != null ? mask.Value != 0 : !Queues.Any(q => q.LoggedIn.Contains(u.Name)));
             var allMask = 0u;
             for (int i = 0; i < Queues.Count; i++)
                 if (Queues[i].Agents.Contains(u.Name) && (mask == null || (mask.Value & (1u << i)) != 0))

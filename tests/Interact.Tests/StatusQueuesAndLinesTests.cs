@@ -117,6 +117,20 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void LoggingOutOfTheLastQueueEndsTheBusyReason()
+        {
+            var sales = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");
+            var reasons = Find<ComboBox>("_BusyReasonList");
+            QueueMenu("Sales", "Log in");
+            Assert.True(MainWindowFixture.WaitFor(() => sales.LoggedIn, 5));
+            window.UI(() => reasons.SelectedIndex = 1);
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" busy Lunch "), 5));
+
+            QueueMenu("Sales", "Log out");   // its only queue
+            Assert.True(MainWindowFixture.WaitFor(() => !sales.LoggedIn && ServerUser().Contains(" busy none "), 5), ServerUser());
+        }
+
+        [Fact]
         public void OtherUsersTilesShowRingingAndBusyAsTheServerChangesTheirPhones()
         {
             var system = new Dictionary<DisplayFilterType, bool> { { DisplayFilterType.System, true } };
