@@ -22,8 +22,8 @@ namespace Fensatix.Interact.UI
    _labelLine2.Text = hasAlert ? alert.HandsetPort ?? string.Empty : string.Empty;
    _labelLine3.Text = hasAlert ? ActivationTime(alert.TimeOfActivation) : string.Empty;
 
-   _btnAckAlert.Enabled = hasAlert;
-   _btndismissAlert.Enabled = hasAlert && _bEnableAlertSounds;
+   _btnAckAlert.Enabled = hasAlert && _bEnableAlertSounds;
+   _btndismissAlert.Enabled = hasAlert;
 
    PlayAlertSound(hasAlert && _bEnableAlertSounds);
 
