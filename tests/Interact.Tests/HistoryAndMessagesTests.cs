@@ -4,6 +4,8 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using DevComponents.DotNetBar;
+using Fensatix.Interact.Data;
+using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.Phone;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
@@ -165,6 +167,30 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AHistoryRowShowsTheNameOfAContactSavedWithItsNumber()
+        {
+            RingAndHangUp("5554100");
+            var list = (HistoryDisplayMgr)Get(window.Part<CallHistoryBar>(), "CallHistoryCtrl");
+            string Caller() => window.UI(() => list.Entries.Where(e => e.Call.CIDNum == "5554100" && e.HasControl())
+                .Select(e => ((LabelRenderer)Get(e.GetControl(), "callerLabel")).Text).FirstOrDefault());
+            Assert.True(MainWindowFixture.WaitFor(() => Caller() == "Outside caller"));
+
+            // the contacts change: the row takes the contact's name
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            var lou = new ContactParameters { FirstName = "Lou", LastName = "Lane" };
+            lou.AddPhoneNumber(lou.DefaultNumber = new ContactPhoneNumberParameters(PhoneNumberType.OfficeNumber) { PhoneNumber = "5554100" });
+            window.Main.ContactsManager.AddAlworxBasedContact(lou);
+            Assert.True(MainWindowFixture.WaitFor(() => Caller()?.Trim() == "Lou Lane", 40), Caller());
+            Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Lou Lane"), 15));
+            ContactControlProxy proxy = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (proxy = window.Main.ContactsManager.GetFilteredList(new System.Collections.Generic.Dictionary<DisplayFilterType, bool>
+                { { DisplayFilterType.Personal, true } }).FirstOrDefault(p => p.DisplayName.Trim() == "Lou Lane")) != null, 40));
+            window.Main.ContactsManager.RemoveFensatixBasedContact(proxy.Contact);
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Lou Lane") && !window.Main.ContactsManager.GetFilteredList(
+                new System.Collections.Generic.Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } }).Contains(proxy), 15));
+        }
+
+        [Fact]
         public void AnEmergencyAlertShowsTheAlertFormAndAReminderReachesThePhone()
         {
             window.Server.Command("alert alice 102");
@@ -237,6 +263,22 @@ namespace Interact.Tests
             Thread.Sleep(2500);
             Assert.Single(sound.Readers);
             window.UI(() => ((Button)Get(form, "_btnAckAlert")).PerformClick());
+            window.UI(() => form.Hide());
+        }
+
+        [Fact]
+        public void AnAcknowledgedAlertIsLeftToBeDismissed()
+        {
+            var form = (AlertForm)Get(window.Main, "alertForm");
+            var acknowledge = (Button)Get(form, "_btnAckAlert");
+            var dismiss = (Button)Get(form, "_btndismissAlert");
+            Func<string> location = () => window.UI(() => ((Label)Get(form, "_labelLocation")).Text);
+            window.Server.Command("alert alice 102");
+            Assert.True(MainWindowFixture.WaitFor(() => location().Contains("Desk 102") && window.UI(() => acknowledge.Enabled && dismiss.Enabled)));
+            window.UI(() => acknowledge.PerformClick());   // silenced: Dismiss Alert is still there to clear it
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => !acknowledge.Enabled && dismiss.Enabled)));
+            window.UI(() => dismiss.PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => location() == "" && window.UI(() => !dismiss.Enabled)));
             window.UI(() => form.Hide());
         }
 

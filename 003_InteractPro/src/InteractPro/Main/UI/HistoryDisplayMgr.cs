@@ -165,9 +165,23 @@ namespace Fensatix.Interact.UI
 				return;
 			}
 
-			List<HistoriedCall> calls = entries.Select(entry => entry.Call).ToList();
-			contactsPhone.ContactInfoUpdate(calls, updated => this.InvokeIfRequired(() => UpdateCallHistory(updated)));
+			// the look-up waits while the contacts reload, so it runs off the UI thread, once more for changes meanwhile
+			if (System.Threading.Interlocked.Increment(ref contactLookups) > 1)
+			{
+				return;
+			}
+			Threading.ThreadPoolWrapper.QueueUserWorkItem(state =>
+			{
+				do
+				{
+					List<HistoriedCall> calls = this.InvokeIfRequired(() => entries.Select(entry => entry.Call).ToList());
+					contactsPhone.ContactInfoUpdate(calls, updated => this.BeginInvokeIfRequired(() => UpdateCallHistory(updated)));
+				}
+				while (System.Threading.Interlocked.Exchange(ref contactLookups, 1) > 1 || System.Threading.Interlocked.Decrement(ref contactLookups) > 0);
+			}, nameof(UpdateContacts));
 		}
+
+		private int contactLookups;
 
 		private CallHistoryEntry FindEntry(HistoriedCall call)
 		{

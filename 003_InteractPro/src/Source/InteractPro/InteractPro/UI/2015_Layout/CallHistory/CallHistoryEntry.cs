@@ -52,6 +52,7 @@ namespace Fensatix.Interact.UI
         internal void UpdateCall(HistoriedCall call)
         {
             m_Call.Update(call);
+            m_control?.LoadAvatarAsync(m_Call);
         }
 
         protected override Control CreateNewControl()
