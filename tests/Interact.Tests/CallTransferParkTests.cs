@@ -153,6 +153,21 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ADropOnTheRecordOrSwapTargetRecordsTheCallOrHoldsItAndCallsTheContact()
+        {
+            var call = Answered("5557048");
+            var display = window.Part<ContactsDisplayMgr>();
+            void Drop(CallCmdIndex command) => window.UI(() => typeof(Main).GetMethod("OnCallDroppedOnContact", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Main, new object[] { display,
+                new ContactsDisplayMgr.ContactDragDropEventArgs { Call = call, CallCommand = command, Proxy = window.Main.ContactsManager.GetFilteredList(
+                    new System.Collections.Generic.Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } }).First(p => p.DefaultNumber?.PhoneNumber == "5551000") } }));
+            Drop(CallCmdIndex.CallCmdRecord);
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("from 5557048 Outside caller <-> ") && Calls.Contains(" recording to "), 5), Calls);
+            Drop(CallCmdIndex.CallCmdSwap);
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("alice Held from 5557048") && Calls.Contains("alice Connected to 5551000"), 10), Calls);
+            HangUpAll();
+        }
+
+        [Fact]
         public void AConferenceDropJoinsOnlyTheCallDroppedAndLeavesNothingWaitingWhenNoLineIsFree()
         {
             var held = Answered("5557045");

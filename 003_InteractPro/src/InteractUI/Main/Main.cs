@@ -332,9 +332,32 @@ namespace Fensatix.Interact.UI
                 ConferenceWithContact(e.Call, number);
                 return;
             }
-            if (e.Call == null || string.IsNullOrEmpty(number) || e.CallCommand != Fensatix.Interact.Phone.CallCmdIndex.CallCmdUnassigned)
+            if (e.Call == null || string.IsNullOrEmpty(number))
             {
                 return;
+            }
+            switch (e.CallCommand)
+            {
+                case Fensatix.Interact.Phone.CallCmdIndex.CallCmdRecord:    // the call is recorded, as by its entry's Record
+                    e.Call.SendCommand(Fensatix.Interact.Phone.CallCmdIndex.RecordCmdIndex);
+                    return;
+                case Fensatix.Interact.Phone.CallCmdIndex.CallCmdMonitor:   // the contact's line is listened to, or spoken to, as from the call log
+                    Phone.Supervise(number, false, Fensatix.Interact.Phone.SuperviseMode.Monitor);
+                    return;
+                case Fensatix.Interact.Phone.CallCmdIndex.CallCmdWhisper:
+                    Phone.Supervise(number, false, Fensatix.Interact.Phone.SuperviseMode.Whisper);
+                    return;
+                case Fensatix.Interact.Phone.CallCmdIndex.CallCmdRetrieve:  // the call is parked, as by its entry's Park, for the contact to retrieve
+                    Phone.Park(e.Call);
+                    return;
+                case Fensatix.Interact.Phone.CallCmdIndex.CallCmdSwap:      // the call waits on hold while the contact is called, to swap between them
+                    Phone.Hold(e.Call, false);
+                    Phone.Dial(number);
+                    return;
+                case Fensatix.Interact.Phone.CallCmdIndex.CallCmdUnassigned:
+                    break;
+                default:
+                    return;
             }
             if (!e.Call.InOperation)
             {
