@@ -322,7 +322,8 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
-        /// A call was dropped on a contact: a call set up for a transfer goes there so, any other is transferred there straight away.
+        /// A call was dropped on a contact: a call set up for a transfer goes there so, any other is transferred there straight away;
+        /// a drop on one of the contact's feature targets (or with its key held) runs that feature.
         /// </summary>
         private void OnCallDroppedOnContact(object sender, ContactsDisplayMgr.ContactDragDropEventArgs e)
         {
