@@ -142,6 +142,7 @@ namespace Fensatix.Interact.Server.RPC.Contacts
 
 				this.Image = contact.Source.ImagesShared && !contact.ImageDirty ? null : new JSONImage(contact.Image);
 				this.IsFavorite = contact.IsFavorite;
+				this.VoicemailEnabled = contact.VoiceMailEnabled;
 				this.SourceAccountId = contact.Source.Id;
 				this.SourceGuid = contact.SourceGuid;
 			}
@@ -184,6 +185,9 @@ namespace Fensatix.Interact.Server.RPC.Contacts
 
 			[DataMember(Name = "isFavorite")]
 			internal bool IsFavorite;
+
+			[DataMember(Name = "voicemailEnabled")]
+			internal bool VoicemailEnabled;
 
 			[DataMember(Name = "sourceAccountId")]
 			internal int SourceAccountId;
