@@ -421,12 +421,14 @@ namespace PbxServer
             var q = Queues.FirstOrDefault(x => x.Said == said);
             if (q == null || !q.Agents.Contains(u.Name)) { Send(u, Events.CallError(0, 3)); return; }
             if (login) q.LoggedIn.Add(u.Name); else q.LoggedIn.Remove(u.Name);
-            if (!login && !Queues.Any(x => x.LoggedIn.Contains(u.Name))) u.BusyReason = 0;   // a log-out of the last queue ends the busy reason
+            if (!login && !InAnyQueue(u)) u.BusyReason = 0;   // a log-out of the last queue ends the busy reason
             // no PCPN_FUNCTION_STATE answer: the client reads every PhoneFunctionStateUpdateEvent as invalid (its
             // isValidData is never set), and an invalid event makes it lose its place in the stream; BLF shows the queue
             Blf.Changed(this);
             DeliverWaiting();
         }
+
+        bool InAnyQueue(User u) => Queues.Any(q => q.LoggedIn.Contains(u.Name));
 
         public void DeliverWaiting()
         {
@@ -450,7 +452,7 @@ namespace PbxServer
                 var parts = Encoding.UTF8.GetString(Rc4(key, loginData)).Split(new[] { '\0' }, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length < 2 || parts[0] != u.Extension || parts[1] != u.Pin) status = 0;
             }
-            var login = status == 1 && (mask != null ? mask.Value != 0 : !Queues.Any(q => q.LoggedIn.Contains(u.Name)));
+            var login = status == 1 && (mask != null ? mask.Value != 0 : !InAnyQueue(u));
             var allMask = 0u;
             for (int i = 0; i < Queues.Count; i++)
                 if (Queues[i].Agents.Contains(u.Name) && (mask == null || (mask.Value & (1u << i)) != 0))
@@ -467,7 +469,7 @@ namespace PbxServer
 
         public void SetBusyReason(User u, uint reason)
         {
-            uint result = !u.AcdLoggedIn && !Queues.Any(q => q.LoggedIn.Contains(u.Name)) ? 1u : reason > BusyReasons.Count ? 3u : 0u;
+            uint result = !u.AcdLoggedIn && !InAnyQueue(u) ? 1u : reason > BusyReasons.Count ? 3u : 0u;
             if (result == 0) u.BusyReason = (int)reason;
             Send(u, Events.AcdBusy(u.BusyReason > 0 ? 1u : 0u, (uint)u.BusyReason, result));
             Blf.Changed(this);

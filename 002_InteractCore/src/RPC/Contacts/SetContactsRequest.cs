@@ -200,7 +200,7 @@ namespace Fensatix.Interact.Server.RPC.Contacts
 		}
 
 		[DataContract]
-		private class JSONPhoneNumber
+		internal class JSONPhoneNumber
 		{
 			public JSONPhoneNumber(ReadonlyContactPhoneNumberData number)
 			{
@@ -210,7 +210,7 @@ namespace Fensatix.Interact.Server.RPC.Contacts
 				this.OriginalNumber = number.OriginalNumber ?? number.PhoneNumber;
 			}
 
-			private static readonly Dictionary<PhoneNumberType, string> _PhoneNumberStrings = new Dictionary<PhoneNumberType, string>
+			internal static readonly Dictionary<PhoneNumberType, string> _PhoneNumberStrings = new Dictionary<PhoneNumberType, string>
 				{
 					{ PhoneNumberType.Home, "home" },
 					{ PhoneNumberType.Work, "work" },

@@ -38,19 +38,17 @@ namespace Fensatix.Interact.Server.RPC.Contacts
             { "DIRECT", PhoneNumberType.DIRECT },
             { "PRIMARY", PhoneNumberType.PRIMARY },
             { "WORK", PhoneNumberType.WORK },
-            { "HOME", PhoneNumberType.HOME },
-            { "home", PhoneNumberType.Home },
-            { "work", PhoneNumberType.Work },
-            { "mobile", PhoneNumberType.Mobile },
-            { "fax", PhoneNumberType.Fax },
-            { "pager", PhoneNumberType.Pager },
-            { "voip", PhoneNumberType.Voip },
-            { "text", PhoneNumberType.Text },
-            { "video", PhoneNumberType.Video },
-            { "extension", PhoneNumberType.Extension },
-            { "voicemail", PhoneNumberType.Voicemail },
-            { "other", PhoneNumberType.Other }
+            { "HOME", PhoneNumberType.HOME }
         };
+
+		static GetContactsRequest()
+		{
+			// each type this client writes is read back as itself
+			foreach (var written in SetContactsRequest.JSONPhoneNumber._PhoneNumberStrings)
+			{
+				phoneNumberTypeMap[written.Value] = written.Key;
+			}
+		}
 
 		private static PhoneNumberType type(string s)
 		{
