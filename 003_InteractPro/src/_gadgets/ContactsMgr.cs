@@ -187,7 +187,8 @@ namespace Fensatix.Interact.Data.Contacts
 
             public void UpdateSourceAccountOptions(IDictionary<int, SourceAccountParameters> sourceAccountParameters)
             {
-                owner.accountWorkQueue.PerformAction(delegate { ApplySourceAccountOptions(sourceAccountParameters); });
+                // set and sent on the server contacts' own thread: a commit or an update from the server running there meanwhile neither clears nor overwrites them
+                owner.accountWorkQueue.PerformAction(delegate { owner.serverSource.Exec(() => ApplySourceAccountOptions(sourceAccountParameters)); });
             }
 
             void ApplySourceAccountOptions(IDictionary<int, SourceAccountParameters> sourceAccountParameters)

@@ -25,6 +25,8 @@ namespace Fensatix.Interact.Data.Contacts
     event EventHandler ReloadEntireContactsList;
 
     void ClearDirtyFlag();
+    /// <summary>Runs the action on the thread that sends and receives the server contacts.</summary>
+    void Exec(Action action);
     void Refresh();
     void MergePersistentData(Configuration config);
     bool UpdateFromServer(string serverChagesetId = null);

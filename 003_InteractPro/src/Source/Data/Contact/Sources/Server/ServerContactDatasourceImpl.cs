@@ -179,7 +179,7 @@ namespace Fensatix.Interact.Data.Contacts
          return HandleSetContactsResult(rpc, contacts);
       }
 
-      protected virtual void Exec(Action action)
+      public virtual void Exec(Action action)
       {
          executionThread.Exec(() =>
          {
