@@ -36,6 +36,9 @@ namespace PbxServer
                 pfs.Add(new JObject { ["type"] = "ACD_QUEUE_ALARM", ["displayName"] = q.Name, ["blfId"] = q.BlfId.ToString(), ["index"] = Pbx.AlarmIndex(q),
                     ["queueDepth"] = q.Waiting.Count, ["queueAlarmState"] = q.Alarming ? 1 : 0 });
             foreach (var l in pbx.LineAppearances()) pfs.Add(l);
+            for (int i = 0; u.Supervisor && i < Pbx.SuperviseModes.Length; i++)   // a supervisor's keys, one a way to join a user's call
+                pfs.Add(new JObject { ["type"] = "PHONETAP_APPEARANCE", ["port"] = u.Said, ["mode"] = Pbx.SuperviseModes[i],
+                    ["index"] = Pbx.SuperviseIndex + i, ["uid"] = "pf" + (Pbx.SuperviseIndex + i) });
             var pfk = new JObject { ["pfDefaultIndex"] = 0, ["pfs"] = pfs };
             var legacy = "ConfigFileVersion 1\nActiveCallsLimit 4\nSoftwareVersion " + pbx.Version + "\nCurrentPhoneDescription " +
                 string.Join(",", u.Said, u.Extension, u.Name, u.FullName, u.BlfId, u.HandsetDescription, 4) + "\n";

@@ -17,6 +17,7 @@ namespace PbxServer
         public string Secret;                 // hex AdminKeySecret handed out at config login, proves the PCP login
         public PcpSession Session;
         public bool Dnd, AcdLoggedIn, Muted;   // Muted: the phone's mute, shown on its calls (CALL_MUTEDATODEST_FLAG)
+        public bool Supervisor;                // the phone has the supervise keys (Pbx.SuperviseModes)
         public int Presence, BusyReason, NewMessages = 1, TotalMessages = 3;
         public readonly List<HistoryEntry> History = new List<HistoryEntry>();
         public readonly ContactStore Contacts = new ContactStore();
@@ -43,6 +44,7 @@ namespace PbxServer
         public CallSt State; public uint Flags; public Call Peer; public uint ConfId;
         public DateTime Start = DateTime.UtcNow; public DateTime? Answered; public Queue ViaQueue;
         public string RecordingTo;   // the recorder's address while the call is recorded
+        public string SuperviseMode; public Call Supervised;   // a supervisor's call: how it joins the call supervised
     }
 
     internal class HistoryEntry { public int Id; public string Name, Number, Status; public bool Out; public long Start; public int Duration; }
@@ -65,6 +67,9 @@ namespace PbxServer
         /// <summary>The ServerFeature names this stand-in offers (config Features): contacts, parking and its reminders, nothing licensed.</summary>
         public static readonly string[] Features = { "Contacts2", "EnhancedContacts", "ContactImage", "Server_ParkingLots", "AutoPark" };
         public readonly List<(string from, string to)> PendingRings = new List<(string, string)>();
+        /// <summary>The supervise keys of a supervisor's phone (PFK "PHONETAP_APPEARANCE", mode), by PFK index from SuperviseIndex.</summary>
+        public static readonly string[] SuperviseModes = { "monitor", "barge", "whisper" };
+        public const int SuperviseIndex = 90;
         private uint nextCallId = 0x40000000;
         private int nextHistoryId = 1;
         private readonly List<Timer> timers = new List<Timer>();
@@ -87,6 +92,8 @@ namespace PbxServer
             pbx.LoadDirectory(j);
             foreach (var p in (JObject)j["contacts"] ?? new JObject())
                 pbx.FindUser(p.Key)?.Contacts.Seed((JArray)p.Value);
+            foreach (var s in j["supervisors"] ?? new JArray())
+                if (pbx.FindUser((string)s) is User supervisor) supervisor.Supervisor = true;
             return pbx;
         }
 
@@ -108,9 +115,10 @@ namespace PbxServer
         private void Link(Call a, Call b) { a.Peer = b; b.Peer = a; }
 
         // ---- outgoing calls -------------------------------------------------------------------
-        public void Seize(User u, uint id)
+        public void Seize(User u, uint id, uint? pfkIndex = null)
         {
             var c = CallOf(u, id) ?? NewCall(u, id, true, CallSt.Dialing);
+            if (u.Supervisor && pfkIndex >= SuperviseIndex && pfkIndex < SuperviseIndex + SuperviseModes.Length) c.SuperviseMode = SuperviseModes[pfkIndex.Value - SuperviseIndex];
             Send(u, Events.NewOutCall(c));
             Status(c);
         }
@@ -131,7 +139,20 @@ namespace PbxServer
                 Send(u, Events.NewOutCall(c));
             }
             c.Outbound = true; c.Dialed = number; c.Start = DateTime.UtcNow;
-            Route(c, number);
+            if (c.SuperviseMode != null) Supervise(c, number); else Route(c, number);
+        }
+
+        /// <summary>A call seized on a supervise key joins the call of the user dialled: monitor listens, whisper speaks to
+        /// the user alone, barge joins in. With the user on no call there is nothing to supervise.</summary>
+        private void Supervise(Call c, string number)
+        {
+            var target = UserByExt(number);
+            c.RemoteNumber = number; c.RemoteName = target?.FullName ?? number;
+            SendCallerId(c);
+            c.Supervised = Calls.FirstOrDefault(x => x.Owner == target && target != c.Owner && (x.State == CallSt.Connected || x.State == CallSt.Conferenced));
+            if (c.Supervised == null) { End(c, "Busy"); return; }
+            HoldOthers(c);
+            Connect(c);
         }
 
         /// <summary>Connects the party of call <paramref name="c"/> to <paramref name="number"/>.</summary>
@@ -285,6 +306,7 @@ namespace PbxServer
             if (c.Owner != null) Send(c.Owner, Events.History(c.Owner, false));   // the phone's log changed: sent as a refresh
             if (peer != null && peer.Peer == c) { peer.Peer = null; End(peer, null); }
             if (c.ConfId != 0 && c.Owner != null) LeaveConference(c.Owner, c.ConfId);
+            foreach (var s in Calls.Where(x => x.Supervised == c).ToList()) End(s, null);   // nothing left to supervise
             Blf.Changed(this);
         }
 

@@ -128,7 +128,7 @@ namespace PbxServer
                 case Command.GetPhoneState: Send(Events.PhoneState(user)); Send(Events.Messages(user)); break;
                 case Command.SiezeLine:   // PfkAppearanceCommand2 (seize), and CallStateCommand2 (NewOutCall: resume a held call)
                     var held = id == null ? null : pbx.Calls.FirstOrDefault(c => c.Owner == user && c.Id == id && c.State == CallSt.Held);
-                    if (held != null) pbx.Resume(user, id); else pbx.Seize(user, id ?? 0);
+                    if (held != null) pbx.Resume(user, id); else pbx.Seize(user, id ?? 0, t.GetU32(Tag.LineIndex));
                     break;
                 case Command.Dial:
                 case Command.SpeedDial:

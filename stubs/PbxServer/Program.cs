@@ -92,7 +92,7 @@ namespace PbxServer
                 case "calls":
                     return pbx.Calls.Count == 0 ? "no calls" : string.Join("\n", pbx.Calls.Select(x =>
                         $"{x.Id} {x.Owner?.Name ?? "(outside)"} {x.State} {(x.Outbound ? "to" : "from")} {x.RemoteNumber} {x.RemoteName}" +
-                        (x.Peer != null ? $" <-> {x.Peer.Id}" : x.Owner == null && x.Dialed != "" ? $" talking to {x.Dialed}" : "") + (x.ConfId != 0 ? $" conf {x.ConfId}" : "") + (x.Tones != "" ? $" tones {x.Tones}" : "") + (x.RecordingTo != null ? " recording to " + x.RecordingTo : "")));
+                        (x.Peer != null ? $" <-> {x.Peer.Id}" : x.Owner == null && x.Dialed != "" ? $" talking to {x.Dialed}" : "") + (x.ConfId != 0 ? $" conf {x.ConfId}" : "") + (x.Tones != "" ? $" tones {x.Tones}" : "") + (x.RecordingTo != null ? " recording to " + x.RecordingTo : "") + (x.Supervised != null ? $" {x.SuperviseMode} of {x.Supervised.Id}" : "")));
                 case "users":
                     return string.Join("\n", pbx.Users.Select(u => $"{u.Name} ext {u.Extension} {(u.Session != null ? "connected" : "offline")}" +
                         $"{(u.Dnd ? " DND" : "")}{(u.Muted ? " muted" : "")} presence {u.Presence} acd {(u.AcdLoggedIn ? "on" : "off")}" +

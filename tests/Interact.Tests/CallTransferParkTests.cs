@@ -168,6 +168,23 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ADropOnTheMonitorOrWhisperTargetSupervisesTheCallOfTheUserDroppedOn()
+        {
+            window.Server.Command("phone bob busy");
+            var call = Answered("5557049");
+            var display = window.Part<ContactsDisplayMgr>();
+            var bob = window.UI(() => display.GetDropTargetContainers().OfType<Fensatix.Interact.UI.Framework.Contacts.ContactControlProxy>().First(p => p.DefaultNumber?.PhoneNumber == "102"));
+            void Drop(CallCmdIndex command) => window.UI(() => typeof(Main).GetMethod("OnCallDroppedOnContact", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Main,
+                new object[] { display, new ContactsDisplayMgr.ContactDragDropEventArgs { Call = call, CallCommand = command, Proxy = bob } }));
+            Drop(CallCmdIndex.CallCmdMonitor);
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("alice Connected to 102 Bob Baker monitor of "), 10), Calls);
+            Drop(CallCmdIndex.CallCmdWhisper);
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("alice Connected to 102 Bob Baker whisper of "), 10), Calls);
+            window.Server.Command("phone bob idle");
+            HangUpAll();
+        }
+
+        [Fact]
         public void AConferenceDropJoinsOnlyTheCallDroppedAndLeavesNothingWaitingWhenNoLineIsFree()
         {
             var held = Answered("5557045");

@@ -763,7 +763,7 @@ namespace Fensatix.Interact.UI
 		}
 
 		/// <summary>
-		/// Runs the contact menu's item: dial, favorite, details, edit, delete or a new image.
+		/// Runs the contact menu's item: dial, favorite, details, edit, delete, a new image or a supervise mode.
 		/// </summary>
 		internal void OnContactMenuItemClick(object sender, EventArgs e)
 		{
@@ -804,6 +804,13 @@ namespace Fensatix.Interact.UI
 					break;
 				case ContactCallMenu.DeleteKey:
 					contactMgr.RemoveFensatixBasedContact(proxy.Contact);
+					break;
+				case ContactCallMenu.BargeInKey:
+				case ContactCallMenu.SuperviseMonitorKey:
+				case ContactCallMenu.SuperviseBargeKey:
+				case ContactCallMenu.SuperviseWhisperKey:	// the contact's line is supervised in the item's mode (Barge In barges), as from the call log
+					Phone.Supervise(proxy.DefaultNumber?.PhoneNumber ?? proxy.Numbers.FirstOrDefault(), false, item.Name == ContactCallMenu.BargeInKey
+						? SuperviseMode.Barge : (SuperviseMode)Enum.Parse(typeof(SuperviseMode), item.Name.Substring(ContactCallMenu.SuperviseKey.Length)));
 					break;
 			}
 		}

@@ -34,6 +34,7 @@ namespace Singletons
         internal const string SuperviseBargeKey = "SuperviseBarge";
         internal const string SuperviseWhisperKey = "SuperviseWhisper";
         internal const string SuperviseMonitorKey = "SuperviseMonitor";
+        internal const string BargeInKey = "bargeInButton";
 
         internal ContactControlProxy ContactControlProxy { get; set; }
 

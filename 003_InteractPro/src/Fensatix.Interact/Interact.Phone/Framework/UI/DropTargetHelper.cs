@@ -18,7 +18,7 @@ namespace Fensatix.Interact.UI.Framework
 
         private Call overCall;
 
-        private CallCmdIndex commandToPerformOnDrop;
+        private CallCmdIndex commandToPerformOnDrop = CallCmdIndex.CallCmdUnassigned;
 
         private object syncObject = new object();
         public event EventHandler ShowTargets;

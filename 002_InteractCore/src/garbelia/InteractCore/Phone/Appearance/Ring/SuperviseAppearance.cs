@@ -13,6 +13,8 @@ namespace Fensatix.Interact.Phone
 				Mode = SuperviseMode.Agent;
 			else if (mode == "queue")
 				Mode = SuperviseMode.Queue;
+			else if (mode == "monitor" || mode == "barge" || mode == "whisper")   // a key of one way to join: the phone supervises in that mode
+				Mode = (SuperviseMode)System.Enum.Parse(typeof(SuperviseMode), mode, true);
 			InboundOnly = false;
 			DisplayName = string.Format(strings.Supervise, Mode);
             ID = DisplayName;
