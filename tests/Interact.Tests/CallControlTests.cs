@@ -220,7 +220,9 @@ namespace Interact.Tests
             window.UI(() => window.Main.Phone.Dial("5557300"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557300").Contains("Connected")), Server("calls"));
             ClickLine(b => b.NoCallState);
-            Assert.True(MainWindowFixture.WaitFor(() => Line("5557300").Contains("Held") && !window.UI(() => window.Main.Phone.OnPhone())), Server("calls"));
+            // and the dialpad has taken the held call (which clears its box) before the number is typed
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557300").Contains("Held") && window.UI(() => !window.Main.Phone.OnPhone()
+                && (bool)MainWindowFixture.Get(window.Main.DialpadBar, "IsEnterAllowed"))), Server("calls"));
             foreach (char key in "5554111")
                 Press("buttonItemKeypad_" + key);
             Press("PhoneCallOrHangup");
