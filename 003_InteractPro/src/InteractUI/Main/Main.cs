@@ -253,7 +253,7 @@ namespace Fensatix.Interact.UI
             Phone.CallHistoryUpdate += callHistoryBar.CallHistoryUpdate;
             Phone.CallHistoryDeleted += callHistoryBar.CallHistoryDelete;
             Phone.CallHistoryCleared += callHistoryBar.CallHistoryClear;
-            contactsMgr.ContactsUpdated += (sender, e) => UI.Invoke.InvokeExtensions.BeginInvokeIfRequired(callHistoryBar, callHistoryBar.UpdateContacts);
+            contactsMgr.ContactsUpdated += (sender, e) => callHistoryBar.UpdateContacts();   // the look-up runs off the UI thread
             Phone.requestCallHistory();
             parkedCallsBar.Phone = Phone;
             parkedCallsBar.ContactsMgr = contactsMgr;
