@@ -212,6 +212,44 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AConferenceDropOfTheHeldCallHoldsTheCallThatIsActive()
+        {
+            var held = Answered("5557051");
+            var active = Answered("5557052");
+            var display = window.Part<ContactsDisplayMgr>();
+            window.UI(() => typeof(Main).GetMethod("OnCallDroppedOnContact", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Main, new object[] { display,
+                new ContactsDisplayMgr.ContactDragDropEventArgs { Call = held, CallCommand = CallCmdIndex.CallCmdConferenceSwitch, Proxy = window.Main.ContactsManager.GetFilteredList(
+                    new System.Collections.Generic.Dictionary<DisplayFilterType, bool> { { DisplayFilterType.Personal, true } }).First(p => p.DefaultNumber?.PhoneNumber == "5552000") } }));
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("Conferenced from 5557051") && Calls.Contains(" alice Conferenced to 5552000"), 10), Calls);
+            Assert.Contains("alice Held from 5557052", Calls);
+            HangUpAll();
+        }
+
+        [Fact]
+        public void ACallHeldAtTheContactListsEdgeScrollsTheList()
+        {
+            var call = Answered("5557053");
+            var display = window.Part<ContactsDisplayMgr>();
+            var list = (Control)Get(display, "contactListPanel");
+            var size = window.UI(() => display.Size);
+            window.UI(() => display.Size = new System.Drawing.Size(240, 250));   // one column, taller than the list
+            try
+            {
+                // the call's entry is dragged over the list's bottom edge
+                var at = window.UI(() => list.PointToScreen(new System.Drawing.Point(20, list.Height - 5)));
+                window.UI(() => typeof(ContactsDisplayMgr).GetMethod("OnDragOver", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] {
+                    new DragEventArgs(new DataObject(typeof(FrameworkCallEntryControl).FullName, Entry(call)), 1, at.X, at.Y, DragDropEffects.All, DragDropEffects.None) }));
+                Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => ((ScrollBar)Get(list, "verticalScrollBar")).Value) > 0, 5));
+            }
+            finally
+            {
+                window.UI(() => typeof(ContactsDisplayMgr).GetMethod("OnDragLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] { EventArgs.Empty }));
+                window.UI(() => display.Size = size);
+                HangUpAll();
+            }
+        }
+
+        [Fact]
         public void TonesGoToTheConferenceAndTheDialpadDialsAgainOnceItEnds()
         {
             var first = Answered("5557007");

@@ -1225,6 +1225,7 @@ namespace Fensatix.Interact.UI
 			}
 
 			contactListPanel.ShowDropIndicator(dragPosition);
+			contactListPanel.SetEdgeAutoScroll(dragPosition);
 
 			base.OnDragOver(drgevent);
 		}
@@ -1238,12 +1239,14 @@ namespace Fensatix.Interact.UI
 		{
 			dropTargetHelper.HideDragImage();
 			contactListPanel.ClearDropIndicator();
+			contactListPanel.ResetEdgeScroll();
 			base.OnDragLeave(e);
 		}
 
 		protected override void OnDragDrop(DragEventArgs drgevent)
 		{
 			contactListPanel.ClearDropIndicator();
+			contactListPanel.ResetEdgeScroll();
 			SetDropTarget(drgevent);
 
 			var proxy = dropTargetHelper.DropTarget as ContactControlProxy;

@@ -369,7 +369,7 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
-        /// The call dropped is held and the contact called; once the contact answers, the two join in a conference.
+        /// The call that is active is held and the contact called; once the contact answers, the call dropped and the contact join in a conference.
         /// Only the call placed to the contact joins; with no line free, or when that call ends unanswered, nothing waits.
         /// </summary>
         private void ConferenceWithContact(Fensatix.Interact.Phone.Call call, string number)
@@ -395,8 +395,9 @@ namespace Fensatix.Interact.UI
                 answered(this, consult);
             };
             Phone.NewCall += dialled;
-            if (call.IsActive)
-                Phone.Hold(call, false);
+            Fensatix.Interact.Phone.Call active = Phone.Calls.Values.FirstOrDefault(c => c.IsActive);
+            if (active != null)
+                Phone.Hold(active, false);
             Phone.Dial(number);
         }
 
