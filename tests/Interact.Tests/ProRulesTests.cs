@@ -195,5 +195,14 @@ namespace Interact.Tests
             rules.NewCall(InboundCall(number));
             Assert.Equal(did == null ? new string[0] : new[] { "http://crm.example/pop?did=" + did + "|" }, rules.Ran);
         }
+
+        [Fact]
+        public void AUrlRulesMessageLimitCutsTheValuePutIntoTheAddressOutsideAnEscape()
+        {
+            var rules = new Rules(new Command { CommandToExecute = "http://crm.example/pop/", MaxMessageLength = 12 },
+                new Command { Id = 2, CommandToExecute = "http://crm.example/name/$EXTALPHA", MaxMessageLength = 5 });
+            rules.NewCall(InboundCall("441615557000123"));
+            Assert.Equal(new[] { "http://crm.example/pop/441615557000|", "http://crm.example/name/Lee|" }, rules.Ran);
+        }
     }
 }

@@ -305,6 +305,45 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void RulesAddedAndSavedLeaveTheNextStartAnIdNoneOfThemHas()
+        {
+            var options = OpenOptions();
+            var expert = (ProConfigurationExpert)window.UI(() => Get(window.Main, "ConfigExpert"));
+            var before = expert.ThirdpartyElement.Commands.ToList();
+            window.UI(() =>
+            {
+                ShowTab(options, "ThirdpartySettings");
+                for (int i = 0; i < 2; i++)
+                {
+                    ((Button)Find(options, "_buttonNewPtyRule")).PerformClick();
+                    var rule = All(options).OfType<ThPtyRule>().OrderBy(r => r.LastXmlCommand.ProcessOrder).Last();
+                    All(rule).Last(c => c.Name == "txtMacroText").Text = "http://crm.example/id/" + i;
+                }
+                ((Button)Get(options, "btnOK")).PerformClick();
+            });
+            var next = ReadBack(new ThirdpartyConfigurationElement());
+            window.UI(() => { expert.ThirdpartyElement.SetCommands(before); expert.ThirdpartyElement.SaveChanges(); });
+
+            Assert.Equal(2, next.Commands.Count(c => c.CommandToExecute.StartsWith("http://crm.example/id/")));
+            Assert.True(next.Commands.Max(c => c.Id) < next.Id);
+        }
+
+        [Fact]
+        public void TheShortcutBoxesAreLabelledByWhatTheirKeysDoAndReadWhole()
+        {
+            var options = OpenOptions();
+            var labels = window.UI(() =>
+            {
+                ShowTab(options, "KeyboardAndMouseSettings");
+                return new[] { "entireShortcutFlashingLabel", "activeShortcutLabel", "heldShortcutCrashingLabel", "activeShortcutKeyLabel", "heldShortcutKeyLabel" }
+                    .Select(n => Find(options, n)).Select(c => c.Text + (c.GetPreferredSize(new System.Drawing.Size(c.Width, 0)).Height > c.Height ? " (cut)" : "")).ToList();
+            });
+            window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
+
+            Assert.Equal(new[] { "Answer the ringing call", "End the current call", "Put the current call on hold", "Key", "Key" }, labels);
+        }
+
+        [Fact]
         public void CancelDiscardsAnEditedRecordingFolder()
         {
             var options = OpenOptions();

@@ -29,6 +29,15 @@ namespace Fensatix.Interact.Data
       }
 
       /// <summary>
+      /// Takes the commands of an edited copy with its id counter, so the ids handed out there stay taken.
+      /// </summary>
+      public void SetCommands(ThirdpartyConfigurationElement edited)
+      {
+         ElementData.NextRuleId = edited.ElementData.NextRuleId;
+         SetCommands(edited.Commands);
+      }
+
+      /// <summary>
       /// Stores an edited command in place of the command with its id.
       /// </summary>
       public void UpdateCommand(ThirdpartyConfigurationCommand command)

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Text.RegularExpressions;
 using Fensatix.Interact.Data;
 using CommandType = Fensatix.Interact.Data.ThirdpartyConfigurationElement.ThirdpartyCommandType;
 
@@ -42,15 +43,17 @@ namespace Fensatix.Interact.Logic
         }
 
         /// <summary>
-        /// Makes a value (a number, a name) safe to put in the command: escaped for an address,
-        /// quotes escaped for a command line when the command asks for it.
+        /// Makes a value (a number, a name) safe to put in the command: escaped for an address and cut to
+        /// the command's message limit (not inside an escape), quotes escaped for a command line when the command asks for it.
         /// </summary>
         public static string ParseArguments(CommandType commandType, ThirdpartyConfigurationElement.ThirdpartyConfigurationCommand config, string value)
         {
             value = value ?? string.Empty;
             if (IsUri(commandType))
             {
-                return config == null || config.UrlEncodeParameters ? Uri.EscapeDataString(value) : value;
+                value = config == null || config.UrlEncodeParameters ? Uri.EscapeDataString(value) : value;
+                int? limit = config?.MaxMessageLength;
+                return limit.HasValue && value.Length > limit.Value ? Regex.Replace(value.Substring(0, Math.Max(0, limit.Value)), "%[0-9A-F]?$", string.Empty) : value;
             }
 
             return config != null && config.EscapeQuotes ? value.Replace("\"", "\\\"") : value;

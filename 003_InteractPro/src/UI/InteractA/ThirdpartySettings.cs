@@ -101,7 +101,7 @@ namespace Fensatix.Interact.UI
         {
             if (DataItem == null || element == null)
                 return;
-            DataItem.SetCommands(element.Commands);
+            DataItem.SetCommands(element);
             this.ApplyEnabled = this.IsDataChanged && DataItem.IsDataValid;
         }
         #endregion
