@@ -25,8 +25,8 @@ namespace PbxServer
         public ContactStore()
         {
             accounts[Personal] = new JObject { ["id"] = Personal, ["source"] = "Server", ["group"] = "Personal", ["storageClass"] = 1 | 2 | 4,
-                // the personal account was made by the client on this machine ("guid:user - machine", as the client names its device)
-                ["sourceDevice"] = "PBX:" + Environment.UserName + " - " + Environment.MachineName, ["sourceDeviceDesc"] = "Phone system" };
+                // the phone system's own account, made on no client's device ("guid:user - machine" is a client's)
+                ["sourceDevice"] = "PBX", ["sourceDeviceDesc"] = "Phone system" };
         }
 
         public void Seed(JArray seed)

@@ -148,6 +148,43 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ThePhoneSystemsOwnAccountIsInNeitherListOfTheTabAndItsContactsStayEditable()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            ContactsMgr contacts = window.Main.ContactsManager;
+            ProContactSettings settings = window.UI(() => All((ConfigForm)Get(window.Main, "ConfigForm")).OfType<ProContactSettings>().Single());
+            ReadonlySourceAccountData server = contacts.SourceAccountProvider.SourceAccounts.Single(a => a.Id == 5);
+            // listed neither under this device nor under other devices, so nothing offers to forget it
+            foreach (string list in new[] { "IsSelectableAccount", "IsAccountVisible" })
+                Assert.False((bool)typeof(ProContactSettings).GetMethod(list, Private).Invoke(settings, new object[] { server }), list);
+            // while its contacts keep their Edit and Delete items
+            Assert.True(contacts.GetFilteredList(new Dictionary<Fensatix.Interact.Data.DisplayFilterType, bool> { { Fensatix.Interact.Data.DisplayFilterType.Personal, true } })
+                .First(p => p.DisplayName.Trim() == "Dave Diaz").IsContact());
+        }
+
+        [Fact]
+        public void AnOutlookContactTheSharedFolderAccountGotIsFoundUnchangedByTheNextSync()
+        {
+            var datasource = new ServerContactDatasourceImpl(null, null);
+            try
+            {
+                var folder = (ServerSourceAccountData)datasource.AddSourceAccount(new SourceAccountParameters(ContactGroup.Shared)
+                    { ServerAccountId = 6, SourceName = "Personal Folders - Contacts", SharedGlobally = true });
+                // the folder as Outlook reads it, with a contact whose voicemail is on
+                var outlook = new SimpleSourceAccountData(folder);
+                outlook.AddContact(new ContactParameters { FirstName = "Olga", SourceGuid = "olga", VoiceMailEnabled = true });
+                var synchronizer = new ContactDatasourceSynchronizer();
+                Assert.Single(synchronizer.Sync(folder, outlook).AddedContacts);
+                // a sync with no change in Outlook has nothing to send
+                Assert.False(synchronizer.Sync(folder, outlook).Any());
+            }
+            finally
+            {
+                datasource.Dispose();
+            }
+        }
+
+        [Fact]
         public void AContactTheSharedFolderAccountDropsBeforeItWasEverSentLeavesNoDeletionForTheServer()
         {
             var datasource = new ServerContactDatasourceImpl(null, null);

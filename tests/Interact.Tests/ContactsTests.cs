@@ -101,6 +101,38 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AfterAddContactTheSearchBoxShowsTheNameThePanelIsFilteredBy()
+        {
+            ContactsMgr contacts = Contacts();
+            var display = window.Part<ContactsDisplayMgr>();
+            Control search = window.UI(() => All(display).Single(c => c.Name == "SearchInput"));
+            window.UI(() =>
+            {
+                // the form Add contact opens is filled in and saved
+                EventHandler fill = null;
+                fill = (s, e) =>
+                {
+                    var form = Application.OpenForms.OfType<ContactEditForm>().FirstOrDefault();
+                    if (form == null || !form.Visible) return;
+                    Application.Idle -= fill;
+                    All(form).Single(c => c.Name == "firstNameBox").Text = "Nina";
+                    All(form).Single(c => c.Name == "lastNameBox").Text = "Novak";
+                    All(form).OfType<TextBox>().First(c => c.Parent?.Name == "phoneNumbersLayout").Text = "5553300";
+                    ((IButtonControl)All(form).Single(c => c.Name == "saveButton")).PerformClick();
+                };
+                Application.Idle += fill;
+                display.NewContact(null);
+            });
+            Assert.Equal("Nina Novak", window.UI(() => search.Text));
+            Assert.True(MainWindowFixture.WaitFor(() => Shown(display).Select(p => p.DisplayName.Trim()).SequenceEqual(new[] { "Nina Novak" }), 40));
+            // the box cleared, the panel shows every contact again
+            window.UI(() => search.Text = string.Empty);
+            Assert.True(MainWindowFixture.WaitFor(() => Shown(display).Count >= 4));
+            contacts.RemoveFensatixBasedContact(Shown(display).Single(p => p.DisplayName.Trim() == "Nina Novak").Contact);
+            Assert.True(MainWindowFixture.WaitFor(() => !window.Server.Command("contacts alice").Contains("Nina Novak"), 15));
+        }
+
+        [Fact]
         public void AContactSavedFromTheFormReachesTheServerAndTheMenuDeletesAContact()
         {
             ContactsMgr contacts = Contacts();
@@ -222,7 +254,7 @@ namespace Interact.Tests
         public void AContactsNumberTypesEmailAndPictureHashAreReadBackFromTheServerAsTheNextStartReadsThem()
         {
             ContactsMgr contacts = Contacts();
-            // numbers typed Office, Personal/Ext (the default) and Voicemail, an e-mail and a picture
+            // numbers typed Office, Personal/Ext (the default), Voicemail and Pager, an e-mail and a picture
             ContactParameters typed = window.UI(() =>
             {
                 using (var form = new ContactEditForm())
@@ -230,7 +262,7 @@ namespace Interact.Tests
                     All(form).Single(c => c.Name == "firstNameBox").Text = "Hana";
                     All(form).Single(c => c.Name == "lastNameBox").Text = "Holt";
                     All(form).Single(c => c.Name == "emailBox").Text = "hana@holt.example";
-                    foreach (string type in new[] { "Office", "Personal/Ext", "Voicemail" })
+                    foreach (string type in new[] { "Office", "Personal/Ext", "Voicemail", "Pager" })
                     {
                         if (type != "Office") typeof(ContactEditForm).GetMethod("AddRow", Private).Invoke(form, null);
                         All(form).OfType<TextBox>().Last(c => c.Parent?.Name == "phoneNumbersLayout").Text = "555800" + type.Length;
@@ -255,7 +287,7 @@ namespace Interact.Tests
             var get = new Fensatix.Interact.Server.RPC.Contacts.GetContactsRequest { ContactUids = updates.Results.UpdatedContacts.SelectMany(a => a.ContactUids).ToArray() };
             Assert.Equal(Fensatix.Interact.Server.InvokeResult.Success, get.Invoke(window.Main.LoginInfo, null));
             var hana = get.Results.Contacts.Single(c => c.LastName == "Holt");
-            Assert.Equal(new[] { PhoneNumberType.Office, PhoneNumberType.Extension, PhoneNumberType.Voicemail, PhoneNumberType.SipAddress }, hana.PhoneNumbers.Select(n => n.Type).ToArray());
+            Assert.Equal(new[] { PhoneNumberType.Office, PhoneNumberType.Extension, PhoneNumberType.Voicemail, PhoneNumberType.Pager, PhoneNumberType.SipAddress }, hana.PhoneNumbers.Select(n => n.Type).ToArray());
             Assert.Equal(1, hana.DefaultNumberIndex);
             Assert.False(string.IsNullOrEmpty(hana.Image.OriginalHash));
 

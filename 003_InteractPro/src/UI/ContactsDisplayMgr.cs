@@ -719,6 +719,7 @@ namespace Fensatix.Interact.UI
 				}
 				FeatureUsageTracker.Instance.EnqueueFeatureUsage($"{nameof(ContactsDisplayMgr)}.{System.Reflection.MethodBase.GetCurrentMethod().Name}");
 				this.contactMgr.AddAlworxBasedContact(frm.GetContactData());
+				searchControl.SearchText = frm.ResultingFilterString;
 				this.contactMgr.DoFilter(frm.ResultingFilterString);
 			}
 		}

@@ -128,6 +128,8 @@ namespace Singletons {
 
         private bool ClearButtonVisible { set { clearButton.Visible = value; } }
 
+        internal string SearchText { set { searchTextBox.Text = value; ClearButtonVisible = value.Length > 0; } }
+
         private void ClearButton_Click(object sender, System.EventArgs e)
         {
             searchTextBox.Text = string.Empty;

@@ -66,6 +66,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                 { "Home", PhoneNumberType.Home },
                 { "Modem/Fax", PhoneNumberType.Modem },
                 { "Personal/Ext", PhoneNumberType.Extension },
+                { "Pager", PhoneNumberType.Pager },
                 { "Voicemail", PhoneNumberType.Voicemail },
                 { "Other", PhoneNumberType.Other }
             };

@@ -21,6 +21,8 @@ namespace Singletons
         protected SearchBox searchTextBox;
         protected DarkMetroUIButtonX optionsButton { get; set; }
 
+        internal string SearchText { set { searchTextBox.SearchText = value; } }
+
         private ButtonItem DisplayOrderMenu;
 
         protected CheckBoxItem displayOrderItem0,
