@@ -43,7 +43,7 @@ namespace PbxServer
             var legacy = "ConfigFileVersion 1\nActiveCallsLimit 4\nSoftwareVersion " + pbx.Version + "\nCurrentPhoneDescription " +
                 string.Join(",", u.Said, u.Extension, u.Name, u.FullName, u.BlfId, u.HandsetDescription, 4) + "\n";
             var parameters = "MyModelName;DESKPHONE\nMyProductDesc;" + u.HandsetDescription + "\nCallHistoryDepth;40\nMaxAudioChannels;4\n" +
-                "MaxConferences;1\nAcdBusyReasons;" + string.Join(",", pbx.BusyReasons) + "\nAcdBusyReasonStrtIdx;1\nVoicemailEnabled;true\n";
+                "MaxConferences;1\nAcdBusyReasons;" + string.Join(",", pbx.BusyReasons) + "\nAcdBusyReasonStrtIdx;" + Pbx.BusyReasonStart + "\nVoicemailEnabled;true\n";
             return E(PhoneEvent.PCPN_PAYLOAD, Str(Tag.LoginSipUserId, u.Name), Str(Tag.WelcomeLegacyConfig, legacy),
                 Str(Tag.WelcomeParameters, parameters), Str(Tag.WelcomePfkConfig, pfk.ToString(Newtonsoft.Json.Formatting.None)));
         }

@@ -60,6 +60,8 @@ namespace PbxServer
         public readonly Dictionary<string, ParkedCall> Parked = new Dictionary<string, ParkedCall>();
         public readonly List<Call> Calls = new List<Call>();
         public List<string> Presences = new List<string>(), BusyReasons = new List<string>();
+        /// <summary>The first busy reason's number: the client's own states (admin, logged out, no answer, on call, ringing, on hold) come before it.</summary>
+        public const int BusyReasonStart = 6;
         public string Realm = "Fensatix PBX", Version = "8.3.0.1", BlfUser, BlfPassword;
         public int HttpPort, PcpPort;
         /// <summary>Dialled before an orbit on a connected call it parks the call there (config ParkExtensionPrefix).</summary>
@@ -491,7 +493,7 @@ namespace PbxServer
 
         public void SetBusyReason(User u, uint reason)
         {
-            uint result = !u.AcdLoggedIn && !InAnyQueue(u) ? 1u : reason > BusyReasons.Count ? 3u : 0u;
+            uint result = !InAnyQueue(u) ? 1u : reason != 0 && (reason < BusyReasonStart || reason >= BusyReasonStart + BusyReasons.Count) ? 3u : 0u;
             if (result == 0) u.BusyReason = (int)reason;
             Send(u, Events.AcdBusy(u.BusyReason > 0 ? 1u : 0u, (uint)u.BusyReason, result));
             Blf.Changed(this);

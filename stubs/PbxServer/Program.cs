@@ -96,7 +96,7 @@ namespace PbxServer
                 case "users":
                     return string.Join("\n", pbx.Users.Select(u => $"{u.Name} ext {u.Extension} {(u.Session != null ? "connected" : "offline")}" +
                         $"{(u.Dnd ? " DND" : "")}{(u.Muted ? " muted" : "")} presence {u.Presence} acd {(u.AcdLoggedIn ? "on" : "off")}" +
-                        $" busy {(u.BusyReason > 0 ? pbx.BusyReasons[u.BusyReason - 1] : "none")} history {u.History.Count}"));
+                        $" busy {(u.BusyReason > 0 ? pbx.BusyReasons[u.BusyReason - Pbx.BusyReasonStart] : "none")} history {u.History.Count}"));
                 case "parked":
                     return string.Join("\n", pbx.Orbits.Select(o => o + (pbx.Parked.TryGetValue(o, out var p) ? $" {p.Number} {p.Name} by {p.ParkedBy}" : " free")));
                 case "queues":

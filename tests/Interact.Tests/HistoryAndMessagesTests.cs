@@ -191,6 +191,18 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AnOutgoingHistoryRowShowsTheNameOfTheContactCalled()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            window.UI(() => window.Main.Phone.Dial("5551000"));   // Dave Diaz, a saved contact
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.Any(c => c.Outbound && c.CIDNum == "5551000")));
+            window.UI(() => window.Main.Phone.Calls.Values.Where(c => c.CIDNum == "5551000").ToList().ForEach(c => window.Main.Phone.Release(c)));
+            var list = (HistoryDisplayMgr)Get(window.Part<CallHistoryBar>(), "CallHistoryCtrl");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => list.Entries.Any(e => e.Call.OutBound && e.Call.CIDNum == "5551000" && e.HasControl()
+                && ((LabelRenderer)Get(e.GetControl(), "callerLabel")).Text.Trim() == "Dave Diaz")), 30));
+        }
+
+        [Fact]
         public void AnEmergencyAlertShowsTheAlertFormAndAReminderReachesThePhone()
         {
             window.Server.Command("alert alice 102");

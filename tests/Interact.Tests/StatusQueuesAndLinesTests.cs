@@ -108,8 +108,8 @@ namespace Interact.Tests
             var reasons = Find<ComboBox>("_BusyReasonList");
             Acd(StatusBarResources.AcdLogin);
             Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" acd on "), 5));
-            window.UI(() => reasons.SelectedIndex = 1);
-            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" busy Lunch ") && QueueManager.Instance.CurrentBusyReason == 1, 5));
+            window.UI(() => reasons.SelectedIndex = 2);
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" busy Lunch ") && QueueManager.Instance.CurrentBusyReason == 7, 5));
 
             Acd(StatusBarResources.AcdLogout);
             Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" acd off busy none "), 5), ServerUser());
@@ -123,11 +123,54 @@ namespace Interact.Tests
             var reasons = Find<ComboBox>("_BusyReasonList");
             QueueMenu("Sales", "Log in");
             Assert.True(MainWindowFixture.WaitFor(() => sales.LoggedIn, 5));
-            window.UI(() => reasons.SelectedIndex = 1);
+            window.UI(() => reasons.SelectedIndex = 2);
             Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" busy Lunch "), 5));
 
             QueueMenu("Sales", "Log out");   // its only queue
             Assert.True(MainWindowFixture.WaitFor(() => !sales.LoggedIn && ServerUser().Contains(" busy none "), 5), ServerUser());
+        }
+
+        [Fact]
+        public void ABusyReasonIsRefusedOnceEachQueueIsLeftFromItsMenu()
+        {
+            var queues = QueueManager.Instance.VisibleQueues;
+            var reasons = Find<ComboBox>("_BusyReasonList");
+            BaseItem all = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (all = window.UI(() => Find<ButtonX>("_QueueButton").SubItems.Cast<BaseItem>().FirstOrDefault(i => i.Text == StatusBarResources.AcdLogin))) != null, 5));
+            window.UI(() => all.RaiseClick());
+            Assert.True(MainWindowFixture.WaitFor(() => queues.All(q => q.LoggedIn), 5));
+            QueueMenu("Sales", "Log out");
+            QueueMenu("Support", "Log out");
+            Assert.True(MainWindowFixture.WaitFor(() => queues.All(q => !q.LoggedIn), 5));
+
+            // in no queue: Lunch is refused, and a log-in to a queue after it finds her available
+            window.UI(() => reasons.SelectedIndex = 2);
+            QueueMenu("Sales", "Log in");
+            Assert.True(MainWindowFixture.WaitFor(() => queues.Single(q => q.DisplayName == "Sales").LoggedIn, 5));
+            Assert.Contains(" busy none ", ServerUser());
+            QueueMenu("Sales", "Log out");
+            Assert.True(MainWindowFixture.WaitFor(() => queues.All(q => !q.LoggedIn), 5));
+        }
+
+        [Fact]
+        public void TheQueuesAgentListNamesTheBusyReasonTheBarNames()
+        {
+            var support = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Support");
+            var reasons = Find<ComboBox>("_BusyReasonList");
+            QueueMenu("Support", "Log in");
+            Assert.True(MainWindowFixture.WaitFor(() => support.LoggedIn, 5));
+            window.UI(() => reasons.SelectedIndex = 2);
+            Assert.True(MainWindowFixture.WaitFor(() => ServerUser().Contains(" busy Lunch "), 5));
+            window.Server.Ring("5553400", "601");   // waits: the queue's list of agents shows
+            ListViewItem Alice() => window.UI(() => All(window.Part<StatusBar>()).OfType<AgentList>().SelectMany(l => l.Items.Cast<ListViewItem>()).FirstOrDefault(i => i.Text == "Alice"));
+            Assert.True(MainWindowFixture.WaitFor(() => Alice()?.SubItems[2].Text == "Lunch" && window.UI(() => reasons.Text) == "Lunch", 10), Alice()?.SubItems[1].Text);
+
+            window.UI(() => reasons.SelectedIndex = 0);   // available: the call comes to her
+            Fensatix.Interact.Phone.Call call = null;
+            Assert.True(MainWindowFixture.WaitFor(() => (call = window.Main.Phone.Calls.Values.FirstOrDefault(c => c.CIDNum == "5553400")) != null, 5));
+            window.Server.Command("hangup " + call.CallId);
+            QueueMenu("Support", "Log out");
+            Assert.True(MainWindowFixture.WaitFor(() => !support.LoggedIn, 30));
         }
 
         [Fact]

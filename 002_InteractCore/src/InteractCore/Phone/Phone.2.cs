@@ -381,7 +381,11 @@ namespace Fensatix.Interact.Phone
                 return call;
             }
 
-            if (!string.IsNullOrEmpty(info.Name))
+            if (!string.IsNullOrEmpty(info.Name) && call.OutBound)
+            {
+                call.DNISName = info.Name;
+            }
+            else if (!string.IsNullOrEmpty(info.Name))
             {
                 call.CIDName = info.Name;
             }
