@@ -16,6 +16,8 @@ namespace PbxServer
         private const string Deleted = "OK";
         /// <summary>The personal account: the client sends SetContacts for it (its source id for contacts made by hand).</summary>
         private const int Personal = 5;
+        /// <summary>The phone system's own account of its users (delete_source_accounts keeps it).</summary>
+        private const int SystemAccount = 1;
         private int changeset = 1, nextUid = 1, nextAccount = Personal + 1;
         private readonly Dictionary<string, JObject> contacts = new Dictionary<string, JObject>();
         private readonly Dictionary<int, JObject> accounts = new Dictionary<int, JObject>();
@@ -32,6 +34,20 @@ namespace PbxServer
         public void Seed(JArray seed)
         {
             foreach (JObject c in seed) Store(c, Personal);
+        }
+
+        /// <summary>The phone system's own account (read-only for the clients): each user's contact record, its source id
+        /// the user name, its number the extension, with the user's voicemail box (every user has one, Pbx.Mailbox).</summary>
+        public void SeedUsers(IEnumerable<User> users)
+        {
+            accounts[SystemAccount] = new JObject { ["id"] = SystemAccount, ["source"] = "System", ["group"] = "Personal", ["storageClass"] = 1 | 2,
+                ["sourceDevice"] = "PBX:System", ["sourceDeviceDesc"] = "Phone system" };
+            foreach (var u in users)
+            {
+                var names = (u.FullName ?? u.Name).Split(new[] { ' ' }, 2);
+                Store(new JObject { ["sourceGUID"] = u.Name, ["sourceAccountId"] = SystemAccount, ["firstName"] = names[0], ["lastName"] = names.Length > 1 ? names[1] : "",
+                    ["phoneNumbers"] = new JArray(new JObject { ["numberType"] = "WORK", ["number"] = u.Extension }), ["voicemailEnabled"] = true }, SystemAccount);
+            }
         }
 
         private string Store(JObject c, int defaultAccount)

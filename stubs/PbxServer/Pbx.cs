@@ -92,6 +92,7 @@ namespace PbxServer
             pbx.LoadDirectory(j);
             foreach (var p in (JObject)j["contacts"] ?? new JObject())
                 pbx.FindUser(p.Key)?.Contacts.Seed((JArray)p.Value);
+            foreach (var u in pbx.Users) u.Contacts.SeedUsers(pbx.Users);
             foreach (var s in j["supervisors"] ?? new JArray())
                 if (pbx.FindUser((string)s) is User supervisor) supervisor.Supervisor = true;
             return pbx;

@@ -168,6 +168,25 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AUsersTileOffersTheRecordTargetAndADropOnItRecordsTheCall()
+        {
+            var call = Answered("5557051");
+            var display = window.Part<ContactsDisplayMgr>();
+            var bob = window.UI(() => display.GetDropTargetContainers().OfType<Fensatix.Interact.UI.Framework.Contacts.ContactControlProxy>().First(p => p.DefaultNumber?.PhoneNumber == "102"));
+            // the phone system's contact record of the user gives the tile's user a mailbox: the drag offers Record on the tile
+            var helper = (Fensatix.Interact.UI.Framework.DropTargetHelper)Get(display, "dropTargetHelper");
+            window.UI(() => Fensatix.Interact.UI.Framework.Phones.OnCallAdded(this, (CallEntry)Get(Entry(call), "entry")));
+            var targets = (System.Collections.IDictionary)Get(helper, "addedDropTargetContainers");
+            Assert.Contains(Fensatix.Interact.UI.Framework.Contacts.ContactDropTargets.DropTargetType.callRecord,
+                (Fensatix.Interact.UI.Framework.Contacts.ContactDropTargets.DropTargetType[])Get(targets[bob], "_targetTypes"));
+            window.UI(() => helper.EndDragDrop());
+            window.UI(() => typeof(Main).GetMethod("OnCallDroppedOnContact", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(window.Main,
+                new object[] { display, new ContactsDisplayMgr.ContactDragDropEventArgs { Call = call, CallCommand = CallCmdIndex.CallCmdRecord, Proxy = bob } }));
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("from 5557051 Outside caller <-> ") && Calls.Contains(" recording to "), 5), Calls);
+            HangUpAll();
+        }
+
+        [Fact]
         public void ADropOnTheMonitorOrWhisperTargetSupervisesTheCallOfTheUserDroppedOn()
         {
             window.Server.Command("phone bob busy");

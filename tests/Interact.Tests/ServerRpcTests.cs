@@ -47,7 +47,7 @@ namespace Interact.Tests
                 var updates = new EnumUpdatedContactsRequest { LastChangesetId = "" };
                 Assert.Equal(InvokeResult.Success, Invoke(server.HttpPort, () => updates.Invoke(login, null)));
                 var uids = updates.Results.UpdatedContacts.SelectMany(a => a.ContactUids).ToArray();
-                Assert.Equal(2, uids.Length);
+                Assert.Equal(5, uids.Length);   // alice's two and the phone system's record of each of its three users
 
                 var get = new GetContactsRequest { ContactUids = uids };
                 Assert.Equal(InvokeResult.Success, Invoke(server.HttpPort, () => get.Invoke(login, null)));

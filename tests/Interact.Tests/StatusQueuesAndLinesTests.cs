@@ -140,7 +140,8 @@ namespace Interact.Tests
             window.Server.Command("phone bob ring");
             window.Server.Command("phone carol busy");
             Assert.True(MainWindowFixture.WaitFor(() => Tile("102") == UserState.Ringing && Tile("103") == UserState.Talking, 5));
-            var bob = window.UI(() => All(window.Main).OfType<UserContactControl>().First(t => t.ContactControlProxy?.DefaultNumber?.PhoneNumber == "102"));
+            UserContactControl bob = null;   // the list shows the tiles once the contacts are loaded
+            Assert.True(MainWindowFixture.WaitFor(() => (bob = window.UI(() => All(window.Main).OfType<UserContactControl>().FirstOrDefault(t => t.ContactControlProxy?.DefaultNumber?.PhoneNumber == "102"))) != null, 30));
             var shown = new HashSet<System.Drawing.Color>();
             Assert.True(MainWindowFixture.WaitFor(() => { shown.Add(window.UI(() => bob.BackColor)); return shown.Count > 1; }, 3));   // the ringing tile flashes
 

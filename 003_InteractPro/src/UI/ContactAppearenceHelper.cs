@@ -42,11 +42,11 @@ namespace Fensatix.Interact.UI
             }
         }
 
-        /// <summary>Whether the tile shows this contact.</summary>
+        /// <summary>Whether the tile shows this contact; a user's tile shows the user's own contact record too (its source id is the user name).</summary>
         public static bool ControlMatchesContactData(ContactControlProxy tile, ReadonlyContactData contact)
         {
             string key = KeyOf(contact);
-            return key != null && tile != null && string.Equals(KeyOf(tile.Contact), key, StringComparison.Ordinal);
+            return key != null && tile != null && (string.Equals(KeyOf(tile.Contact), key, StringComparison.Ordinal) || key == tile.User?.SystemName);
         }
 
         /// <summary>Gives the tile the contact's data and remembers it as the tile of this contact.</summary>

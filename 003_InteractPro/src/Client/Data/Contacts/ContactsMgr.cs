@@ -239,6 +239,11 @@ namespace Fensatix.Interact.Data.Contacts
 
                 lock (syncLock)
                 {
+                    // the users' tiles first: a user's own contact record from the server is shown on the user's tile
+                    legacySource.OnSettingChanged += UpdateUserColors;
+                    legacySource.ContactsUpdated += OnContactMgrLoadComplete;
+                    OnContactMgrLoadComplete(legacySource, EventArgs.Empty);
+
                     Trace.Instance.WriteLine("Creating list of local contacts");
                     ImportContacts();
                     if (fensatixProxies.Contacts.Any())
@@ -256,10 +261,6 @@ namespace Fensatix.Interact.Data.Contacts
                             RaiseContactsSynced();
                         }
                     }
-
-                    legacySource.OnSettingChanged += UpdateUserColors;
-                    legacySource.ContactsUpdated += OnContactMgrLoadComplete;
-                    OnContactMgrLoadComplete(legacySource, EventArgs.Empty);
 
                     Trace.Instance.WriteLine("Updating user colors");
                     UpdateUserColors();

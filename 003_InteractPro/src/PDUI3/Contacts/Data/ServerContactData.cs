@@ -54,6 +54,7 @@ namespace Fensatix.Interact.Data.Contacts
             CanSetImage = parameters.CanSetImage;
             Parkable = parameters.Parkable;
             NotifyOnPark = parameters.NotifyOnPark;
+            VoiceMailEnabled = parameters.VoiceMailEnabled;
             AddOrReplaceImage(parameters.Image);
         }
 
