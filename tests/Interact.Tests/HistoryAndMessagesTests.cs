@@ -102,6 +102,8 @@ namespace Interact.Tests
                 ((Button)All(form).Single(c => c.Name == "saveButton")).PerformClick();
             });
             Assert.True(MainWindowFixture.WaitFor(() => window.Server.Command("contacts alice").Contains("Hal Hill |  | 5551300"), 15), window.Server.Command("contacts alice"));
+            // the panel is filtered by the new name, shown in the search box: the user clears it
+            window.UI(() => All(window.Part<ContactsDisplayMgr>()).Single(c => c.Name == "SearchInput").Text = string.Empty);
 
             // the details window's Add Contact: the same form; once it is closed the main window takes clicks again
             window.UI(() => Item(menu, "details").RaiseClick());
@@ -194,6 +196,8 @@ namespace Interact.Tests
         public void AnOutgoingHistoryRowShowsTheNameOfTheContactCalled()
         {
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            window.UI(() => window.Main.Phone.Calls.Values.ToList().ForEach(c => window.Main.Phone.Release(c)));   // no other call up
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Count == 0));
             window.UI(() => window.Main.Phone.Dial("5551000"));   // Dave Diaz, a saved contact
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.Phone.Calls.Values.Any(c => c.Outbound && c.CIDNum == "5551000")));
             window.UI(() => window.Main.Phone.Calls.Values.Where(c => c.CIDNum == "5551000").ToList().ForEach(c => window.Main.Phone.Release(c)));
