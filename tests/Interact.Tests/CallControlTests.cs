@@ -139,6 +139,7 @@ namespace Interact.Tests
                 .SelectMany(f => f.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<LiteCallEntryControl>()))
                 .Where(e => e.Controls.Cast<Control>().Any(c => c.Text == "5554000"))
                 .SelectMany(e => e.Controls.OfType<Button>()).FirstOrDefault(b => b.Visible && b.Text == "X"))) != null));
+            System.Threading.Thread.Sleep(500);   // a user's click comes once the phone has taken the ringing call's state
             Click(ignore);
             Assert.True(MainWindowFixture.WaitFor(() => Entries().Length == 0 && window.Main.Phone.Calls.Count == 0));
             // ignored here, the call still rings the user at the server until its caller gives up
