@@ -204,6 +204,16 @@ namespace Interact.Tests
             var list = (HistoryDisplayMgr)Get(window.Part<CallHistoryBar>(), "CallHistoryCtrl");
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => list.Entries.Any(e => e.Call.OutBound && e.Call.CIDNum == "5551000" && e.HasControl()
                 && ((LabelRenderer)Get(e.GetControl(), "callerLabel")).Text.Trim() == "Dave Diaz")), 30));
+
+            // the search box, in its Name mode, finds the row by that name
+            var search = window.UI(() => All(window.Part<CallHistoryBar>()).Single(c => c.Name == "SearchInput"));
+            Assert.True(window.UI(() =>
+            {
+                search.Text = "Dave";
+                bool found = list.Controls.OfType<CallHistoryEntryControl>().Any(c => c.Entry.Call.OutBound && c.Entry.Call.CIDNum == "5551000");
+                search.Text = string.Empty;
+                return found;
+            }));
         }
 
         [Fact]

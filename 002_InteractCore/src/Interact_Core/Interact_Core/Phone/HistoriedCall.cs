@@ -262,13 +262,21 @@ namespace Fensatix.Interact.Phone
         }
 
         /// <summary>
+        /// The other party's name: the called party's of an outgoing call, the caller's of an incoming one
+        /// </summary>
+        public string CallerName
+        {
+            get { return OutBound ? DNISName : CIDName; }
+        }
+
+        /// <summary>
         /// The other party's name, else number
         /// </summary>
         public string CallerDisplay
         {
             get
             {
-                string name = OutBound ? DNISName : CIDName;
+                string name = CallerName;
                 return string.IsNullOrEmpty(name) ? Number : name;
             }
         }

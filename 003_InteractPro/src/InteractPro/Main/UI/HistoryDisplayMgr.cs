@@ -240,13 +240,13 @@ namespace Fensatix.Interact.UI
 				case SearchType.FirstName:
 				case SearchType.LastName:
 				case SearchType.CompanyName:
-					return new[] { call.CIDName };
+					return new[] { call.CallerName, call.CIDName };
 				case SearchType.Number:
 					return new[] { call.Number, call.CIDNum };
 				case SearchType.DateTime:
 					return new[] { call.CallStartTime.ToString(CultureInfo.CurrentCulture) };
 				default:
-					return new[] { call.CIDName, call.Number, call.CIDNum };
+					return new[] { call.CallerName, call.CIDName, call.Number, call.CIDNum };
 			}
 		}
 
@@ -269,7 +269,7 @@ namespace Fensatix.Interact.UI
 				case DisplayOrder.FirstName:
 				case DisplayOrder.LastName:
 				case DisplayOrder.CompanyName:
-					return list.OrderBy(entry => entry.Call.CIDName ?? string.Empty, StringComparer.CurrentCultureIgnoreCase);
+					return list.OrderBy(entry => entry.Call.CallerDisplay ?? string.Empty, StringComparer.CurrentCultureIgnoreCase);
 				case DisplayOrder.Number:
 					return list.OrderBy(entry => entry.Call.Number ?? string.Empty, StringComparer.Ordinal);
 				default:
