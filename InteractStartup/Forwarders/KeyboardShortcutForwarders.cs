@@ -51,14 +51,12 @@ namespace Singletons
         }
     }
 
-    /// <summary>Redial: the number of the phone's current call is dialled again</summary>
+    /// <summary>phone.Release(): the phone's current call is hung up</summary>
     internal static class InstanceHolder0522
     {
         public static void Invoke(Fensatix.Interact.Phone.Phone phone)
         {
-            Fensatix.Interact.Phone.Call call = phone.CurrentCall;
-            if (call != null && !string.IsNullOrEmpty(call.CIDNum))
-                phone.Dial(call.CIDNum);
+            phone.Release();
         }
     }
 }

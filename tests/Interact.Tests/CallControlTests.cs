@@ -139,11 +139,32 @@ namespace Interact.Tests
                 .SelectMany(f => f.Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<LiteCallEntryControl>()))
                 .Where(e => e.Controls.Cast<Control>().Any(c => c.Text == "5554000"))
                 .SelectMany(e => e.Controls.OfType<Button>()).FirstOrDefault(b => b.Visible && b.Text == "X"))) != null));
-            System.Threading.Thread.Sleep(500);   // a user's click comes once the phone has taken the ringing call's state
             Click(ignore);
             Assert.True(MainWindowFixture.WaitFor(() => Entries().Length == 0 && window.Main.Phone.Calls.Count == 0));
             // ignored here, the call still rings the user at the server until its caller gives up
             Assert.Contains("Offered", Line("5554000"));
+        }
+
+        [Fact]
+        public void TheEndCallKeyEndsTheCurrentCall()
+        {
+            object shortcuts = MainWindowFixture.Get(window.Main, "keyboardShortcuts");
+            var keyboard = (Fensatix.Interact.Data.KeyboardAndMouseConfigurationElement)MainWindowFixture.Get(shortcuts, "configuration");
+            var before = keyboard.EndKeys;
+            var end = before.Copy();
+            end.Enabled = true;
+            window.UI(() => { keyboard.EndKeys = end; keyboard.SaveChanges(); });   // Options > Keyboard: "End the current call" ticked
+            window.UI(() => window.Main.Phone.Dial("5557000"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557000").Contains("Connected")), Server("calls"));
+
+            // the key's hot key message, as the system hands it to the window of the End hook
+            var hook = (Control)MainWindowFixture.Get(MainWindowFixture.Get(shortcuts, "redialHook"), "window");
+            window.UI(() => hook.GetType().GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hook,
+                new object[] { Message.Create(hook.Handle, 0x0312, IntPtr.Zero, (IntPtr)((int)end.Key << 16 | (int)end.ModifierKeys)) }));
+            bool ended = MainWindowFixture.WaitFor(() => Line("5557000") == "" && Entries().Length == 0);
+            window.UI(() => { keyboard.EndKeys = before; keyboard.SaveChanges(); });
+
+            Assert.True(ended, Server("calls"));
         }
 
         /// <summary>The shown buttons of the notification's entry of the call with the number.</summary>

@@ -594,7 +594,7 @@ namespace Fensatix.Interact.UI
             e.OnCallUpdate += new CallUpdateHandler(this.currentCall_OnCallUpdate);
             e.OnCallEnded += new CallUpdateHandler(this.currentCall_OnCallEnded);
 
-            this.InvokeIfRequired(new Action(ClearNumberBox));
+            this.BeginInvokeIfRequired(new Action(ClearNumberBox));
             updateButtonsForCall(e);
         }
 
@@ -605,7 +605,7 @@ namespace Fensatix.Interact.UI
 
         void updateButtonsForCall(Call e)
         {
-            this.InvokeIfRequired(() =>
+            this.BeginInvokeIfRequired(() =>
             {
                 updateDialingMode(e);
                 updateEnterAllowed(e);

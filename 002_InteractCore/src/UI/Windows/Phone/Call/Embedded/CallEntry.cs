@@ -140,7 +140,7 @@ namespace Fensatix.Interact.UI
             }
 
             CallEntryControl control = Control;
-            control.InvokeIfRequired(() =>
+            control.BeginInvokeIfRequired(() =>
             {
                 if (!control.IsDisposed)
                 {
