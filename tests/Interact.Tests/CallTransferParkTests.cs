@@ -269,6 +269,40 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ATileScrolledIntoViewDuringAFeatureDragShowsItsTargets()
+        {
+            var call = Answered("5557054");
+            var display = window.Part<ContactsDisplayMgr>();
+            var list = (Control)Get(display, "contactListPanel");
+            var helper = (Fensatix.Interact.UI.Framework.DropTargetHelper)Get(display, "dropTargetHelper");
+            var size = window.UI(() => display.Size);
+            window.UI(() => display.Size = new System.Drawing.Size(240, 250));   // one column, taller than the list
+            try
+            {
+                Fensatix.Interact.UI.Framework.Contacts.ContactControlProxy last = null;
+                Assert.True(MainWindowFixture.WaitFor(() => !window.UI(() => (last = display.GetDropTargetContainers().OfType<Fensatix.Interact.UI.Framework.Contacts.ContactControlProxy>().Last()).HasControl())));
+                // the call is dragged with the feature key held, and held at the list's bottom edge until the last tile is shown
+                window.UI(() => Fensatix.Interact.UI.Framework.Phones.OnCallAdded(this, (CallEntry)Get(Entry(call), "entry")));
+                window.UI(() => typeof(Fensatix.Interact.UI.Framework.DropTargetHelper).GetMethod("ShowFeatureTargetsOnce", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(helper, null));
+                var at = window.UI(() => list.PointToScreen(new System.Drawing.Point(20, list.Height - 5)));
+                window.UI(() => typeof(ContactsDisplayMgr).GetMethod("OnDragOver", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] {
+                    new DragEventArgs(new DataObject(typeof(FrameworkCallEntryControl).FullName, Entry(call)), 1, at.X, at.Y, DragDropEffects.All, DragDropEffects.None) }));
+                Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => last.HasControl()), 10));
+                // its tile draws the targets the others draw, laid out across it
+                var tile = window.UI(() => last.GetControl());
+                var drawn = ((System.Collections.IList)Get(((System.Collections.IDictionary)Get(helper, "addedDropTargetContainers"))[last], "_targets")).Cast<object>();
+                Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => drawn.Any() && drawn.All(t => ((System.Drawing.Rectangle)Get(t, "Bounds")).Right <= tile.Width + 1))));
+            }
+            finally
+            {
+                window.UI(() => typeof(ContactsDisplayMgr).GetMethod("OnDragLeave", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(display, new object[] { EventArgs.Empty }));
+                window.UI(() => helper.EndDragDrop());
+                window.UI(() => display.Size = size);
+                HangUpAll();
+            }
+        }
+
+        [Fact]
         public void TonesGoToTheConferenceAndTheDialpadDialsAgainOnceItEnds()
         {
             var first = Answered("5557007");

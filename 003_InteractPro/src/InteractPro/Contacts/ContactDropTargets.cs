@@ -17,6 +17,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         private readonly DropTargetContainer _container;
         private readonly DropTargetType[] _targetTypes;
         private bool _added;
+        private bool _shown;
         private DropTargetHelper.Flow _flow;
         private bool _animate = true;
         private static bool _showTips;
@@ -546,8 +547,11 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             _showTips = config.ShowDragDropTips;
         }
 
-        private void OnControlAdded(object sender, EventArgs e)
+        // The tile's control was made (and given these targets) or resized: once the targets are shown, a tile that had
+        // no control then gets them as the others did, laid out across its control.
+        internal void OnControlAdded(object sender, EventArgs e)
         {
+            if (_shown) OnAddedToControl();
             UpdateLayout();
         }
 
@@ -609,6 +613,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 
         public void OnAddedToControl()
         {
+            _shown = true;
             if (_added) return;
             var control = _container.DropTargetContainerControl;
             if (control == null) return;

@@ -372,6 +372,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             {
                 InitializeComponent_ContactControl();
             }
+            dropTargets?.OnControlAdded(this, e);
             base.OnSizeChanged(e);
         }
 
@@ -776,6 +777,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         public void AddDropTargets(ContactDropTargets targets)
         {
             dropTargets = targets;
+            targets?.OnControlAdded(this, EventArgs.Empty);
             Invalidate();
         }
 
