@@ -109,6 +109,7 @@ namespace DevComponents.DotNetBar
         private readonly ButtonItem root = new ButtonItem();
         private bool isChecked, mouseOver, pressed;
         private string tooltip = "";
+        private DropDownMenu menu;
 
         public ButtonX()
         {
@@ -243,12 +244,26 @@ namespace DevComponents.DotNetBar
         /// <summary>Shows the sub-items as a drop-down menu under the button.</summary>
         public void Expand()
         {
-            var menu = new ContextMenuStrip();
+            var menu = new DropDownMenu();
             root.FillMenu(menu.Items);
             if (menu.Items.Count == 0) { menu.Dispose(); return; }
             Expanded = true; Invalidate();
-            menu.Closed += (s, e) => { Expanded = false; Invalidate(); BeginInvoke(new MethodInvoker(menu.Dispose)); };
+            this.menu = menu;
+            menu.Closed += (s, e) => { this.menu = null; Expanded = false; Invalidate(); menu.BeginInvoke(new MethodInvoker(menu.Dispose)); };
             menu.Show(this, new Point(0, Height));
+        }
+
+        /// <summary>The open drop-down menu closes with the button.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing) menu?.Dismiss();
+            base.Dispose(disposing);
+        }
+
+        /// <summary>The drop-down menu: it is dismissed as Escape dismisses it, which also gives back the keyboard it took.</summary>
+        private class DropDownMenu : ContextMenuStrip
+        {
+            public void Dismiss() { if (!ProcessDialogKey(Keys.Escape)) Close(); }
         }
     }
 

@@ -124,6 +124,29 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheHeldCallsOpenSwitchMenuClosesWhenItsCallerHangsUp()
+        {
+            foreach (string number in new[] { "5551300", "5551301" })
+            {
+                window.Server.Ring(number, "alice");
+                Assert.True(MainWindowFixture.WaitFor(() => EntryButton(number, "Answer") != null));
+                Click(EntryButton(number, "Answer"));
+            }
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551300", "Switch") != null), Server("calls"));
+            var button = (DevComponents.DotNetBar.ButtonX)EntryButton("5551300", "Switch");
+            window.UI(() => button.Expand());
+            var menu = window.UI(() => (ToolStripDropDown)MainWindowFixture.Get(button, "menu"));
+            Assert.True(window.UI(() => menu.Visible));
+
+            // the caller hangs up: the entry goes, and its open menu with it
+            Server("hangup " + Line("5551300").Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => button.IsDisposed && !menu.Visible)));
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551301", "Drop") != null));
+            Click(EntryButton("5551301", "Drop"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5551301") == "" && Entries().Length == 0), Server("calls"));
+        }
+
+        [Fact]
         public void ARingingCallGoesToVoicemailFromItsEntryAndIsIgnoredFromItsNotification()
         {
             int messages = window.Main.Phone.NewMessagesCount;
