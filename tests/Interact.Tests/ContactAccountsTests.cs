@@ -148,6 +148,48 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void AContactRenamedInItsOutlookFolderIsRenamedOnItsTileAtTheNextRead()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            ContactsMgr contacts = window.Main.ContactsManager;
+            ContactSourceAccountProvider provider = contacts.SourceAccountProvider;
+            PropertyInfo allow = typeof(ContactsMgr).GetProperty("AllowContactsAccess", Private);
+            object chosen = allow.GetValue(contacts);
+            // the worker's read of Outlook; Forget of the Outlook folder with its contacts
+            Action read = () => typeof(ContactsMgr).GetMethod("DoSyncContactsFromOutlook", Private).Invoke(contacts, null);
+            Func<bool> forget = () => { provider.RemoveAccounts(provider.SourceAccounts.Where(a => a.SourceName == "Personal Folders - Contacts").ToList());
+                return MainWindowFixture.WaitFor(() => !provider.SourceAccounts.Any(a => a.SourceName == "Personal Folders - Contacts"), 15); };
+            Func<string> tile = () => contacts.GetFilteredList(new Dictionary<Fensatix.Interact.Data.DisplayFilterType, bool> { { Fensatix.Interact.Data.DisplayFilterType.Personal, true } })
+                .Select(p => p.DisplayName.Trim()).FirstOrDefault(n => n.StartsWith("Peter "));
+            var item = (Microsoft.Office.Interop.Outlook.ContactItem)new Microsoft.Office.Interop.Outlook.ApplicationClass()
+                .CreateItem(Microsoft.Office.Interop.Outlook.OlItemType.olContactItem);
+            item.FirstName = "Peter";
+            item.LastName = "Plannerman";
+            item.BusinessTelephoneNumber = "5557002";
+            item.Save();
+            try
+            {
+                // Yes to the Outlook question on a folder not yet shared
+                Assert.True(forget());
+                allow.SetValue(contacts, null);
+                provider.ShouldSyncFromOutlook = true;
+                read();
+                Assert.True(MainWindowFixture.WaitFor(() => tile() == "Peter Plannerman", 30), tile());
+                item.LastName = "Nordmann";
+                item.Save();
+                read();
+                Assert.True(MainWindowFixture.WaitFor(() => tile() == "Peter Nordmann", 15), tile());
+            }
+            finally
+            {
+                item.Delete();
+                forget();
+                allow.SetValue(contacts, chosen);
+            }
+            Assert.True(MainWindowFixture.WaitFor(() => tile() == null, 15), tile());
+        }
+
+        [Fact]
         public void ThePhoneSystemsOwnAccountIsInNeitherListOfTheTabAndItsContactsStayEditable()
         {
             Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));

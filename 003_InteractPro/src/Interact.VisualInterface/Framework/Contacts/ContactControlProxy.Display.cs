@@ -198,13 +198,13 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		protected string NameAndTitle => ToolTipBold + HtmlEncode(FullNameForToolTip) + ToolTipEndBold;
 
 		/// <summary>
-		/// The name on the first line of the tile.
+		/// The name on the first line of the tile: read from the contact, so that a changed contact changes it.
 		/// </summary>
 		protected string FullNameForLabel
 		{
 			get
 			{
-				return ContactLabelText ?? Contact?.FullName;
+				return Contact?.FullName ?? ContactLabelText;
 			}
 			set
 			{

@@ -34,12 +34,13 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		public bool IsParkNotify => NotifyOnPark;
 
 		/// <summary>
-		/// Whether the tile shows the contact with the given source or server id, or is the tile of the user of that name.
+		/// Whether the tile shows the contact with the given source or server id (a long source id the tile's contact keeps
+		/// hashed is known by its original too), or is the tile of the user of that name.
 		/// </summary>
 		public bool MatchesUniqueID(string id)
 		{
 			ReadonlyContactData contact = Contact;
-			return contact != null && !string.IsNullOrEmpty(id) && (id == contact.SourceGuid || id == contact.ServerUid || id == User?.SystemName);
+			return contact != null && !string.IsNullOrEmpty(id) && (id == contact.SourceGuid || id == contact.OriginalSourceGuid || id == contact.ServerUid || id == User?.SystemName);
 		}
 
 		/// <summary>
