@@ -29,16 +29,17 @@ namespace Fensatix.Interact.UI
         /// <summary>Whether a tile already shows this contact.</summary>
         public static bool CheckControlExists(ReadonlyContactData contact)
         {
-            string key = KeyOf(contact);
-            if (key == null)
-            {
-                return false;
-            }
+            return FindControl(contact) != null;
+        }
 
+        /// <summary>The tile that shows this contact, or null.</summary>
+        public static ContactControlProxy FindControl(ReadonlyContactData contact)
+        {
+            string key = KeyOf(contact);
             lock (SyncRoot)
             {
                 WeakReference tile;
-                return Tiles.TryGetValue(key, out tile) && tile.IsAlive;
+                return key != null && Tiles.TryGetValue(key, out tile) ? tile.Target as ContactControlProxy : null;
             }
         }
 

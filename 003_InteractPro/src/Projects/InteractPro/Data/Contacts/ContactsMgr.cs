@@ -184,6 +184,14 @@ namespace Fensatix.Interact.Data.Contacts
             var legacyContact = FindLegacyContact(cdcID);
             if (legacyContact == null)
             {
+                //  A contact with no legacy data (an Outlook folder's) takes its new data on its tile, as an edit does
+                var tile = UI.ContactAppearenceHelper.FindControl(cdc);
+                if (tile != null)
+                {
+                    UI.ContactAppearenceHelper.AssignContactData(tile, cdc, true);
+                    return;
+                }
+
                 Fensatix.Utility.Trace.Instance.WriteLine("Programmatic error, Unable to lookup old info for => " + cdcID);
                 return;
             }
