@@ -61,6 +61,48 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void ALogonFromTheCompatibilityPhaseReachesTheMainWindow()
+        {
+            // the main window of these tests begins at the compatibility phase, its result handled as the logon worker's
+            var config = (Configuration)MainWindowFixture.Get(window.Main, "config");
+
+            Assert.Equal("alice", config.LastLogin.User);
+            Assert.NotNull(window.Main.Phone);
+            Assert.Equal(1, window.UI(() => window.Main.Opacity));
+        }
+
+        /// <summary>The phase's failure, handled as the logon worker's, shows this problem message and ends the program
+        /// instead of connecting the phone and showing the main window.</summary>
+        [Fact]
+        public void AServerBelowTheMinimumIsRefusedAtTheCompatibilityPhaseWithItsMessage()
+        {
+            var users = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.json");
+            var old = Path.GetTempFileName();
+            File.WriteAllText(old, File.ReadAllText(users).Replace("\"serverVersion\": \"8.3.0.1\"", "\"serverVersion\": \"7.9.0.0\""));
+            var validator = new FrameworkValidator { LogonInfo = ServerLoginInfo.Create() };
+            validator.LogonInfo.Host = "127.0.0.1";
+            validator.LogonInfo.User = "alice";
+            validator.LogonInfo.Password = "alice-pw";
+            int before = RPCServerRequest.RpcPort;
+            ProgressIndicator progress;
+            using (var server = PbxHost.Start(old))
+            {
+                RPCServerRequest.RpcPort = server.HttpPort;
+                try
+                {
+                    validator.serverConnectPhase(new ProgressIndicator(CurrentPhase.Logon));
+                    progress = validator.CompatibilityPhase();
+                }
+                finally { RPCServerRequest.RpcPort = before; File.Delete(old); }
+            }
+
+            MessageHelper.GetProgressStatus(progress, progress.Phase, out string line, out _);
+
+            Assert.Equal(ErrorCode.serverMinimumFailure, progress.Code);
+            Assert.Equal(UIStrings.Error_OldServerVersion, line);
+        }
+
+        [Fact]
         public void FindServerFindsTheServerSendingItsBlfStatus()
         {
             using (PbxHost.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "users.json")))

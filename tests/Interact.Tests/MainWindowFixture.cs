@@ -9,6 +9,7 @@ using System.Threading;
 using System.Windows.Forms;
 using Fensatix.Interact.Server;
 using Fensatix.Interact.UI;
+using Fensatix.Interact.Validation;
 using Xunit;
 using PbxHost = pbx::PbxServer.Program.Host;
 
@@ -16,7 +17,8 @@ namespace Interact.Tests
 {
     /// <summary>
     /// The Pro main window after a logon as alice against the phone-system stand-in, begun behind the licence check (the
-    /// stand-in refuses every licence): the worker's phases after it run as the framework's background worker runs them.
+    /// stand-in refuses every licence): the compatibility phase runs as the validator runs it, and its result is handled
+    /// by the program as the logon worker's (the phone's connection, then the post-logon start-up).
     /// Started once for the tests of the "RpcPort" collection, which run one at a time.
     /// </summary>
     public sealed class MainWindowFixture : IDisposable
@@ -31,7 +33,6 @@ namespace Interact.Tests
         public MainWindowFixture()
         {
             Exception failure = null;
-            var started = new ManualResetEvent(false);
             RPCServerRequest.RpcPort = Server.HttpPort;
             var ui = new Thread(() =>
             {
@@ -43,34 +44,35 @@ namespace Interact.Tests
                     Main.LoginInfo.Host = "127.0.0.1";
                     Main.LoginInfo.User = "alice";
                     Main.LoginInfo.Password = "alice-pw";
+                    // the logon worker, its result handled by the program's own handler of it
+                    var worker = new BackgroundWorker { WorkerSupportsCancellation = true };
+                    var completed = (RunWorkerCompletedEventHandler)typeof(BaseFramework).GetMethod("OnWorkerCompleted", Private)
+                        .CreateDelegate(typeof(RunWorkerCompletedEventHandler), Main);
+                    worker.RunWorkerCompleted += completed;
+                    typeof(BaseFramework).GetProperty("BackgndWorker", Private).SetValue(Main, worker);
+                    var validator = (FrameworkValidator)Get(Main, "Validator");
+                    validator.LogonInfo = Main.LoginInfo;
                     ThreadPool.QueueUserWorkItem(state =>
                     {
                         try
                         {
-                            FensatixServerImpl.Instance.Initialize(Main.LoginInfo);
-                            typeof(BaseFramework).GetMethod("BackgroundWorkerDoWork", Private).Invoke(Main,
-                                new object[] { new BackgroundWorker { WorkerSupportsCancellation = true }, new DoWorkEventArgs(null) });
-                            Main.BeginInvoke(new Action(() =>
-                            {
-                                try
-                                {
-                                    typeof(BaseFramework).GetMethod("RunPostLogonStartup", Private).Invoke(Main, null);
-                                    Parts = Main.Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<Control>().ToArray();
-                                }
-                                catch (Exception e) { failure = e; }
-                                started.Set();
-                            }));
+                            validator.serverConnectPhase(new ProgressIndicator(CurrentPhase.Logon));
+                            var progress = validator.CompatibilityPhase();
+                            Main.BeginInvoke(new Action(() => completed(worker, new RunWorkerCompletedEventArgs(progress, null, false))));
                         }
-                        catch (Exception e) { failure = e; started.Set(); }
+                        catch (Exception e) { failure = e; }
                     });
                     Application.Run(Main);
                 }
-                catch (Exception e) { failure = e; started.Set(); }
+                catch (Exception e) { failure = e; }
             }) { IsBackground = true };
             ui.SetApartmentState(ApartmentState.STA);
             ui.Start();
-            if (!started.WaitOne(TimeSpan.FromSeconds(90))) throw new TimeoutException("The main window did not start.");
+            // the window, transparent from the start, is made opaque by the post-logon start-up once the phone is connected
+            if (!WaitFor(() => failure != null || Main != null && Main.IsHandleCreated && UI(() => Main.Opacity == 1), 90))
+                throw new TimeoutException("The main window did not start.");
             if (failure != null) throw new Exception("The main window did not start.", failure);
+            Parts = UI(() => Main.Controls.OfType<FlowLayoutPanel>().Single().Controls.Cast<Control>().ToArray());
             // a first start asks about the usage statistics: answered with OK, as a user answers it, so that every test
             // begins at the main window (the notice's form is the one the prompts of the tests show)
             var config = (Fensatix.Interact.Data.Configuration)Get(Main, "config");

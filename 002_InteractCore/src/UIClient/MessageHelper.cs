@@ -537,6 +537,7 @@ namespace Fensatix.Interact.UI
                     icon = s_warning;
                     break;
 
+                case ErrorCode.serverMinimumFailure:
                 case ErrorCode.BadServerVersion:
                     line = UIStrings.Error_OldServerVersion;
                     break;

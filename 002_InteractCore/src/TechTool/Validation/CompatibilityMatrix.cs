@@ -57,7 +57,7 @@ namespace Fensatix.Interact.Validation
           }
           ;
 
-            string vStr = "8.3.0.0";
+            string vStr = "5.1.0.0";
 
             string serverMin = "8.0.0.0";
 
