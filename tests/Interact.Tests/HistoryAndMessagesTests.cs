@@ -217,6 +217,35 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void EachSortOrderOfTheSearchBarsMenuOrdersTheRowsAndMostRecentlyModifiedGoesBackToTimeOrder()
+        {
+            RingAndHangUp("102");
+            RingAndHangUp("103");   // Carol Cole after Bob Baker
+            var bar = window.Part<CallHistoryBar>();
+            var list = (HistoryDisplayMgr)Get(bar, "CallHistoryCtrl");
+            var sorts = ((ButtonItem)Get(Get(bar, "ctrlChangeSearch"), "DisplayOrderMenu")).SubItems.Cast<BaseItem>().ToList();
+            Func<DisplayOrder, BaseItem> item = order => sorts.Single(i => (DisplayOrder)i.Tag == order);
+            Func<CallHistoryEntryControl[]> rows = () => window.UI(() => list.Controls.OfType<CallHistoryEntryControl>().OrderBy(c => c.Top).ToArray());
+            Assert.True(MainWindowFixture.WaitFor(() => rows().Count(r => r.Entry.Call.CIDNum == "102" || r.Entry.Call.CIDNum == "103") >= 2));
+            Assert.True(window.UI(() => item(DisplayOrder.Personal).Visible));
+
+            foreach (var order in new[] { DisplayOrder.SortedAlpha, DisplayOrder.Personal, DisplayOrder.CompanySortedAlphaPersonsSortedAlpha, DisplayOrder.Personal })
+            {
+                window.UI(() => item(order).RaiseClick());
+                if (order == DisplayOrder.Personal)
+                {
+                    var times = rows().Select(r => r.Entry.Call.CallStartTime).ToList();
+                    Assert.Equal(times.OrderByDescending(t => t), times);
+                }
+                else
+                {
+                    var names = window.UI(() => rows().Select(r => ((LabelRenderer)Get(r, "callerLabel")).Text).ToList());
+                    Assert.Equal(names.OrderBy(n => n, StringComparer.CurrentCultureIgnoreCase), names);
+                }
+            }
+        }
+
+        [Fact]
         public void AnEmergencyAlertShowsTheAlertFormAndAReminderReachesThePhone()
         {
             window.Server.Command("alert alice 102");
@@ -304,8 +333,24 @@ namespace Interact.Tests
             window.UI(() => acknowledge.PerformClick());   // silenced: Dismiss Alert is still there to clear it
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => !acknowledge.Enabled && dismiss.Enabled)));
             window.UI(() => dismiss.PerformClick());
-            Assert.True(MainWindowFixture.WaitFor(() => location() == "" && window.UI(() => !dismiss.Enabled)));
-            window.UI(() => form.Hide());
+            Assert.True(MainWindowFixture.WaitFor(() => location() == "" && window.UI(() => !form.Visible)));
+        }
+
+        [Fact]
+        public void DismissAlertHidesTheFormTheTraysAlertsItemShowsAndTheNextAlertShowsItWithItsSound()
+        {
+            var form = (AlertForm)Get(window.Main, "alertForm");
+            var dismiss = (Button)Get(form, "_btndismissAlert");
+            var alerts = (MenuItem)((System.Collections.IDictionary)Get(Get(window.Main, "systemIcon"), "menuOptions"))[CATSOperation.Alerts];
+            window.UI(() => alerts.PerformClick());   // the form, whether it shows an alert or none
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => form.Visible)));
+            window.UI(() => dismiss.PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => !form.Visible)));
+
+            window.Server.Command("alert alice 102");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => form.Visible && (bool)Get(form, "_bAlertSoundLooping"))));
+            window.UI(() => dismiss.PerformClick());
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => !form.Visible && !(bool)Get(form, "_bAlertSoundLooping"))));
         }
 
         /// <summary>A sound that tells which threads read it; its first read waits a while for a second loop to read it too.</summary>

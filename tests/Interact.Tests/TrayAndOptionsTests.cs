@@ -195,6 +195,19 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void OptionsOpenWholeOnTheScreenWithTheMainWindowAtTheScreensLeftEdge()
+        {
+            var before = window.UI(() => window.Main.Location);
+            window.UI(() => window.Main.Location = new System.Drawing.Point(Screen.PrimaryScreen.WorkingArea.Left, before.Y));
+            var options = OpenOptions();
+            var shown = window.UI(() => options.Bounds);
+            window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
+            window.UI(() => window.Main.Location = before);
+
+            Assert.True(Screen.PrimaryScreen.WorkingArea.Contains(shown), shown.ToString());
+        }
+
+        [Fact]
         public void EachTabAndTheAboutBoxCanBeRead()
         {
             var options = OpenOptions();

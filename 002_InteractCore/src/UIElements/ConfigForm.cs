@@ -91,6 +91,10 @@ namespace Fensatix.Interact.UI
 		{
 			var screenSize = Screen.FromControl(this).WorkingArea.Size;
 			this.Size = new Size(Math.Min(Size.Width, screenSize.Width), Math.Min(Size.Height, screenSize.Height));
+
+			// centered on a window at the screen's edge, the form is moved back inside the screen
+			var workingArea = Screen.FromControl(this).WorkingArea;
+			this.Location = new Point(Math.Max(workingArea.Left, Math.Min(Left, workingArea.Right - Width)), Math.Max(workingArea.Top, Math.Min(Top, workingArea.Bottom - Height)));
 		}
 
 		private IConfigurationPanel SelectedPanel

@@ -23,7 +23,6 @@ namespace Fensatix.Interact.UI
    _labelLine3.Text = hasAlert ? ActivationTime(alert.TimeOfActivation) : string.Empty;
 
    _btnAckAlert.Enabled = hasAlert && _bEnableAlertSounds;
-   _btndismissAlert.Enabled = hasAlert;
 
    PlayAlertSound(hasAlert && _bEnableAlertSounds);
 

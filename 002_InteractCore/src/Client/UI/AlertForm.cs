@@ -105,6 +105,7 @@ namespace Fensatix.Interact.UI
   private void btnAckAlert_Click(object sender, EventArgs e)
   {
    var message = _currentAlert;
+   Hide();
 
    if (message == null)
     return;

@@ -269,6 +269,10 @@ namespace Fensatix.Interact.UI
 				case DisplayOrder.FirstName:
 				case DisplayOrder.LastName:
 				case DisplayOrder.CompanyName:
+				case DisplayOrder.SortedAlpha:
+				case DisplayOrder.GroupsSortedAlphaPersonsSortedAlpha:
+				case DisplayOrder.CompanySortedAlphaCompanySortedAlpha:
+				case DisplayOrder.CompanySortedAlphaPersonsSortedAlpha:
 					return list.OrderBy(entry => entry.Call.CallerDisplay ?? string.Empty, StringComparer.CurrentCultureIgnoreCase);
 				case DisplayOrder.Number:
 					return list.OrderBy(entry => entry.Call.Number ?? string.Empty, StringComparer.Ordinal);

@@ -352,6 +352,9 @@ namespace Singletons
             {
                 if(m.Checked)
                 {
+                    // one order at a time: the order picked before is unchecked, to be picked again
+                    foreach (CheckBoxItem other in DisplayOrderMenu.SubItems.OfType<CheckBoxItem>().Where(item => item != m))
+                        other.Checked = false;
                     DisplayOrder order = (DisplayOrder)m.Tag;
                     RaiseDisplayOrderChanged(order);
                 }

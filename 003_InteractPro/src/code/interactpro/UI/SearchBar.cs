@@ -25,6 +25,8 @@ namespace Singletons
                 }
             };
             optionsButton.SubItems.Add(refreshContactsItem);
+            // the list goes back to its time order, newest first
+            displayOrderItem0.Visible = true;
         }
 
         /// <summary>
