@@ -13,7 +13,7 @@ namespace Fensatix.Interact.Portal
     public class PortalRequest : RPCServerRequest
     {
         protected const string Product = "Interact";
-        public const string PortalURL = @"rpc.portal.example";
+        public static string PortalURL => InteractOptions.GetValue("PortalURL") as string ?? @"rpc.portal.example";
         private const string AuthorizationHeader = "Authorization";
         private const string KeyConstant = "PortalKeyPlaceholder";
 
@@ -58,13 +58,15 @@ namespace Fensatix.Interact.Portal
         protected override void addHeaderData()
         {
             var digest = authRequest.Digest;
+            if (digest == null)
+                return;
             digest.URL += Method;
             httpRequest.Headers.Add(AuthorizationHeader, digest.ComputeDigestResponse());
         }
 
         protected override void processEncryption(bool encrypt, ref byte[] data)
         {
-            if (data == null || data.Length == 0)
+            if (data == null || data.Length == 0 || authRequest.Digest == null)
                 return;
 
             var nonce = CharacterEncoder.GetBytes(authRequest.Digest.Nonce);

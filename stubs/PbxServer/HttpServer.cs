@@ -1,5 +1,6 @@
 // Stand-in of the Fensatix phone-system server (PBX): the HTTP "RPC" listener with Digest authentication
-// (config/login, version, presence, contacts, ACD status, BLF legend, PIN and password change, licences).
+// (config/login, version, presence, contacts, ACD status, BLF legend, PIN and password change, licences); the vendor
+// portal's paths go to its stand-in (Portal.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -67,9 +68,9 @@ namespace PbxServer
                     var body = new byte[int.TryParse(cl, out var n) ? n : 0];
                     for (int got = 0, r; got < body.Length; got += r)
                         if ((r = s.Read(body, got, body.Length - got)) <= 0) break;
-                    var (code, type, text, extra) = Handle(first[0], first.Length > 1 ? first[1] : "/", headers, Encoding.UTF8.GetString(body));
-                    var bytes = Encoding.UTF8.GetBytes(text);
-                    var reply = $"HTTP/1.1 {code} {(code == 200 ? "OK" : code == 401 ? "Unauthorized" : "Not Found")}\r\n{extra}" +
+                    var target = Regex.Replace(first.Length > 1 ? first[1] : "/", @"^[a-zA-Z]+://[^/]+", "");
+                    var (code, type, bytes, extra) = Portal.Serves(target) ? pbx.Portal.Handle(first[0], target, headers, body) : Text(Handle(first[0], target, headers, Encoding.UTF8.GetString(body)));
+                    var reply = $"HTTP/1.1 {code} {(code == 200 ? "OK" : code == 401 ? "Unauthorized" : code == 400 ? "Bad Request" : "Not Found")}\r\n{extra}" +
                                 $"Content-Type: {type}\r\nContent-Length: {bytes.Length}\r\nConnection: close\r\n\r\n";
                     Write(s, Encoding.ASCII.GetBytes(reply).Concat(bytes).ToArray());
                 }
@@ -128,6 +129,7 @@ namespace PbxServer
             return (404, "text/plain", "no such RPC", "");
         }
 
+        private static (int, string, byte[], string) Text((int code, string type, string text, string extra) r) => (r.code, r.type, Encoding.UTF8.GetBytes(r.text), r.extra);
         private static (int, string, string, string) Ok(string json) => (200, "application/json", json, "");
         private static string Norm(string s) => Regex.Replace(s.ToLowerInvariant(), "[^a-z]", "");
 

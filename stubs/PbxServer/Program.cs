@@ -120,8 +120,10 @@ namespace PbxServer
                     var to = w.Length > 1 ? pbx.FindUser(w[1]) : null;
                     if (to == null) return w[0] + " <user>" + (w[0] == "alert" ? " [from-extension]" : "");
                     return w[0] == "alert" ? pbx.EmergencyAlert(to, w.Length > 2 ? pbx.UserByExt(w[2]) : null) : pbx.ParkReminder(to);
+                case "publish":
+                    return w.Length < 2 ? "publish <version> [server-minimum]" : pbx.Portal.Publish(w[1], w.Length > 2 ? w[2] : pbx.Version);
                 default:
-                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> [from] | alert <user> [from] | remind <user> | phone <user> ring|busy|idle [from] | lines | agent <user> in|out [queue] | contacts <user> | quit";
+                    return "commands: ring <from> [to] | hangup <call-id> | calls | users | parked | queues | message <user> [from] | alert <user> [from] | remind <user> | phone <user> ring|busy|idle [from] | lines | agent <user> in|out [queue] | contacts <user> | publish <version> [server-minimum] | quit";
             }
         }
     }

@@ -22,6 +22,8 @@ namespace Fensatix.Interact.Updater
 
 	public delegate void AppEventHandler(object sender, EventArgs e);
 
+	public delegate bool CheckForUpdateEventHandler(object sender, EventArgs e);
+
 	/// <summary>
 	/// Keeps the application up to date: polls the update URL for a newer version and downloads the installer.
 	/// </summary>
@@ -148,6 +150,11 @@ namespace Fensatix.Interact.Updater
 		/// </summary>
 		public event EventHandler<Version> UpdateAvailable;
 
+		/// <summary>
+		/// Asked at each poll whether a newer version exists (the handler knows which); without one the update URL's XML file is read.
+		/// </summary>
+		public event CheckForUpdateEventHandler OnCheckForUpdate;
+
 		public int InitialPollInterval
 		{
 			get { return initialPollInterval; }
@@ -180,8 +187,9 @@ namespace Fensatix.Interact.Updater
 		{
 			try
 			{
-				Version available = CheckForUpdate();
-				if (available == null || available <= ApplicationHelper.ApplicationVersion)
+				var check = OnCheckForUpdate;
+				Version available = check == null ? CheckForUpdate() : null;
+				if (check != null ? !check(owner, EventArgs.Empty) : available == null || available <= ApplicationHelper.ApplicationVersion)
 				{
 					return;
 				}

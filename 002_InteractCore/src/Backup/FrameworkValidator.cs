@@ -180,23 +180,24 @@ namespace Fensatix.Interact.Validation
 								break;
 							}
 						}
-
-						if ( results.Success )
-						{
-              if ( Checker.CheckForUpgrades(FensatixServerImpl.Instance.Licenses.Select(x => new LicenseIdentifier(x.LicenseType, x.GUID)).ToList()) )
-              {//set up for update
-                Updater.Credentials = Checker.Credentials;
-                Updater.UpdateUrl = Checker.UpdateUrl;
-              }
-							NewestVersionAvail = Checker.NewestVersion;
-							Advertising = Checker.Advertising;
-						}
 						break;
 
 					default:
 						progress.Results = results;
 						tr.TraceVerbose(String.Format(LocRM.GetString("TraceVerboseResults"), results.ErrorCode.ToString()));
 						break;
+				}
+
+				if ( results.Success )
+				{
+          Checker.ResetNewestVersion();
+          if ( Checker.CheckForUpgrades(FensatixServerImpl.Instance.Licenses.Select(x => new LicenseIdentifier(x.LicenseType, x.GUID)).ToList()) )
+          {//set up for update
+            Updater.Credentials = Checker.Credentials;
+            Updater.UpdateUrl = Checker.UpdateUrl;
+          }
+					NewestVersionAvail = Checker.NewestVersion;
+					Advertising = Checker.Advertising;
 				}
 			}
 			else

@@ -195,6 +195,7 @@ namespace Fensatix.Interact.UI
             if (Validator != null)
             {
                 Validator.Updater = appUpdater;
+                appUpdater.Poller.OnCheckForUpdate += Validator.CheckForUpdate;
             }
         }
 

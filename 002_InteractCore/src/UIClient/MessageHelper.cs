@@ -552,7 +552,7 @@ namespace Fensatix.Interact.UI
                     break;
 
                 case ErrorCode.AppUpdateAvail:
-                    line = UIStrings.State_AppUpdateAvail;
+                    line = MessageHelper.FormatUpdateMessage(UIStrings.State_AppUpdateAvail, status);
                     icon = s_warning;
                     break;
 

@@ -65,7 +65,7 @@ namespace Fensatix.Interact.UI
 
 		private void OnOkButtonClick(object sender, EventArgs eventArgs)
 		{
-			this.Dispose();
+			this.Close();
 		}
 
 		protected override void Dispose(bool disposing)

@@ -132,6 +132,7 @@ namespace Fensatix.Interact.Server
                 response.Close();
                 if (!string.IsNullOrEmpty(challenge) && PrepareDigest(challenge) && CreateRequest(serverInfo, RpcPort))
                 {
+                    processEncryption(true, ref sentContent);
                     response = Send();
                 }
                 if (response == null || response.StatusCode == HttpStatusCode.Unauthorized)

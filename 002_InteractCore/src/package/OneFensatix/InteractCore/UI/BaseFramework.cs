@@ -217,7 +217,7 @@ namespace Fensatix.Interact.UI
 
         private void PromptForOptionalUpdate(ProgressIndicator progress)
         {
-            StatusState state = new StatusState(State.UpdateAvailable, ErrorCode.UpdateAvailable){Error = progress.Code};
+            StatusState state = new StatusState(State.UpdateAvailable, new UpdateStateDetails(StatusDetailType.Logging, this.Validator.NewestVersionAvail, ApplicationHelper.ApplicationVersion)){Error = progress.Code};
             if (ShowMessageForm(MessageForm.DisplayType.Problem, state) == DialogResult.Cancel)
             {
                 ExitInteract(true);
