@@ -14,7 +14,8 @@ namespace Interact.Tests
         readonly MainWindowFixture window;
         public UpdateCheckTests(MainWindowFixture window) { this.window = window; }
 
-        /// <summary>The logon's compatibility phase with the portal option pointing at the given host.</summary>
+        /// <summary>The logon's phases from the server connection to the compatibility phase, as alice against the tests'
+        /// stand-in, with the portal option pointing at the given host.</summary>
         FrameworkValidator Check(string portal, AppUpdater updater, out ProgressIndicator progress)
         {
             using (var options = Registry.CurrentUser.CreateSubKey(@"Software\Fensatix\Interact\Options"))
@@ -23,6 +24,7 @@ namespace Interact.Tests
                 try
                 {
                     var validator = new FrameworkValidator { LogonInfo = window.Main.LoginInfo, Updater = updater };
+                    validator.serverConnectPhase(new ProgressIndicator(CurrentPhase.Logon));
                     progress = validator.CompatibilityPhase();
                     return validator;
                 }
@@ -49,6 +51,7 @@ namespace Interact.Tests
         public void WithThePortalNotAnsweringTheLogonGoesOnWithNoOffer()
         {
             window.Server.Command("publish " + new Version(ApplicationHelper.ApplicationVersion.Major + 1, 0, 0, 0));
+            Check("127.0.0.1", new AppUpdater(), out _);   // the release is known from the portal's table
 
             var validator = Check("127.0.0.2", new AppUpdater(), out var progress);
 
