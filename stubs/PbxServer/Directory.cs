@@ -42,6 +42,10 @@ namespace PbxServer
 
         private Call LineCall(OutsideLine l) => l.Call != null && Calls.Contains(l.Call) ? l.Call : null;
 
+        /// <summary>The user's held call on the line with the SAID: the line's call or the user's call linked to it (null: none).</summary>
+        public Call HeldOnLine(User u, string said) => Lines.Where(l => l.Said == said).Select(LineCall).SelectMany(c => new[] { c, c?.Peer })
+            .FirstOrDefault(c => c != null && c.Owner == u && c.State == CallSt.Held);
+
         /// <summary>The config lines of the directory: every user's handset and extension, the user's queues, the outside lines.
         /// Entries after the first of a key go on "\r\n-" continuation lines.</summary>
         public IEnumerable<string> DirectoryConfig(User u)

@@ -135,7 +135,10 @@ namespace PbxServer
                     var number = t.GetStr(Tag.DialedPhoneNumber);
                     if (string.IsNullOrEmpty(number)) { if (id != null) pbx.Seize(user, id.Value); } else pbx.Dial(user, id, number);
                     break;
-                case Command.AnswerLine:
+                case Command.AnswerLine:   // PfkAppearanceCommand: an outside line's key takes the user's held call on that line back
+                    var onLine = pbx.HeldOnLine(user, t.GetStr(Tag.ContactExt));
+                    if (onLine != null) pbx.Resume(user, onLine.Id); else pbx.Answer(user, id);
+                    break;
                 case Command.AnswerCall: pbx.Answer(user, id); break;
                 case Command.Ignore:
                 case Command.EndCall: pbx.Release(user, id); break;

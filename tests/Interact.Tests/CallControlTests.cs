@@ -103,6 +103,46 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheHoldMenusPrivateHoldHoldsTheCall()
+        {
+            window.UI(() => window.Main.Phone.Dial("5557600"));
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557600", "Hold") != null), Server("calls"));
+            window.UI(() => ((DevComponents.DotNetBar.ButtonX)EntryButton("5557600", "Hold")).SubItems.Cast<DevComponents.DotNetBar.BaseItem>().First(i => i.Text == "Private Hold").RaiseClick());
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557600").Contains("Held")), Server("calls"));
+        }
+
+        [Fact]
+        public void AClickOnMoreOpensItsMenuOnceTheCallWasHeldAndResumed()
+        {
+            window.UI(() => window.Main.Phone.Dial("5557700"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557700").Contains("Connected")), Server("calls"));
+            window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557700"), false));
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557700", "Resume") != null), Server("calls"));
+            Click(EntryButton("5557700", "Resume"));
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557700", "More...") != null), Server("calls"));
+            var more = (DevComponents.DotNetBar.ButtonX)EntryButton("5557700", "More...");
+            // clicked on its text, away from its arrow
+            window.UI(() => { Cursor.Position = more.PointToScreen(new System.Drawing.Point(5, 5)); more.PerformClick(); });
+            Assert.True(window.UI(() => more.Expanded));
+            window.UI(() => ((ToolStripDropDown)MainWindowFixture.Get(more, "menu")).Close());
+        }
+
+        [Fact]
+        public void ACallRingsAsItShowsWhileThePoolIsBusy()
+        {
+            // the pool's workers kept busy, as the contacts load keeps them at start-up
+            var release = new System.Threading.ManualResetEvent(false);
+            try
+            {
+                for (int i = 0; i < 64; i++)
+                    System.Threading.ThreadPool.QueueUserWorkItem(_ => release.WaitOne());
+                window.Server.Ring("5558100", "alice");
+                Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5558100", "Answer") != null, 3));
+            }
+            finally { release.Set(); }
+        }
+
+        [Fact]
         public void AHeldCallLeftAloneWhenTheOtherEndsOffersResume()
         {
             window.UI(() => window.Main.Phone.Dial("5557100"));
@@ -299,6 +339,14 @@ namespace Interact.Tests
             Assert.True(Line("5557400").Contains("Held") && Line("5557401").Contains("Connected"), Server("calls"));
             ClickLine(b => state(b) == LineState.OnHold);
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected") && Line("5557401").Contains("Held")), Server("calls"));
+
+            // with both calls held, a click on a line takes back that line's call alone
+            window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557400"), false));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Held")
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Count(b => state(b) == LineState.OnHold) == 2)), Server("calls"));
+            string line = Server("lines").Split('\n').First(l => l.Contains("5557401"));
+            ClickLine(b => line.Contains(" " + b.Text + ":"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557401").Contains("Connected") && Line("5557400").Contains("Held")), Server("calls"));
         }
     }
 }

@@ -227,6 +227,8 @@ namespace Fensatix.Interact.Phone
             PingTimeMS = pingTimeMs;
             KeepAliveTimeMS = !IsSoftphoneHandset ? ConstantTable.ReadInt(38629) : ConstantTable.ReadInt(38625);
             eventThread = new SerializedExecutionThread(Strings.ReadString(122606));
+            // the thread stays once started, so that an event read is handled at once, not after a busy pool's wait for a thread
+            eventThread.IdleTimeToWaitUntilThreadExpires = Timeout.Infinite;
             AdminProto = protocol;
             PingTimer = new ThreadingTimerWrapper(new TimerCallback(PingTimerTimeout), null, ConstantTable.ReadInt(38633), ConstantTable.ReadInt(38637), Strings.ReadString(122631));
             KeepAliveTimer = new ThreadingTimerWrapper(new TimerCallback(KeepAliveTimeout), null, ConstantTable.ReadInt(38641), ConstantTable.ReadInt(38645), Strings.ReadString(122666));

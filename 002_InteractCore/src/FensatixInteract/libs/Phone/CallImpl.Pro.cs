@@ -53,6 +53,7 @@ namespace Fensatix.Interact.Phone
                     break;
                 case CallCmdIndex.Hold:
                 case CallCmdIndex.HoldCmdIndex:
+                case CallCmdIndex.PrivateHoldCmd:
                     Phone.Hold(this);
                     break;
                 case CallCmdIndex.Answer:

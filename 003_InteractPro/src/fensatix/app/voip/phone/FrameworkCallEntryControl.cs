@@ -504,6 +504,7 @@ namespace Fensatix.Interact.UI
                     _thirdPartyParkButtonItem,
                     _conferenceButtonItem,
                 });
+            _moreButton.AutoExpandOnClick = true;
         }
 
         public override void setReleaseState()
