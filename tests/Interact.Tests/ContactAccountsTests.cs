@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using Fensatix.Interact.Data.Contacts;
 using Fensatix.Interact.UI;
+using Fensatix.Interact.UI.Framework.Contacts;
 using Xunit;
 using static Interact.Tests.MainWindowFixture;
 
@@ -187,6 +188,54 @@ namespace Interact.Tests
                 allow.SetValue(contacts, chosen);
             }
             Assert.True(MainWindowFixture.WaitFor(() => tile() == null, 15), tile());
+        }
+
+        [Fact]
+        public void AContactRemovedFromTheSharedGroupTakesTheTileMadeForItInThePersonalGroupAndNoOtherTile()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            ContactsMgr contacts = window.Main.ContactsManager;
+            object tiles = typeof(ContactsMgr).GetField("userProxies", Private).GetValue(contacts);
+            Func<IEnumerable<ContactControlProxy>> shown = () => (IEnumerable<ContactControlProxy>)tiles.GetType().GetProperty("Contacts").GetValue(tiles);
+            var datasource = new ServerContactDatasourceImpl(null, null);
+            try
+            {
+                // the folder's contacts, once in the Personal group (their tiles made there) and now in the Shared group
+                var folder = new SimpleSourceAccountData(new SourceAccountParameters(ContactGroup.Personal) { SourceName = "Personal Folders - Contacts" });
+                var shared = (ServerSourceAccountData)datasource.AddSourceAccount(new SourceAccountParameters(ContactGroup.Shared) { ServerAccountId = 6, SourceName = "Personal Folders - Contacts", SharedGlobally = true });
+                var creator = (Func<ReadonlyContactData, ContactControlProxy>)tiles.GetType().GetProperty("Creator").GetValue(tiles);
+                var made = new[] { "tia-1", "tia-2" }.Select(guid => creator(folder.AddContact(new ContactParameters { FirstName = "Tia", LastName = guid, SourceGuid = guid }))).ToList();
+                made.ForEach(tile => tiles.GetType().GetMethod("Add").Invoke(tiles, new object[] { tile }));
+                typeof(ContactsMgr).GetMethod("RemoveContactControl", Private).Invoke(contacts, new object[] { shared.AddContact(new ContactParameters { FirstName = "Tia", LastName = "tia-1", SourceGuid = "tia-1" }) });
+                Assert.DoesNotContain(made[0], shown());
+                Assert.Contains(made[1], shown());
+                tiles.GetType().GetMethod("Remove").Invoke(tiles, new object[] { made[1] });
+            }
+            finally
+            {
+                datasource.Dispose();
+            }
+        }
+
+        [Fact]
+        public void WhileOutlookIsReadAPhoneSystemContactIsStillShownAsTheDatabaseHoldsIt()
+        {
+            Assert.True(MainWindowFixture.WaitFor(() => window.Main.ContactsManager?.IsInitialized == true, 30));
+            ContactsMgr contacts = window.Main.ContactsManager;
+            FieldInfo registered = typeof(ContactsMgr).GetField("isSyncRegistered", Private);
+            object was = registered.GetValue(contacts);
+            ReadonlyContactData dave = contacts.GetFilteredList(new Dictionary<Fensatix.Interact.Data.DisplayFilterType, bool> { { Fensatix.Interact.Data.DisplayFilterType.Personal, true } })
+                .First(p => p.DisplayName.Trim().StartsWith("Dave ")).Contact;
+            try
+            {
+                // Outlook read: Dave's edit binds his contact again, which no Outlook folder holds
+                registered.SetValue(contacts, true);
+                Assert.True((bool)typeof(ContactsMgr).GetMethod("ShouldShowContact", Private).Invoke(contacts, new object[] { dave }));
+            }
+            finally
+            {
+                registered.SetValue(contacts, was);
+            }
         }
 
         [Fact]

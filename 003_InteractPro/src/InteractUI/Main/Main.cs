@@ -417,6 +417,11 @@ namespace Fensatix.Interact.UI
                         contactsMgr.SourceAccountProvider.ShouldSyncFromOutlook = answer == DialogResult.Yes;
                     }
                 }
+                // a saved Yes: Outlook is read from the start, as after the answer
+                else if (contactsMgr.SourceAccountProvider.ShouldSyncFromOutlook == true)
+                {
+                    contactsMgr.StartLoadFromOutlook();
+                }
             }
             catch (Exception ex)
             {

@@ -49,6 +49,13 @@ namespace Fensatix.Interact.Data.Contacts
 		    
 		    if (obj == null)
 		    {
+			    // the contact's own tile, made in the group the contact was in then (an Outlook folder's contact shared since)
+			    obj = UI.ContactAppearenceHelper.FindControl(rd);
+			    info = new[] { userProxies, databaseProxies, fensatixProxies }.FirstOrDefault(g => g.Contacts.Contains(obj));
+		    }
+
+		    if (info == null)
+		    {
 			    InstanceHolder0496.Invoke(Trace.Instance, EmbeddedStringTable.ReadString(1405312));
 			    return;
 		    }

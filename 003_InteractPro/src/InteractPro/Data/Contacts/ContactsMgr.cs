@@ -128,7 +128,7 @@ namespace Fensatix.Interact.Data.Contacts
         private void MergeContacts()
         {
             List<ContactData> contacts = databaseSource.GetSourceAccounts()
-                .Where(each => each.ContactGroup == ContactGroup.Personal)
+                .Where(each => each.ContactGroup == ContactGroup.Personal || HasOutlookAccounts(each))
                 .SelectMany(each => each.Contacts)
                 .ToList();
 

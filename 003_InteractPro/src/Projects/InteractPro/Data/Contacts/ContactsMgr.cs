@@ -162,7 +162,7 @@ namespace Fensatix.Interact.Data.Contacts
                 return false;
 
             ReadonlyContactDatasource source;
-            if (!isSyncRegistered || OutlookSource == null)
+            if (!isSyncRegistered || OutlookSource == null || !HasOutlookAccounts(cdc.SourceAccount))
                 source = databaseSource;
             else
                 source = OutlookSource;
