@@ -305,5 +305,24 @@ namespace Interact.Tests
                 .Invoke(null, new object[] { parameters }));
             Assert.Equal(ContactGroup.Personal, parameters.ContactGroup);
         }
+
+        [Fact]
+        public void AtStartUpTheServersSharedAccountOfTheOutlookFolderIsReadSoTheFolderFindsItAgain()
+        {
+            var datasource = new ServerContactDatasourceImpl(null, null);
+            try
+            {
+                // the server's accounts at start-up: the folder's account shared (visible, shared, images) as this client sent it
+                var shared = new Fensatix.Interact.Server.RPC.Contacts.JSONSourceAccount { Id = 6, Source = "Personal Folders - Contacts", Group = "Localized Shared", StorageClass = 7 };
+                typeof(ServerContactDatasourceImpl).GetMethod("ApplySourceAccounts", Private)
+                    .Invoke(datasource, new object[] { new Fensatix.Interact.Server.RPC.Contacts.JSONSourceAccounts(new[] { shared }, "14") });
+                SourceAccountData account = Assert.Single(datasource.SourceAccounts);
+                Assert.Equal((6, "Personal Folders - Contacts", ContactGroup.Shared, true), (account.Id, account.SourceName, account.Group, account.SharedGlobally));
+            }
+            finally
+            {
+                datasource.Dispose();
+            }
+        }
     }
 }

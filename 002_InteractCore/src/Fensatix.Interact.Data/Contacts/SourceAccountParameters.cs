@@ -8,7 +8,8 @@ namespace Fensatix.Interact.Data.Contacts
 
             new Dictionary<string, ContactGroup>() {{"Local",ContactGroup.Local},
                                                     {"Personal",ContactGroup.Personal}, 
-                                                    {"Enterprise",ContactGroup.Enterprise}};
+                                                    {"Enterprise",ContactGroup.Enterprise},
+                                                    {"Localized Shared",ContactGroup.Shared}};
 
         public static readonly Dictionary<ContactGroup, string> EnumToString = 
             new Dictionary<ContactGroup, string>() {{ContactGroup.Local,"Local"},
