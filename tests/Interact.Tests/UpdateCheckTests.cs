@@ -1,4 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using Fensatix.Interact.Data;
+using Fensatix.Interact.UI;
 using Fensatix.Interact.Updater;
 using Fensatix.Interact.Validation;
 using Fensatix.Utility;
@@ -57,6 +63,40 @@ namespace Interact.Tests
 
             Assert.True(progress.Results.Success);
             Assert.Null(validator.NewestVersionAvail);
+        }
+
+        [Fact]
+        public void AUserWhoMayNotUpdateIsStartedAndTheTrayOffersTheRelease()
+        {
+            var newer = new Version(ApplicationHelper.ApplicationVersion.Major + 1, 0, 0, 0);
+            window.Server.Command("publish " + newer);
+            var validator = (FrameworkValidator)MainWindowFixture.Get(window.Main, "Validator");
+            var updater = (AppUpdater)MainWindowFixture.Get(window.Main, "appUpdater");
+            var update = window.UI(() => ((Dictionary<CATSOperation, MenuItem>)MainWindowFixture.Get(MainWindowFixture.Get(window.Main, "systemIcon"), "menuOptions"))[CATSOperation.UpdateVersion]);
+            var folder = typeof(ApplicationHelper).GetField("applicationPathValue", BindingFlags.NonPublic | BindingFlags.Static);
+            object programFolder = folder.GetValue(null);
+            folder.SetValue(null, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));   // a folder this user can't write
+            using (var options = Registry.CurrentUser.CreateSubKey(@"Software\Fensatix\Interact\Options"))
+            {
+                options.SetValue("PortalURL", "127.0.0.1");
+                try
+                {
+                    // the logon finds the release; then the poller, as the program sets it, asks the portal again
+                    validator.serverConnectPhase(new ProgressIndicator(CurrentPhase.Logon));
+                    Assert.True(validator.CompatibilityPhase().Results.Success);
+                    Assert.Equal(ErrorCode.Success, validator.LogonResult());
+                    typeof(UpdatePoller).GetMethod("OnPoll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(updater.Poller, new object[] { null });
+
+                    Assert.True(window.UI(() => update.Enabled));
+                }
+                finally
+                {
+                    options.DeleteValue("PortalURL");
+                    folder.SetValue(null, programFolder);
+                    validator.NewestVersionAvail = null;
+                    window.UI(() => update.Enabled = false);
+                }
+            }
         }
     }
 }

@@ -13,7 +13,7 @@ namespace Fensatix.Interact.Validation
     /// <summary>
     /// Runs the logon phases on the background worker: server connection, licence check and compatibility.
     /// The worker's result is the progress of the phase that failed, or of the whole logon with
-    /// Success (or UpdateAvailable when a newer version was found).
+    /// Success (or UpdateAvailable when a newer version was found that this user may install).
     /// </summary>
     /// <param name="sender">The BackgroundWorker</param>
     /// <param name="e">The worker's arguments</param>
@@ -42,10 +42,19 @@ namespace Fensatix.Interact.Validation
         Report(worker, CompatiblePercent, progress);
 
         progress.Phase = CurrentPhase.Validation;
-        bool newerVersion = NewestVersionAvail != null && NewestVersionAvail > ApplicationHelper.ApplicationVersion;
-        progress.Code = newerVersion ? ErrorCode.UpdateAvailable : ErrorCode.Success;
+        progress.Code = LogonResult();
         e.Result = progress;
       }
+    }
+
+    /// <summary>
+    /// The logon's result once every phase passed: UpdateAvailable when a newer version was found and this user may
+    /// install it. A user who may not is started, and the update poller shows him the version in the tray.
+    /// </summary>
+    internal ErrorCode LogonResult()
+    {
+      bool newerVersion = NewestVersionAvail != null && NewestVersionAvail > ApplicationHelper.ApplicationVersion;
+      return newerVersion && Updater.AllowUserUpdate ? ErrorCode.UpdateAvailable : ErrorCode.Success;
     }
 
     private static void Report(BackgroundWorker worker, int percent, ProgressIndicator progress)

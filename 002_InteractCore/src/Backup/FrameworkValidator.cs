@@ -222,6 +222,7 @@ namespace Fensatix.Interact.Validation
       List<LicenseIdentifier> licenses = FensatixServerImpl.Instance.Licenses.Select(x => new LicenseIdentifier(x.LicenseType, x.GUID)).ToList();
 
       updateServerInfo( FensatixServerImpl.Instance );
+      Checker.ResetNewestVersion();
       if ( Checker.CheckForUpgrades(licenses) )
       {
         updateAvailable = true;
