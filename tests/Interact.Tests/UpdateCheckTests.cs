@@ -74,7 +74,7 @@ namespace Interact.Tests
             var updater = (AppUpdater)MainWindowFixture.Get(window.Main, "appUpdater");
             var update = window.UI(() => ((Dictionary<CATSOperation, MenuItem>)MainWindowFixture.Get(MainWindowFixture.Get(window.Main, "systemIcon"), "menuOptions"))[CATSOperation.UpdateVersion]);
             var folder = typeof(ApplicationHelper).GetField("applicationPathValue", BindingFlags.NonPublic | BindingFlags.Static);
-            object programFolder = folder.GetValue(null);
+            string programFolder = ApplicationHelper.ApplicationPath;
             folder.SetValue(null, Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")));   // a folder this user can't write
             using (var options = Registry.CurrentUser.CreateSubKey(@"Software\Fensatix\Interact\Options"))
             {
