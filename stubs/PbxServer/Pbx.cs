@@ -246,7 +246,7 @@ namespace PbxServer
 
         private void Connect(Call c)
         {
-            c.State = CallSt.Connected; c.Flags = 0; c.Answered = c.Answered ?? DateTime.UtcNow;
+            c.State = CallSt.Connected; c.Flags &= Pcp.Recording; c.Answered = c.Answered ?? DateTime.UtcNow;
             Status(c);
             Blf.Changed(this);
         }
@@ -275,7 +275,7 @@ namespace PbxServer
         {
             var c = CallOf(u, id);
             if (c == null) { Send(u, Events.CallError(id ?? 0, 1)); return; }
-            c.State = CallSt.Held; c.Flags = Pcp.LocalHold; Status(c);
+            c.State = CallSt.Held; c.Flags = Pcp.LocalHold | c.Flags & Pcp.Recording; Status(c);
             if (c.Peer != null) { c.Peer.Flags |= Pcp.RemoteHold; Status(c.Peer); }
             Blf.Changed(this);
         }
@@ -377,7 +377,7 @@ namespace PbxServer
             var confId = a.ConfId != 0 ? a.ConfId : a.Id;
             foreach (var c in new[] { a, b })
             {
-                c.ConfId = confId; c.State = CallSt.Conferenced; c.Flags = 0; Status(c);
+                c.ConfId = confId; c.State = CallSt.Conferenced; c.Flags &= Pcp.Recording; Status(c);
                 if (c.Peer != null) { c.Peer.Flags &= ~Pcp.RemoteHold; Status(c.Peer); }
             }
             Send(u, Events.Conference(confId, Calls.Where(c => c.ConfId == confId).ToList()));

@@ -164,6 +164,24 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheCallLeftWhenTheHeldCallerHangsUpOffersHoldAndPark()
+        {
+            foreach (string number in new[] { "5551200", "5551201" })
+            {
+                window.Server.Ring(number, "alice");
+                Assert.True(MainWindowFixture.WaitFor(() => EntryButton(number, "Answer") != null));
+                Click(EntryButton(number, "Answer"));
+            }
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5551200").Contains("Held") && EntryButton("5551201", "Do Not Disturb") != null), Server("calls"));
+
+            Server("hangup " + Line("5551200").Split(' ')[0]);
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551201", "Hold") != null && EntryButton("5551201", "Park") != null));
+            Assert.Null(EntryButton("5551201", "Do Not Disturb"));
+            Click(EntryButton("5551201", "Drop"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5551201") == "" && Entries().Length == 0), Server("calls"));
+        }
+
+        [Fact]
         public void TheHeldCallsOpenSwitchMenuClosesWhenItsCallerHangsUp()
         {
             foreach (string number in new[] { "5551300", "5551301" })

@@ -390,6 +390,21 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void RecordAfterHoldAndResumeStopsTheServersRecording()
+        {
+            var call = Answered("5557007");
+            Pick(call, "Record");
+            Assert.True(MainWindowFixture.WaitFor(() => Calls.Contains("recording") && call.RecordingFlag));
+            Click(call, "Hold");
+            Assert.True(MainWindowFixture.WaitFor(() => call.State.EffectiveState == CallState.State.STATE_HELD));
+            Click(call, "Resume");
+            Assert.True(MainWindowFixture.WaitFor(() => call.State.EffectiveState == CallState.State.STATE_CONNECTED));
+            Pick(call, "Record");
+            Assert.True(MainWindowFixture.WaitFor(() => !Calls.Contains("recording") && !call.RecordingFlag), Calls);
+            HangUpAll();
+        }
+
+        [Fact]
         public void ConferenceJoinsTheHeldCallAndTheBarsMenuDropsOne()
         {
             var first = Answered("5557005");

@@ -241,6 +241,8 @@ namespace Fensatix.Interact.Phone
             List<Call> active = ActiveCalls;
             if (CurrentCall == null && active.Count == 1)
                 SetCurrentCall(active[0], "CallEnded: only one active call");
+            else
+                CurrentCallUpdated?.Invoke(this, CurrentCall);   // the calls left show the buttons for what is left
 
             bool lastCall;
             lock (_callsLock)
