@@ -514,6 +514,18 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheResetItemAsksTheResetQuestion()
+        {
+            Menu(CATSOperation.Preferences);
+            List<string> texts = null;
+            bool asked = MainWindowFixture.WaitFor(() => (texts = window.UI(() => Open<MessageForm>() is MessageForm f ? All(f).Select(c => c.Text).ToList() : null)) != null &&
+                texts.Any(t => t.Contains(UIStrings.State_PromptForReset)), 20);
+            window.UI(() => ((Button)Get(Open<MessageForm>(), "cancelbtn")).PerformClick());
+
+            Assert.True(asked);
+        }
+
+        [Fact]
         public void KeyboardShortcutsAreHookedAtStartUpAndEachHookIsReleased()
         {
             var shortcuts = window.UI(() => Get(window.Main, "keyboardShortcuts"));
