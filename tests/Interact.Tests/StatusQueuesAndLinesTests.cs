@@ -276,6 +276,19 @@ namespace Interact.Tests
 
             window.Main.Phone.Dial("5554000");
             Assert.True(MainWindowFixture.WaitFor(() => InUse() == before + 1, 10));
+            // the phone system reports the line in use again with each change it reports
+            int reports = 0;
+            BLFLineEventHandler counted = (sender, e) => reports++;
+            Fensatix.Interact.Program.LineStateData.OutsideLinesUpdate += counted;
+            bool stayed = true;
+            foreach (string change in new[] { "ring", "idle" })
+            {
+                int seen = reports;
+                window.Server.Command("phone bob " + change);
+                stayed &= MainWindowFixture.WaitFor(() => reports > seen, 10) && !MainWindowFixture.WaitFor(() => InUse() != before + 1, 1);
+            }
+            Fensatix.Interact.Program.LineStateData.OutsideLinesUpdate -= counted;
+            Assert.True(stayed);
 
             window.Server.Command("hangup " + window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5554000").CallId);
             Assert.True(MainWindowFixture.WaitFor(() => InUse() == before, 10));

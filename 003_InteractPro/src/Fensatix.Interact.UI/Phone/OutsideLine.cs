@@ -168,6 +168,10 @@ namespace Fensatix.Interact.UI
                     {
                         newState = LineState.Disabled;
                     }
+                    else
+                    {
+                        newState = State;
+                    }
                     break;
                 case Data.BLFState.UNAVAILABLE:
                     newState = LineState.NotAvailable;
