@@ -44,6 +44,10 @@ namespace Interact.Tests
 
         void Menu(CATSOperation operation) => window.Main.BeginInvoke(new Action(() => Call(window.Main, "processMenuClick", operation)));
 
+        /// <summary>Waits for the open message form to show a text that one of the given strings is part of.</summary>
+        bool MessageSays(params string[] said) => MainWindowFixture.WaitFor(() =>
+            window.UI(() => Open<MessageForm>() is MessageForm f && All(f).Any(c => said.Any(c.Text.Contains))), 20);
+
         /// <summary>Opens the options window from the tray menu (the customer-experience notice is answered with OK first).</summary>
         ConfigForm OpenOptions()
         {
@@ -461,9 +465,7 @@ namespace Interact.Tests
                 ((CheckBoxX)Get(prompt, "installCheckBox")).Checked = true;
                 ((ButtonX)Get(prompt, "saveResponseButton")).PerformClick();
             });
-            List<string> texts = null;
-            bool installing = MainWindowFixture.WaitFor(() => (texts = window.UI(() => Open<MessageForm>() is MessageForm f ? All(f).Select(c => c.Text).ToList() : null)) != null &&
-                texts.Any(t => t.Contains(UIStrings.Error_InstallerNotFound)), 20);
+            bool installing = MessageSays(UIStrings.Error_InstallerNotFound);
             window.UI(() => { var said = Open<MessageForm>(); ((Button)(((Control)Get(said, "okBtn")).Visible ? Get(said, "okBtn") : Get(said, "cancelbtn"))).PerformClick(); });
             Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => Open<MessageForm>() == null), 10));
             window.UI(() => ((Button)Get(options, "btnCancel")).PerformClick());
@@ -505,9 +507,7 @@ namespace Interact.Tests
         public void InstallSoftphoneWithoutItsInstallerSaysSo()
         {
             Menu(CATSOperation.InstallSoftphone);
-            List<string> texts = null;
-            bool said = MainWindowFixture.WaitFor(() => (texts = window.UI(() => Open<MessageForm>() is MessageForm f ? All(f).Select(c => c.Text).ToList() : null)) != null &&
-                texts.Any(t => t.Contains(UIStrings.Error_InstallerNotFound) || t.Contains(UIStrings.Error_SoftphoneInstallFailed)), 20);
+            bool said = MessageSays(UIStrings.Error_InstallerNotFound, UIStrings.Error_SoftphoneInstallFailed);
             window.UI(() => Open<MessageForm>()?.Close());
 
             Assert.True(said);
@@ -517,9 +517,7 @@ namespace Interact.Tests
         public void TheResetItemAsksTheResetQuestion()
         {
             Menu(CATSOperation.Preferences);
-            List<string> texts = null;
-            bool asked = MainWindowFixture.WaitFor(() => (texts = window.UI(() => Open<MessageForm>() is MessageForm f ? All(f).Select(c => c.Text).ToList() : null)) != null &&
-                texts.Any(t => t.Contains(UIStrings.State_PromptForReset)), 20);
+            bool asked = MessageSays(UIStrings.State_PromptForReset);
             window.UI(() => ((Button)Get(Open<MessageForm>(), "cancelbtn")).PerformClick());
 
             Assert.True(asked);
