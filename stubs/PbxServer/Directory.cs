@@ -92,7 +92,7 @@ namespace PbxServer
                 var c = LineCall(l);
                 var tags = new List<byte[]>();
                 if (c != null) { tags.Add(Pcp.Str((Fensatix.Interact.Phone.Tag)1, c.RemoteNumber)); tags.Add(Pcp.Str((Fensatix.Interact.Phone.Tag)2, c.RemoteName)); }
-                node(nodes, l.BlfId, c == null ? LineAvailable : c.State == CallSt.Held ? LineOnHold : LineInUse, tags);
+                node(nodes, l.BlfId, c == null ? LineAvailable : c.State == CallSt.Held || c.Peer?.State == CallSt.Held ? LineOnHold : LineInUse, tags);
             }
         }
 

@@ -333,16 +333,21 @@ namespace Interact.Tests
             Assert.DoesNotContain("tones", Line("5557300"));
         }
 
+        /// <summary>The state the lines manager keeps for the button's line, as the phone system last reported it.</summary>
+        LineState StateOf(LineButton button)
+        {
+            var lines = (System.Collections.IDictionary)MainWindowFixture.Get(button.Parent, "outsideLines");
+            return (LineState)MainWindowFixture.Get(lines[((Fensatix.Interact.Phone.LineAppearance)button.Appearance).LineNumber], "State");
+        }
+
         [Fact]
         public void ClickingTheLineOfAHeldCallTakesItBack()
         {
             window.UI(() => window.Main.Phone.Dial("5557400"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected")), Server("calls"));
-            var lines = window.UI(() => (System.Collections.IDictionary)MainWindowFixture.Get(MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LinesManager>().Single(), "outsideLines"));
-            Func<LineButton, LineState> state = b => (LineState)MainWindowFixture.Get(lines[((Fensatix.Interact.Phone.LineAppearance)b.Appearance).LineNumber], "State");
             window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557400"), false));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Held")
-                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Any(b => b.IsInUse && state(b) == LineState.OnHold))), Server("calls"));
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Any(b => b.IsInUse && StateOf(b) == LineState.OnHold))), Server("calls"));
             ClickLine(b => b.IsInUse);
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected")), Server("calls"));
 
@@ -351,20 +356,35 @@ namespace Interact.Tests
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Held")), Server("calls"));
             window.UI(() => window.Main.Phone.Dial("5557401"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557401").Contains("Connected")
-                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Count(b => b.IsInUse && state(b) != LineState.OnHold) == 1)), Server("calls"));
-            ClickLine(b => b.IsInUse && state(b) != LineState.OnHold);
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Count(b => b.IsInUse && StateOf(b) != LineState.OnHold) == 1)), Server("calls"));
+            ClickLine(b => b.IsInUse && StateOf(b) != LineState.OnHold);
             System.Threading.Thread.Sleep(500);
             Assert.True(Line("5557400").Contains("Held") && Line("5557401").Contains("Connected"), Server("calls"));
-            ClickLine(b => state(b) == LineState.OnHold);
+            ClickLine(b => StateOf(b) == LineState.OnHold);
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Connected") && Line("5557401").Contains("Held")), Server("calls"));
 
             // with both calls held, a click on a line takes back that line's call alone
             window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557400"), false));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557400").Contains("Held")
-                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Count(b => state(b) == LineState.OnHold) == 2)), Server("calls"));
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Count(b => StateOf(b) == LineState.OnHold) == 2)), Server("calls"));
             string line = Server("lines").Split('\n').First(l => l.Contains("5557401"));
             ClickLine(b => line.Contains(" " + b.Text + ":"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557401").Contains("Connected") && Line("5557400").Contains("Held")), Server("calls"));
+        }
+
+        [Fact]
+        public void AnAnsweredIncomingCallHeldIsTakenBackByItsLine()
+        {
+            window.Server.Ring("5557500", "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557500", "Answer") != null));
+            Click(EntryButton("5557500", "Answer"));
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557500").Contains("Connected")), Server("calls"));
+            window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557500"), false));
+            // the caller's leg stays connected while the user's is held: the line is on hold all the same
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557500").Contains("Held")
+                && window.UI(() => MainWindowFixture.All(window.Part<OutsideLinesBar>()).OfType<LineButton>().Any(b => b.IsInUse && StateOf(b) == LineState.OnHold))), Server("calls"));
+            ClickLine(b => b.IsInUse && StateOf(b) == LineState.OnHold);
+            Assert.True(MainWindowFixture.WaitFor(() => Line("5557500").Contains("Connected")), Server("calls"));
         }
     }
 }
