@@ -55,6 +55,14 @@ namespace Interact.Tests
 
         void Click(Button button) => window.UI(() => button.PerformClick());
 
+        /// <summary>Rings alice from the number and answers the call from its entry's Answer button.</summary>
+        void RingAndAnswer(string number)
+        {
+            window.Server.Ring(number, "alice");
+            Assert.True(MainWindowFixture.WaitFor(() => EntryButton(number, "Answer") != null));
+            Click(EntryButton(number, "Answer"));
+        }
+
         string Line(string number) => Server("calls").Split('\n').FirstOrDefault(l => l.Contains("alice") && l.Contains(" " + number + " ")) ?? "";
 
         [Fact]
@@ -80,10 +88,7 @@ namespace Interact.Tests
         {
             window.UI(() => window.Main.Phone.Dial("5557000"));
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557000").Contains("Connected")), Server("calls"));
-            window.Server.Ring("5551000", "alice");
-            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551000", "Answer") != null));
-
-            Click(EntryButton("5551000", "Answer"));
+            RingAndAnswer("5551000");
             Assert.True(MainWindowFixture.WaitFor(() => Line("5551000").Contains("Connected") && Line("5557000").Contains("Held")), Server("calls"));
             Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551000", "More...") != null && EntryButton("5557000", "Switch") != null));
 
@@ -168,9 +173,7 @@ namespace Interact.Tests
         {
             foreach (string number in new[] { "5551200", "5551201" })
             {
-                window.Server.Ring(number, "alice");
-                Assert.True(MainWindowFixture.WaitFor(() => EntryButton(number, "Answer") != null));
-                Click(EntryButton(number, "Answer"));
+                RingAndAnswer(number);
             }
             Assert.True(MainWindowFixture.WaitFor(() => Line("5551200").Contains("Held") && EntryButton("5551201", "Do Not Disturb") != null), Server("calls"));
 
@@ -186,9 +189,7 @@ namespace Interact.Tests
         {
             foreach (string number in new[] { "5551300", "5551301" })
             {
-                window.Server.Ring(number, "alice");
-                Assert.True(MainWindowFixture.WaitFor(() => EntryButton(number, "Answer") != null));
-                Click(EntryButton(number, "Answer"));
+                RingAndAnswer(number);
             }
             Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5551300", "Switch") != null), Server("calls"));
             var button = (DevComponents.DotNetBar.ButtonX)EntryButton("5551300", "Switch");
@@ -375,9 +376,7 @@ namespace Interact.Tests
         [Fact]
         public void AnAnsweredIncomingCallHeldIsTakenBackByItsLine()
         {
-            window.Server.Ring("5557500", "alice");
-            Assert.True(MainWindowFixture.WaitFor(() => EntryButton("5557500", "Answer") != null));
-            Click(EntryButton("5557500", "Answer"));
+            RingAndAnswer("5557500");
             Assert.True(MainWindowFixture.WaitFor(() => Line("5557500").Contains("Connected")), Server("calls"));
             window.UI(() => window.Main.Phone.Hold(window.Main.Phone.Calls.Values.First(c => c.CIDNum == "5557500"), false));
             // the caller's leg stays connected while the user's is held: the line is on hold all the same
