@@ -19,7 +19,6 @@ namespace Fensatix.Interact.UI
         private readonly TextBox userBox = new TextBox();
         private readonly TextBox passwordBox = new TextBox { UseSystemPasswordChar = true };
         private readonly TextBox hostBox = new TextBox();
-        private readonly CheckBox dontAskBox = new CheckBox();
         private readonly Label errorLabel = new Label();
         private readonly Button okButton = new Button();
         private readonly Button cancelButton = new Button();
@@ -32,19 +31,12 @@ namespace Fensatix.Interact.UI
             FormBorderStyle = FormBorderStyle.FixedDialog;
             MaximizeBox = MinimizeBox = false;
             ShowInTaskbar = false;
-            ClientSize = new Size(FieldLeft + FieldWidth + 20, 230);
+            ClientSize = new Size(FieldLeft + FieldWidth + 20, 200);
 
             int top = brandingPanel.Height + 12;
             AddRow(UIStrings.Logon_Name, userBox, ref top);
             AddRow(UIStrings.Logon_Password, passwordBox, ref top);
             AddRow(UIStrings.Logon_IP, hostBox, ref top);
-
-            dontAskBox.Text = UIStrings.Logon_DontAskAgain;
-            dontAskBox.Location = new Point(FieldLeft, top);
-            dontAskBox.AutoSize = true;
-            dontAskBox.Checked = dontAsk;
-            Controls.Add(dontAskBox);
-            top += RowHeight;
 
             errorLabel.Location = new Point(10, top);
             errorLabel.Size = new Size(FieldLeft + FieldWidth - 10, 20);
@@ -73,14 +65,6 @@ namespace Fensatix.Interact.UI
         public ServerLoginInfo NewLoginInfo
         {
             get { return loginInfo; }
-        }
-
-        /// <summary>
-        /// True when the user does not want to be asked for the logon at the next start.
-        /// </summary>
-        public bool DontAskAgain
-        {
-            get { return dontAskBox.Checked; }
         }
 
         private void AddRow(string caption, TextBox box, ref int top)
