@@ -524,6 +524,20 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheUsersCloseHidesTheMainWindowWithTheStillRunningNoticeAndOpenShowsItAgain()
+        {
+            window.UI(() => window.Main.Close());
+            var (hidden, notice) = window.UI(() => (!window.Main.IsDisposed && !window.Main.Visible,
+                ((NotifyIcon)Get(Get(window.Main, "systemIcon"), "notifyIcon")).BalloonTipText));
+            Menu(CATSOperation.Open);
+            bool shown = MainWindowFixture.WaitFor(() => window.UI(() => window.Main.Visible), 10);
+
+            Assert.True(hidden);
+            Assert.Equal(UIStrings.Notify_InteractStillRunning, notice);
+            Assert.True(shown);
+        }
+
+        [Fact]
         public void KeyboardShortcutsAreHookedAtStartUpAndEachHookIsReleased()
         {
             var shortcuts = window.UI(() => Get(window.Main, "keyboardShortcuts"));

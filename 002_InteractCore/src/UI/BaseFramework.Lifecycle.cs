@@ -519,6 +519,24 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
+        /// The user's close hides the window to the notification area; the program's own exit closes it.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (e.CloseReason != CloseReason.UserClosing || AlreadyShutdown)
+            {
+                base.OnFormClosing(e);
+                return;
+            }
+
+            e.Cancel = true;
+            UnhiddenWindowState = WindowState;
+            IsHiddenByUser = true;
+            new MainWindowScope { owner = this, showWindow = false }.ToggleMainWindow();
+            systemIcon?.SetAppHidden(true);
+        }
+
+        /// <summary>
         /// Puts the window back to its default size and place.
         /// </summary>
         private void ResetLayout()
