@@ -65,6 +65,7 @@ namespace Fensatix.Interact.UI
             reportLink.Links.Clear();
             documentationLink.Links.Clear();
             int timestamp = (logsTimestamp != 0) ? logsTimestamp : GetRequestIDTimestamp();
+            requestIDBox.Text = timestamp.ToString();
             string productFeedbackEmailAddress = "ProductFeedback@feedback.example";
             string mailTo = "mailto:" + productFeedbackEmailAddress;
             string subject = string.Format("Feedback - Interact {0}", timestamp);
