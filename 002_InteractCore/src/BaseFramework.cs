@@ -317,6 +317,7 @@ namespace Fensatix.Interact.UI
                     Trace.Instance.TraceCritical("ext *** Failed to start process " + processPath);
                     Trace.Instance.TraceCritical("ext *** exception: " + ex.Message);
                     process = null;
+                    result = ErrorCode.Internal_error;
                 }
             }
 
