@@ -18,7 +18,7 @@ namespace Fensatix.Interact.Phone
         /// <summary>
         /// List of devices
         /// </summary>
-        private List<BluetoothDeviceJson> _DeviceList;
+        private List<BluetoothDeviceJson> _DeviceList = new List<BluetoothDeviceJson>();
 
         /// <summary>
         /// State of whether Bluetooth calls should be routed to the Fensatix
