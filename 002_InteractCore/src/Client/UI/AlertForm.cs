@@ -68,8 +68,12 @@ namespace Fensatix.Interact.UI
 
   protected override void OnFormClosing(FormClosingEventArgs e)
   {
-   e.Cancel = true;
-   Hide();
+   if (e.CloseReason == CloseReason.UserClosing)
+   {
+    e.Cancel = true;
+    Hide();
+   }
+   base.OnFormClosing(e);
   }
 
   private void UpdateAlertInfo(object sender, EmergencyAlertInfo info)
