@@ -242,7 +242,7 @@ namespace Fensatix.Interact.Phone
         /// <param name="call">Call being removed.</param>
         internal void SendConferenceCommand(Call call)
         {
-            ConferenceCall conf = this.ConferenceMgr.CreateConference(call);
+            ConferenceCall conf = call.InConference ? ActiveConference : null;
             PCPCommand c = null;
             if (conf != null)
             {
