@@ -18,7 +18,7 @@ namespace Fensatix.Interact.UI
         private const int DefaultSize = 16;
         private static readonly Dictionary<string, Bitmap> images = new Dictionary<string, Bitmap>();
         private static readonly Dictionary<string, Icon> icons = new Dictionary<string, Icon>();
-        private static readonly Regex SizeSuffix = new Regex(@"_(\d{1,3})$");
+        private static readonly Regex SizeSuffix = new Regex(@"_(13|16|18)$");
 
         public static Bitmap Contacts_Add => GetImage(nameof(Contacts_Add));
         public static Bitmap Contacts_Add_Disabled => GetImage(nameof(Contacts_Add_Disabled));
