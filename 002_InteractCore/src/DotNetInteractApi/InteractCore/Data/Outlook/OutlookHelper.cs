@@ -1124,7 +1124,7 @@ namespace Fensatix.Interact.Data.Outlook
 			{
 				Trace.Instance.TraceError($"GetContactItemToPersonalContactData: Error converting the outlook contact #{i}");
 				Trace.Instance.TraceError(e);
-				throw;
+				return null;
 			}
 		}
 
