@@ -15,15 +15,19 @@ namespace Fensatix.Interact.Phone
             while (IsConnected && !ShutdownInProgress)
             {
                 Array.Clear(streamObject.Data, 0, streamObject.Data.Length);
-                IAsyncResult pending = streamObject.Stream.BeginRead(streamObject.Data, 0, streamObject.Data.Length, OnSocketDataRead, streamObject);
+                bool callbackDone = false;
+                IAsyncResult pending = streamObject.Stream.BeginRead(streamObject.Data, 0, streamObject.Data.Length,
+                    ar => { try { OnSocketDataRead(ar); } finally { callbackDone = true; } }, streamObject);
 
                 // wait for the frame to be handled (or the socket to fail) before reading the next header
                 while (IsConnected && !ShutdownInProgress)
                 {
                     if (dataReceivedEvent.WaitOne(READ_ITERATION_MS))
                         break;
-                    if (pending.IsCompleted)
+                    if (pending.IsCompleted && callbackDone)
                     {
+                        if (dataReceivedEvent.WaitOne(0))
+                            break;
                         // the read ended without a frame: the phone closed the connection
                         Trace.Instance.TraceVerbose("PerformInitialSocketReadWorker connection closed by the phone");
                         return;
