@@ -433,6 +433,7 @@ namespace Fensatix.Interact.Phone
         private bool ConnectToServer()
         {
             Trace.Instance.TraceInformation("Trying to connect to server ", new object[ConstantTable.ReadInt(38057)]);
+            connectCancelled = false;
             try
             {
                 if (receiveThread != null)
@@ -768,6 +769,10 @@ namespace Fensatix.Interact.Phone
                         }
 
                         read = stream.Read(data, total, (data.Length - total));
+                        if (read == 0)
+                        {
+                            break;
+                        }
                         total += read;
                     }
 
@@ -782,6 +787,10 @@ namespace Fensatix.Interact.Phone
                         while ((total < expected) && IsConnected)
                         {
                             read = stream.Read(trailer, total, (expected - total));
+                            if (read == 0)
+                            {
+                                throw new EndOfStreamException();
+                            }
 
                             total += read;
                             VerifyTrailer(trailer, data);
@@ -902,6 +911,10 @@ namespace Fensatix.Interact.Phone
                 while (!headerStartFound)
                 {
                     var count = stream.Read(buf, ConstantTable.ReadInt(38341), ConstantTable.ReadInt(38345));
+                    if (count == 0)
+                    {
+                        throw new EndOfStreamException();
+                    }
 
                     headerStartFound = PacketHeader.IsHeaderStart(buf[ConstantTable.ReadInt(38349)]);
 
@@ -911,7 +924,18 @@ namespace Fensatix.Interact.Phone
                     }
                 }
 
-                var headerCount = stream.Read(buf, ConstantTable.ReadInt(38357), ConstantTable.ReadInt(38361));
+                var headerStart = ConstantTable.ReadInt(38357);
+                var headerLength = ConstantTable.ReadInt(38361);
+                var headerCount = stream.Read(buf, headerStart, headerLength);
+                while (headerCount < headerLength)
+                {
+                    var more = stream.Read(buf, headerStart + headerCount, headerLength - headerCount);
+                    if (more == 0)
+                    {
+                        throw new EndOfStreamException();
+                    }
+                    headerCount += more;
+                }
                 result = new PacketHeader(buf);
             }
 
