@@ -101,7 +101,7 @@ namespace Fensatix.Utility {
                 rule.EnableLoggingForLevel(LogLevel.Trace);
                 var target = rule.Targets.FirstOrDefault(t => t is FileTarget) as FileTarget;
                 if (target != null) {
-                    target.MaxArchiveFiles = (int) ArchiveFilesWhenExtremelyVerboseEnabled;
+                    target.ArchiveAboveSize = ArchiveFilesWhenExtremelyVerboseEnabled;
                 }
             }
             LogManager.ReconfigExistingLoggers();
