@@ -14,7 +14,8 @@ namespace Fensatix.Interact.Data.Contacts
         public static readonly Dictionary<ContactGroup, string> EnumToString = 
             new Dictionary<ContactGroup, string>() {{ContactGroup.Local,"Local"},
                                                     {ContactGroup.Personal,"Personal"}, 
-                                                    {ContactGroup.Enterprise,"Enterprise"}};
+                                                    {ContactGroup.Enterprise,"Enterprise"},
+                                                    {ContactGroup.Shared,"Localized Shared"}};
     }
 
     public class SourceAccountParameters
