@@ -32,7 +32,7 @@ namespace Fensatix.Interact.Data.Outlook
       /// <summary>
       /// This system is running in the context of terminal services.
       /// </summary>
-      RemoteSession = 0x2000,
+      RemoteSession = 0x1000,
     }
 
     /// <summary>
