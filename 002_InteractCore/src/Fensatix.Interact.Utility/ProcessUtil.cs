@@ -83,7 +83,7 @@ namespace Fensatix.Interact.Utility
         {
             string path = GetSoftphoneWorkingDirectory();
             if (String.IsNullOrEmpty(Configuration.Instance.getSoftphoneDir()))
-                path = Path.Combine(path, SOFTPHONE_DIR_NAME);
+                path = Path.Combine(GetInstallerDirectoryPath(), SOFTPHONE_DIR_NAME);
             string exe = SOFTPHONE_PROCESS_NAME;
             path = Path.Combine(path, exe + ".exe");
             return path;
