@@ -324,8 +324,8 @@ namespace Fensatix.Interact.UI
             if(callback == null)
                 return;
 
+            DialogResult = okBtn.DialogResult;
             Close();
-            callback(okBtn.DialogResult);
         }
 
         private void detailsBtn_Click(object sender, EventArgs e)
@@ -333,8 +333,8 @@ namespace Fensatix.Interact.UI
             if(callback == null)
                 return;
 
+            DialogResult = cancelbtn.DialogResult;
             Close();
-            callback(cancelbtn.DialogResult);
         }
 
         private void initControls()
