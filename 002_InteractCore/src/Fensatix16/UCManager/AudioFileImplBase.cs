@@ -43,6 +43,7 @@ namespace Fensatix.Interact.Phone
         private string fileName;
         private int dataLength;
         private bool paused;
+        private bool writeFailed;
         private RecordingCaptureState state = RecordingCaptureState.NotAttempted;
 
         protected AudioFileImpl(string path, string userName)
@@ -162,6 +163,7 @@ namespace Fensatix.Interact.Phone
                 CloseStream(true);
                 directory = path;
                 fileName = null;
+                writeFailed = false;
                 SetState(RecordingCaptureState.NotAttempted);
             }
         }
@@ -195,7 +197,7 @@ namespace Fensatix.Interact.Phone
         {
             if (FStream != null)
                 return true;
-            if (state == RecordingCaptureState.Canceled)
+            if (state == RecordingCaptureState.Canceled || writeFailed)
                 return false;
             try
             {
@@ -247,6 +249,7 @@ namespace Fensatix.Interact.Phone
             catch (IOException e)
             {
                 Fail(IsDiskFull(e) ? RecordingCaptureState.FileSystemFull : RecordingCaptureState.ErrorFatal, e.Message);
+                writeFailed = true;
                 CloseStream(false);
             }
         }
