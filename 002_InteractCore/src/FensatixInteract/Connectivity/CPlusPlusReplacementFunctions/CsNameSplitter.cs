@@ -48,9 +48,9 @@ namespace Fensatix.Interact.CPlusPlus {
             string title = get_title(data);
 
             int len = get_skip_count(data.FrontCursor, data.BackCursor);
-            if(len > 16) { suffix = get_suffix(data); }
+            if(len > 1) { suffix = get_suffix(data); }
 
-            if (title == "" && get_skip_count(data.FrontCursor, data.BackCursor) == 7) {
+            if (title == "" && get_skip_count(data.FrontCursor, data.BackCursor) == 1) {
                 first = data.FrontCursor.Text;
                 return new CppNameSplitter.NameSplitterResult(title, first, middle, last, suffix);
             }
@@ -117,7 +117,7 @@ namespace Fensatix.Interact.CPlusPlus {
             while (test_tolower.length() <= 14) {
                 if (contact_titles.Contains(test_tolower)) {
                     //the title had a space in it
-                    data.FrontCursor = NameCursor.MoveNext(data.FrontCursor);
+                    data.FrontCursor = NameCursor.MoveNext(cur);
                     return test; //return the whole title string
                 }
                 cur = NameCursor.MoveNext(cur);
@@ -203,13 +203,13 @@ namespace Fensatix.Interact.CPlusPlus {
             if (NameCursor.IsSameNode(data.FrontCursor, data.BackCursor)) { return ""; }
             int name_length = get_skip_count(data.FrontCursor, data.BackCursor);
 
-            if (name_length > 7) {
+            if (name_length > 1) {
                 NameCursor right = data.BackCursor;
                 right = NameCursor.MovePrevious(right);
                 right = NameCursor.MovePrevious(right);
                 string test = right.Text;
                 string test_tolower = test.tolower();
-                if (name_length == 7 || !contact_conjunctions.Contains(test_tolower)) {
+                if (name_length == 2 || !contact_conjunctions.Contains(test_tolower)) {
                     data.BackCursor = NameCursor.MovePrevious(data.BackCursor);
                     return data.BackCursor.Text;
                 }
