@@ -1178,7 +1178,7 @@ namespace Fensatix.Interact.Phone
         #region Reminder Getters/Setters
         public void SetTransferAgain()
         {
-            TransferPending = true;
+            TransferType = CallCmdIndex.CCI_INITXFR;
             this.callUpdated();
         }
 
