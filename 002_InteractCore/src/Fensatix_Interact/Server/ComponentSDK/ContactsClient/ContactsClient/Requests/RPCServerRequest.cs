@@ -10,9 +10,9 @@ using System.Linq;
 namespace Fensatix.Interact.Server.RPC.Contacts {
     public abstract class ContactsRpcServerRequest : RPCServerRequest {
         private static readonly Regex RegXPassword =
-         new Regex(StringSurroundedByValue("key")
-         + ".+?"
-         + StringSurroundedByValue("value"));
+         new Regex(StringSurroundedByValue("(?<key>[^\"]+)")
+         + "\\s*:\\s*"
+         + StringSurroundedByValue("(?<value>(?:[^\"\\\\]|\\\\.)*)"));
 
         private static readonly string[] NoLog = new string[] {
             "libraryContactUpdateReq",
