@@ -10,6 +10,7 @@ namespace Fensatix.Interact.Phone
     public DropOutTransfer (Call call1, Call call2)
       : base (call1)
     {
+      Call1 = call1;
       Call2 = call2;
       ProcessEvents = ConstantTable.Get (37613) != 0;
     }
