@@ -369,7 +369,7 @@ namespace Fensatix.Interact.Data
 		/// packet is not valid.</returns>
 		public bool MatchingIP( System.Net.IPAddress ip )
 		{
-			return Valid ? ip.Equals( SenderAddress ) || ip.Equals( System.Net.IPAddress.Any ) : true;
+			return Valid ? ip.Equals( SenderAddress ) || ip.Equals( System.Net.IPAddress.Any ) || System.Net.IPAddress.Any.Equals( SenderAddress ) : true;
 		}
 
 		public bool IsRelayPacket( System.Net.IPAddress senderIP )
@@ -646,17 +646,18 @@ namespace Fensatix.Interact.Data
 		public byte[] ToBytes()
 		{
 			// preamble size is 1 byte for tag id, plus 2 bytes for tag size.
-			byte[] bytes = new byte[Data.Length + TagPreambleSize];
+			byte[] data = tagData ?? new byte[0];
+			byte[] bytes = new byte[data.Length + TagPreambleSize];
 
 			bytes[ 0 ] = (byte)tagId;
-			Array.Copy( BitConverter.GetBytes( System.Net.IPAddress.HostToNetworkOrder( (Int16)tagData.Length ) ),
+			Array.Copy( BitConverter.GetBytes( System.Net.IPAddress.HostToNetworkOrder( (Int16)data.Length ) ),
 				0,
 				bytes,
 				1,
 				TAG_SIZE_SIZE );
 
 			// now copy the data into the byte array at position TagPreambleSize, the length is the tag data itself.
-			Array.Copy( tagData, 0, bytes, 3, tagData.Length );
+			Array.Copy( data, 0, bytes, 3, data.Length );
 
 			return bytes;
 		}
