@@ -100,7 +100,10 @@ namespace Fensatix.Interact.Phone
 		{
 			get
 			{
-				return new List<LineAppearance>(allLineAppearances.Values);
+				lock (configSync)
+				{
+					return new List<LineAppearance>(allLineAppearances.Values);
+				}
 			}
 		}
 
@@ -114,7 +117,10 @@ namespace Fensatix.Interact.Phone
 		{
 			get
 			{
-				return new List<RingAppearance>(allQueueAppearances.Values);
+				lock (configSync)
+				{
+					return new List<RingAppearance>(allQueueAppearances.Values);
+				}
 			}
 		}
 
@@ -122,7 +128,10 @@ namespace Fensatix.Interact.Phone
 		{
 			get
 			{
-				return new List<SuperviseAppearance>(allSuperviseAppearances.Values);
+				lock (configSync)
+				{
+					return new List<SuperviseAppearance>(allSuperviseAppearances.Values);
+				}
 			}
 		}
 
@@ -138,7 +147,10 @@ namespace Fensatix.Interact.Phone
 		{
 			get
 			{
-				return new List<RingAppearance>(allAcdAppearances.Values);
+				lock (configSync)
+				{
+					return new List<RingAppearance>(allAcdAppearances.Values);
+				}
 			}
 		}
 
@@ -158,7 +170,10 @@ namespace Fensatix.Interact.Phone
 		{
 			get
 			{
-				return new List<QueueAlarm>(allQueueAlarms.Values);
+				lock (configSync)
+				{
+					return new List<QueueAlarm>(allQueueAlarms.Values);
+				}
 			}
 		}
 
@@ -166,7 +181,10 @@ namespace Fensatix.Interact.Phone
 		{
 			get
 			{
-				return allContactParkExtensions.ToList();
+				lock (configSync)
+				{
+					return allContactParkExtensions.ToList();
+				}
 			}
 		}
 
@@ -224,6 +242,9 @@ namespace Fensatix.Interact.Phone
 		void ParsePfkList(PfkListJson pfkList)
 		{
 			Appearances = new List<RingAppearance>();
+			BluetoothAppearance = null;
+			IntercomAppearance = null;
+			DefaultAppearance = null;
 
 			allAcdAppearances.Clear();
 			allCallAppearances.Clear();
@@ -470,7 +491,7 @@ namespace Fensatix.Interact.Phone
 						}
 					case AppearanceType.BLUETOOTH:
 						{
-							return new List<Appearance> { BluetoothAppearance };
+							return BluetoothAppearance == null ? new List<Appearance>() : new List<Appearance> { BluetoothAppearance };
 						}
 				}
 
