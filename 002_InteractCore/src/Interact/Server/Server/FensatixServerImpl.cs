@@ -25,6 +25,7 @@ namespace Fensatix.Interact.Server
         private ServerConfig config;
         private Version serverVersion;
         private BatchTesterSip.BatchResultSip lastSipBatch;
+        private bool lastSipAlt;
 
         private FensatixServerImpl()
         {
@@ -328,6 +329,7 @@ namespace Fensatix.Interact.Server
             string blfPort = useAlt ? "alt" : string.Empty;
             BatchTesterSip tester = new BatchTesterSip(login.Host, softphone == null ? string.Empty : softphone.Parameters, hosts, blfPort);
             lastSipBatch = tester.StartServerBatch();
+            lastSipAlt = useAlt;
             return lastSipBatch;
         }
 
@@ -339,7 +341,11 @@ namespace Fensatix.Interact.Server
             string inUse = SipAddress;
             if (inUse == null)
                 return false;
-            BatchTesterSip.BatchResultSip now = StartSipBatch(false);
+            BatchTesterSip.BatchResultSip kept = lastSipBatch;
+            bool keptAlt = lastSipAlt;
+            BatchTesterSip.BatchResultSip now = StartSipBatch(keptAlt);
+            lastSipBatch = kept;
+            lastSipAlt = keptAlt;
             return now != null && now.SipResult && string.Equals(now.addr, inUse);
         }
 
