@@ -175,7 +175,7 @@ namespace Fensatix.Interact.Server
                 if (localHandset != null)
                 {
                     // Extension for Handset changed so it is a Hotdesk
-                    if ((handsetVal.ExtensionStr != null) && !string.IsNullOrEmpty(localHandset.Extension) && (handsetVal.ExtensionStr != localHandset.Extension))
+                    if (!string.IsNullOrEmpty(handsetVal.ExtensionStr) && !string.IsNullOrEmpty(localHandset.Extension) && (handsetVal.ExtensionStr != localHandset.Extension))
                     {
                         SetHandsetAndUserState(handsetVal, localHandset);
                         hotDeskHandsetUpdate(localHandset, handsetVal.ExtensionStr);
