@@ -619,7 +619,7 @@ namespace Fensatix.Interact.UI
       FensatixServer server = FensatixServerImpl.Instance;
       ServerConfig oldConfig = server.Config;
       server.ReloadConfig(Validator.LogonInfo);
-      object[] allHandsets = oldConfig.GetObjects(ServerConfigEnums.HANDSETS);
+      object[] allHandsets = server.Config.GetObjects(ServerConfigEnums.HANDSETS);
       for(int i = 0;i < allHandsets.Length;i++)
       {
         LoggedOnHandset h = (LoggedOnHandset) allHandsets[i];
