@@ -794,6 +794,12 @@ namespace Fensatix.Interact.UI
         #region Event Querys
         protected override void OnClosing(CancelEventArgs e)
         {
+            base.OnClosing(e);
+            FormClosingEventArgs closingArgs = e as FormClosingEventArgs;
+            if ((closingArgs != null) && (closingArgs.CloseReason != CloseReason.UserClosing))
+            {
+                return;
+            }
             e.Cancel = true;
             Hide(false);
         }
