@@ -195,7 +195,7 @@ namespace Fensatix.Interact.Data
 
             if (ID == null || ID.Equals(orbit.ID))
                 if (ParkedBy == null)
-                    return false;
+                    return true;
                 else 
                     return ParkedBy.Equals(orbit.ParkedBy);
             else
