@@ -134,7 +134,8 @@ namespace Fensatix.Interact.Data
 		{
 			if (hashSourceGuid && sourceGuid.Length > 12)
 			{
-				byte[] hash = sha_256.ComputeHash(Encoding.UTF8.GetBytes(sourceGuid));
+				byte[] hash;
+				lock (sha_256) hash = sha_256.ComputeHash(Encoding.UTF8.GetBytes(sourceGuid));
 				SourceGuid = hash.Aggregate(string.Empty, (current, b) => current + $"{b:x2}");
 				originalSourceGuid = sourceGuid;
 			}
