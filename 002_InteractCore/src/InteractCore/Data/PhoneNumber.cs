@@ -54,7 +54,7 @@ namespace Fensatix.Interact.Data
 		/// The Dial Number currently selected as "Primary."
 		/// </summary>
 		[XmlAttribute]
-		public string PrimaryNumber => this.Single(x => x.Key == PrimaryNumberType).Value;
+		public string PrimaryNumber => ContainsKey(PrimaryNumberType) ? this[PrimaryNumberType] : null;
 
 		/// <summary>
 		/// The PhoneNumberType currently selected as "Primary."
