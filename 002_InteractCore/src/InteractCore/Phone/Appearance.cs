@@ -199,7 +199,7 @@ namespace Fensatix.Interact.Phone
 
         protected virtual void setFields(String[] fields)
         {   
-            ID = fields[9];
+            ID = fields[0];
             DisplayName = fields[1];
 
             if (fields.Length >= 3)
