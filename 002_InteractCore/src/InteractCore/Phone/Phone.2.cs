@@ -325,6 +325,10 @@ namespace Fensatix.Interact.Phone
                     {
                         callback(ApplyContactInfo(call, info));
                     }
+                    else
+                    {
+                        callback(call);
+                    }
                 });
             }
             else
@@ -334,6 +338,10 @@ namespace Fensatix.Interact.Phone
                     if (info != null)
                     {
                         callback(ApplyContactInfo(call, info));
+                    }
+                    else
+                    {
+                        callback(call);
                     }
                 });
             }
@@ -515,6 +523,7 @@ namespace Fensatix.Interact.Phone
                     TrackNewInCall(noRingPfkNode, appearance);
                     return;
                 }
+                return;
             }
 
             if (HasCallForAppearance(appearance))
