@@ -53,7 +53,7 @@ namespace Fensatix.Interact.Phone
             {
                 phoneState.SetPriority(reason);
             }
-            else if (reason == (int)ACDBusyReasons.BUSY_ACD_LOGOUT)
+            else
             {
                 phoneState.IsSelected = ((reason & (int)ACDBusyReasons.BUSY_ACD_LOGOUT) != 0);
                 Trace.Instance.TraceVerbose($"HandleBusyReasonUpdate: userLoggedOutOfQueue is now {phoneState.IsSelected}");
@@ -353,7 +353,6 @@ namespace Fensatix.Interact.Phone
             }
             else if (length == 7)
             {
-                number = '1' + number;
                 addPrefix = true;
             }
             else
@@ -502,7 +501,8 @@ namespace Fensatix.Interact.Phone
                     if (Configuration == null)
                     {
                         Configuration = new LegacyStationAppearanceConfiguration(
-                            welcomeEvent.LegacyAppearanceConfiguration, Parameters.UseServerDialPlan);
+                            welcomeEvent.LegacyAppearanceConfiguration,
+                            Parameters?.UseServerDialPlan ?? new PhoneParameters(welcomeEvent.Parameters).UseServerDialPlan);
                     }
                     else
                     {
