@@ -242,7 +242,9 @@ namespace Fensatix.Interact.UI
 		{
 			base.SuspendLayout();
 			++layoutSuspendCount;
-			scrollingTransaction = _scrollingManager.Transaction();
+			if (layoutSuspendCount == 1) {
+				scrollingTransaction = _scrollingManager.Transaction();
+			}
 			content.SuspendLayout();
 			content.Updating = true;
 			clientScrollbarPositionToken = getScrollbarPositionToken();
@@ -258,9 +260,11 @@ namespace Fensatix.Interact.UI
 			}
 			content.Updating = false;
 			content.ResumeLayout(performLayout);
-			scrollingTransaction.Dispose();
 			ReconcileViewportAndScrollbarSizes();
 			--layoutSuspendCount;
+			if (layoutSuspendCount == 0) {
+				scrollingTransaction.Dispose();
+			}
 			// We do NOT perform any layout within ReconcileViewportAndScrollbarSizes. This resume call
 			// could still be part of a nested series of suspend layout calls, so we must force the
 			// scrollbar position to remain unchanged until we have finished layout. If we do not do so,
