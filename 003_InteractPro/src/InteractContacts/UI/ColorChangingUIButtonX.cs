@@ -25,7 +25,7 @@ namespace Fensatix.Interact.UI
     {
       Office2007Renderer render = new Office2007Renderer();
 
-      RenderMode = eRenderMode.Global;
+      RenderMode = eRenderMode.Custom;
       Renderer = render;
 
       Office2007ColorTable actual = new Office2007ColorTable();

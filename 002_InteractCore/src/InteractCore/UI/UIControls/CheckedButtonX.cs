@@ -60,7 +60,7 @@ namespace Fensatix.Interact.UI
         private void InitializeRenderer()
         {
 			Office2007Renderer renderer = new Office2007Renderer();
-			RenderMode = DevComponents.DotNetBar.eRenderMode.Global;
+			RenderMode = DevComponents.DotNetBar.eRenderMode.Custom;
 			Renderer = renderer;
 			
 			Office2007ColorTable ct = new Office2007ColorTable();
