@@ -370,6 +370,7 @@ namespace Fensatix.Interact.Phone
                     owner.Recorder.IsRecording));
                 switch (call.PreviousState.EffectiveState)
                 {
+                    case CallState.State.HELD:
                     case CallState.State.RECEIVED:
                         TryResumeAutoPaused(call);
                         break;
