@@ -169,6 +169,7 @@ namespace Fensatix.Interact.Validation
         internal void ResetNewestVersion()
         {
             NewestVersion = null;
+            upgradeList.Clear();
         }
 
         private Results RequestCompatibility()
