@@ -46,6 +46,7 @@ namespace Interact.Tests
         [InlineData("+1 (555) 123-4567", "5551234567")]
         [InlineData("1-555-123-4567", "5551234567")]
         [InlineData("555-1234#", "5551234")]
+        [InlineData("+44 20 7946 0000", "442079460000")]
         public void AnImportedNumberIsKeptAsDialableDigits(string imported, string kept)
         {
             var number = new PhoneNumberAdapter(imported, PhoneNumberType.Work);

@@ -164,8 +164,8 @@ namespace Fensatix.Interact.Utility
             }
 
             var remainder = number.Substring(12, number.Length - 12);
-            var converted = new Regex(@"^[^0]+{3}").Replace(remainder, "0");
-            converted = new Regex(@"^[^0]+{2}").Replace(converted, "0");
+            var converted = new Regex(@"^[^0]{3}").Replace(remainder, "0");
+            converted = new Regex(@"^[^0]{2}").Replace(converted, "0");
             converted = new Regex(@"^0$").Replace(converted, "0000");
             return number.Substring(0, 12) + converted;
         }
@@ -307,7 +307,7 @@ namespace Fensatix.Interact.Utility
 
         private static string NormalizeSimple(string number)
         {
-            return NormalizeAllDigitsAndLetters(new Regex(NonDigit).Replace(number, string.Empty).Replace("%23", "#").Replace("%2A", "*").Replace("23%", "#").Replace("2A%", "*")).Replace("#", "%23").Replace("*", "%2A");
+            return RemoveInvalidDialCharacters(number.Replace("%23", "#").Replace("%2A", "*").Replace("23%", "#").Replace("2A%", "*")).Replace("#", "%23").Replace("*", "%2A");
         }
     }
 }
