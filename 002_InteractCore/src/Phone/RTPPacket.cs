@@ -25,7 +25,7 @@ namespace Fensatix.Interact.Phone
         {
             if ((((Data[0] >> 6) & 0x3) == VERSION) && ((Data[0] & 0x10) == NO_FLAGS))
             {
-                return (HEADER_LENGTH + (Data[0] & 0xF) + 1 <= Data.Length);
+                return (HEADER_LENGTH + 4 * (Data[0] & 0xF) + 1 <= Data.Length);
             }
             return false;
         }
@@ -36,7 +36,7 @@ namespace Fensatix.Interact.Phone
         {
             get
             {
-                int headerSize = HEADER_LENGTH + (Data[0] & 0xF);
+                int headerSize = HEADER_LENGTH + 4 * (Data[0] & 0xF);
                 int payloadSize = Data.Length - headerSize;
                 byte[] payload = new byte[payloadSize];
                 System.Array.Copy(Data, headerSize, payload, 0, payloadSize);
