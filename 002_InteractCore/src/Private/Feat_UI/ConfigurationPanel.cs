@@ -285,6 +285,16 @@ namespace Fensatix.Interact.UI
 			{
 				if (components != null)
 					components.Dispose();
+				if (_configElement != null)
+				{
+					_configElement.ChangesApplied -= ConfigElement_ChangesApplied;
+					_configElement.DataUpdated -= Element_DataUpdated;
+				}
+				if (_clonedConfigElement != null)
+				{
+					_clonedConfigElement.ChangesApplied -= ConfigElement_ChangesApplied;
+					_clonedConfigElement.DataUpdated -= Element_DataUpdated;
+				}
 			}
 			base.Dispose(disposing);
 		}
