@@ -17,7 +17,7 @@ namespace Fensatix.Interact.CPlusPlus
             {
                 return (phoneNumberString);
             }
-            else if( !phoneNumberString.All( ch => char.IsDigit( ch ) || ch == '+' || ch == '*' || ch == '#' ) )
+            else if( !phoneNumberString.All( ch => char.IsDigit( ch ) || ch == '+' ) )
             {
                 return (phoneNumberString);
             }
