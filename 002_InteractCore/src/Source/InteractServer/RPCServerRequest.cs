@@ -130,8 +130,10 @@ namespace Fensatix.Interact.Server
             {
                 string challenge = response.Headers[AuthenticateHeader];
                 response.Close();
+                response = null;
                 if (!string.IsNullOrEmpty(challenge) && PrepareDigest(challenge) && CreateRequest(serverInfo, RpcPort))
                 {
+                    sentContent = createContent() ?? new byte[0];
                     processEncryption(true, ref sentContent);
                     response = Send();
                 }
@@ -151,8 +153,9 @@ namespace Fensatix.Interact.Server
             }
             if (!validResponse)
             {
+                HttpStatusCode status = response.StatusCode;
                 response.Close();
-                return response.StatusCode == HttpStatusCode.ServiceUnavailable ? InvokeResult.TempUnavailable : InvokeResult.Failure;
+                return status == HttpStatusCode.ServiceUnavailable ? InvokeResult.TempUnavailable : InvokeResult.Failure;
             }
 
             byte[] data = getResponseData() ?? new byte[0];
