@@ -431,8 +431,13 @@ namespace Fensatix.Interact.Server
         /// <returns>The response as a string.</returns>
         protected virtual string getData()
         {
+            byte[] data = getResponseData();
+            if (data == null)
+            {
+                return string.Empty;
+            }
             return System.Text.Encoding.ASCII.GetString(
-                    getResponseData());
+                    data);
         }
 
         /// <summary>
@@ -453,21 +458,40 @@ namespace Fensatix.Interact.Server
                     Stream responseStream = httpResponse.GetResponseStream();
                     try
                     {
+                        if (length < 0)
+                        {
+                            //Length is unknown, so read until the stream ends.
+                            MemoryStream buffered = new MemoryStream();
+                            byte[] chunk = new byte[4096];
+                            int count;
+                            while ((count = responseStream.Read(chunk, 0, chunk.Length)) > 0)
+                            {
+                                buffered.Write(chunk, 0, count);
+                            }
+                            results = buffered.ToArray();
+                            return results;
+                        }
                         results = new byte[length];
                         int offsetIndex = (int)length;
                         while (offsetIndex > 0)
                         {
                             //This loop ensures that all of the data is downloaded.
                             int bytesRead = responseStream.Read(results, (int)(length - offsetIndex), offsetIndex);
+                            if (bytesRead <= 0)
+                            {
+                                throw new EndOfStreamException("Response ended before the expected length was read.");
+                            }
                             offsetIndex -= bytesRead;
                         }
                     }
                     catch (ProtocolViolationException)
                     {
+                        results = null;
                         Trace.Instance.TraceWarning("Warning: ProtocolViolationException");
                     }
                     catch (Exception e)
                     {
+                        results = null;
                         Trace.Instance.TraceWarning("Error - getResponseData() failed on " + GetType().Name + " Exception: " + e.Message);
                         Trace.Instance.TraceWarning("Error - getResponseData() failed on " + GetType().Name + " Exception: " + e.StackTrace);
                     }
@@ -558,6 +582,10 @@ namespace Fensatix.Interact.Server
             if (CreateRequest(address))
             {
                 found = this.validResponse;
+                if (httpResponse != null)
+                {
+                    httpResponse.Close();
+                }
                 string s = found ? pass : fail;
                 Trace.Instance.TraceInformation(string.Format(s, address));
             }
