@@ -116,8 +116,8 @@ namespace Fensatix.Interact.Data
                             break;
                         // Check if we should default to system off
                         case constDirectory:
-                            _displayFilters.Add(DisplayFilterType.Directory, false);
-                            _displayFilters.Add(DisplayFilterType.System, true);
+                            _displayFilters.Add(DisplayFilterType.Directory, true);
+                            _displayFilters.Add(DisplayFilterType.System, false);
                             _displayFilters.Add(DisplayFilterType.Personal, true);
                             _displayFilters.Add(DisplayFilterType.Favorites, true);
                             break;
