@@ -60,7 +60,7 @@ namespace Fensatix.Interact.Server
 				Realm = v.Realm;
 				Nonce = v.Nonce;
 				Opaque = v.Opaque;
-				QOP = v.ValueOf(DigestQOP) == "auth";
+				QOP = Array.Exists((v.ValueOf(DigestQOP) ?? "").Split(','), q => q.Trim() == Auth);
 				Algorithm = v.Algorithm;
 			}
 			else
