@@ -75,6 +75,8 @@ namespace Fensatix.Interact.UI
 		{
 			if (CanDrag)
 			{
+				if (DragStart && e.Button == MouseButtons.None)
+					DragStart = false;
 				if (DragStart)
 				{
 					if (e.X > StartPoint.X + SystemInformation.DoubleClickSize.Width ||
