@@ -18,6 +18,7 @@ namespace Fensatix.Interact.Threading
         private readonly SingleMindedTriggeredExecutionThread m_ExecutionThread;
         private readonly ConcurrentQueue<Action> m_Tasks = new ConcurrentQueue<Action>();
         private readonly object m_TaskLock = new object();
+        private readonly ManualResetEvent m_Disposed = new ManualResetEvent(false);
 
         public SerializedExecutionThread(string name)
         {
@@ -69,6 +70,7 @@ namespace Fensatix.Interact.Threading
             if (_isAboutToBeDisposed)
                 return;
             _isAboutToBeDisposed = true;
+            m_Disposed.Set();
             _threadId = ThreadId.NoThread;
             m_ExecutionThread.Dispose();
         }
@@ -137,8 +139,9 @@ namespace Fensatix.Interact.Threading
                 }
             });
 
-            bool result = e.WaitOne();
-            e.Dispose();
+            bool result = WaitHandle.WaitAny(new WaitHandle[] { e, m_Disposed }) == 0;
+            if (result)
+                e.Dispose();
             if (exception != null)
                 exception.Throw();
         }
@@ -178,8 +181,9 @@ namespace Fensatix.Interact.Threading
                 }
             });
 
-            bool result2 = e.WaitOne();
-            e.Dispose();
+            bool result2 = WaitHandle.WaitAny(new WaitHandle[] { e, m_Disposed }) == 0;
+            if (result2)
+                e.Dispose();
             if (exception != null)
                 exception.Throw();
 
