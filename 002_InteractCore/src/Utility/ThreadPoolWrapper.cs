@@ -80,6 +80,8 @@ namespace Fensatix.Interact.Threading
                 {
                     Trace.Instance.TraceError(e);
                     AppCenterWrapper.TrackHandledException(e, source);
+                    if (e is ErrorCodeException)
+                        throw e;
                 }
 
                 return default(T);
