@@ -17,6 +17,7 @@ namespace Fensatix.Interact.Server
         private readonly string _blfPort;
         public const string BlockedPorts = " (blocked)";
         private List<SipBlfProbe> _liveList = new List<SipBlfProbe>();
+        private bool _batchCancelled;
 
         public BatchTesterSip(string serverAddress, string _parameters, List<string> hostList, string blfPort)
         {
@@ -30,7 +31,11 @@ namespace Fensatix.Interact.Server
         {
             int id = _batchId++;
             Trace.Instance.TraceInformation(String.Format("StartServerBatch Start Batch: {0}...", id));
-            _liveList.Clear();
+            lock (_liveList)
+            {
+                _liveList.Clear();
+                _batchCancelled = false;
+            }
             Task<BatchResultSip> task = StartBatch(id);
             task.Wait();
             Trace.Instance.TraceInformation(String.Format("StartServerBatch End Batch: {0}...", id));
@@ -123,9 +128,13 @@ namespace Fensatix.Interact.Server
 
         public void CancelBatch()
         {
-            foreach (SipBlfProbe live in _liveList)
+            lock (_liveList)
             {
-                live.Cancelled = true;
+                _batchCancelled = true;
+                foreach (SipBlfProbe live in _liveList)
+                {
+                    live.Cancelled = true;
+                }
             }
         }
 
@@ -156,7 +165,14 @@ namespace Fensatix.Interact.Server
                 result.portBlf = this._blfPort;
 
                 SipBlfProbe r = new SipBlfProbe(result.addr, result.port, result.portBlf, result.LocalPort);
-                _liveList.Add(r);
+                lock (_liveList)
+                {
+                    if (_batchCancelled)
+                    {
+                        r.Cancelled = true;
+                    }
+                    _liveList.Add(r);
+                }
                 result.success = r.Run();
                 result.LocalAddress = r.LocalAddress;
                 result.SipResult = r.SipResult;
