@@ -289,7 +289,7 @@ namespace Fensatix.Interact.Phone
 
 			Stop();
 
-			if (wasRecording)
+			if (wasRecording || recordingThread != null)
 			{
 				AbortRecordingThread();
 			}
@@ -449,7 +449,7 @@ namespace Fensatix.Interact.Phone
 
 				if (!call.HasRecordingFile)
 				{
-					SetupRecordingFileForCall();
+					call.RecordFile = SetupRecordingFileForCall();
 				}
 
 				if (CurrentFile != call.RecordFile)
