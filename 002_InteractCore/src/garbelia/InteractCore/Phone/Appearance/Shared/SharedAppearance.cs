@@ -2,7 +2,7 @@ namespace Fensatix.Interact.Phone
 {
     public class SharedAppearance : RingAppearance
 	{
-		private const int MAX_FIELD = 0;
+		private const int MAX_FIELD = 5;
 		private const int ID_FIELD = 1;
 		private const int BLFID_FIELD = 2;
 		private const int INBOUND_FIELD = 3;
