@@ -13,7 +13,7 @@ namespace App
 		private bool mRequiresPFK = false;
 		private string mDialedNumber = "";
 		private string mCallerIDName = "";
-		private int mPfkIndex;
+		private int mPfkIndex = NOPFK;
 		private bool mUseServerDialPlan = false;
 		private bool mIsRedialable = false;
 		private string mContactUid;
