@@ -299,7 +299,7 @@ namespace Fensatix.Interact.Server
 			}
 
 			// Remove the OK from the config line
-			a_sConfiguration = a_sConfiguration.Substring(ClientConfigurationLine.ServerAck0.Length, a_sConfiguration.Length - ClientConfigurationLine.ServerAckOK.Length);
+			a_sConfiguration = a_sConfiguration.Substring(ClientConfigurationLine.ServerAck0.Length, a_sConfiguration.Length - ClientConfigurationLine.ServerAck0.Length - ClientConfigurationLine.ServerAckOK.Length);
 
 			int indexOfDelim = a_sConfiguration.IndexOf(splitChar);
 			if (indexOfDelim >= 0)
@@ -338,6 +338,10 @@ namespace Fensatix.Interact.Server
 						while ((indexOfEnd > 0) && ((indexOfEnd + CRLFIncrement) < sConfig.Length) && (sConfig[indexOfEnd + CRLFIncrement] == '-'))
 						{
 							indexOfEnd = sConfig.IndexOf(CRLF, indexOfEnd + CRLFIncrement);
+							if (indexOfEnd == -1)
+							{
+								indexOfEnd = sConfig.Length;
+							}
 						}
 
 						string sValue = sConfig.Substring(indexOfValue, indexOfEnd - indexOfValue);
@@ -614,7 +618,8 @@ namespace Fensatix.Interact.Server
 						peSplit = entry.Split(splitBuff1);
 						if (peSplit.Length != 0)
 						{
-							string[] orbitNodes = GetConfigData(ServerConfigEnums.ParkingOrbitsNumberPlan).Split(splitBuff1);
+							string numberPlan = GetConfigData(ServerConfigEnums.ParkingOrbitsNumberPlan);
+							string[] orbitNodes = (numberPlan != null) ? numberPlan.Split(splitBuff1) : new string[0];
 							ret = POrbits(peSplit, orbitNodes);
 						}
 						break;
@@ -623,7 +628,8 @@ namespace Fensatix.Interact.Server
 						peSplit = entry.Split(splitBuff1);
 						if (peSplit.Length != 0)
 						{
-							string[] theOrbits = GetConfigData(ServerConfigEnums.ParkingOrbits).Split(splitBuff1);
+							string orbitList = GetConfigData(ServerConfigEnums.ParkingOrbits);
+							string[] theOrbits = (orbitList != null) ? orbitList.Split(splitBuff1) : new string[0];
 							ret = POrbits(theOrbits, peSplit);
 						}
 						break;
@@ -845,7 +851,7 @@ namespace Fensatix.Interact.Server
 			foreach (string line in a_Lines)
 			{
 				solution = line.Split(splitBuff1);
-				pagingZones[index++] = new PagingZone(solution[0], solution[1], zoneNumber);
+				pagingZones[index++] = new PagingZone(solution[0], solution[1], zoneNumber++);
 			}
 
 			return pagingZones;
