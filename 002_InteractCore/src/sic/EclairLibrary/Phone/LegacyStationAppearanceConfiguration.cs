@@ -338,7 +338,7 @@ namespace Fensatix.Interact.Phone
 
                     var end = data.IndexOf(LineFeedChar);
 
-                    if (valuePlusOffset < end)
+                    if (valuePlusOffset < end || end < 0)
                     {
                         while (end > 0 && end + 1 < data.Length && data[end + 1] == '\'')
                         {
