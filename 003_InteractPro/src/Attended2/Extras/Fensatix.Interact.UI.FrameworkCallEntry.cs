@@ -233,6 +233,7 @@ namespace Fensatix.Interact.UI
             // Remove pending events, references, etc...
             GlobalOneSecondCounter.Instance.Tick -= new System.EventHandler(IOneSecondCounter_OneSecondCounterTick);
             Call.CallUpdate -= new Fensatix.Interact.Phone.CallUpdateHandler(call_CallUpdate);
+            Call.CallStateUpdate -= new Fensatix.Interact.Phone.CallUpdateHandler(call_CallUpdate);
         }
     }
 }

@@ -23,5 +23,12 @@ namespace Fensatix.Interact.UI
             return new LiteCallEntryControl(this);
         }
 
+        protected override void DisposeItemInternal()
+        {
+            Call.CallUpdate -= new CallUpdateHandler(OnCallEntryUpdated);
+            Call.CallStateUpdate -= new CallUpdateHandler(OnCallEntryUpdated);
+            base.DisposeItemInternal();
+        }
+
     }
 }
