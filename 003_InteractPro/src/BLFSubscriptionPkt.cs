@@ -15,11 +15,11 @@ namespace Fensatix.Interact.Data
             {
                 if (value)
                 {
-                    Array.Copy(m_subscribePacket, 0, base.PrivateData, SUBSCRIBE_SUCCESS_OFFSET, m_subscribePacket.Length - SUBSCRIBE_SUCCESS_OFFSET);
+                    Array.Copy(m_subscribePacket, SUBSCRIBE_SUCCESS_OFFSET, base.PrivateData, SUBSCRIBE_SUCCESS_OFFSET, m_subscribePacket.Length - SUBSCRIBE_SUCCESS_OFFSET);
                 }
                 else
                 {
-                    Array.Copy(m_unSubscribePacket, 0, base.PrivateData, SUBSCRIBE_SUCCESS_OFFSET, m_unSubscribePacket.Length - SUBSCRIBE_SUCCESS_OFFSET);
+                    Array.Copy(m_unSubscribePacket, SUBSCRIBE_SUCCESS_OFFSET, base.PrivateData, SUBSCRIBE_SUCCESS_OFFSET, m_unSubscribePacket.Length - SUBSCRIBE_SUCCESS_OFFSET);
                 }
             }
         }
