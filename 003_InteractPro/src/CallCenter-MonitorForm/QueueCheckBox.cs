@@ -214,8 +214,8 @@ namespace Fensatix.Interact.UI
             }
             else
             {
-                BackColor = ForeColor;
-                ForeColor = BackColor;
+                ResetBackColor();
+                ResetForeColor();
                 Font = UnchekedFont;
             }
             
