@@ -22,6 +22,7 @@ namespace Singletons
       List = new List<InboundVoicemailControlProxy>();
       DisplayOrder = DisplayOrder.Default;
       BackColor = ThemeSupport.FensatixRed;
+      initToolTip();
     }
 
     public void ResetScrollPosition()
