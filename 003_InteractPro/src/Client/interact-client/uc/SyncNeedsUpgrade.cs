@@ -53,7 +53,7 @@ namespace Fensatix.Interact.UI
 
         private void UpdateFromControls()
         {
-            pMain.Height = bShadow.Top;
+            pMain.Height = lblInfo.Bottom + pbColor.Height + bShadow.Height;
             Height = pMain.Height + pMain.Top;
         }
 
