@@ -45,6 +45,8 @@ namespace Fensatix.Interact.UI
 
         private readonly object parkUpdateLock;
 
+        private readonly object autoHideTimerLock = new object();
+
         private ParkedCallsDisplayMgr parkDisplayMgr;
 
         private ParkedCallsToolPanel parkDisplayFilterTool;
@@ -163,13 +165,16 @@ namespace Fensatix.Interact.UI
 
         private void ParkedTabDisplay_ParkedCountChanged(object sender, EventArgs e)
         {
-            if (timerAutoHideControlPanel != null)
+            lock (autoHideTimerLock)
             {
-                // Already in autohide mode, so skip.
-                return;
-            }
+                if (timerAutoHideControlPanel != null)
+                {
+                    // Already in autohide mode, so skip.
+                    return;
+                }
 
-            timerAutoHideControlPanel = new ThreadingTimerWrapper(AutoHideControlPanelView, null, timerInterval, timerInterval, "auto hide parked panel controls");
+                timerAutoHideControlPanel = new ThreadingTimerWrapper(AutoHideControlPanelView, null, timerInterval, timerInterval, "auto hide parked panel controls");
+            }
         }
 
         private void AutoHideControlPanelView(object sender)
@@ -180,8 +185,14 @@ namespace Fensatix.Interact.UI
             }
             finally
             {
-                timerAutoHideControlPanel.Dispose();
-                timerAutoHideControlPanel = null;
+                lock (autoHideTimerLock)
+                {
+                    if (timerAutoHideControlPanel != null)
+                    {
+                        timerAutoHideControlPanel.Dispose();
+                        timerAutoHideControlPanel = null;
+                    }
+                }
             }
         }
 
