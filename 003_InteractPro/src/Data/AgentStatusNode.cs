@@ -84,6 +84,11 @@ namespace Fensatix.Interact.Data
 						AgentState.RawState = agentNode.AgentState.RawState;
 						StateChanged = true;
                     }
+					if (AgentState.BusyReason != agentNode.AgentState.BusyReason)
+					{
+						AgentState.BusyReason = agentNode.AgentState.BusyReason;
+						StateChanged = true;
+					}
 					if (OwnerBusyMessageOveride != agentNode.OwnerBusyMessageOveride)
 					{
 						OwnerBusyMessageOveride = agentNode.OwnerBusyMessageOveride;
