@@ -203,7 +203,10 @@ namespace Fensatix.Interact.Data.Contacts
             // the group whose tile shows the contact
             var group = new[] { fensatixProxies, userProxies, databaseProxies }.FirstOrDefault(g => g.Proxies.Any(c => c.ContactGuid == contact.SourceGuid)) ?? fensatixProxies;
 
-            RemoveContactFromSource(serverSource, contact);
+            if (serverSource != null)
+            {
+                RemoveContactFromSource(serverSource, contact);
+            }
 
             RemoveContactFromSource(databaseSource, contact);
 
@@ -312,7 +315,7 @@ namespace Fensatix.Interact.Data.Contacts
             }
 
             Trace.Instance.Error("Local contacts: " +
-                                 loggedInUser.Name +
+                                 loggedInUser?.Name +
                                  " do not exist in server contacts; updating device...");
 
             return false;
