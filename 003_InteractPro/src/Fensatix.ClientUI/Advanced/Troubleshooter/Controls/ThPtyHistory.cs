@@ -77,7 +77,7 @@ namespace Fensatix.Interact.UI {
         }
 
         private void AddHistoryTickFriendly(System.Collections.Generic.List<ThirdpartyCommandHistoryEntry> historyLog) {
-            for(int i = GlobalConstants.ZERO; i < historyLog.Count() - GlobalConstants.THREE; i += GlobalConstants.TWO) {
+            for(int i = GlobalConstants.ZERO; i < historyLog.Count() - 1; i++) {
                 this.AddHistoryEntry(historyLog[i]);
                 this.history.AppendText(Environment.NewLine);
             }
