@@ -400,6 +400,17 @@ namespace Fensatix.Interact.UI
             if (!numberEntryBox.Focused) { return base.ProcessCmdKey(ref msg, keyData); }
 
             //Handle copy and paste first
+            if (keyData == (Keys.Control | Keys.C))
+            {
+                CopySelection(this, EventArgs.Empty);
+                return true;
+            }
+
+            if (IsDialingMode && keyData == (Keys.V | Keys.Control))
+            {
+                return true;
+            }
+
             if (keyData != (Keys.Control | Keys.C) && keyData != Keys.Enter)
             {
                 if (!IsDialingMode || keyData != (Keys.V | Keys.Control))
