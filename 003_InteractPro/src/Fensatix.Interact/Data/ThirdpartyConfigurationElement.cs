@@ -113,6 +113,7 @@ namespace Fensatix.Interact.Data
       protected override ThirdpartyConfiguration PerformSaveDataValidation(ThirdpartyConfiguration data)
       {
          RemoveBadConfiguration(data, "Data from Client");
+         data.Commands = data.Commands.FindAll(cmd => cmd.IsDataValid);
          return data;
       }
       private static void ReportBadConfiguration(ThirdpartyConfigurationCommand cmd, string message)
@@ -338,7 +339,7 @@ namespace Fensatix.Interact.Data
                NotForInternalCalls = NotForInternalCalls,
                StripExternalDialingPrefix = StripExternalDialingPrefix,
                StripUsCountryCode = StripUsCountryCode,
-               HomeAreaCode = HomeAreaCode,
+               areaCode = this.areaCode,
                AppearanceExclusions = new HashSet<string>(AppearanceExclusions),
                Callerid = Callerid, UrlEncodeParameters = UrlEncodeParameters, MaxMessageLength = MaxMessageLength, RawXml = RawXml
             };
