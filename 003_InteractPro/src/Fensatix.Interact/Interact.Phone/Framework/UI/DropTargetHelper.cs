@@ -470,15 +470,28 @@ namespace Fensatix.Interact.UI.Framework
         // Rebuilds the targets if the key combination has changed.
         private void ShowTargetsCallback(object state)
         {
-            var previousCommand = commandToPerformOnDrop;
-
-            GetCommandForKeyCombination();
-            if (previousCommand == commandToPerformOnDrop)
+            lock (cancelShowSyncObject)
             {
-                return;
+                // The drag and drop has ended once its targets were removed.
+                if (!addedDropTargetContainers.Any())
+                {
+                    return;
+                }
+
+                var previousCommand = commandToPerformOnDrop;
+
+                GetCommandForKeyCombination();
+                if (previousCommand == commandToPerformOnDrop)
+                {
+                    return;
+                }
+
+                DestroyAddedDropTargets();
+                PossiblyAddTargets();
             }
 
-            RebuildTargets();
+            // The list shows the rebuilt targets once the lock is released.
+            listManager.UpdateList();
         }
 
         private void RebuildTargets()
