@@ -244,7 +244,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 					case DisplayOrder.NameIdOrder:
 						return Contact.FirstName;
 					case DisplayOrder.IdNameOrder:
-						return DefaultNumber.PhoneNumber;
+						return DefaultNumber?.PhoneNumber;
 					case DisplayOrder.IdOrder:
 						return DisplayedNumber;
 				}
@@ -765,7 +765,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 					return StandardHeightWithoutCompanyName;
 				case DensityLevel.Standard:
 
-					return StandardHeightWithoutCompanyName;
+					return hasCompanyName ? StandardHeightWithCompanyName : StandardHeightWithoutCompanyName;
 				default:
 
 					return hasCompanyName ? SpaciousHeightWithCompanyName : SpaciousHeightWithoutCompanyName;

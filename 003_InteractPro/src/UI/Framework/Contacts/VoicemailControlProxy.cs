@@ -204,7 +204,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                     case DisplayOrder.First_Last:
                         return ContactData.LastName;
                     case DisplayOrder.Extension:
-                        return DefaultNumber.PhoneNumber;
+                        return DefaultNumber?.PhoneNumber;
                     case DisplayOrder.Initials:
                         return NumberLabelText;
                     default:
