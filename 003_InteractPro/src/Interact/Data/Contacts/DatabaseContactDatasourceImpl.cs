@@ -26,6 +26,7 @@ namespace Fensatix.Interact.Data.Contacts
     private string deviceId;
     private bool addProhibited, notifyOnAdd = true, editProhibited, notifyOnEdit = true;
     private bool hasContactPark, editProhibitedContactPark, notifyOnEditContactPark = true, readOnly;
+    private bool databaseUnreadable;
 
     public DatabaseContactDatasourceImpl(FensatixServer server, RpcContext rpcContext, string settingsPath, InteractDB.Logging.LogSink log)
     {
@@ -230,6 +231,21 @@ namespace Fensatix.Interact.Data.Contacts
     /// <summary>Writes the accounts and their contacts to the database file.</summary>
     public void Save()
     {
+      if (databaseUnreadable)
+      {
+        // the file that could not be read at startup is kept beside the new one
+        try
+        {
+          File.Copy(databasePath, databasePath + ".unreadable", true);
+          databaseUnreadable = false;
+        }
+        catch (Exception ex)
+        {
+          log?.Error("Unable to keep the unreadable contacts database " + databasePath, ex);
+          return;
+        }
+      }
+
       var file = new DatabaseFile
       {
         DeviceId = deviceId,
@@ -271,6 +287,7 @@ namespace Fensatix.Interact.Data.Contacts
 
       if (file == null)
       {
+        databaseUnreadable = File.Exists(databasePath);
         SyncLocalDatasource = true;
         return;
       }
