@@ -28,6 +28,7 @@ namespace Fensatix.Interact.Data.Contacts
     private readonly object syncRoot = new object();
     private readonly LegacySourceAccount account;
     private List<LegacyContactData> contacts = new List<LegacyContactData>();
+    private User parkNotifyUser;
 
     public LegacyContactDatasourceImpl(FensatixServer server)
     {
@@ -69,6 +70,7 @@ namespace Fensatix.Interact.Data.Contacts
     /// </summary>
     public void InitializeLoggedInUserParkNotification(User loggedInUser)
     {
+      parkNotifyUser = loggedInUser;
       if (loggedInUser == null)
       {
         return;
@@ -98,9 +100,9 @@ namespace Fensatix.Interact.Data.Contacts
         foreach (SystemExt ext in (config.GetObjects(ServerConfigEnums.Extensions) ?? new object[0]).OfType<SystemExt>())
         {
           User known = rebuilt.Select(c => c.ContactUser).FirstOrDefault(u => u != null && u.Number == ext.Number);
-          if (known != null && string.IsNullOrEmpty(known.FullName))
+          if (known != null && (known.Name == null || string.IsNullOrEmpty(known.FullName)))
           {
-            known.Name = NameOf(ext as Extension, known.Name.Uid);
+            known.Name = NameOf(ext as Extension, known.Name?.Uid);
           }
           if (ext is User || known != null || rebuilt.Any(c => c.PrimaryNumber == ext.Number))
           {
@@ -111,6 +113,15 @@ namespace Fensatix.Interact.Data.Contacts
           User owner = string.IsNullOrEmpty((ext as Extension)?.Owner) ? null
             : LiveUser(((Extension)ext).Owner) ?? new User(((Extension)ext).Owner) { Extension = ext.Number, Name = NameOf((Extension)ext, ((Extension)ext).Owner) };
           rebuilt.Add(new LegacyContactData(account, ext, owner, owner == null ? SourceAccessLevel.Write : SourceAccessLevel.ReadOnly, favorites));
+        }
+      }
+
+      User notifyUser = parkNotifyUser;
+      if (notifyUser != null)
+      {
+        foreach (LegacyContactData contact in rebuilt.Where(c => c.ContactUser != null && c.ContactUser.Number == notifyUser.Number))
+        {
+          contact.SetNotifyOnPark(true);
         }
       }
 
