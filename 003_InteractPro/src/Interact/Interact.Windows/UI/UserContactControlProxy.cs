@@ -79,6 +79,8 @@ namespace Fensatix.Interact.UI
                 if (userstate == value) return;
                 StateStartTime = DateTime.UtcNow;
                 userstate = value;
+                if (m_UserContactControl != null)
+                    m_UserContactControl.OnUserStateChanged(value);
                 
                 if (value == UserState.Available)
                 {
@@ -197,19 +199,12 @@ namespace Fensatix.Interact.UI
 
         private String ContactUserSipExtOrExt()
         {
-            if (this.IsDnd)
-            {
-                return Strings.DoNotDisturb;
-            }
-            else
-            {
-                return this.State.ToString();
-            }
+            return this.ContactUser.ExtensionID;
         }
 
         void config_SettingChanged(object sender, EventArgs e)
         {
-            if (!this.NotificationEnabled)
+            if (!this.NotificationEnabled || this.m_UserContactControl == null)
                 return;
             
             this.m_UserContactControl.NotificationMode = this.m_Config.Mode;
