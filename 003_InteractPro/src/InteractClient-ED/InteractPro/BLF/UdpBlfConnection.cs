@@ -73,6 +73,8 @@ namespace Fensatix.Interact.BLF
         /// </summary>
         public bool Start(IPAddress serverIp, int port, int stationId)
         {
+            if (_udpClient != null)
+                Stop();
             _connectedServerIp = serverIp;
             if (_udpSerializer != null)
                 _udpSerializer.Join();
