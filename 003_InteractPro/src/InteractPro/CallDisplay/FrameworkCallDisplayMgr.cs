@@ -174,7 +174,7 @@ namespace Fensatix.Interact.UI
 
         protected void OnCallUpdate(object sender, Call call)
         {
-            if (call == null || !call.GetPhone().IsOffHook())
+            if (call == null)
             {
                 return;
             }
@@ -218,7 +218,7 @@ namespace Fensatix.Interact.UI
 
                     DetermineSeverity(ref worstSeverity, CallPriority.Low, (call.CallDirection == CallDirectionName.Inbound && call.PhoneCallState == PhoneCallStateName.Ringing));
                     DetermineSeverity(ref worstSeverity, CallPriority.Medium, (call.PhoneCallState == PhoneCallStateName.Held && call.FensatixCallState == FensatixCallStateName.Established));
-                    if (DetermineSeverity(ref worstSeverity, CallPriority.High, (call.PhoneCallState == PhoneCallStateName.ExtHolding || call.CallConferenceState == CallConferenceStateName.ConfExtHolding && !call.GetHasPlayedHoldRingtone())))
+                    if (DetermineSeverity(ref worstSeverity, CallPriority.High, ((call.PhoneCallState == PhoneCallStateName.ExtHolding || call.CallConferenceState == CallConferenceStateName.ConfExtHolding) && !call.GetHasPlayedHoldRingtone())))
                     {
                         call.SetHasPlayedHoldRingtone(true);
                     }
