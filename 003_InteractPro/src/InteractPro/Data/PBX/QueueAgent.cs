@@ -35,7 +35,7 @@ namespace Fensatix.Interact.Data
                 updated = UpdateOnStatusAndLoggedQueue(statusNode);
             }
 
-            return updated ? true : UpdateOnQueueStatus(statusNode);
+            return UpdateOnQueueStatus(statusNode) | updated;
         }
 
         internal void AddLoggedOnQueue( InitialQueueAgent initAgent, int queueIndex )
