@@ -14,6 +14,8 @@ namespace Fensatix.Interact.Data
 		public QueueInfo( QueueInfo qInfo ) :
 			this( qInfo.Index, qInfo.DistAlgo, qInfo.CallQueue )
 		{
+			MaximumWaiting = qInfo.MaximumWaiting;
+			Enabled = qInfo.Enabled;
 		}
 		public QueueInfo( int index, QueueDistAlgo distAlgo, CallQueue callQueue )
 		{
