@@ -75,6 +75,8 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                 columns.Add(column);
             }
 
+            columnsPanel.ResumeLayout(true);
+
             var result = ShowDialog(parent);
             for (int i = 0; i < ColumnHeadings.Count; i++)
                 Mapping[i] = columns[i].ContactFieldType;
