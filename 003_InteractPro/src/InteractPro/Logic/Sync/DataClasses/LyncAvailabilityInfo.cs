@@ -24,7 +24,7 @@ namespace Fensatix.Interact.Logic.Sync.DataClasses
 			_customActivityId = customActivityId;
 		}
 
-		public static readonly LyncAvailabilityInfo InvalidAvailabilityInfo = new LyncAvailabilityInfo((ContactAvailability)ContactAvailability.None, InvalidCustomActivityId);
+		public static readonly LyncAvailabilityInfo InvalidAvailabilityInfo = new LyncAvailabilityInfo((ContactAvailability)ContactAvailability.Invalid, InvalidCustomActivityId);
 
 		/// <summary>The availability with the activity text Lync shows beside it</summary>
 		public static LyncAvailabilityInfo Presence(ContactAvailability availability, string activity)
