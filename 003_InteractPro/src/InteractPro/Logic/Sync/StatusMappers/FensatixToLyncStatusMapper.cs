@@ -151,9 +151,15 @@ namespace Fensatix.Interact.Logic.Sync.StatusMappers
             }
 
             var customActivity = GetCurrentCustomLyncActivity(pair.Presence.Value);
-            return customActivity != null
-                ? new LyncAvailabilityInfo(customActivity.Availability, customActivity.Id)
-                : _presence2Availability[pair.Presence.Value];
+            if (customActivity != null)
+            {
+                return new LyncAvailabilityInfo(customActivity.Availability, customActivity.Id);
+            }
+
+            LyncAvailabilityInfo availability;
+            return _presence2Availability.TryGetValue(pair.Presence.Value, out availability)
+                ? availability
+                : null;
         }
 
         private CustomLyncActivity GetCurrentCustomLyncActivity(Presence p)
@@ -163,7 +169,11 @@ namespace Fensatix.Interact.Logic.Sync.StatusMappers
                 return null;
             }
 
-            var state = _presence2Win7Presence[p];
+            string state;
+            if (!_presence2Win7Presence.TryGetValue(p, out state))
+            {
+                return null;
+            }
 
             var activities = this._client.CustomActivities;
             return activities?.FirstOrDefault(a => a.Activity == state);

@@ -300,7 +300,7 @@ namespace Fensatix.Interact.Logic.Sync
             if (!clientAdapter.IsConnected)
             {
                 // ignore if we are requested the same state as the last known Lync info state
-                if (info.ToString() == AvailabilityInfo.ToString())
+                if (info != null && info.ToString() == AvailabilityInfo.ToString())
                 {
                     LyncInactiveTimer.Instance.RemoveAnyTimer();
                     return true;
