@@ -15,7 +15,7 @@ namespace Fensatix.Interact.Logic.Sync
         private const string UserChoice = @"HKEY_CURRENT_USER\Software\Microsoft\Windows\Shell\Associations\UrlAssociations\tel\UserChoice";
         private const string SyncTelProtocolHandlerId = "Fensatix.Interact.TelProtocol.1";
         private const string TelProtocolCommands = @"HKEY_CURRENT_USER\Software\Classes\tel";
-        private static readonly string _normalTelOpenCommandValue = Path.Combine(ApplicationHelper.ApplicationPath, SyncTelProtocolHandlerId);
+        private static readonly string _normalTelOpenCommandValue = Path.Combine(@"HKEY_CURRENT_USER\Software\Classes", SyncTelProtocolHandlerId);
 
         public static void CheckIfRegistrationMustBeDoctored()
         {
@@ -34,7 +34,7 @@ namespace Fensatix.Interact.Logic.Sync
                 }
 
                 Registry.SetValue(GetKeyToStoreOpenCommand(TelProtocolCommands), String.Empty, pathToExternalAppToLaunch);
-                Registry.SetValue(GetOpenCommand(TelProtocolCommands), String.Empty, GetOpenCommand(_normalTelOpenCommandValue));
+                Registry.SetValue(GetOpenCommand(TelProtocolCommands), String.Empty, pathToExternalAppToLaunch);
             }
             catch (Exception ex)
             {
