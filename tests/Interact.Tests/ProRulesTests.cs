@@ -181,13 +181,14 @@ namespace Interact.Tests
         [Theory]
         [InlineData("outbound only", "95551212", null)]
         [InlineData("strip prefix", "95551212", "5551212")]
+        [InlineData("strip country code", "15551234567", "5551234567")]
         [InlineData("not for internal calls", "95551212", "95551212")]
         [InlineData("not for internal calls", "101", null)]
         [InlineData("excluded appearance", "95551212", null)]
         [InlineData("only if answered", "95551212", null)]
         public void AnInboundCallRunsOnlyTheRulesWhoseOptionsLetItThrough(string option, string number, string did)
         {
-            var command = new Command { CommandToExecute = "http://crm.example/pop?did=$EXTDID", StripExternalDialingPrefix = option == "strip prefix",
+            var command = new Command { CommandToExecute = "http://crm.example/pop?did=$EXTDID", StripExternalDialingPrefix = option == "strip prefix", StripUsCountryCode = option == "strip country code",
                 NotForInternalCalls = option == "not for internal calls", OnlyIfCallIsAnswered = option == "only if answered",
                 ExecuteOnInbound = option != "outbound only", ExecuteOnOutbound = option == "outbound only" };
             if (option == "excluded appearance") command.AppearanceExclusions.Add("101-1");

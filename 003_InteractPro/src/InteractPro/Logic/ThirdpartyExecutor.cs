@@ -509,7 +509,7 @@ namespace Fensatix.Interact.Logic
             {
                 if (number.Length > 1)
                 {
-                    return number.Length != 11;
+                    return true;
                 }
                 return false;
             }
