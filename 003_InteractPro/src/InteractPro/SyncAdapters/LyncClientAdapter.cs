@@ -218,9 +218,15 @@ namespace Singletons
 
         private void TripClientHandlers()
         {
-            if (this.IsConnected)
+            try
             {
-                this.m_lyncClient.Self.Contact.ContactInformationChanged -= this.LyncClient_ContactInformationChanged;
+                if (this.IsConnected)
+                {
+                    this.m_lyncClient.Self.Contact.ContactInformationChanged -= this.LyncClient_ContactInformationChanged;
+                }
+            }
+            catch (Exception)
+            {
             }
             this.m_handlersInitialized = false;
         }
@@ -379,11 +385,12 @@ namespace Singletons
 
         private void TearDownPresenceSync()
         {
-            if (!this.IsConnected)
+            if (this.m_lyncClient == null)
             {
                 return;
             }
 
+            this.TripClientHandlers();
             this.m_lyncClient.StateChanged -= this.Client_StateChanged;
             this.m_lyncClient = null;
 
