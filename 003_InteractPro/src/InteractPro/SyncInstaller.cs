@@ -152,6 +152,7 @@ namespace Fensatix.Interact.Logic.Sync {
                 }
                 catch (Exception e) {
                     Trace.Instance.Trace(e);
+                    return;
                 }
 
                 LogInstallerSuccess(parentForm);

@@ -46,6 +46,7 @@ namespace Fensatix.Interact.Logic.Sync
                 catch(Exception ex)
                 {
                     Trace.Instance.Log(ex);
+                    return;
                 }
                 ShowInstallSuccessful(parentForm);
                 if (callback != null)
