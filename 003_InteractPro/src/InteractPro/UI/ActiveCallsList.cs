@@ -213,7 +213,7 @@ namespace Fensatix.Interact.UI
         {
             if (Columns.Count > 1)
             {
-                Columns[Columns.Count - 1].Width = 1;
+                Columns[Columns.Count - 1].Width = -2;
             }
         }
 
