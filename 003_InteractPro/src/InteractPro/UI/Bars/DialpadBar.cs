@@ -740,7 +740,7 @@ namespace Fensatix.Interact.UI
             int currentIndex = dialNumberBox1.EnteredNumber.Length;
             dialNumberBox1.PasteText(addOn);
             string newText = dialNumberBox1.EnteredNumber;
-            if (InCall)
+            if (InCall && !InTransfer)
             {
                 if (newText.Length > currentIndex)
                     SendDtmf(newText.Substring(currentIndex));
