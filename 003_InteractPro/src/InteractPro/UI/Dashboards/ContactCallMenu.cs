@@ -167,6 +167,10 @@ namespace Singletons
             {
                 ButtonItem defaultNumberItem = CreatePhoneNumberItem(contact.DefaultNumber);
                 this.dialButton.SubItems.Add(defaultNumberItem);
+                if (!this.phoneNumbersByText.ContainsKey(defaultNumberItem.Text))
+                {
+                    this.phoneNumbersByText.Add(defaultNumberItem.Text, contact.DefaultNumber);
+                }
             }
 
             IEnumerable<ReadonlyContactPhoneNumberData> otherNumbers = numbers.Where(number =>
