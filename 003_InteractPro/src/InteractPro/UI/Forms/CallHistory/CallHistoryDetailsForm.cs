@@ -917,7 +917,7 @@ namespace Fensatix.Interact.UI.Framework.CallHistory
             // 
             // CallHistoryDetailsForm
             // 
-            AcceptButton = _deleteEntryButton;
+            AcceptButton = _closeButton;
             CancelButton = _closeButton;
             AutoScaleDimensions = new SizeF(EmbeddedBinaryReader.ReadSingle(410916), EmbeddedBinaryReader.ReadSingle(410920));
             AutoScaleMode = (AutoScaleMode)EmbeddedBinaryReader.ReadInt32(410924);
