@@ -178,7 +178,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             }
         }
 
-        protected int LabelXOffset => (_isRowLayout ? AvatarXOffset + AvatarSize - LabelMargin : LabelSpacing) + HighlightWidth;
+        protected int LabelXOffset => (_isRowLayout ? AvatarXOffset + AvatarSize + LabelMargin : LabelSpacing) + HighlightWidth;
 
         protected int LabelYOffset => LabelTopOffset;
 
