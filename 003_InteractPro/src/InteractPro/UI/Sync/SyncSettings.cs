@@ -174,6 +174,7 @@ namespace Fensatix.Interact.UI
 			this.syncNeedsInstall.BackColor = AppSettings.UiColors.ClientArea;
 			this.syncNeedsInstall.Dock = DockStyle.Top;
 
+			this.background.Controls.Clear();
 			this.background.Controls.Add(this.syncNeedsInstall);
 
 			this.background.ResumeLayout(false);
@@ -196,6 +197,7 @@ namespace Fensatix.Interact.UI
 			this.syncNeedsUpgrade.Dock = DockStyle.Top;
 			
 			this.BackColor = AppSettings.UiColors.ClientArea;
+			this.background.Controls.Clear();
 			this.background.Controls.Add(this.syncNeedsUpgrade);
 
 			this.background.ResumeLayout(false);
