@@ -40,6 +40,7 @@ namespace Fensatix.Interact.UI
         public void InitializeData(int queueIndex, List<QueueAgent> agents)
         {
             Font listFont = FontHelper.Instance.GetFont(FontStyle.Bold, 8.25f);
+            QueueIndex = queueIndex;
 
             foreach ( QueueAgent agent in agents )
             {
@@ -98,6 +99,11 @@ namespace Fensatix.Interact.UI
             base.Dispose(disposing);
 
             TeardownEvents();
+            foreach ( AgentListItem agentItem in agentItems.Values )
+            {
+                agentItem.Agent.UpdateRefresh -= _eventAgentUpdated;
+                agentItem.Agent.UpdatePoll -= _eventAgentServiceUpdated;
+            }
         }
 
         protected override void WndProc(ref Message m)
@@ -145,7 +151,13 @@ namespace Fensatix.Interact.UI
                     return;
                 }
 
-                this.BeginInvoke((Action)(() => agentItems[qAgent.GetFensatixId()].UpdateDisplay()));
+                this.BeginInvoke((Action)(() =>
+                {
+                    if ( agentItems.TryGetValue(qAgent.GetFensatixId(), out AgentListItem item) )
+                    {
+                        item.UpdateDisplay();
+                    }
+                }));
             }
             catch ( Exception ex )
             {
