@@ -33,7 +33,7 @@ namespace Fensatix.Interact.UI
 
         private void UpdateSelfHeight()
         {
-            this.Height = this.pnlBottomContainer.Top;
+            this.ClientSize = new Size(this.ClientSize.Width, this.pnlBottomContainer.Bottom);
         }
 
         /// <summary>
