@@ -67,21 +67,7 @@ namespace Fensatix.Interact.UI
 
                     _queues.Add(mgmt_info.Id, entry);
 
-                    entry.SizeChanged += (sender, e) => {
-                        if(Controls.Count > 0)
-                        {
-                            int height = 0;
-                            foreach(Control c in Controls)
-                            {
-                                height += c.Height + 1;
-                            }
-
-                            if(height != Height)
-                            {
-                                Height = height;
-                            }
-                        }
-                    };
+                    entry.SizeChanged += entry_SizeChanged;
                 });
 
                 ResumeLayout(false);
@@ -193,6 +179,7 @@ namespace Fensatix.Interact.UI
                 Controls.Remove(old);
                 Controls.Add(entry, cell.Column, cell.Row);
                 _queues[mgmt_info.Id] = entry;
+                entry.SizeChanged += entry_SizeChanged;
                 old.Dispose();
                 ResumeLayout(true);
                 Height = GetPreferredSize(new Size(Width, 0)).Height;
@@ -200,6 +187,23 @@ namespace Fensatix.Interact.UI
             finally
             {
                 _replacingEntry = false;
+            }
+        }
+
+        private void entry_SizeChanged(object sender, EventArgs e)
+        {
+            if(Controls.Count > 0)
+            {
+                int height = 0;
+                foreach(Control c in Controls)
+                {
+                    height += c.Height + 1;
+                }
+
+                if(height != Height)
+                {
+                    Height = height;
+                }
             }
         }
 
