@@ -160,7 +160,7 @@ namespace Fensatix.Interact.Data.Contacts
 			public SystemExt SystemExt;
 
 			internal bool IsFirstPhoneMatchingSystemExt(ContactData contact) {
-				ReadonlyContactPhoneNumberData phoneNumber = PhoneNumbersGetter.Invoke(contact).First();
+				ReadonlyContactPhoneNumberData phoneNumber = PhoneNumbersGetter.Invoke(contact).FirstOrDefault();
 				if (phoneNumber == null)
 					return EmbeddedBinaryReader.ReadInt32(427668) != 0;
 
@@ -172,7 +172,7 @@ namespace Fensatix.Interact.Data.Contacts
 			public User User;
 
 			internal bool IsFirstPhoneMatchingUser(ContactData contact) {
-				ReadonlyContactPhoneNumberData phoneNumber = PhoneNumbersGetter.Invoke(contact).First();
+				ReadonlyContactPhoneNumberData phoneNumber = PhoneNumbersGetter.Invoke(contact).FirstOrDefault();
 				if (phoneNumber == null)
 					return EmbeddedBinaryReader.ReadInt32(427672) != 0;
 
