@@ -9,7 +9,7 @@ namespace Fensatix.Interact.UI.Framework
     public class ClickOffControlWatcher : IDisposable
     {
         private readonly Control _control;
-        private static int _hookID;
+        private int _hookID;
         private readonly HookProc _proc;
 
         public ClickOffControlWatcher(Control control)
