@@ -870,7 +870,7 @@ namespace Fensatix.Interact.UI
 		{
 			lnkLabelUpdate.Links.Clear();
 			string text = ((!string.IsNullOrEmpty(notificationEmail)) ? notificationEmail : Resources.SetupNotificationEmail);
-			lnkLabelUpdate.Text = "<font color=\"#385f75\">" + Resources.NotificationEmail + " " + text + "</font>";
+			lnkLabelUpdate.Text = Resources.NotificationEmail + " " + text;
 			AddLink(lnkLabelUpdate, " Setup...", " Setup...");
 		}
 
