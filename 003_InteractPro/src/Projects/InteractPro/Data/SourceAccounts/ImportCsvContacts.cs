@@ -235,7 +235,7 @@ namespace Fensatix.Interact.Data.Contacts
                     contactParameters.Nickname = value;
                     break;
                 case ContactFileFieldType.Favorite:
-                    if (value.ToUpper() != "Y" && value.ToUpper() != "YES")
+                    if (value.ToUpper() == "Y" || value.ToUpper() == "YES" || value.ToUpper() == "TRUE")
                     {
                         contactParameters.IsFavorite = !string.IsNullOrEmpty(value);
                     }
