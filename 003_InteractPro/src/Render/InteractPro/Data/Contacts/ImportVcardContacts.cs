@@ -37,14 +37,14 @@ namespace Fensatix.Interact.Data.Contacts
             {
                 string[] headAndBody = string.Join("", from el in headList select el.Trim().Trim(new char[] { (char)EmbeddedBinaryReader.ReadInt32(427764) })).Split(new char[] { ':' }, 2);
                 _Header = StripOffLineGroupPrefix(headAndBody[0]);
-                _Body = headAndBody[1];
+                _Body = (headAndBody.Length > 1) ? headAndBody[1] : "";
             }
 
             private string StripOffLineGroupPrefix(string input)
             {
                 input = input.Replace(":", "; :");   // so it all gets tokenized
                 string[] splats = input.Split(new char[] { ';' });
-                for (int i = 0; i < splats.Length; i += 2)
+                for (int i = 0; i < splats.Length; i += 1)
                 {
                     string item = splats[i].Replace("; :", ":");
                     string[] pieces = item.Split(new char[] { '=' }, 2);
