@@ -182,7 +182,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
                           AccessibleRole = AccessibleRole.PushButton,
                           Anchor = AnchorStyles.Left | AnchorStyles.Right,
                           ColorTable = eButtonColor.Office2007WithBackground,
-                          Location = new Point(19, 345 + index * 45),
+                          Location = new Point(19, 45 + index * 45),
                           Size = new Size(402, 48),
                           Style = eDotNetBarStyle.StyleManagerControlled,
                           Text = FormatNumberText(index),
