@@ -155,7 +155,7 @@ namespace Fensatix.Interact.Data
             else
                 try
                 {
-                    if ((this.oldestCallStartOffsetFromEpoch != TimeSpan.Zero) && (queueNode.oldestCallStartOffsetFromEpoch == TimeSpan.Zero)
+                    if ((this.oldestCallStartOffsetFromEpoch != queueNode.oldestCallStartOffsetFromEpoch)
                             || ((lastRawStatusUpdate - queueNode.lastRawStatusUpdate).Duration().TotalSeconds > BLFEntityNode.STATUS_PKT_INTERVAL_MAX))
                     {
                         this.oldestCallStartOffsetFromEpoch = queueNode.oldestCallStartOffsetFromEpoch;
