@@ -262,7 +262,7 @@ namespace Fensatix.Interact.Data
             get { return IsSoftphoneInstalled ? !installedDiffersFromLatest : false; }
         }
 
-        public static bool SoftphoneNeedsUpgrade { get { return IsSoftphoneInstalled ? IsOperatingOnWindowsXPArchitecture : false; } }
+        public static bool SoftphoneNeedsUpgrade { get { return IsSoftphoneInstalled ? installedDiffersFromLatest : false; } }
 
         #endregion
 
