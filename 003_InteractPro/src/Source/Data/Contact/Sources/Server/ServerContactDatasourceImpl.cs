@@ -119,9 +119,14 @@ namespace Fensatix.Interact.Data.Contacts
 
       private bool SendContactBatchLegacy(IReadOnlyList<ServerContactData> updatedContacts)
       {
-         var rpc = requestFactory.CreateSetSystemContacts();
-         rpc.Contacts = updatedContacts;
-         return HandleSetContactsResult(rpc, updatedContacts);
+         for (var position = 0; position < updatedContacts.Count; position = position + MaxContactsToTransmit)
+         {
+            var batch = updatedContacts.Skip(position).Take(MaxContactsToTransmit).ToList();
+            var rpc = requestFactory.CreateSetSystemContacts();
+            rpc.Contacts = batch;
+            if (!HandleSetContactsResult(rpc, batch)) return false;
+         }
+         return true;
       }
 
       private bool VerifyContactResults(IReadOnlyList<ServerContactData> updatedContacts, JSONSetContactsResult result)
