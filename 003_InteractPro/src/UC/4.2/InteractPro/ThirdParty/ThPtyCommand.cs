@@ -138,7 +138,7 @@ namespace Fensatix.Interact.UI
       var enteredCommand = txtMacroText.Text;
       if(Regex.IsMatch(enteredCommand, @"[^0-9,a-z,A-Z, ,\-,/,\\,_,:,.,\"",{},\(,\),$]")) {
         SystemSounds.Beep.Play();
-        enteredCommand = enteredCommand.Replace(Regex.Match(enteredCommand, @"[^0-9,a-z,A-Z, ,\-,/,\\,_,:,.,\"",{},\(,\),$]").Value, "").Replace("\"", "");
+        enteredCommand = enteredCommand.Replace(Regex.Match(enteredCommand, @"[^0-9,a-z,A-Z, ,\-,/,\\,_,:,.,\"",{},\(,\),$]").Value, "");
         txtMacroText.Text = enteredCommand;
       }
       _thirdpartyCommand.CommandToExecute = enteredCommand;
