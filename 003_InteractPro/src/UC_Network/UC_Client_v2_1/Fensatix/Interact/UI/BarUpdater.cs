@@ -75,7 +75,7 @@ namespace Fensatix.Interact.UI
  
         private void UpdateActiveCalls(ref XmlDocument doc)
         {
-            XmlElement mainElement = doc.FirstChild as XmlElement;
+            XmlElement mainElement = doc.DocumentElement;
             if (mainElement != null && mainElement.Name == LayoutElement)
             {
                 foreach (XmlElement e in mainElement.ChildNodes)
@@ -349,7 +349,7 @@ namespace Fensatix.Interact.UI
         {
             XmlElement ret = null;
 
-            XmlElement mainElement = mainDoc.FirstChild as XmlElement;
+            XmlElement mainElement = mainDoc.DocumentElement;
             if (mainElement.Name == LayoutElement)
             {
                 foreach (XmlElement e in mainElement.ChildNodes)
@@ -490,7 +490,7 @@ namespace Fensatix.Interact.UI
 
         private void InsertIntoDoc(XmlDocument mainDoc, XmlElement sourceElement)
         {
-            XmlElement mainElement = mainDoc.FirstChild as XmlElement;
+            XmlElement mainElement = mainDoc.DocumentElement;
             if (mainElement.Name == LayoutElement)
             {
                 foreach (XmlElement e in mainElement.ChildNodes)
@@ -512,7 +512,7 @@ namespace Fensatix.Interact.UI
         {
             bool added = false;
 
-            XmlElement mainElement = mainDoc.FirstChild as XmlElement;
+            XmlElement mainElement = mainDoc.DocumentElement;
             if (mainElement.Name == LayoutElement)
             {
                 foreach (XmlElement e in mainElement.ChildNodes)
@@ -527,10 +527,13 @@ namespace Fensatix.Interact.UI
                                 {
                                     if (xe.Name == BarContainerElement)
                                     {
-                                        XmlDocument newDoc = new XmlDocument();
-                                        newDoc.LoadXml(sourceElement.InnerXml);
-                                        XmlNode newNode = mainDoc.ImportNode(newDoc.DocumentElement, true);
-                                        XmlNode addedNode = xe.AppendChild(newNode);
+                                        foreach (XmlNode child in sourceElement.ChildNodes)
+                                        {
+                                            if (child is XmlElement)
+                                            {
+                                                xe.AppendChild(mainDoc.ImportNode(child, true));
+                                            }
+                                        }
                                         added = true;
                                         break;
                                     }
