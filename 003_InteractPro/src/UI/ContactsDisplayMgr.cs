@@ -82,8 +82,11 @@ namespace Fensatix.Interact.UI
 				this.phone = value;
 
 				dropTargetHelper.Phone = value;
-				phone.Registered += new System.EventHandler(phone_Registered);
-				phone.Unregistered += new System.EventHandler(phone_Unregistered);
+				if (phone != null)
+				{
+					phone.Registered += new System.EventHandler(phone_Registered);
+					phone.Unregistered += new System.EventHandler(phone_Unregistered);
+				}
 			}
 		}
 
