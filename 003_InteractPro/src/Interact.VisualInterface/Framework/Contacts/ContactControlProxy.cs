@@ -77,7 +77,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
 		/// <summary>
 		/// The regular expression used to escape non-string format characters in an HTML string.
 		/// </summary>
-		private static readonly Regex EscapedHtmlCharacterRegex = new Regex(@"(&.+?;&.+?;|&#?[a-z0-9]+;)");
+		private static readonly Regex EscapedHtmlCharacterRegex = new Regex(@"(&#[0-9A-Fa-f]+?;)");
 		#endregion
 
 		/// <summary>

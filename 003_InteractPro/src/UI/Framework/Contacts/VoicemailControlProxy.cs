@@ -64,7 +64,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         private static int HighlightWidthValue;
         private VoicemailControl voicemailControl;
         private ReadonlyContactPhoneNumberData defaultPhoneNumber;
-        private static readonly Regex HtmlDecodeRegex = new Regex(@"(&#[0-9A-Fa-f]+?;)|(&[A-Za-z0-9]+?;)");
+        private static readonly Regex HtmlDecodeRegex = new Regex(@"(&#[0-9A-Fa-f]+?;)");
         private List<SearchResultInfo> _searchResultInfo;
         #endregion
 
@@ -443,7 +443,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
         public void SetNewness(bool b)
         {
             ContactId.SetNewness(b);
-            voicemailControl.UpdateNotSeenDot();
+            voicemailControl?.UpdateNotSeenDot();
         }
 
         internal virtual void OnDefaultNumberChanged(ReadonlyContactPhoneNumberData number)
