@@ -164,7 +164,7 @@ namespace Fensatix.Interact.UI
 				this.Text = string.Concat(this.Text.Substring(0, this.SelectionStart), System.Windows.Forms.Clipboard.GetText(System.Windows.Forms.TextDataFormat.Text), this.Text.Substring(this.SelectionStart + this.SelectionLength));
 				return;
 			}
-			this.Text = string.Concat(this.Text, System.Windows.Forms.Clipboard.GetText(System.Windows.Forms.TextDataFormat.Text));
+			this.Text = this.Text.Insert(this.SelectionStart, System.Windows.Forms.Clipboard.GetText(System.Windows.Forms.TextDataFormat.Text));
 		}
 
 		private void addSelectAllMenuItem(Menu menu)
