@@ -311,6 +311,8 @@ namespace Singletons
             {
                 if (m.Checked)
                 {
+                    foreach (CheckBoxItem other in SearchByMenu.SubItems.OfType<CheckBoxItem>().Where(item => item != m))
+                        other.Checked = false;
                     SearchType type = (SearchType)m.Tag;
                     RaiseSearchTypeChanged(type);
                 }
@@ -332,6 +334,8 @@ namespace Singletons
             {
                 if (m.Checked)
                 {
+                    foreach (CheckBoxItem other in LookForMenu.SubItems.OfType<CheckBoxItem>().Where(item => item != m))
+                        other.Checked = false;
                     SearchPref pref = (SearchPref)m.Tag;
                     RaiseSearchPrefChanged(pref);
                 }
