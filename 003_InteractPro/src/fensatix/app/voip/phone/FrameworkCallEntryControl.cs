@@ -439,7 +439,7 @@ namespace Fensatix.Interact.UI
         protected override void setCancelOperationButton()
         {
             setButtonDisplay(_moreButton, CallCmdIndex.RegularIndex, true);
-            base.layoutButtons();
+            layoutButtons();
         }
 
         protected override void setupTransfer(CallCmdIndex cmdIndex)
