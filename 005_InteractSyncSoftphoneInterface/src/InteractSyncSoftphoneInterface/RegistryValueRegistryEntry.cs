@@ -122,7 +122,7 @@ namespace Softphone
             {
                 try
                 {
-                    if (Equals(value, storedValue))
+                    if (hasStoredValue && Equals(value, storedValue))
                     {
                         return;
                     }
