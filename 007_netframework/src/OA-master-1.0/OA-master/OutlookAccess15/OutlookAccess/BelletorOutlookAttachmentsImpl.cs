@@ -20,7 +20,15 @@ namespace OutlookAccess
         {
             get
             {
-                var attachment = _attachments.Object["ContactPicture.jpg"];
+                Attachment attachment;
+                try
+                {
+                    attachment = _attachments.Object["ContactPicture.jpg"];
+                }
+                catch (COMException)
+                {
+                    attachment = null;
+                }
                 return attachment != null ? new BelletorOutlookAttachmentImpl(attachment) : null;
             }
         }
