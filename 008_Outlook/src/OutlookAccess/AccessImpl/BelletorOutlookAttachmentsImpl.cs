@@ -17,7 +17,17 @@ namespace OutlookAccess
         {
             get
             {
-                var attachment = _attachments.Object["ContactPicture.jpg"];
+                OaOutlook.Attachment attachment = null;
+                for (int i = 1; i <= _attachments.Object.Count; i++)
+                {
+                    var candidate = _attachments.Object[i];
+                    if (candidate.FileName == "ContactPicture.jpg")
+                    {
+                        attachment = candidate;
+                        break;
+                    }
+                    ComUtils.ReleaseRemoteObject(candidate);
+                }
                 if (attachment != null)
                 {
                     return new BelletorOutlookAttachmentImpl(attachment);
