@@ -60,7 +60,7 @@ namespace Fensatix.Interact.Validation
         {
             LoadMatrix();
 
-            if (Matrix == null || Matrix.HasTools())
+            if (Matrix == null || Matrix.HasNoTools())
             {
                 CreateDefaultMatrix();
 

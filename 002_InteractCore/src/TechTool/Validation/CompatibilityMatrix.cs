@@ -40,7 +40,7 @@ namespace Fensatix.Interact.Validation
         [XmlElement("Tool")]
         public Tool[] Tools { get; set; }
 
-        internal bool HasTools()
+        internal bool HasNoTools()
         {
             if (Tools != null)
                 return Tools.Length == 0;
@@ -100,13 +100,13 @@ Interact {0} is compatible with Fensatix OS release {1} or later.";
             }
 
             // If the incoming matrix holds no tool definitions, just drop the unsupported versions...
-            if (cm != null && cm.HasTools())
+            if (cm != null && cm.HasNoTools())
             {
                 foreach (Tool toolOrig in newTools)
                 {
                     updated |= toolOrig.RemoveDuplicateVersions();
                 } // foreach ( Tools tool in newTools )
-            } // if( cm != null && cm.HasTools() )
+            } // if( cm != null && cm.HasNoTools() )
             else
             {
                 // Get the old matrix
