@@ -115,7 +115,7 @@ namespace Fensatix.Interact.Validation
         {
             bool result = false;
 
-            var newVersion = Matrix.FindNearestOlderVersion(itemName, InteractVersion);
+            var newVersion = Matrix.FindNewestNewerVersion(itemName, InteractVersion);
             if (newVersion != null)
             {
                 if ((newVersion.CompareTo(NewestVersion) > 0))

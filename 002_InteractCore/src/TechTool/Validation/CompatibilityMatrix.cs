@@ -252,7 +252,7 @@ Interact {0} is compatible with Fensatix OS release {1} or later.";
             return vinfo;
         }
 
-        internal Version FindNearestOlderVersion(string toolName, Version version)
+        internal Version FindNewestNewerVersion(string toolName, Version version)
         {
             Version vinfo = null;
             // Get the new matrix
