@@ -79,7 +79,7 @@ namespace Fensatix.Interact.Data.Contacts
                 CommitChanges();
                 commitRetryTimer.Dispose();
             };
-            commitRetryTimer = new Timer(timerCallback, null, RESPONSE_TIMEOUT_SECS, Timeout.Infinite);
+            commitRetryTimer = new Timer(timerCallback, null, RESPONSE_TIMEOUT_MS, Timeout.Infinite);
         }
 
         private bool CommitSourceAccounts()

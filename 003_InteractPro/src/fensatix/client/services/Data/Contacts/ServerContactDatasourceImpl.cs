@@ -13,7 +13,7 @@ namespace Fensatix.Interact.Data.Contacts
 {
     public partial class ServerContactDatasourceImpl : ServerContactDatasource, ContactDatasource, ReadonlyContactDatasourceSupportsAccountDeletion, ReadonlyContactDatasource
     {
-        const int RESPONSE_TIMEOUT_SECS = 30000;
+        const int RESPONSE_TIMEOUT_MS = 30000;
         protected readonly RpcContext RpcContext;
 
         bool alwaysDirty;
