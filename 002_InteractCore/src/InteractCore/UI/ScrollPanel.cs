@@ -652,9 +652,9 @@ namespace Fensatix.Interact.UI
 			var innerSize = Size.Subtract(Size, new Size(ScrollBarWidth, ScrollBarHeight));
 			vertBarPanel.Width = _scrollingManager.WouldVerticalScrollbarBeVisible(innerSize) ? ScrollBarWidth : 0;
 			horizBarPanel.Height = _scrollingManager.WouldHorizontalScrollbarBeVisible(innerSize) ? ScrollBarHeight : 0;
-			var vieportWidth = Math.Max(0, Width - vertBarPanel.Width - 2);
+			var viewportWidth = Math.Max(0, Width - vertBarPanel.Width - 2);
 			var viewportHeight = Math.Max(0, Height - horizBarPanel.Height - 2);
-			viewport.Size = new Size(vieportWidth, viewportHeight);
+			viewport.Size = new Size(viewportWidth, viewportHeight);
 			if (vertBarPanel.Width > 0)
 			{
 				verticalScrollBar.Height = viewport.Height;
