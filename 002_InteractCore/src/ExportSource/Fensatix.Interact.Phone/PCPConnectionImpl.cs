@@ -378,7 +378,7 @@ namespace Fensatix.Interact.Phone
             eventHandlers = new Dictionary<Type, Action<PCPEvent>>
             {
                 { typeof(AuthChallengeEvent), OnAuthChallenge },
-                { typeof(HashtableEventPayload01), OnAuthResponse },
+                { typeof(WelcomeEvent), OnAuthResponse },
                 { typeof(PhoneParametersEvent), OnParametersUpdate },
                 { typeof(AudioDeviceStateEvent), OnPhoneUpdate },
                 { typeof(PhoneErrorEvent), OnForceShutdown },
@@ -1081,13 +1081,13 @@ namespace Fensatix.Interact.Phone
         {
             eventThread.ExecAsync(() =>
             {
-                if (!(ev is HashtableEventPayload01))
+                if (!(ev is WelcomeEvent))
                 {
                     Trace.Instance.TraceError(Strings.ReadString(153947));
                     return;
                 }
                 Trace.Instance.TraceVerbose(Strings.ReadString(154024));
-                Authenticated = ProcessWelcome((HashtableEventPayload01)ev);
+                Authenticated = ProcessWelcome((WelcomeEvent)ev);
                 authState = (AuthState)(Authenticated ? ConstantTable.ReadInt(52034) : ConstantTable.ReadInt(52030));
                 if (Authenticated)
                 {
@@ -1469,7 +1469,7 @@ namespace Fensatix.Interact.Phone
         /// this will return true.
         /// </summary>
         /// <param name="welcome"></param>
-        private bool ProcessWelcome(HashtableEventPayload01 welcome)
+        private bool ProcessWelcome(WelcomeEvent welcome)
         {
             Trace.Instance.TraceStart();
 

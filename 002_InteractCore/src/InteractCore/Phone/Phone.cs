@@ -444,7 +444,7 @@ namespace Fensatix.Interact.Phone
                 { typeof(MessageUpdateEvent), this.HandleMessageUpdate },
                 { typeof(TimeSyncEvent), this.HandleTimeUpdate },
                 { typeof(PhoneStateEvent), this.HandlePhoneState },
-                { typeof(HashtableEventPayload01), this.HandlePhoneConfiguration },
+                { typeof(WelcomeEvent), this.HandlePhoneConfiguration },
                 { typeof(ConferenceUpdateEvent), this.conferenceHandler },
                 { typeof(ConferenceCreatedEvent), this.conferenceHandler },
                 { typeof(App.ConferenceEvent), this.conferenceHandler },
@@ -492,7 +492,7 @@ namespace Fensatix.Interact.Phone
         {
             bool returnValue = true;
 
-            HashtableEventPayload01 welcomeEvent = pcpEvent as HashtableEventPayload01;
+            WelcomeEvent welcomeEvent = pcpEvent as WelcomeEvent;
 
             if (welcomeEvent != null)
             {

@@ -96,7 +96,7 @@ namespace Fensatix.Interact.Phone.PCP {
                             evt = new ACDBusyStateEvent(tags);
                             break;
                         case PhoneEvent.PCPN_PAYLOAD:
-                            evt = new HashtableEventPayload01(tags);
+                            evt = new WelcomeEvent(tags);
                             break;
                         case PhoneEvent.PCPN_PHONE_PARAMS:
                             evt = new PhoneParametersEvent(tags);

@@ -9,14 +9,14 @@ namespace App
     /// station appearance text, the PFK JSON (may be empty), the phone parameters text and
     /// the SIP user id of the logged on user.
     /// </summary>
-    internal class HashtableEventPayload01 : PCPEvent
+    internal class WelcomeEvent : PCPEvent
     {
         private string legacyAppearanceConfiguration = string.Empty;
         private string pfkConfiguration = string.Empty;
         private string parameters = string.Empty;
         private string loginSipUserId = string.Empty;
 
-        public HashtableEventPayload01(Hashtable properties) : base(PhoneEvent.PCPN_PAYLOAD, properties, 1)
+        public WelcomeEvent(Hashtable properties) : base(PhoneEvent.PCPN_PAYLOAD, properties, 1)
         {
         }
 
