@@ -507,11 +507,7 @@ namespace Fensatix.Interact.Logic
 
             private static bool IsStrippableLength(string number)
             {
-                if (number.Length > 1)
-                {
-                    return true;
-                }
-                return false;
+                return number.Length > 1;
             }
 
             private static string RemovePrefix(string number, string prefix)
