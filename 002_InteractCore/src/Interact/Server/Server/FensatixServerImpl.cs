@@ -342,10 +342,8 @@ namespace Fensatix.Interact.Server
             if (inUse == null)
                 return false;
             BatchTesterSip.BatchResultSip kept = lastSipBatch;
-            bool keptAlt = lastSipAlt;
-            BatchTesterSip.BatchResultSip now = StartSipBatch(keptAlt);
+            BatchTesterSip.BatchResultSip now = StartSipBatch(lastSipAlt);
             lastSipBatch = kept;
-            lastSipAlt = keptAlt;
             return now != null && now.SipResult && string.Equals(now.addr, inUse);
         }
 
