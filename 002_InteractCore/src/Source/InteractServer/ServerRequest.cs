@@ -462,12 +462,7 @@ namespace Fensatix.Interact.Server
                         {
                             //Length is unknown, so read until the stream ends.
                             MemoryStream buffered = new MemoryStream();
-                            byte[] chunk = new byte[4096];
-                            int count;
-                            while ((count = responseStream.Read(chunk, 0, chunk.Length)) > 0)
-                            {
-                                buffered.Write(chunk, 0, count);
-                            }
+                            responseStream.CopyTo(buffered);
                             results = buffered.ToArray();
                             return results;
                         }
