@@ -494,13 +494,6 @@ namespace Fensatix.Interact.UI.Framework
             listManager.UpdateList();
         }
 
-        private void RebuildTargets()
-        {
-            DestroyAddedDropTargets();
-            PossiblyAddTargets();
-            listManager.UpdateList();
-        }
-
         // Returns whether targets were created for the container and are visible.
         private bool CallShouldBeShown(DropTargetContainer subject)
         {
