@@ -116,19 +116,11 @@ namespace Fensatix.Interact.Data.Contacts
         }
       }
 
-      User notifyUser = parkNotifyUser;
-      if (notifyUser != null)
-      {
-        foreach (LegacyContactData contact in rebuilt.Where(c => c.ContactUser != null && c.ContactUser.Number == notifyUser.Number))
-        {
-          contact.SetNotifyOnPark(true);
-        }
-      }
-
       lock (syncRoot)
       {
         contacts = rebuilt;
       }
+      InitializeLoggedInUserParkNotification(parkNotifyUser);
 
       ContactsUpdated?.Invoke(this, EventArgs.Empty);
     }
