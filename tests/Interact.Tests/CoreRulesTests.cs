@@ -135,6 +135,26 @@ namespace Interact.Tests
             });
         }
 
+        [Fact]
+        public void ACallRecordedAsPcmKeepsTheLevelOfEachSample()
+        {
+            InTempFolder(folder =>
+            {
+                var file = new PCMAudioFile(folder, "alice");
+                var packet = new byte[15];
+                packet[0] = 0x80;
+                packet[12] = 0xFF;   // u-law silence, the loudest positive and the loudest negative sample
+                packet[13] = 0x80;
+                packet[14] = 0x00;
+
+                file.Write(new RTPPacket(packet));
+                file.Close();
+
+                byte[] wave = File.ReadAllBytes(Directory.GetFiles(folder).Single());
+                Assert.Equal(new byte[] { 128, 253, 2 }, wave.Skip(44).ToArray());
+            });
+        }
+
         [Theory]
         [InlineData("555-123-4567", "5551234567", "", true)]
         [InlineData("(555) 123-4567", "1234567", "555", true)]

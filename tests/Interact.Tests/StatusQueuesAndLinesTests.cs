@@ -194,6 +194,24 @@ namespace Interact.Tests
         }
 
         [Fact]
+        public void TheQueuesBarPoppedOutWhileAutoHiddenLeavesTheWindowsCaption()
+        {
+            var bar = window.Part<StatusBar>();
+            string caption = window.UI(() => window.Main.Text);
+
+            window.UI(() =>
+            {
+                bar.AutoHide = true;
+                bar.AutoHideVisible = false;
+                bar.AutoHideVisible = true;
+            });
+            string popped = window.UI(() => window.Main.Text);
+            window.UI(() => { bar.AutoHide = false; bar.Visible = true; });
+
+            Assert.Equal(caption, popped);
+        }
+
+        [Fact]
         public void ACallWaitingInAQueueWithNoAgentRaisesItsAlarmInTheQueuesBarUntilItEnds()
         {
             var sales = QueueManager.Instance.VisibleQueues.Single(q => q.DisplayName == "Sales");

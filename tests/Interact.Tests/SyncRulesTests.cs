@@ -113,5 +113,22 @@ namespace Interact.Tests
             Assert.Null(PresenceOf("showas", BelletorOutlookBusyStatus.Free));
             Assert.Null(PresenceOf("busy", BelletorOutlookBusyStatus.Busy, lync: true));
         }
+
+        [Fact]
+        public void TheDoNotDisturbSectionsBusySwitchIsStoredAsTheOtherSideOfTheMeetingsSwitch()
+        {
+            var config = new SyncConfigurationElement();
+            config.SetShowMeetings(false);
+            using (var section = new Fensatix.Interact.UI.SyncDnd { Config = config })
+            {
+                var busy = (DevComponents.DotNetBar.Controls.CheckBoxX)typeof(Fensatix.Interact.UI.SyncDnd).GetField("chkDndBusy", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(section);
+                Assert.True(busy.Checked);
+
+                busy.Checked = false;
+                Assert.True(config.showMeetings());
+                busy.Checked = true;
+                Assert.False(config.showMeetings());
+            }
+        }
     }
 }

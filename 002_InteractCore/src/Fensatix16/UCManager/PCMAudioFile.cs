@@ -14,7 +14,7 @@ namespace Fensatix.Interact.Phone
             for (int i = ConstantTable.GetInt32(36453); i < ConstantTable.GetInt32(36473); i += ConstantTable.GetInt32(36469))
             {
                 //Store the volume-scaled value in the lookup table
-                AudioLookup[i] = (byte)((ConstantTable.GetInt32(36457) + AudioLinear2ULaw((byte)i) * AudioFileImpl.Volume / ConstantTable.GetInt32(36461)) / ConstantTable.GetInt32(36465));
+                AudioLookup[i] = (byte)((ConstantTable.GetInt32(36457) + AudioUlaw2Linear((byte)i) * AudioFileImpl.Volume / ConstantTable.GetInt32(36461)) / ConstantTable.GetInt32(36465));
             }
         }
 

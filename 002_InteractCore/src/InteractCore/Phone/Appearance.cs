@@ -158,11 +158,11 @@ namespace Fensatix.Interact.Phone
             {
                 if (BLF_TYPES.Contains(_type))
                 {
-                    return _ringType == "ISDN";
+                    return _ringType != "ISDN";
                 }
                 else
                 {
-                    return true;
+                    return false;
                 }
             }
         }

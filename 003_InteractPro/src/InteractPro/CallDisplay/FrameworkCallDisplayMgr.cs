@@ -25,6 +25,7 @@ namespace Fensatix.Interact.UI
         private CursorChangeHandler cursorChangeRequest;
         private VergePhone localphone;
         private RingtoneName playingRingtone;
+        private WispDeviceType playingDevice;
 
         internal MouseEventHandler SpecialMouseClickHandler
         {
@@ -262,7 +263,7 @@ namespace Fensatix.Interact.UI
                 return;
             }
 
-            if (ringtone == this.playingRingtone)
+            if (ringtone == this.playingRingtone && type == this.playingDevice)
             {
                 return;
             }
@@ -273,6 +274,7 @@ namespace Fensatix.Interact.UI
             }
 
             this.playingRingtone = ringtone;
+            this.playingDevice = type;
             var repeat = !(ringtone == RingtoneName.Whisper || ringtone == RingtoneName.Barge) ? Repeat.Forever : Repeat.Once;
             this.localphone.PlayRingtone(type, repeat, ringtone, this.Rt_PlaybackStopped);
         }

@@ -244,7 +244,7 @@ namespace Singletons
 
                 if (this.AvailabilityChanged == null ||
                     e?.ChangedContactInformation == null ||
-                    !e.ChangedContactInformation.Contains(ContactInformationType.Availability) ||
+                    !e.ChangedContactInformation.Contains(ContactInformationType.Availability) &&
                     !e.ChangedContactInformation.Contains(ContactInformationType.ActivityId))
                 {
                     return;

@@ -20,7 +20,7 @@ namespace Fensatix.Interact.UI.Framework.Contacts
             {
                 PlaybackState = VmPlaybackState.Playing;
             }
-            else if (CallHelper.GetMatchedContactInfo(vm) != null)
+            else if (vm.IsRead)
             {
                 PlaybackState = VmPlaybackState.Played;
             }

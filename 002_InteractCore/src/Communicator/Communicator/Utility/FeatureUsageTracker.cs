@@ -15,6 +15,7 @@ namespace Fensatix.Interact.Utility
         private readonly FeatureUsageData _usageData = new FeatureUsageData();
         private readonly Dictionary<string, ThreadingTimerWrapper> _delayedFeatureTimers = new Dictionary<string, ThreadingTimerWrapper>();
         private readonly object _delayedFeatureTimerLock = new object();
+        private readonly object _usageDataLock = new object();
 
         protected FeatureUsageTracker()
         {
@@ -44,9 +45,12 @@ namespace Fensatix.Interact.Utility
 
         protected void TimerTick(object state)
         {
-            if (ShouldOutputUsageData(_usageData))
+            lock (_usageDataLock)
             {
-                _usageCommunicator.StoreUsage(_usageData);
+                if (ShouldOutputUsageData(_usageData))
+                {
+                    _usageCommunicator.StoreUsage(_usageData);
+                }
             }
         }
 
@@ -57,10 +61,13 @@ namespace Fensatix.Interact.Utility
                 return;
             }
 
-            var outputNow = ShouldOutputUsageData(_usageData);
-            _usageData.Usage.TryGetValue(featureName, out var existingCount);
-            _usageData.Usage[featureName] = existingCount + 1;
-            _usageCommunicator?.StoreUsage(_usageData);
+            lock (_usageDataLock)
+            {
+                var outputNow = ShouldOutputUsageData(_usageData);
+                _usageData.Usage.TryGetValue(featureName, out var existingCount);
+                _usageData.Usage[featureName] = existingCount + 1;
+                _usageCommunicator?.StoreUsage(_usageData);
+            }
         }
 
         public void LogFeatureMaxValue(string featureName, int value)
@@ -70,10 +77,13 @@ namespace Fensatix.Interact.Utility
                 return;
             }
 
-            var outputNow = ShouldOutputUsageData(_usageData);
-            _usageData.Usage.TryGetValue(featureName, out var previous);
-            _usageData.Usage[featureName] = Math.Max(previous, value);
-            _usageCommunicator?.StoreUsage(_usageData);
+            lock (_usageDataLock)
+            {
+                var outputNow = ShouldOutputUsageData(_usageData);
+                _usageData.Usage.TryGetValue(featureName, out var previous);
+                _usageData.Usage[featureName] = Math.Max(previous, value);
+                _usageCommunicator?.StoreUsage(_usageData);
+            }
         }
 
         public void LogFeatureDelayed(string featureName, Func<bool> shouldLog, int delay)

@@ -106,7 +106,7 @@ namespace Fensatix.Interact.UI
         /// </summary>
         protected Form GetAutoHidePanel()
         {
-            return AutoHide && AutoHideVisible ? FindForm() : null;
+            return AutoHide && AutoHideVisible ? Parent as Form : null;
         }
 
         /// <summary>

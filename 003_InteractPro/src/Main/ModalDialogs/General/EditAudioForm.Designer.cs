@@ -76,6 +76,7 @@ namespace Fensatix.Interact.UI
         {
             chkSyncDnd.CheckedChanged += CheckSyncDndChecked;
             chkDndMeetings.CheckedChanged += CheckDndMeetingsChecked;
+            chkDndBusy.CheckedChanged += CheckDndBusyChecked;
             radioSyncBusy.CheckedChanged += RadioSyncBusyChecked;
         }
 
@@ -106,6 +107,11 @@ namespace Fensatix.Interact.UI
         private void CheckDndMeetingsChecked(object sender, EventArgs e)
         {
             configurationElement.SetShowMeetings(chkDndMeetings.Checked);
+        }
+
+        private void CheckDndBusyChecked(object sender, EventArgs e)
+        {
+            chkDndMeetings.Checked = (chkDndBusy.Checked == false);
         }
 
         private void RadioSyncBusyChecked(object sender, EventArgs e)
