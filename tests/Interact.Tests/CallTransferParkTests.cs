@@ -100,6 +100,15 @@ namespace Interact.Tests
         {
             var call = Answered("5557041");
             var entry = Entry(call);
+            // the mouse off a button, on the entry itself, opens the drag handle; back on a button it closes after a short wait
+            var handle = (Control)Get(entry, "_dragPanel");
+            void Mouse(string handler) => window.UI(() => typeof(FrameworkCallEntryControl).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(entry, new object[] { entry, EventArgs.Empty }));
+            Mouse("button_MouseLeave");
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => handle.Width) == 20, 5));
+            Mouse("button_MouseEnter");
+            Thread.Sleep(200);
+            Assert.Equal(20, window.UI(() => handle.Width));
+            Assert.True(MainWindowFixture.WaitFor(() => window.UI(() => handle.Width) == 4, 5));
             // pressed on the entry, as a drag to a contact begins; no mouse button is down on the display
             window.UI(() => typeof(FrameworkCallEntryControl).GetMethod("FrameworkCallEntryControl_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(entry, new object[] { entry, new MouseEventArgs(MouseButtons.Left, 1, 10, 44, 0) }));

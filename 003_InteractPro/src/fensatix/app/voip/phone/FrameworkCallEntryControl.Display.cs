@@ -19,7 +19,7 @@ namespace Fensatix.Interact.UI
         }
 
         /// <summary>
-        /// Opens the drag handle (after a short wait) when the mouse is on the entry itself, and closes it
+        /// Opens the drag handle when the mouse is on the entry itself, and closes it (after a short wait)
         /// when the mouse is on one of the buttons.
         /// </summary>
         private void showDragHandle(bool show)
@@ -28,15 +28,15 @@ namespace Fensatix.Interact.UI
                 show = false;
 
             _dragShow = show;
-            _showTimer.Stop();
+            _hideTimer.Stop();
             if (show)
             {
-                _hideTimer.Start();
+                _showTimer.Start();
             }
             else
             {
-                _hideTimer.Stop();
-                _showTimer.Start();
+                _showTimer.Stop();
+                _hideTimer.Start();
             }
         }
     }
